@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class BridgeLinkMaterialSet
+{
+    public Material MaterialColor;
+    public Material VertexColor;
+}

@@ -1,0 +1,45 @@
+using System.Collections;
+using TordeRel;
+
+public class IsLevelPackageUnlockableWithCoinsInteractability : Interactability
+{
+	[Injected]
+	private Levels levels;
+
+	[Injected]
+	private IBinding<LevelPackage> levelPackage;
+
+	private BridgeConstructorApplication bridgeConstructorApplication;
+
+	private Profile profile;
+
+	protected override IEnumerable AwakeEx()
+	{
+		return WaitAll(
+			base.AwakeEx(),
+			GetService<Levels>(out levels),
+			GetService<IBinding<LevelPackage>>(out levelPackage),
+			GetService<BridgeConstructorApplication>(out bridgeConstructorApplication),
+			GetService<Profile>(out profile)
+		);
+	}
+
+	protected override void OnServiceChanged()
+	{
+		base.OnServiceChanged();
+
+		// Re-evaluated when levels, the package binding or the application changes. Profile is
+		// read at that moment.
+		if (HasChanged (levels, levelPackage, bridgeConstructorApplication)) 
+		{
+			// Whether coins can unlock the package depends on the free-version flag and the
+			// profile's premium upgrade.
+			SetInteractable (
+				levelPackage.Data.IsUnlockableWithCoins (
+					bridgeConstructorApplication.isFreeVersion, 
+					profile.isFreeVersionWithPremiumUpgrade
+				)
+			);				
+		}
+	}
+}

@@ -1,0 +1,8 @@
+using TordeRel;
+
+/// <summary>
+/// Grid whose items are levels.
+/// </summary>
+public class LevelGrid : Grid<Level>
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Grid item prefab provider for levels.
+/// </summary>
+public class LevelGridItemPrefabProvider : GridItemPrefabProvider<Level>
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Grid of objectives; item prefabs come from a prefab provider.
+/// </summary>
+public class ObjectivesGrid : Grid<IObjective>
+{
+}

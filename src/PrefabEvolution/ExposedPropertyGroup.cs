@@ -1,0 +1,36 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace PrefabEvolution {
+    [Serializable]
+    public class ExposedPropertyGroup : BaseExposedData {
+        /// <summary>
+        /// Static and never serialized, so the expand state is shared per Id for the session only.
+        /// </summary>
+        public static Dictionary<int, bool> expandedDict = new Dictionary<int, bool>();
+        private bool expanded = true;
+        private bool expandedLoaded;
+
+        public bool Expanded {
+            get {
+                if (!expandedLoaded) {
+                    // When the Id has no entry, TryGetValue sets expanded to false. The group then
+                    // reads as collapsed, replacing the true initializer.
+                    expandedDict.TryGetValue(Id, out expanded);
+                    expandedLoaded = true;
+                }
+
+                return expanded;
+            }
+            set {
+                if (value == expanded) return;
+
+                if (!expandedDict.ContainsKey(Id))
+                    expandedDict.Add(Id, true);
+                expandedDict[Id] = value;
+                expanded = value;
+            }
+        }
+    }
+}

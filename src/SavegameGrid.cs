@@ -1,0 +1,8 @@
+using TordeRel;
+
+/// <summary>
+/// Grid whose items are savegames.
+/// </summary>
+public class SavegameGrid : Grid<ISavegame>
+{
+}

@@ -1,0 +1,8 @@
+using TordeRel;
+
+/// <summary>
+/// Provides grid item prefabs for savegames.
+/// </summary>
+public class SavegameGridItemPrefabProvider : GridItemPrefabProvider<ISavegame>
+{
+}

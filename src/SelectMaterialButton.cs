@@ -1,0 +1,31 @@
+using UnityEngine;
+using System.Collections;
+
+using TordeRel;
+
+/// <summary>
+/// On click, makes the bound material the current build type. Nothing happens while the binding is
+/// not bound.
+/// </summary>
+public class SelectMaterialButton : Button 
+{
+	[Injected]
+	IBinding<BridgeLinkType> material;
+	[Injected]
+	BridgeBuilder gameInputController;
+
+	protected override IEnumerable AwakeEx()
+	{
+		return WaitAll(
+			base.AwakeEx (),
+			GetService (out material),
+			GetService (out gameInputController)
+		);
+	}
+
+	protected override void OnClicked()
+	{
+		if (material.IsBound) 
+			gameInputController.SetCurrentBuildType(material.Data);
+	}
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Shows the counting air time value held by LevelFinishScoreDisplay, not the scorer's final total.
+/// </summary>
+public class TotalAirTimeScoreText : UIText<LevelFinishScoreDisplay>
+{
+	protected override string GetText(LevelFinishScoreDisplay scoring)
+	{
+		return scoring.totalAirTimeScore.ToString();
+	}
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class VehicleDisplay : MonoBehaviour {
+
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}
