@@ -8,11 +8,11 @@ using UnityEngine.EventSystems;
 public class BackButton : InitializationBehaviour
 {
 	private Camera camera2;
-	private Button button;
+	private UnityEngine.UI.Button button;
 
 	protected override IEnumerable AwakeEx()
 	{
-		button = GetComponent<Button>();
+		button = GetComponent<UnityEngine.UI.Button>();
 		return WaitAll( base.AwakeEx(),
 									  GetService( out camera2 ) );
 	}

@@ -38,8 +38,8 @@ public class BridgeSerializer {
             Debug.LogError("Exception during SerializeBridge: " + e);
         }
 
-        // Returns true even when serialization threw; bytes is then null or unchanged.
-        return true;
+        // Fails when serialization threw, since bytes then stays null.
+        return bytes != null;
     }
 
     public static bool DeserializeBridge(byte[] bytes, out BridgeSaveData bridgeData)

@@ -80,6 +80,8 @@ public class Configuration : InitializationBehaviour
 		{
 			// Fields are looked up by column name, so the first row must be the header. readLine
 			// runs once per data row.
+			csvReader.Read();
+			csvReader.ReadHeader();
 			while (csvReader.Read())
 			{
 				readLine(csvReader);

@@ -2,7 +2,7 @@ using TordeRel;
 using System.Collections;
 
 /// <summary>
-/// Shows its element only for replays whose scoring result is SUCCEEDED.
+/// Shows its element only for replays whose scoring result is LevelSolved.
 /// </summary>
 public class IsReplayLevelFinishedVisibility : Visibility
 {
@@ -22,7 +22,7 @@ public class IsReplayLevelFinishedVisibility : Visibility
 
         if (HasChanged(replaySavegame))
         {
-            SetVisible(replaySavegame.Data.scoringResult == ScoringResult.SUCCEEDED);
+            SetVisible(replaySavegame.Data.scoringResult == ScoringResult.LevelSolved);
         }
     }
 }

@@ -168,8 +168,8 @@ public class LevelStateMachine : InitializationBehaviour
 
 	public void Add(LevelStateMachineTransitionAction action)
 	{
-		// Duplicates are detected by delegate equality only; registering the same delegate again
-		// under another transition is silently dropped.
+		// A duplicate is the same delegate for the same transition; one method may be registered
+		// for several transitions.
 		if (!Contains(action))
 		{
 			if (!IsValidTransition(action.from, action.to))
@@ -184,9 +184,17 @@ public class LevelStateMachine : InitializationBehaviour
 		}
 	}
 
+	/// <summary>
+	/// Removes the delegate from every transition it was registered for.
+	/// </summary>
+	public void Remove(Action action)
+	{
+		actions.RemoveAll(a => a.action == action);
+	}
+
 	private bool Contains(LevelStateMachineTransitionAction action)
 	{
-		return actions.Any(a => a.action == action.action);
+		return actions.Any(a => a.from == action.from && a.to == action.to && a.action == action.action);
 	}
 
 	public static bool IsValidTransition(LevelState from, LevelState to)

@@ -25,6 +25,8 @@ public class ReplaySavegameLoader : InitializationBehaviour, ISavegameLoader
     private LevelStateMachine levelStateMachine;
     private StuntsTracker stuntsTracker;
     private IBinding<Level> levelBinding;
+    private LevelLoader levelLoader;
+    private bool isIntendedReplayLoaded;
 
     void ISavegameLoader.Load(ISavegame savegame)
     {
@@ -60,6 +62,19 @@ public class ReplaySavegameLoader : InitializationBehaviour, ISavegameLoader
             GetService(out replaySerializer),
             GetService(out levelStateMachine),
             GetService(out stuntsTracker),
-            GetService(out levelBinding));
+            GetService(out levelBinding),
+            GetService(out levelLoader));
+    }
+
+    protected override void OnServiceChanged()
+    {
+        base.OnServiceChanged();
+
+        // A level loaded to watch a replay plays it once, when it has entered Replay.
+        if (!isIntendedReplayLoaded && levelLoader.levelLoadIntention != null && levelStateMachine.state == LevelState.Replay)
+        {
+            isIntendedReplayLoaded = true;
+            ((ISavegameLoader)this).Load(levelLoader.levelLoadIntention.replaySavegame);
+        }
     }
 }

@@ -1,0 +1,5 @@
+// The namespace is imported by AppStoreLinkInstantiator.cs and GamersNetworkInstantiator.cs; no type
+// from it is used.
+namespace TordeRel.EventService
+{
+}

@@ -1,0 +1,33 @@
+using UnityEngine;
+
+/// <summary>
+/// A MonoBehaviour with one instance, registered in Awake and cleared when it is destroyed.
+/// </summary>
+public abstract class SingletonMonoBehaviour<T> : MonoBehaviour where T : MonoBehaviour
+{
+	private static T instance;
+
+	public static T Instance
+	{
+		get { return instance; }
+	}
+
+	public static bool DoesInstanceExist()
+	{
+		MonoBehaviour current = instance;
+		return current != null;
+	}
+
+	protected virtual void Awake()
+	{
+		instance = this as T;
+	}
+
+	protected virtual void OnDestroy()
+	{
+		if (ReferenceEquals(instance, this))
+		{
+			instance = null;
+		}
+	}
+}

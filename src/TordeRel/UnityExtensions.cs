@@ -1,0 +1,28 @@
+using UnityEngine;
+
+namespace TordeRel
+{
+	public static class UnityExtensions
+	{
+		/// <summary>
+		/// True on the platforms other than Android and iOS, where a mouse is the pointer.
+		/// </summary>
+		public static bool IsPlatformWithMouse()
+		{
+			return PlatformHelper.GetPlatform(Application.platform) == PlatformHelper.Platform.Other;
+		}
+
+		/// <summary>
+		/// Projection of v onto the direction of onNormal, which need not be normalized. A zero
+		/// onNormal gives zero.
+		/// </summary>
+		public static Vector2 Vector2Project(Vector2 v, Vector2 onNormal)
+		{
+			float sqrMagnitude = Vector2.Dot(onNormal, onNormal);
+			if (sqrMagnitude < Mathf.Epsilon)
+				return Vector2.zero;
+
+			return onNormal * (Vector2.Dot(v, onNormal) / sqrMagnitude);
+		}
+	}
+}

@@ -1,0 +1,342 @@
+// Stand-in for the Unity engine: legacy animation clips and states advanced by the frame clock; no curves are applied.
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum WrapMode
+	{
+		Default = 0,
+		Once = 1,
+		Clamp = 1,
+		Loop = 2,
+		PingPong = 4,
+		ClampForever = 8
+	}
+
+	/// <summary>A clip is its length and wrap mode here (length is settable for scene building).</summary>
+	public class AnimationClip : Object
+	{
+		public float length { get; set; }
+		public WrapMode wrapMode;
+	}
+
+	/// <summary>A clip's playback on an Animation; reading it first brings the Animation up to the clock.</summary>
+	public class AnimationState
+	{
+		internal Animation owner;
+		internal float timeValue;
+		internal bool enabledValue;
+
+		public string name;
+		public AnimationClip clip;
+		public float speed = 1f;
+		public float weight = 1f;
+		public int layer;
+		public WrapMode wrapMode;
+
+		public float time
+		{
+			get
+			{
+				owner.CatchUp();
+				return timeValue;
+			}
+			set
+			{
+				owner.CatchUp();
+				timeValue = value;
+			}
+		}
+
+		public bool enabled
+		{
+			get
+			{
+				owner.CatchUp();
+				return enabledValue;
+			}
+			set
+			{
+				owner.CatchUp();
+				enabledValue = value;
+			}
+		}
+
+		public float length
+		{
+			get { return clip != null ? clip.length : 0f; }
+		}
+
+		public float normalizedTime
+		{
+			get { return length > 0f ? time / length : 0f; }
+			set { time = value * length; }
+		}
+	}
+
+	/// <summary>
+	/// States by name. Play starts a state from time 0 (unless it already plays) and stops the
+	/// others on its layer. While enabled, playing states follow the frame clock (Time.time *
+	/// speed, caught up whenever state is read) and those that do not repeat stop at their end.
+	/// playAutomatically plays the default clip on Start where the frame loop sends it.
+	/// </summary>
+	public class Animation : Behaviour, IEnumerable
+	{
+		readonly List<AnimationState> states = new List<AnimationState>();
+		WrapMode _wrapMode;
+		float lastClock;
+
+		public AnimationClip clip;
+		public bool playAutomatically = true;
+
+		/// <summary>Default wrap mode; setting it also sets every state's.</summary>
+		public WrapMode wrapMode
+		{
+			get { return _wrapMode; }
+			set
+			{
+				_wrapMode = value;
+				foreach (AnimationState state in states)
+				{
+					state.wrapMode = value;
+				}
+			}
+		}
+
+		public AnimationState this[string name]
+		{
+			get
+			{
+				CatchUp();
+				return states.Find(s => s.name == name);
+			}
+		}
+
+		public bool isPlaying
+		{
+			get
+			{
+				CatchUp();
+				return states.Exists(s => s.enabledValue);
+			}
+		}
+
+		public IEnumerator GetEnumerator()
+		{
+			return new List<AnimationState>(states).GetEnumerator();
+		}
+
+		public void AddClip(AnimationClip clip, string newName)
+		{
+			RemoveClip(newName);
+			AnimationState state = new AnimationState();
+			state.owner = this;
+			state.name = newName;
+			state.clip = clip;
+			state.wrapMode = clip.wrapMode != WrapMode.Default ? clip.wrapMode : _wrapMode;
+			states.Add(state);
+		}
+
+		public void RemoveClip(AnimationClip clip)
+		{
+			states.RemoveAll(s => s.clip == clip);
+		}
+
+		public void RemoveClip(string clipName)
+		{
+			states.RemoveAll(s => s.name == clipName);
+		}
+
+		public AnimationClip GetClip(string name)
+		{
+			AnimationState state = this[name];
+			return state != null ? state.clip : null;
+		}
+
+		public int GetClipCount()
+		{
+			return states.Count;
+		}
+
+		/// <summary>Plays the default clip (added as a state if missing).</summary>
+		public bool Play()
+		{
+			if (clip == null)
+			{
+				return false;
+			}
+			if (this[clip.name] == null)
+			{
+				AddClip(clip, clip.name);
+			}
+			return Play(clip.name);
+		}
+
+		public bool Play(string animation)
+		{
+			AnimationState state = this[animation];
+			if (state == null)
+			{
+				return false;
+			}
+			foreach (AnimationState other in states)
+			{
+				if (other != state && other.layer == state.layer)
+				{
+					other.enabledValue = false;
+					other.timeValue = 0f;
+				}
+			}
+			if (!state.enabledValue)
+			{
+				state.timeValue = 0f;
+				state.enabledValue = true;
+			}
+			state.weight = 1f;
+			return true;
+		}
+
+		/// <summary>No blending: the same as Play.</summary>
+		public void CrossFade(string animation, float fadeLength = 0.3f)
+		{
+			Play(animation);
+		}
+
+		public bool IsPlaying(string name)
+		{
+			AnimationState state = this[name];
+			return state != null && state.enabledValue;
+		}
+
+		public void Stop()
+		{
+			CatchUp();
+			foreach (AnimationState state in states)
+			{
+				state.enabledValue = false;
+				state.timeValue = 0f;
+			}
+		}
+
+		public void Stop(string name)
+		{
+			AnimationState state = this[name];
+			if (state != null)
+			{
+				state.enabledValue = false;
+				state.timeValue = 0f;
+			}
+		}
+
+		public void Rewind()
+		{
+			CatchUp();
+			foreach (AnimationState state in states)
+			{
+				state.timeValue = 0f;
+			}
+		}
+
+		/// <summary>Would apply the enabled states' curves at their times; clips carry none here.</summary>
+		public void Sample()
+		{
+		}
+
+		void Start()
+		{
+			if (playAutomatically && clip != null)
+			{
+				Play();
+			}
+		}
+
+		/// <summary>Advances the playing states by the clock time since the last call, while enabled.</summary>
+		internal void CatchUp()
+		{
+			float now = Time.time;
+			float step = now - lastClock;
+			lastClock = now;
+			if (step <= 0f || !isActiveAndEnabled)
+			{
+				return;
+			}
+			foreach (AnimationState state in states)
+			{
+				if (!state.enabledValue)
+				{
+					continue;
+				}
+				state.timeValue += step * state.speed;
+				WrapMode mode = state.wrapMode != WrapMode.Default ? state.wrapMode : _wrapMode;
+				if ((mode == WrapMode.Once || mode == WrapMode.Default) && state.timeValue >= state.length)
+				{
+					state.enabledValue = false;
+					state.timeValue = 0f;
+				}
+			}
+		}
+	}
+
+	/// <summary>Holds the played state name, the speed and the parameters; no state machine runs.</summary>
+	public class Animator : Behaviour
+	{
+		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
+		readonly Dictionary<string, int> integers = new Dictionary<string, int>();
+		readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
+
+		public float speed = 1f;
+
+		/// <summary>The state last passed to Play.</summary>
+		internal string playedState;
+
+		public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
+		{
+			playedState = stateName;
+		}
+
+		public void SetFloat(string name, float value)
+		{
+			floats[name] = value;
+		}
+
+		public float GetFloat(string name)
+		{
+			float value;
+			return floats.TryGetValue(name, out value) ? value : 0f;
+		}
+
+		public void SetInteger(string name, int value)
+		{
+			integers[name] = value;
+		}
+
+		public int GetInteger(string name)
+		{
+			int value;
+			return integers.TryGetValue(name, out value) ? value : 0;
+		}
+
+		public void SetBool(string name, bool value)
+		{
+			bools[name] = value;
+		}
+
+		public bool GetBool(string name)
+		{
+			bool value;
+			return bools.TryGetValue(name, out value) && value;
+		}
+
+		/// <summary>A trigger is a bool that stays set until reset (nothing consumes it).</summary>
+		public void SetTrigger(string name)
+		{
+			bools[name] = true;
+		}
+
+		public void ResetTrigger(string name)
+		{
+			bools[name] = false;
+		}
+	}
+}

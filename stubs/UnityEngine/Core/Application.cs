@@ -1,0 +1,148 @@
+// Stand-in for the Unity engine: the application, its platform, paths and level loading.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+	public enum RuntimePlatform
+	{
+		OSXEditor = 0,
+		OSXPlayer = 1,
+		WindowsPlayer = 2,
+		WindowsEditor = 7,
+		IPhonePlayer = 8,
+		Android = 11,
+		LinuxPlayer = 13
+	}
+
+	public enum SystemLanguage
+	{
+		Chinese = 6,
+		Dutch = 9,
+		English = 10,
+		French = 14,
+		German = 15,
+		Italian = 21,
+		Japanese = 22,
+		Korean = 23,
+		Portuguese = 28,
+		Russian = 30,
+		Spanish = 34,
+		Unknown = 40
+	}
+
+	public enum NetworkReachability
+	{
+		NotReachable = 0,
+		ReachableViaCarrierDataNetwork = 1,
+		ReachableViaLocalAreaNetwork = 2
+	}
+
+	public static class Application
+	{
+		public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+		static string persistentDataPathValue;
+
+		/// <summary>Settable by the host; default LinuxPlayer.</summary>
+		public static RuntimePlatform platform { get; set; }
+
+		public static bool isEditor
+		{
+			get { return false; }
+		}
+
+		/// <summary>Settable by the host; default English.</summary>
+		public static SystemLanguage systemLanguage { get; set; }
+
+		/// <summary>Settable by the host; default NotReachable (there is no network).</summary>
+		public static NetworkReachability internetReachability { get; set; }
+
+		public static int targetFrameRate { get; set; }
+
+		public static string loadedLevelName { get; internal set; }
+
+		public static int loadedLevel { get; internal set; }
+
+		/// <summary>Settable by the host; defaults to $PERSISTENT_DATA_PATH or a folder under the temp path (created on first use).</summary>
+		public static string persistentDataPath
+		{
+			get
+			{
+				if (persistentDataPathValue == null)
+				{
+					string fromEnvironment = Environment.GetEnvironmentVariable("PERSISTENT_DATA_PATH");
+					persistentDataPathValue = string.IsNullOrEmpty(fromEnvironment)
+						? Path.Combine(Path.GetTempPath(), "unity-stand-in", "persistent")
+						: fromEnvironment;
+				}
+				Directory.CreateDirectory(persistentDataPathValue);
+				return persistentDataPathValue;
+			}
+			set { persistentDataPathValue = value; }
+		}
+
+		public static event LogCallback logMessageReceived;
+
+		static LogCallback registeredLogCallback;
+
+		/// <summary>The Unity 4 single-handler form of logMessageReceived.</summary>
+		public static void RegisterLogCallback(LogCallback handler)
+		{
+			registeredLogCallback = handler;
+		}
+
+		internal static void RaiseLogMessage(string condition, string stackTrace, LogType type)
+		{
+			LogCallback single = registeredLogCallback;
+			if (single != null)
+			{
+				single(condition, stackTrace, type);
+			}
+			LogCallback handlers = logMessageReceived;
+			if (handlers != null)
+			{
+				handlers(condition, stackTrace, type);
+			}
+		}
+
+		/// <summary>Loads the scene registered with Host.RegisterScene at the end of the current frame.</summary>
+		public static void LoadLevel(string name)
+		{
+			Host.RequestScene(name);
+		}
+
+		public static void LoadLevel(int index)
+		{
+			string name = Host.SceneName(index);
+			if (name == null)
+			{
+				Debug.LogError("Level index " + index + " couldn't be loaded because it has not been added to the build settings.");
+				return;
+			}
+			Host.RequestScene(name);
+		}
+
+		/// <summary>Logs and sets Host.quitRequested; the host decides when to stop.</summary>
+		public static void Quit()
+		{
+			Console.WriteLine("Application.Quit");
+			Host.quitRequested = true;
+		}
+
+		static Application()
+		{
+			Reset();
+		}
+
+		internal static void Reset()
+		{
+			platform = RuntimePlatform.LinuxPlayer;
+			systemLanguage = SystemLanguage.English;
+			internetReachability = NetworkReachability.NotReachable;
+			targetFrameRate = -1;
+			loadedLevelName = "";
+			loadedLevel = 0;
+		}
+	}
+}

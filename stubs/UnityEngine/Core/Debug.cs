@@ -1,0 +1,99 @@
+// Stand-in for the Unity engine: logging to the console.
+using System;
+
+namespace UnityEngine
+{
+	public enum LogType
+	{
+		Error = 0,
+		Assert = 1,
+		Warning = 2,
+		Log = 3,
+		Exception = 4
+	}
+
+	/// <summary>Writes to the console and raises Application.logMessageReceived.</summary>
+	public static class Debug
+	{
+		public static bool isDebugBuild
+		{
+			get { return true; }
+		}
+
+		public static void Log(object message)
+		{
+			Write(LogType.Log, message, null);
+		}
+
+		public static void Log(object message, Object context)
+		{
+			Write(LogType.Log, message, null);
+		}
+
+		public static void LogWarning(object message)
+		{
+			Write(LogType.Warning, message, null);
+		}
+
+		public static void LogWarning(object message, Object context)
+		{
+			Write(LogType.Warning, message, null);
+		}
+
+		public static void LogError(object message)
+		{
+			Write(LogType.Error, message, null);
+		}
+
+		public static void LogError(object message, Object context)
+		{
+			Write(LogType.Error, message, null);
+		}
+
+		public static void LogException(Exception exception)
+		{
+			Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace);
+		}
+
+		public static void LogException(Exception exception, Object context)
+		{
+			LogException(exception);
+		}
+
+		public static void DrawLine(Vector3 start, Vector3 end)
+		{
+		}
+
+		public static void DrawLine(Vector3 start, Vector3 end, Color color)
+		{
+		}
+
+		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration)
+		{
+		}
+
+		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration, bool depthTest)
+		{
+		}
+
+		public static void DrawRay(Vector3 start, Vector3 dir)
+		{
+		}
+
+		public static void DrawRay(Vector3 start, Vector3 dir, Color color)
+		{
+		}
+
+		static void Write(LogType type, object message, string stackTrace)
+		{
+			string text = message == null ? "Null" : message.ToString();
+			string prefix = type == LogType.Log ? "" : type + ": ";
+			Console.WriteLine(prefix + text);
+			if (stackTrace != null)
+			{
+				Console.WriteLine(stackTrace);
+			}
+			Application.RaiseLogMessage(text, stackTrace ?? "", type);
+		}
+	}
+}

@@ -1,0 +1,314 @@
+// Stand-in for the Unity engine: input state, set by the host program.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum KeyCode
+	{
+		None = 0,
+		Backspace = 8,
+		Tab = 9,
+		Return = 13,
+		Escape = 27,
+		Space = 32,
+		Alpha0 = 48,
+		Alpha1 = 49,
+		Alpha2 = 50,
+		Alpha3 = 51,
+		Alpha4 = 52,
+		Alpha5 = 53,
+		Alpha6 = 54,
+		Alpha7 = 55,
+		Alpha8 = 56,
+		Alpha9 = 57,
+		A = 97,
+		B = 98,
+		C = 99,
+		D = 100,
+		E = 101,
+		F = 102,
+		G = 103,
+		H = 104,
+		I = 105,
+		J = 106,
+		K = 107,
+		L = 108,
+		M = 109,
+		N = 110,
+		O = 111,
+		P = 112,
+		Q = 113,
+		R = 114,
+		S = 115,
+		T = 116,
+		U = 117,
+		V = 118,
+		W = 119,
+		X = 120,
+		Y = 121,
+		Z = 122,
+		Delete = 127,
+		UpArrow = 273,
+		DownArrow = 274,
+		RightArrow = 275,
+		LeftArrow = 276,
+		F1 = 282,
+		F2 = 283,
+		F3 = 284,
+		F4 = 285,
+		F5 = 286,
+		F6 = 287,
+		F7 = 288,
+		F8 = 289,
+		F9 = 290,
+		F10 = 291,
+		F11 = 292,
+		F12 = 293,
+		RightShift = 303,
+		LeftShift = 304,
+		RightControl = 305,
+		LeftControl = 306,
+		RightAlt = 307,
+		LeftAlt = 308,
+		Mouse0 = 323,
+		Mouse1 = 324,
+		Mouse2 = 325
+	}
+
+	public enum TouchPhase
+	{
+		Began = 0,
+		Moved = 1,
+		Stationary = 2,
+		Ended = 3,
+		Canceled = 4
+	}
+
+	public struct Touch
+	{
+		public int fingerId { get; set; }
+		public Vector2 position { get; set; }
+		public Vector2 deltaPosition { get; set; }
+		public float deltaTime { get; set; }
+		public int tapCount { get; set; }
+		public TouchPhase phase { get; set; }
+	}
+
+	/// <summary>
+	/// Keys, buttons, axes, mouse and touches as the host set them. A Down or Up flag is true during the frame after
+	/// the host changed the state.
+	/// </summary>
+	public static class Input
+	{
+		/// <summary>Held keys, buttons ("button:Name") and mouse buttons ("mouse:0"), with the changes for the next frame and this one.</summary>
+		static readonly HashSet<string> held = new HashSet<string>();
+		static readonly HashSet<string> pendingDown = new HashSet<string>();
+		static readonly HashSet<string> pendingUp = new HashSet<string>();
+		static readonly HashSet<string> down = new HashSet<string>();
+		static readonly HashSet<string> up = new HashSet<string>();
+		static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
+		static Touch[] touchList = new Touch[0];
+
+		public static Vector3 mousePosition { get; set; }
+
+		// Host setters
+
+		public static void SetKey(KeyCode key, bool pressed)
+		{
+			Set(KeyName(key), pressed);
+		}
+
+		public static void SetButton(string buttonName, bool pressed)
+		{
+			Set("button:" + buttonName, pressed);
+		}
+
+		public static void SetMouseButton(int button, bool pressed)
+		{
+			Set("mouse:" + button, pressed);
+		}
+
+		public static void SetAxis(string axisName, float value)
+		{
+			axes[axisName] = value;
+		}
+
+		public static void SetTouches(params Touch[] touches)
+		{
+			touchList = touches ?? new Touch[0];
+		}
+
+		static void Set(string id, bool pressed)
+		{
+			if (pressed && held.Add(id))
+			{
+				pendingDown.Add(id);
+			}
+			else if (!pressed && held.Remove(id))
+			{
+				pendingUp.Add(id);
+			}
+		}
+
+		static string KeyName(KeyCode key)
+		{
+			if (key >= KeyCode.Mouse0 && key <= KeyCode.Mouse2)
+			{
+				return "mouse:" + (key - KeyCode.Mouse0);
+			}
+			return "key:" + key;
+		}
+
+		/// <summary>Unity's key names: "a", "1", "escape", "space", "up", "left ctrl", ...</summary>
+		static string KeyName(string name)
+		{
+			string n = name.ToLowerInvariant();
+			if (n.Length == 1 && n[0] >= 'a' && n[0] <= 'z')
+			{
+				return KeyName((KeyCode)n[0]);
+			}
+			if (n.Length == 1 && n[0] >= '0' && n[0] <= '9')
+			{
+				return KeyName(KeyCode.Alpha0 + (n[0] - '0'));
+			}
+			switch (n)
+			{
+				case "up": return KeyName(KeyCode.UpArrow);
+				case "down": return KeyName(KeyCode.DownArrow);
+				case "left": return KeyName(KeyCode.LeftArrow);
+				case "right": return KeyName(KeyCode.RightArrow);
+				case "enter": return KeyName(KeyCode.Return);
+				case "left ctrl": return KeyName(KeyCode.LeftControl);
+				case "right ctrl": return KeyName(KeyCode.RightControl);
+				case "left shift": return KeyName(KeyCode.LeftShift);
+				case "right shift": return KeyName(KeyCode.RightShift);
+				case "left alt": return KeyName(KeyCode.LeftAlt);
+				case "right alt": return KeyName(KeyCode.RightAlt);
+			}
+			KeyCode key;
+			if (Enum.TryParse(n.Replace(" ", ""), true, out key))
+			{
+				return KeyName(key);
+			}
+			throw new ArgumentException("Input Key named: " + name + " is unknown");
+		}
+
+		// Frame bookkeeping (Host)
+
+		internal static void BeginFrame()
+		{
+			down.UnionWith(pendingDown);
+			up.UnionWith(pendingUp);
+			pendingDown.Clear();
+			pendingUp.Clear();
+		}
+
+		internal static void EndFrame()
+		{
+			down.Clear();
+			up.Clear();
+		}
+
+		internal static void Reset()
+		{
+			held.Clear();
+			pendingDown.Clear();
+			pendingUp.Clear();
+			down.Clear();
+			up.Clear();
+			axes.Clear();
+			touchList = new Touch[0];
+			mousePosition = Vector3.zero;
+		}
+
+		// Queries
+
+		public static bool GetKey(KeyCode key)
+		{
+			return held.Contains(KeyName(key));
+		}
+
+		public static bool GetKeyDown(KeyCode key)
+		{
+			return down.Contains(KeyName(key));
+		}
+
+		public static bool GetKeyUp(KeyCode key)
+		{
+			return up.Contains(KeyName(key));
+		}
+
+		public static bool GetKey(string name)
+		{
+			return held.Contains(KeyName(name));
+		}
+
+		public static bool GetKeyDown(string name)
+		{
+			return down.Contains(KeyName(name));
+		}
+
+		public static bool GetKeyUp(string name)
+		{
+			return up.Contains(KeyName(name));
+		}
+
+		public static bool GetButton(string buttonName)
+		{
+			return held.Contains("button:" + buttonName);
+		}
+
+		public static bool GetButtonDown(string buttonName)
+		{
+			return down.Contains("button:" + buttonName);
+		}
+
+		public static bool GetButtonUp(string buttonName)
+		{
+			return up.Contains("button:" + buttonName);
+		}
+
+		/// <summary>The value the host set, 0 for an axis it never set.</summary>
+		public static float GetAxis(string axisName)
+		{
+			float value;
+			return axes.TryGetValue(axisName, out value) ? value : 0f;
+		}
+
+		public static float GetAxisRaw(string axisName)
+		{
+			return GetAxis(axisName);
+		}
+
+		public static bool GetMouseButton(int button)
+		{
+			return held.Contains("mouse:" + button);
+		}
+
+		public static bool GetMouseButtonDown(int button)
+		{
+			return down.Contains("mouse:" + button);
+		}
+
+		public static bool GetMouseButtonUp(int button)
+		{
+			return up.Contains("mouse:" + button);
+		}
+
+		public static int touchCount
+		{
+			get { return touchList.Length; }
+		}
+
+		public static Touch GetTouch(int index)
+		{
+			return touchList[index];
+		}
+
+		public static Touch[] touches
+		{
+			get { return (Touch[])touchList.Clone(); }
+		}
+	}
+}

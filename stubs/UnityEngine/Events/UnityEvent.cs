@@ -1,0 +1,170 @@
+// Stand-in for the Unity engine: UnityEvent and UnityAction.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+	public delegate void UnityAction();
+	public delegate void UnityAction<T0>(T0 arg0);
+	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+	public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
+	public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
+
+	/// <summary>
+	/// Holds runtime listeners only. They are not serialized, so a copied object starts with none.
+	/// </summary>
+	[Serializable]
+	public abstract class UnityEventBase
+	{
+		[NonSerialized]
+		private List<Delegate> listeners;
+
+		private List<Delegate> Listeners
+		{
+			get
+			{
+				if (listeners == null)
+				{
+					listeners = new List<Delegate>();
+				}
+				return listeners;
+			}
+		}
+
+		protected void AddDelegate(Delegate call)
+		{
+			Listeners.Add(call);
+		}
+
+		/// <summary>
+		/// Removes every registration of an equal delegate (same method and target), as Unity does.
+		/// </summary>
+		protected void RemoveDelegate(Delegate call)
+		{
+			Listeners.RemoveAll(d => d.Equals(call));
+		}
+
+		/// <summary>
+		/// A snapshot, so that listeners may add or remove listeners while the event runs.
+		/// </summary>
+		protected Delegate[] GetDelegates()
+		{
+			return Listeners.ToArray();
+		}
+
+		public void RemoveAllListeners()
+		{
+			Listeners.Clear();
+		}
+	}
+
+	[Serializable]
+	public class UnityEvent : UnityEventBase
+	{
+		public void AddListener(UnityAction call)
+		{
+			AddDelegate(call);
+		}
+
+		public void RemoveListener(UnityAction call)
+		{
+			RemoveDelegate(call);
+		}
+
+		public void Invoke()
+		{
+			foreach (Delegate call in GetDelegates())
+			{
+				((UnityAction)call)();
+			}
+		}
+	}
+
+	[Serializable]
+	public class UnityEvent<T0> : UnityEventBase
+	{
+		public void AddListener(UnityAction<T0> call)
+		{
+			AddDelegate(call);
+		}
+
+		public void RemoveListener(UnityAction<T0> call)
+		{
+			RemoveDelegate(call);
+		}
+
+		public void Invoke(T0 arg0)
+		{
+			foreach (Delegate call in GetDelegates())
+			{
+				((UnityAction<T0>)call)(arg0);
+			}
+		}
+	}
+
+	[Serializable]
+	public class UnityEvent<T0, T1> : UnityEventBase
+	{
+		public void AddListener(UnityAction<T0, T1> call)
+		{
+			AddDelegate(call);
+		}
+
+		public void RemoveListener(UnityAction<T0, T1> call)
+		{
+			RemoveDelegate(call);
+		}
+
+		public void Invoke(T0 arg0, T1 arg1)
+		{
+			foreach (Delegate call in GetDelegates())
+			{
+				((UnityAction<T0, T1>)call)(arg0, arg1);
+			}
+		}
+	}
+
+	[Serializable]
+	public class UnityEvent<T0, T1, T2> : UnityEventBase
+	{
+		public void AddListener(UnityAction<T0, T1, T2> call)
+		{
+			AddDelegate(call);
+		}
+
+		public void RemoveListener(UnityAction<T0, T1, T2> call)
+		{
+			RemoveDelegate(call);
+		}
+
+		public void Invoke(T0 arg0, T1 arg1, T2 arg2)
+		{
+			foreach (Delegate call in GetDelegates())
+			{
+				((UnityAction<T0, T1, T2>)call)(arg0, arg1, arg2);
+			}
+		}
+	}
+
+	[Serializable]
+	public class UnityEvent<T0, T1, T2, T3> : UnityEventBase
+	{
+		public void AddListener(UnityAction<T0, T1, T2, T3> call)
+		{
+			AddDelegate(call);
+		}
+
+		public void RemoveListener(UnityAction<T0, T1, T2, T3> call)
+		{
+			RemoveDelegate(call);
+		}
+
+		public void Invoke(T0 arg0, T1 arg1, T2 arg2, T3 arg3)
+		{
+			foreach (Delegate call in GetDelegates())
+			{
+				((UnityAction<T0, T1, T2, T3>)call)(arg0, arg1, arg2, arg3);
+			}
+		}
+	}
+}

@@ -1,0 +1,301 @@
+// Stand-in for the Unity engine: colliders with their world-space shapes for the physics queries.
+namespace UnityEngine
+{
+	/// <summary>
+	/// Base of the colliders. A ray that starts inside a shape does not hit it, as in Unity.
+	/// </summary>
+	public class Collider : Component
+	{
+		public bool enabled = true;
+		public bool isTrigger;
+
+		/// <summary>World-space axis-aligned bounds of the shape.</summary>
+		public virtual Bounds bounds
+		{
+			get { return new Bounds(transform.position, Vector3.zero); }
+		}
+
+		/// <summary>The rigidbody on this object or its nearest parent with one.</summary>
+		public Rigidbody attachedRigidbody
+		{
+			get
+			{
+				for (Transform t = transform; t != null; t = t.parent)
+				{
+					Rigidbody body = t.GetComponent<Rigidbody>();
+					if (body != null)
+					{
+						return body;
+					}
+				}
+				return null;
+			}
+		}
+
+		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+		{
+			hitInfo = new RaycastHit();
+			Vector3 direction = ray.direction.normalized;
+			float distance;
+			Vector3 normal;
+			if (!IntersectRay(ray.origin, direction, out distance, out normal) || distance > maxDistance)
+			{
+				return false;
+			}
+			hitInfo.point = ray.origin + direction * distance;
+			hitInfo.normal = normal;
+			hitInfo.distance = distance;
+			hitInfo.collider = this;
+			return true;
+		}
+
+		/// <summary>Entry distance along a normalized world ray, and the surface normal there.</summary>
+		internal virtual bool IntersectRay(Vector3 origin, Vector3 direction, out float distance, out Vector3 normal)
+		{
+			distance = 0f;
+			normal = Vector3.zero;
+			return false;
+		}
+
+		internal virtual bool OverlapsSphere(Vector3 center, float radius)
+		{
+			return PhysicsShapes.DistanceToBounds(bounds, center) <= radius;
+		}
+
+		/// <summary>Size of the shape along the object's axes, in world units (for the inertia).</summary>
+		internal virtual Vector3 GetScaledSize()
+		{
+			return Vector3.one;
+		}
+
+		internal Vector3 AbsoluteScale()
+		{
+			Vector3 s = transform.lossyScale;
+			return new Vector3(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z));
+		}
+	}
+
+	public class BoxCollider : Collider
+	{
+		public Vector3 center;
+		public Vector3 size = Vector3.one;
+
+		public override Bounds bounds
+		{
+			get { return PhysicsShapes.TransformedBounds(transform, center - size * 0.5f, center + size * 0.5f); }
+		}
+
+		internal override bool IntersectRay(Vector3 origin, Vector3 direction, out float distance, out Vector3 normal)
+		{
+			Vector3 localNormal;
+			bool hit = PhysicsShapes.IntersectLocalBox(transform, center - size * 0.5f, center + size * 0.5f, origin, direction, out distance, out localNormal);
+			normal = hit ? transform.TransformDirection(localNormal).normalized : Vector3.zero;
+			return hit;
+		}
+
+		internal override bool OverlapsSphere(Vector3 sphereCenter, float radius)
+		{
+			Vector3 local = transform.InverseTransformPoint(sphereCenter);
+			Vector3 min = center - size * 0.5f;
+			Vector3 max = center + size * 0.5f;
+			Vector3 clamped = new Vector3(Mathf.Clamp(local.x, min.x, max.x), Mathf.Clamp(local.y, min.y, max.y), Mathf.Clamp(local.z, min.z, max.z));
+			return (transform.TransformPoint(clamped) - sphereCenter).sqrMagnitude <= radius * radius;
+		}
+
+		internal override Vector3 GetScaledSize()
+		{
+			return Vector3.Scale(size, AbsoluteScale());
+		}
+	}
+
+	public class SphereCollider : Collider
+	{
+		public Vector3 center;
+		public float radius = 0.5f;
+
+		internal Vector3 WorldCenter
+		{
+			get { return transform.TransformPoint(center); }
+		}
+
+		/// <summary>Radius scaled by the largest absolute scale axis, as in Unity.</summary>
+		internal float WorldRadius
+		{
+			get
+			{
+				Vector3 s = AbsoluteScale();
+				return radius * Mathf.Max(s.x, Mathf.Max(s.y, s.z));
+			}
+		}
+
+		public override Bounds bounds
+		{
+			get { return new Bounds(WorldCenter, Vector3.one * (2f * WorldRadius)); }
+		}
+
+		internal override bool IntersectRay(Vector3 origin, Vector3 direction, out float distance, out Vector3 normal)
+		{
+			return PhysicsShapes.IntersectSphere(WorldCenter, WorldRadius, origin, direction, out distance, out normal);
+		}
+
+		internal override bool OverlapsSphere(Vector3 sphereCenter, float sphereRadius)
+		{
+			float reach = WorldRadius + sphereRadius;
+			return (WorldCenter - sphereCenter).sqrMagnitude <= reach * reach;
+		}
+
+		internal override Vector3 GetScaledSize()
+		{
+			return Vector3.one * (2f * WorldRadius);
+		}
+	}
+
+	public class CapsuleCollider : Collider
+	{
+		public Vector3 center;
+		public float radius = 0.5f;
+		public float height = 2f;
+		/// <summary>Axis of the capsule: 0 = x, 1 = y, 2 = z.</summary>
+		public int direction = 1;
+
+		/// <summary>World end points of the inner segment and the world radius.</summary>
+		internal void GetWorldSegment(out Vector3 start, out Vector3 end, out float worldRadius)
+		{
+			Vector3 s = AbsoluteScale();
+			Vector3 localAxis = direction == 0 ? Vector3.right : direction == 2 ? Vector3.forward : Vector3.up;
+			float axisScale = s[direction];
+			float radiusScale = Mathf.Max(s[(direction + 1) % 3], s[(direction + 2) % 3]);
+			worldRadius = radius * radiusScale;
+			float half = Mathf.Max(height * axisScale * 0.5f - worldRadius, 0f);
+			Vector3 c = transform.TransformPoint(center);
+			Vector3 axis = transform.TransformDirection(localAxis).normalized;
+			start = c - axis * half;
+			end = c + axis * half;
+		}
+
+		public override Bounds bounds
+		{
+			get
+			{
+				Vector3 start, end;
+				float r;
+				GetWorldSegment(out start, out end, out r);
+				Vector3 extent = Vector3.one * r;
+				return PhysicsShapes.FromMinMax(Vector3.Min(start, end) - extent, Vector3.Max(start, end) + extent);
+			}
+		}
+
+		internal override bool IntersectRay(Vector3 origin, Vector3 rayDirection, out float distance, out Vector3 normal)
+		{
+			Vector3 start, end;
+			float r;
+			GetWorldSegment(out start, out end, out r);
+			return PhysicsShapes.IntersectCapsule(start, end, r, origin, rayDirection, out distance, out normal);
+		}
+
+		internal override bool OverlapsSphere(Vector3 sphereCenter, float sphereRadius)
+		{
+			Vector3 start, end;
+			float r;
+			GetWorldSegment(out start, out end, out r);
+			Vector3 closest = PhysicsShapes.ClosestPointOnSegment(start, end, sphereCenter);
+			float reach = r + sphereRadius;
+			return (closest - sphereCenter).sqrMagnitude <= reach * reach;
+		}
+
+		internal override Vector3 GetScaledSize()
+		{
+			Vector3 s = AbsoluteScale();
+			Vector3 size = Vector3.one * (2f * radius);
+			size[direction] = Mathf.Max(height, 2f * radius);
+			return Vector3.Scale(size, s);
+		}
+	}
+
+	/// <summary>
+	/// Rays test the mesh's front faces; overlaps use its world bounds. Without a sharedMesh the
+	/// object's MeshFilter mesh is used.
+	/// </summary>
+	public class MeshCollider : Collider
+	{
+		public Mesh sharedMesh;
+		public bool convex;
+
+		Mesh ActiveMesh
+		{
+			get
+			{
+				if (sharedMesh != null)
+				{
+					return sharedMesh;
+				}
+				MeshFilter filter = GetComponent<MeshFilter>();
+				return filter != null ? filter.sharedMesh : null;
+			}
+		}
+
+		public override Bounds bounds
+		{
+			get
+			{
+				Mesh mesh = ActiveMesh;
+				if (mesh == null)
+				{
+					return new Bounds(transform.position, Vector3.zero);
+				}
+				Bounds local = mesh.bounds;
+				return PhysicsShapes.TransformedBounds(transform, local.min, local.max);
+			}
+		}
+
+		internal override bool IntersectRay(Vector3 origin, Vector3 direction, out float distance, out Vector3 normal)
+		{
+			distance = float.PositiveInfinity;
+			normal = Vector3.zero;
+			Mesh mesh = ActiveMesh;
+			if (mesh == null)
+			{
+				return false;
+			}
+			Vector3[] vertices = mesh.vertices;
+			int[] triangles = mesh.triangles;
+			for (int i = 0; i + 2 < triangles.Length; i += 3)
+			{
+				Vector3 a = transform.TransformPoint(vertices[triangles[i]]);
+				Vector3 b = transform.TransformPoint(vertices[triangles[i + 1]]);
+				Vector3 c = transform.TransformPoint(vertices[triangles[i + 2]]);
+				float t;
+				Vector3 n;
+				if (PhysicsShapes.IntersectTriangle(a, b, c, origin, direction, out t, out n) && t < distance)
+				{
+					distance = t;
+					normal = n;
+				}
+			}
+			return distance < float.PositiveInfinity;
+		}
+
+		internal override Vector3 GetScaledSize()
+		{
+			Mesh mesh = ActiveMesh;
+			return mesh != null ? Vector3.Scale(mesh.bounds.size, AbsoluteScale()) : Vector3.one;
+		}
+	}
+
+	/// <summary>Holds its settings; queries do not hit wheel colliders.</summary>
+	public class WheelCollider : Collider
+	{
+		public Vector3 center;
+		public float radius = 0.5f;
+
+		public override Bounds bounds
+		{
+			get { return new Bounds(transform.TransformPoint(center), Vector3.one * (2f * radius)); }
+		}
+
+		internal override bool OverlapsSphere(Vector3 sphereCenter, float sphereRadius)
+		{
+			return false;
+		}
+	}
+}

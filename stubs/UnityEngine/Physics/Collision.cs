@@ -1,0 +1,80 @@
+// Stand-in for the Unity engine: query hits and collision reports (the host fills the reports).
+namespace UnityEngine
+{
+	public struct RaycastHit
+	{
+		public Vector3 point;
+		public Vector3 normal;
+		public float distance;
+		public Collider collider;
+
+		public Rigidbody rigidbody
+		{
+			get { return collider != null ? collider.attachedRigidbody : null; }
+		}
+
+		/// <summary>The rigidbody's transform if there is one, else the collider's.</summary>
+		public Transform transform
+		{
+			get
+			{
+				Rigidbody body = rigidbody;
+				return body != null ? body.transform : collider != null ? collider.transform : null;
+			}
+		}
+	}
+
+	public struct ContactPoint
+	{
+		public ContactPoint(Vector3 point, Vector3 normal, Collider thisCollider, Collider otherCollider)
+		{
+			this.point = point;
+			this.normal = normal;
+			this.thisCollider = thisCollider;
+			this.otherCollider = otherCollider;
+		}
+
+		public Vector3 point;
+		public Vector3 normal;
+		public Collider thisCollider;
+		public Collider otherCollider;
+	}
+
+	/// <summary>
+	/// What a collision message carries. The host sets collider, relativeVelocity and contacts;
+	/// rigidbody, gameObject and transform follow from the collider unless set.
+	/// </summary>
+	public class Collision
+	{
+		Rigidbody _rigidbody;
+
+		public Collider collider;
+		public Vector3 relativeVelocity;
+		public Vector3 impulse;
+		public ContactPoint[] contacts = new ContactPoint[0];
+
+		public Rigidbody rigidbody
+		{
+			get { return _rigidbody != null ? _rigidbody : collider != null ? collider.attachedRigidbody : null; }
+			set { _rigidbody = value; }
+		}
+
+		public Transform transform
+		{
+			get
+			{
+				Rigidbody body = rigidbody;
+				return body != null ? body.transform : collider != null ? collider.transform : null;
+			}
+		}
+
+		public GameObject gameObject
+		{
+			get
+			{
+				Transform t = transform;
+				return t != null ? t.gameObject : null;
+			}
+		}
+	}
+}
