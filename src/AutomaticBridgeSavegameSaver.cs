@@ -3,8 +3,7 @@ using TordeRel;
 
 /// <summary>
 /// Keeps one autosaved bridge per level: written when the player leaves the level, loaded when the
-/// level starts again. A level loaded to watch a replay neither writes nor loads it, and a tutorial
-/// that already loaded its default bridge keeps that one.
+/// level starts again. A level loaded to watch a replay neither writes nor loads it.
 /// </summary>
 public class AutomaticBridgeSavegameSaver : InitializationBehaviour
 {
@@ -12,7 +11,6 @@ public class AutomaticBridgeSavegameSaver : InitializationBehaviour
 	private BridgeSavegameStorage bridgeSavegameStorage;
 	private Levels levels;
 	private LevelLoader levelLoader;
-	private Tutorial tutorial;
 
 	protected override IEnumerable AwakeEx()
 	{
@@ -21,8 +19,7 @@ public class AutomaticBridgeSavegameSaver : InitializationBehaviour
 			GetService(out bridgeController),
 			GetService(out bridgeSavegameStorage),
 			GetService(out levels),
-			GetService(out levelLoader),
-			TryGetService(out tutorial)
+			GetService(out levelLoader)
 		);
 
 		LoadAutosave();
@@ -47,7 +44,7 @@ public class AutomaticBridgeSavegameSaver : InitializationBehaviour
 	private void LoadAutosave()
 	{
 		BridgeSavegame autosave = levels.selectedLevel.autosaveBridgeSavegame;
-		if (autosave == null || levelLoader.levelLoadIntention != null || (tutorial != null && tutorial.loadedBridgeSavegame))
+		if (autosave == null || levelLoader.levelLoadIntention != null)
 		{
 			return;
 		}

@@ -265,10 +265,10 @@ namespace TordeRel
         /// </summary>
         public CoroutineEx StartCoroutine(IEnumerable routine)
         {
-            var coroutine = new CoroutineEx();
+            var coroutine = new CoroutineEx(this);
             coroutines.RemoveAll(c => c.isFinished);
             coroutines.Add(coroutine);
-            base.StartCoroutine(coroutine.Run(Flatten(routine)));
+            coroutine.Start(Flatten(routine));
             return coroutine;
         }
 

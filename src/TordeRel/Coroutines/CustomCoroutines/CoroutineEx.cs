@@ -1,4 +1,5 @@
 using System.Collections;
+using UnityEngine;
 
 namespace TordeRel.Coroutines.CustomCoroutines
 {
@@ -8,22 +9,47 @@ namespace TordeRel.Coroutines.CustomCoroutines
     /// </summary>
     public class CoroutineEx
     {
+        private readonly MonoBehaviour owner;
+        private Coroutine coroutine;
+
         public bool isFinished { get; private set; }
 
-        internal CoroutineEx()
+        internal CoroutineEx(MonoBehaviour owner)
         {
+            this.owner = owner;
         }
 
         public void Stop()
         {
+            if (isFinished)
+            {
+                return;
+            }
+
             isFinished = true;
+            if (coroutine != null && owner != null)
+            {
+                owner.StopCoroutine(coroutine);
+            }
         }
 
         /// <summary>
-        /// The Unity coroutine: passes on what the flattened routine yields, and waits for a
-        /// yielded CoroutineEx to finish.
+        /// Runs the flattened routine on the owner's Unity coroutine.
         /// </summary>
-        internal IEnumerator Run(IEnumerator routine)
+        internal void Start(IEnumerator routine)
+        {
+            var started = owner.StartCoroutine(Run(routine));
+            // The first step has run already and may have finished or stopped the routine.
+            if (!isFinished)
+            {
+                coroutine = started;
+            }
+        }
+
+        /// <summary>
+        /// Passes on what the routine yields; a yielded CoroutineEx is waited for.
+        /// </summary>
+        private IEnumerator Run(IEnumerator routine)
         {
             try
             {
@@ -35,16 +61,13 @@ namespace TordeRel.Coroutines.CustomCoroutines
                     }
 
                     var inner = routine.Current as CoroutineEx;
-                    if (inner != null)
-                    {
-                        while (!inner.isFinished && !isFinished)
-                        {
-                            yield return null;
-                        }
-                    }
-                    else
+                    if (inner == null)
                     {
                         yield return routine.Current;
+                    }
+                    else if (!inner.isFinished)
+                    {
+                        yield return inner.coroutine;
                     }
                 }
             }

@@ -1,0 +1,51 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+
+/// <summary>
+/// The host's part at start: loads the data files that ship with the game into text assets, registers a
+/// builder for each scene and builds the boot scene, whose first frame loads the main menu.
+/// </summary>
+public static class Boot
+{
+	public const string MainMenuScene = "MainMenu";
+
+	private static readonly Dictionary<string, TextAsset> dataFiles = new Dictionary<string, TextAsset>();
+
+	public static void Start()
+	{
+		LoadDataFiles();
+		Host.RegisterScene(MainMenuScene, Scenes.MainMenu);
+		foreach (string scene in LevelScenes())
+		{
+			Host.RegisterScene(scene, () => Scenes.Level(scene));
+		}
+		Scenes.GameRoot();
+		Application.LoadLevel(MainMenuScene);
+	}
+
+	/// <summary>A data file by its name without extension, such as "Levels".</summary>
+	public static TextAsset Data(string name)
+	{
+		return dataFiles[name];
+	}
+
+	private static void LoadDataFiles()
+	{
+		foreach (string path in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Data")))
+		{
+			var asset = new TextAsset(File.ReadAllBytes(path));
+			asset.name = Path.GetFileNameWithoutExtension(path);
+			dataFiles[asset.name] = asset;
+		}
+	}
+
+	/// <summary>The scene names of the level sheet, read with the game's own sheet reader.</summary>
+	private static List<string> LevelScenes()
+	{
+		var scenes = new List<string>();
+		Configuration.ReadLines(Data("Levels"), csv => scenes.Add(new LevelConfiguration(csv).scene));
+		return scenes;
+	}
+}

@@ -1,0 +1,19 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// The start: boots the game as the engine would and runs its frames, printing the log.
+/// </summary>
+public static class Program
+{
+	public static int Main(string[] args)
+	{
+		int frames = args.Length > 0 ? int.Parse(args[0]) : 600;
+		Console.WriteLine("Persistent data: " + Application.persistentDataPath);
+		Boot.Start();
+		Host.RunFrames(frames);
+		Host.Quit();
+		Console.WriteLine("Ran " + Time.frameCount + " frames in scene " + Application.loadedLevelName + ".");
+		return 0;
+	}
+}

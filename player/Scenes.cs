@@ -1,0 +1,162 @@
+using System;
+using TordeRel;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Text = UnityEngine.UI.Text;
+
+/// <summary>
+/// Builds the scenes' objects with the game's real classes, as the engine would load them from the scene
+/// files (which do not exist here): the persistent GameRoot, the main menu and the level scenes.
+/// </summary>
+public static class Scenes
+{
+	/// <summary>The persistent GameRoot of the boot scene, kept across scene loads.</summary>
+	public static GameObject GameRoot()
+	{
+		GameObject root = Make.Object("GameRoot", null,
+			typeof(HierarchyServicesProvider), typeof(Configuration), typeof(Localizer), typeof(Profile),
+			typeof(ProfileSerializer), typeof(ProfileStorage), typeof(AutomaticProfileSaver), typeof(Levels),
+			typeof(MainMenuContext), typeof(LevelLoader), typeof(NextLevelRequest), typeof(BridgeSavegameStorage),
+			typeof(ReplaySavegameStorage), typeof(BridgeConstructorApplication), typeof(StuntsTracker),
+			typeof(CheatingObserver), typeof(Cheat));
+		var configuration = root.GetComponent<Configuration>();
+		Make.Set(configuration, "levelPackageConfigurationsFile", Boot.Data("LevelPackages"));
+		Make.Set(configuration, "levelConfigurationsFile", Boot.Data("Levels"));
+		Make.Set(configuration, "vehicleConfigurationsFile", Boot.Data("Vehicles"));
+		Make.Set(configuration, "tutorialStepConfigurationsFile", Boot.Data("TutorialSteps"));
+		Make.Set(configuration, "coinPackageConfigurationsFile", Boot.Data("CoinPackages"));
+		Make.Set(configuration, "nonConsumableConfigurationsFile", Boot.Data("NonConsumables"));
+		Make.Set(root.GetComponent<Localizer>(), "localizationFile", Boot.Data("Localization"));
+		UnityEngine.Object.DontDestroyOnLoad(root);
+		root.SetActive(true);
+		return root;
+	}
+
+	/// <summary>The main menu: the package carousel, the level carousel of the selected package and its details.</summary>
+	public static void MainMenu()
+	{
+		GameObject root = Make.Object("GameRoot", null, typeof(HierarchyServicesProvider), typeof(LayerManager),
+			typeof(SetMainMenuContextOnReturnFromLevel), typeof(NextLevelSetter));
+		Make.Layers(root.GetComponent<LayerManager>(), "Screens", "Title", "Windows", "");
+
+		Transform gui = Canvas("MainMenuGUI");
+		Text(gui, "Coins", typeof(CoinsText));
+		Text(gui, "UnlockItems", typeof(TotalUnlockItemsText));
+
+		Transform packages = Screen(gui, "LevelPackageSelection");
+		GameObject packageEntry = Make.Prefab("LevelPackageEntry", entry =>
+		{
+			Text(entry.transform, "Name", typeof(LevelPackageNameText));
+			Text(entry.transform, "UnlockItems", typeof(LevelPackageUnlockItemsText));
+			GameObject cost = Text(entry.transform, "Cost", typeof(LevelPackageCostTokenText));
+			Make.Set(cost.GetComponent<LevelPackageCostTokenText>(), "key", "LC_LevelPackage_Cost");
+			Make.Set(cost.GetComponent<LevelPackageCostTokenText>(), "token", "{cost}");
+			Shown(entry.transform, "Unlocked", typeof(IsLevelPackageUnlockedVisibility));
+			Make.Object("Buy", entry.transform, typeof(UnityEngine.UI.Button), typeof(BuyLevelPackageButton));
+			Make.Object("Unlock", entry.transform, typeof(UnityEngine.UI.Button), typeof(UnlockLevelPackageButton));
+		}, typeof(LevelPackageRootBinding), typeof(UnityEngine.UI.Button), typeof(SelectLevelPackageButton));
+		Carousel(packages, "Packages", typeof(LevelPackageBrowser), "levelPackageEntryPrefab", packageEntry);
+
+		Transform levels = Screen(gui, "LevelSelection");
+		GameObject levelEntry = Make.Prefab("LevelEntry", entry =>
+		{
+			Text(entry.transform, "Index", typeof(LevelIndexText));
+			Text(entry.transform, "Name", typeof(LevelNameText));
+			Text(entry.transform, "Score", typeof(LevelScoreText));
+			Shown(entry.transform, "Unlocked", typeof(IsLevelUnlockedVisibility));
+			Shown(entry.transform, "Passed", typeof(IsLevelPassedVisibility));
+			Shown(entry.transform, "Selected", typeof(IsLevelSelectedVisibility));
+		}, typeof(LevelRootBinding), typeof(UnityEngine.UI.Button), typeof(SelectLevelButton));
+		GameObject browser = Carousel(levels, "Levels", typeof(LevelBrowser), "levelEntryPrefab", levelEntry);
+		Make.Set(browser.GetComponent<LevelBrowser>(), "startPaddingEntryPrefab", Make.Prefab("Padding", null));
+
+		Transform details = Make.Object("Details", levels, typeof(SelectedLevelBinding)).transform;
+		Text(details, "Name", typeof(LevelNameText));
+		Text(details, "Index", typeof(LevelIndexText));
+		Text(details, "HighScore", typeof(SelectedLevelHighScoreText));
+		Text(details, "Vehicle", typeof(SelectedLevelVehicleText));
+		Text(details, "Budget", typeof(LevelBudgetLabel));
+		Make.Object("Start", details, typeof(UnityEngine.UI.Button), typeof(StartLevelButton));
+		Make.Object("Back", levels, typeof(UnityEngine.UI.Button), typeof(LayerButton), typeof(BackButton));
+		Make.Set(levels.Find("Back").GetComponent<LayerButton>(), "layer", "Screens");
+		Make.Set(levels.Find("Back").GetComponent<LayerButton>(), "state", "LevelPackageSelection");
+
+		root.SetActive(true);
+		gui.gameObject.SetActive(true);
+	}
+
+	/// <summary>A level scene: the state machine with build, drive and finish screens.</summary>
+	public static void Level(string scene)
+	{
+		GameObject root = Make.Object("GameRoot", null, typeof(HierarchyServicesProvider), typeof(LayerManager),
+			typeof(LevelStateMachine), typeof(LevelController), typeof(BridgeController), typeof(AutomaticBridgeSavegameSaver));
+		Make.Layers(root.GetComponent<LayerManager>(), "Screens", "Hud", "Windows", "");
+
+		Transform gui = Canvas("LevelGUI");
+		Transform hud = Screen(gui, "Hud");
+		StateButton(hud, "Build", LevelState.Build);
+		StateButton(hud, "Drive", LevelState.Drive);
+		Make.Set(Shown(hud, "BuildControls", typeof(LevelStateVisibility)), "levelStates", new[] { LevelState.Build });
+		Make.Set(Shown(hud, "DriveControls", typeof(LevelStateVisibility)), "levelStates", new[] { LevelState.Drive });
+		Make.Object("Exit", hud, typeof(UnityEngine.UI.Button), typeof(ExitLevelButton));
+
+		Transform finish = Screen(gui, "LevelFinishWindow");
+		finish.gameObject.AddComponent<OpenLevelFinishScreen>();
+		StateButton(finish, "Retry", LevelState.Build);
+		Make.Object("Next", finish, typeof(UnityEngine.UI.Button), typeof(NextLevelButton));
+		Make.Object("Exit", finish, typeof(UnityEngine.UI.Button), typeof(ExitLevelButton));
+
+		root.SetActive(true);
+		gui.gameObject.SetActive(true);
+	}
+
+	/// <summary>A GUI root named as the code looks it up, with its camera and a canvas drawn by that camera.</summary>
+	private static Transform Canvas(string name)
+	{
+		GameObject gui = Make.Object(name, null, typeof(Camera), typeof(Canvas), typeof(EventSystem));
+		var canvas = gui.GetComponent<Canvas>();
+		canvas.renderMode = RenderMode.ScreenSpaceCamera;
+		canvas.worldCamera = gui.GetComponent<Camera>();
+		return gui.transform;
+	}
+
+	/// <summary>A screen of the "Screens" layer, shown while the layer is in the state named like it.</summary>
+	private static Transform Screen(Transform parent, string name)
+	{
+		GameObject screen = Make.Object(name, parent, typeof(LayerVisibility));
+		Make.Set(screen.GetComponent<LayerVisibility>(), "layer", "Screens");
+		return Make.Object("Content", screen.transform).transform;
+	}
+
+	/// <summary>A scrolling list that a browser fills with one entry per element.</summary>
+	private static GameObject Carousel(Transform parent, string name, Type browserType, string prefabField, GameObject prefab)
+	{
+		GameObject list = Make.Object(name, parent, typeof(ScrollRect), typeof(VisibilityRectTweener2), typeof(SelectionFocus), browserType);
+		Transform content = Make.Object("Content", list.transform).transform;
+		list.GetComponent<ScrollRect>().content = (RectTransform)content;
+		Make.Set(list.GetComponent<SelectionFocus>(), "contentTransform", content);
+		Make.Set(list.GetComponent(browserType), "contentParent", content);
+		Make.Set(list.GetComponent(browserType), prefabField, prefab);
+		return list;
+	}
+
+	private static GameObject Text(Transform parent, string name, Type textType)
+	{
+		return Make.Object(name, parent, typeof(Text), textType);
+	}
+
+	/// <summary>An object whose visibility component shows or hides its one child.</summary>
+	private static Component Shown(Transform parent, string name, Type visibilityType)
+	{
+		GameObject shown = Make.Object(name, parent, visibilityType);
+		Make.Object("Shown", shown.transform);
+		return shown.GetComponent(visibilityType);
+	}
+
+	private static void StateButton(Transform parent, string name, LevelState state)
+	{
+		GameObject button = Make.Object(name, parent, typeof(UnityEngine.UI.Button), typeof(LevelStateButton));
+		Make.Set(button.GetComponent<LevelStateButton>(), "levelState", state);
+	}
+}

@@ -1,0 +1,117 @@
+// Stand-in for the third-party audio toolkit plug-in: the controller keeps which audio ids play; nothing is heard.
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The one audio controller of the scene, registered in Awake and cleared in OnDestroy. Play and
+/// PlayMusic start an AudioObject for any id (ids need no configuration); it plays until Stop of its
+/// id, or, for music, until the next PlayMusic. Without a controller Play returns null, IsPlaying
+/// false, and Stop does nothing.
+/// </summary>
+public class AudioController : MonoBehaviour
+{
+	private static AudioController instance;
+
+	/// <summary>Set by the host before Awake, as the inspector would.</summary>
+	public AudioCategory[] AudioCategories = new AudioCategory[0];
+
+	private readonly List<AudioObject> playing = new List<AudioObject>();
+	private AudioObject currentMusic;
+
+	public static AudioController Instance
+	{
+		get { return instance; }
+	}
+
+	public static bool DoesInstanceExist()
+	{
+		return instance != null;
+	}
+
+	private void Awake()
+	{
+		instance = this;
+	}
+
+	private void OnDestroy()
+	{
+		StopAll();
+		if (ReferenceEquals(instance, this))
+		{
+			instance = null;
+		}
+	}
+
+	public static AudioObject Play(string audioID)
+	{
+		return Play(audioID, null);
+	}
+
+	/// <summary>The parent is where the sound would be placed; here it is only kept.</summary>
+	public static AudioObject Play(string audioID, Transform parentObj)
+	{
+		if (!DoesInstanceExist())
+		{
+			return null;
+		}
+		AudioObject audioObject = new AudioObject(audioID, parentObj);
+		instance.playing.Add(audioObject);
+		return audioObject;
+	}
+
+	/// <summary>Stops the music that played before and starts this one.</summary>
+	public static AudioObject PlayMusic(string audioID)
+	{
+		if (!DoesInstanceExist())
+		{
+			return null;
+		}
+		if (instance.currentMusic != null)
+		{
+			instance.currentMusic.Stop();
+		}
+		instance.currentMusic = Play(audioID);
+		return instance.currentMusic;
+	}
+
+	/// <summary>Stops every playing object of the id.</summary>
+	public static bool Stop(string audioID)
+	{
+		if (!DoesInstanceExist())
+		{
+			return false;
+		}
+		bool found = false;
+		foreach (AudioObject audioObject in instance.playing.ToArray())
+		{
+			if (audioObject.audioID == audioID)
+			{
+				audioObject.Stop();
+				found = true;
+			}
+		}
+		return found;
+	}
+
+	public static bool IsPlaying(string audioID)
+	{
+		return DoesInstanceExist() && instance.playing.Exists(a => a.audioID == audioID);
+	}
+
+	private void StopAll()
+	{
+		foreach (AudioObject audioObject in playing.ToArray())
+		{
+			audioObject.Stop();
+		}
+	}
+
+	internal void Remove(AudioObject audioObject)
+	{
+		playing.Remove(audioObject);
+		if (currentMusic == audioObject)
+		{
+			currentMusic = null;
+		}
+	}
+}
