@@ -19,7 +19,8 @@ public static class Scenes
 			typeof(ProfileSerializer), typeof(ProfileStorage), typeof(AutomaticProfileSaver), typeof(Levels),
 			typeof(MainMenuContext), typeof(LevelLoader), typeof(NextLevelRequest), typeof(BridgeSavegameStorage),
 			typeof(ReplaySavegameStorage), typeof(BridgeConstructorApplication), typeof(StuntsTracker),
-			typeof(CheatingObserver), typeof(Cheat));
+			typeof(CheatingObserver), typeof(Cheat), typeof(AudioController), typeof(Options));
+		root.GetComponent<AudioController>().AudioCategories = new[] { new AudioCategory { Name = "Music" }, new AudioCategory { Name = "Default" } };
 		var configuration = root.GetComponent<Configuration>();
 		Make.Set(configuration, "levelPackageConfigurationsFile", Boot.Data("LevelPackages"));
 		Make.Set(configuration, "levelConfigurationsFile", Boot.Data("Levels"));
@@ -78,12 +79,34 @@ public static class Scenes
 		Text(details, "Vehicle", typeof(SelectedLevelVehicleText));
 		Text(details, "Budget", typeof(LevelBudgetLabel));
 		Make.Object("Start", details, typeof(UnityEngine.UI.Button), typeof(StartLevelButton));
-		Make.Object("Back", levels, typeof(UnityEngine.UI.Button), typeof(LayerButton), typeof(BackButton));
+		Make.Object("Back", levels, typeof(Image), typeof(UnityEngine.UI.Button), typeof(LayerButton), typeof(BackButton));
 		Make.Set(levels.Find("Back").GetComponent<LayerButton>(), "layer", "Screens");
 		Make.Set(levels.Find("Back").GetComponent<LayerButton>(), "state", "LevelPackageSelection");
 
+		Transform replays = Screen(gui, "ReplaySavegameBrowser");
+		GameObject replayLevels = Make.Object("Levels", replays, typeof(LevelsBinding), typeof(LevelsWithReplaySavegamesBinding),
+			typeof(LevelGridItemPrefabProvider), typeof(LevelGrid), typeof(LevelGridItems));
+		Make.Set(replayLevels.GetComponent<LevelGridItemPrefabProvider>(), "_prefab", Make.Prefab("LevelItem", item =>
+		{
+			Text(item.transform, "Name", typeof(LevelNameText));
+		}, typeof(LevelRootBinding)));
+
+		Transform options = Screen(gui, "Options");
+		GameObject music = Make.Object("MusicVolume", options, typeof(Slider), typeof(MusicVolumeSlider));
+		music.GetComponent<Slider>().onValueChanged.AddListener(value => music.GetComponent<MusicVolumeSlider>().OnSliderValueChanged());
+
+		InFrontOfCamera(gui);
 		root.SetActive(true);
 		gui.gameObject.SetActive(true);
+	}
+
+	/// <summary>The GUI's parts stand in front of its camera, so they can be seen and hit.</summary>
+	private static void InFrontOfCamera(Transform gui)
+	{
+		foreach (Transform part in gui)
+		{
+			part.localPosition = new Vector3(0f, 0f, 10f);
+		}
 	}
 
 	/// <summary>A level scene: the state machine with build, drive and finish screens.</summary>
@@ -107,6 +130,7 @@ public static class Scenes
 		Make.Object("Next", finish, typeof(UnityEngine.UI.Button), typeof(NextLevelButton));
 		Make.Object("Exit", finish, typeof(UnityEngine.UI.Button), typeof(ExitLevelButton));
 
+		InFrontOfCamera(gui);
 		root.SetActive(true);
 		gui.gameObject.SetActive(true);
 	}

@@ -65,7 +65,7 @@ namespace TordeRel
             // Unity ends the coroutines of a deactivated GameObject, so they count as finished.
             if (!gameObject.activeInHierarchy)
             {
-                StopCoroutinesEx();
+                SetCoroutinesStopped();
             }
 
             if (isEnabledEx)
@@ -80,7 +80,7 @@ namespace TordeRel
             isDestroyed = true;
             initialization = null;
             SetParked(false);
-            StopCoroutinesEx();
+            SetCoroutinesStopped();
 
             foreach (var subscription in subscriptions)
             {
@@ -274,15 +274,19 @@ namespace TordeRel
 
         public new void StopAllCoroutines()
         {
-            StopCoroutinesEx();
+            SetCoroutinesStopped();
             base.StopAllCoroutines();
         }
 
-        private void StopCoroutinesEx()
+        /// <summary>
+        /// Marks every CoroutineEx finished; Unity's own coroutines are stopped by the caller or the
+        /// engine.
+        /// </summary>
+        private void SetCoroutinesStopped()
         {
             foreach (var coroutine in coroutines)
             {
-                coroutine.Stop();
+                coroutine.SetStopped();
             }
             coroutines.Clear();
         }
@@ -452,11 +456,20 @@ namespace TordeRel
 
             isEnabledEx = true;
             OnEnableEx();
-            // OnEnableEx may have disabled this behaviour again.
-            if (isEnabledEx && !isDestroyed)
+            if (!isEnabledEx || isDestroyed)
             {
-                NotifyServiceChanged(null, true);
+                return;
             }
+
+            // Deactivated inside OnEnableEx before Unity sent OnEnable: Unity sends no OnDisable then.
+            if (!enabled || !gameObject.activeInHierarchy)
+            {
+                isEnabledEx = false;
+                OnDisableEx();
+                return;
+            }
+
+            NotifyServiceChanged(null, true);
         }
 
         private void NotifyServiceChanged(object dependency, bool all)

@@ -34,6 +34,14 @@ namespace TordeRel.Coroutines.CustomCoroutines
         }
 
         /// <summary>
+        /// Marks it finished when Unity has already ended its coroutine.
+        /// </summary>
+        internal void SetStopped()
+        {
+            isFinished = true;
+        }
+
+        /// <summary>
         /// Runs the flattened routine on the owner's Unity coroutine.
         /// </summary>
         internal void Start(IEnumerator routine)

@@ -1,0 +1,108 @@
+using System.Linq;
+using TordeRel;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class FrameworkTests
+{
+	[Fact]
+	public void LayerButtonSwitchesTheScreenThatLayerVisibilitiesShow()
+	{
+		Play.Start();
+		Play.Screen("LevelSelection");
+		Assert.NotNull(GameObject.Find("MainMenuGUI/LevelSelection/Content"));
+		Assert.Null(GameObject.Find("MainMenuGUI/LevelPackageSelection/Content"));
+
+		Play.Click("MainMenuGUI/LevelSelection/Content/Back");
+
+		Assert.True(Play.The<LayerManager>().IsSet("Screens", "LevelPackageSelection"));
+		Assert.Null(GameObject.Find("MainMenuGUI/LevelSelection/Content"));
+		Assert.NotNull(GameObject.Find("MainMenuGUI/LevelPackageSelection/Content"));
+	}
+
+	[Fact]
+	public void EscapeClicksTheTopmostBackButton()
+	{
+		Play.Start();
+		Play.Screen("LevelSelection");
+
+		Input.SetKey(KeyCode.Escape, true);
+		Host.RunFrames(2);
+
+		Assert.True(Play.The<LayerManager>().IsSet("Screens", "LevelPackageSelection"));
+	}
+
+	[Fact]
+	public void VisibilityBoundToAServiceFollowsItsChanges()
+	{
+		Play.Start();
+		Play.Screen("LevelSelection");
+		string levels = "MainMenuGUI/LevelSelection/Content/Levels/Content/";
+		Assert.True(Play.Shows(levels + "Level01/Selected"));
+		Assert.False(Play.Shows(levels + "Level02/Selected"));
+
+		Play.Click(levels + "Level02");
+
+		Assert.False(Play.Shows(levels + "Level01/Selected"));
+		Assert.True(Play.Shows(levels + "Level02/Selected"));
+		Assert.Equal("Level02", Play.The<Levels>().selectedLevel.configuration.id);
+	}
+
+	[Fact]
+	public void GridBuildsOneBoundItemPerElementAndRebuildsOnChange()
+	{
+		Play.Start();
+		Play.Screen("ReplaySavegameBrowser");
+		Transform grid = Play.At("MainMenuGUI/ReplaySavegameBrowser/Content/Levels").transform;
+		Assert.Equal(0, grid.childCount);
+
+		Levels levels = Play.The<Levels>();
+		levels.levels[1].CreateReplaySavegame("run", 100, ScoringResult.LevelSolved);
+		levels.levels[2].CreateReplaySavegame("run", 200, ScoringResult.LevelSolved);
+		Host.RunFrame();
+
+		Assert.Equal(2, grid.childCount);
+		Assert.Equal(new[] { levels.levels[1], levels.levels[2] }, grid.Cast<Transform>().Select(item => item.GetComponent<LevelRootBinding>().Data));
+		Assert.NotEqual("", grid.GetChild(0).Find("Name").GetComponent<Text>().text);
+	}
+
+	[Fact]
+	public void LocalizedTextShowsTheTableTextWithItsTokenReplaced()
+	{
+		Play.Start();
+		Play.Screen("LevelPackageSelection");
+
+		Assert.Equal("Unlock for 500 coins", Play.TextAt("MainMenuGUI/LevelPackageSelection/Content/Packages/Content/Campaign2/Cost"));
+		Assert.Equal("Pickup truck", Play.The<Localizer>().Text("LC_Vehicle_PickupTruck"));
+		Assert.Equal("LC_Missing", Play.The<Localizer>().Text("LC_Missing"));
+	}
+
+	[Fact]
+	public void PreferencesKeepTheirValueAcrossARestart()
+	{
+		string save = Play.Start();
+		Play.Screen("Options");
+		Play.At("MainMenuGUI/Options/Content/MusicVolume").GetComponent<Slider>().value = 0.7f;
+
+		Play.Restart(save);
+
+		Assert.Equal(0.7f, Play.The<Options>().musicVolume.value);
+		Assert.Equal(0.7f, Play.The<AudioController>().AudioCategories.First(c => c.Name == "Music").Volume);
+	}
+
+	[Fact]
+	public void CheatGuiInvokesAMarkedMember()
+	{
+		Play.Start();
+		Levels levels = Play.The<Levels>();
+		Assert.False(levels.levels[0].isPassed);
+
+		Cheat.Instance.isGuiVisible = true;
+		GUI.Click("PassNextLevel");
+		Host.RunFrame();
+
+		Assert.True(levels.levels[0].isPassed);
+		Assert.False(levels.levels[1].isPassed);
+	}
+}

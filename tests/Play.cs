@@ -1,0 +1,74 @@
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Runs the start as the program does, in a fresh engine, and acts as the player on its objects.
+/// </summary>
+public static class Play
+{
+	public static readonly List<string> log = new List<string>();
+
+	static Play()
+	{
+		Application.logMessageReceived += (message, stackTrace, type) => log.Add(type + ": " + message);
+	}
+
+	/// <summary>Starts the game with an empty persistent data folder and returns that folder.</summary>
+	public static string Start()
+	{
+		string save = Directory.CreateTempSubdirectory("game-").FullName;
+		Restart(save);
+		return save;
+	}
+
+	/// <summary>Starts the game again on the given persistent data folder, as a new run of the program.</summary>
+	public static void Restart(string save)
+	{
+		Host.Reset();
+		Application.persistentDataPath = save;
+		log.Clear();
+		Boot.Start();
+		Host.RunFrames(3);
+	}
+
+	public static T The<T>() where T : Object
+	{
+		return Object.FindObjectOfType<T>();
+	}
+
+	/// <summary>The active object at a path, such as "MainMenuGUI/LevelSelection".</summary>
+	public static GameObject At(string path)
+	{
+		GameObject found = GameObject.Find(path);
+		Assert.True(found != null, "no active object " + path);
+		return found;
+	}
+
+	/// <summary>Clicks the UI button at a path and lets the screen transitions finish.</summary>
+	public static void Click(string path)
+	{
+		At(path).GetComponent<UnityEngine.UI.Button>().OnPointerClick(new PointerEventData(EventSystem.current));
+		Host.RunSeconds(0.5f);
+	}
+
+	public static string TextAt(string path)
+	{
+		return At(path).GetComponent<UnityEngine.UI.Text>().text;
+	}
+
+	public static bool Shows(string path)
+	{
+		return GameObject.Find(path + "/Shown") != null;
+	}
+
+	public static void Screen(string state)
+	{
+		The<TordeRel.LayerManager>().Set("Screens", state);
+		Host.RunSeconds(0.5f);
+	}
+}
