@@ -54,8 +54,10 @@ public static class Scenes
 			Make.Set(cost.GetComponent<LevelPackageCostTokenText>(), "key", "LC_LevelPackage_Cost");
 			Make.Set(cost.GetComponent<LevelPackageCostTokenText>(), "token", "{cost}");
 			Shown(entry.transform, "Unlocked", typeof(IsLevelPackageUnlockedVisibility));
-			Make.Object("Buy", entry.transform, typeof(UnityEngine.UI.Button), typeof(BuyLevelPackageButton));
-			Make.Object("Unlock", entry.transform, typeof(UnityEngine.UI.Button), typeof(UnlockLevelPackageButton));
+			Transform buy = Make.Object("Buy", entry.transform, typeof(IsLevelPackageUnlockableWithCoinsVisibility)).transform;
+			Make.Object("Button", buy, typeof(UnityEngine.UI.Button), typeof(BuyLevelPackageButton));
+			Transform unlock = Make.Object("Unlock", entry.transform, typeof(IsLevelPackageUnlockableWithoutCoinsVisibility)).transform;
+			Make.Object("Button", unlock, typeof(UnityEngine.UI.Button), typeof(UnlockLevelPackageButton));
 		}, typeof(LevelPackageRootBinding), typeof(UnityEngine.UI.Button), typeof(SelectLevelPackageButton));
 		Carousel(packages, "Packages", typeof(LevelPackageBrowser), "levelPackageEntryPrefab", packageEntry);
 
@@ -125,7 +127,7 @@ public static class Scenes
 		Make.Object("Exit", hud, typeof(UnityEngine.UI.Button), typeof(ExitLevelButton));
 
 		Transform finish = Screen(gui, "LevelFinishWindow");
-		finish.gameObject.AddComponent<OpenLevelFinishScreen>();
+		finish.parent.gameObject.AddComponent<OpenLevelFinishScreen>();
 		StateButton(finish, "Retry", LevelState.Build);
 		Make.Object("Next", finish, typeof(UnityEngine.UI.Button), typeof(NextLevelButton));
 		Make.Object("Exit", finish, typeof(UnityEngine.UI.Button), typeof(ExitLevelButton));

@@ -1,0 +1,192 @@
+using System.Linq;
+using System.Text;
+using TordeRel;
+using UnityEngine;
+using Xunit;
+
+public class ModelTests
+{
+	const string packages = "MainMenuGUI/LevelPackageSelection/Content/Packages/Content/";
+	const string details = "MainMenuGUI/LevelSelection/Content/Details/";
+
+	[Fact]
+	public void StartLoadsTheSheetsAndNumbersLevelsAndPackages()
+	{
+		Play.Start();
+		Levels levels = Play.The<Levels>();
+
+		Assert.Equal(new[] { "Campaign1", "Campaign2" }, levels.levelPackages.Select(p => p.configuration.id));
+		Assert.Equal(levels.levels.Count, levels.levelPackages.Sum(p => p.levels.Count));
+		Assert.Equal(levels.levelPackages[1], levels.levelPackages[0].next);
+		Assert.Equal(levels.levels[1], levels.levels[0].next);
+		Assert.True(levels.levelPackages[0].levels[0].index < levels.levelPackages[0].levels[1].index);
+		Assert.Equal(new[] { BridgeLinkType.Wood, BridgeLinkType.Steel }, levels.levels[1].materials);
+		Assert.Equal("PremiumUpgrade", Play.The<Configuration>().nonConsumableConfigurations.Single().id);
+	}
+
+	[Fact]
+	public void SheetRowWithABadCellLogsAndTheRestLoads()
+	{
+		byte[] sheet = Encoding.UTF8.GetBytes("Id,Cost,Coins\nSmall,99,1000\nBroken,99,lots\nLarge,499,7000\n");
+		var rows = new System.Collections.Generic.List<CoinPackageConfiguration>();
+		Play.log.Clear();
+
+		Configuration.ReadLines(sheet, csv => rows.Add(new CoinPackageConfiguration(csv)));
+
+		Assert.Equal(new[] { "Small", "Broken", "Large" }, rows.Select(r => r.id));
+		Assert.Equal(new[] { 1000, 0, 7000 }, rows.Select(r => r.coins));
+		Assert.Contains(Play.log, line => line.StartsWith("Warning") && line.Contains("Coins"));
+	}
+
+	[Fact]
+	public void ProgressSurvivesARestart()
+	{
+		string save = Play.Start();
+		Levels levels = Play.The<Levels>();
+		Play.The<Profile>().coins = 250;
+		levels.levels[0].isPassed = true;
+		levels.levels[0].score = 1234;
+		levels.levelPackages[1].Unlock();
+		Host.RunFrame();
+
+		Play.Restart(save);
+
+		levels = Play.The<Levels>();
+		Assert.Equal(250, Play.The<Profile>().coins);
+		Assert.True(levels.levels[0].isPassed);
+		Assert.Equal(1234, levels.levels[0].score);
+		Assert.False(levels.levels[1].isPassed);
+		Assert.True(levels.levelPackages[1].isUnlocked);
+		Assert.Equal(1234, levels.globalScore);
+	}
+
+	[Fact]
+	public void BrowsingShowsPackagesLevelsAndTheSelectedLevelsDetails()
+	{
+		Play.Start();
+		Play.Screen("LevelPackageSelection");
+		Assert.True(Play.Shows(packages + "Campaign1/Unlocked"));
+		Assert.False(Play.Shows(packages + "Campaign2/Unlocked"));
+		Assert.NotEqual("", Play.TextAt(packages + "Campaign1/UnlockItems"));
+
+		Play.Click(packages + "Campaign2");
+		Play.Screen("LevelSelection");
+
+		Level level = Play.The<Levels>().selectedLevel;
+		Assert.Equal("Campaign2", level.levelPackage.configuration.id);
+		Assert.NotNull(GameObject.Find("MainMenuGUI/LevelSelection/Content/Levels/Content/" + level.configuration.id));
+		Assert.Contains(level.configuration.budget.ToString(), Play.TextAt(details + "Budget"));
+		Assert.Contains("Articulated dump truck", Play.TextAt(details + "Vehicle"));
+		Assert.NotEqual("", Play.TextAt(details + "Name"));
+		Assert.True(level.objectives.Count > 1);
+	}
+
+	[Fact]
+	public void FreeEditionUnlocksAPackageWithEnoughCoinsOnly()
+	{
+		Play.Start();
+		Play.The<BridgeConstructorApplication>().isFreeVersion = true;
+		Levels levels = Play.The<Levels>();
+		foreach (Level level in levels.levelPackages[0].levels)
+		{
+			level.isPassed = true;
+		}
+		Play.The<Profile>().coins = 100;
+		Play.Screen("LevelPackageSelection");
+		Assert.False(Play.Shows(packages + "Campaign2/Unlock"));
+
+		Play.Click(packages + "Campaign2/Buy/Button");
+		Assert.False(levels.levelPackages[1].isUnlocked);
+		Assert.Equal(100, Play.The<Profile>().coins);
+
+		Play.The<Profile>().coins = 600;
+		Play.Click(packages + "Campaign2/Buy/Button");
+		Assert.True(levels.levelPackages[1].isUnlocked);
+		Assert.Equal(100, Play.The<Profile>().coins);
+	}
+
+	[Fact]
+	public void FullEditionUnlocksAPackageWithoutCoinsOnceThePreviousIsFinished()
+	{
+		Play.Start();
+		Levels levels = Play.The<Levels>();
+		Play.Screen("LevelPackageSelection");
+		Assert.False(Play.Shows(packages + "Campaign2/Unlock"));
+		Assert.False(Play.Shows(packages + "Campaign2/Buy"));
+
+		foreach (Level level in levels.levelPackages[0].levels)
+		{
+			level.isPassed = true;
+		}
+		Play.Screen("LevelSelection");
+		Play.Screen("LevelPackageSelection");
+		Play.Click(packages + "Campaign2/Unlock/Button");
+
+		Assert.True(levels.levelPackages[1].isUnlocked);
+		Assert.Equal(0, Play.The<Profile>().coins);
+	}
+
+	[Fact]
+	public void StartingALevelEntersBuildAndEverySwitchFiresItsTransitions()
+	{
+		Play.Start();
+		Play.Screen("LevelSelection");
+		Play.Click(details + "Start");
+
+		Assert.Equal("Level01", Application.loadedLevelName);
+		var machine = Play.The<LevelStateMachine>();
+		Assert.Equal(LevelState.Build, machine.state);
+		Assert.True(Play.Shows("LevelGUI/Hud/Content/BuildControls"));
+		int switches = 0;
+		System.Action count = () => switches++;
+		machine.Add(new LevelStateMachineTransitionAction(LevelState.Build, LevelState.Drive, count));
+		machine.Add(new LevelStateMachineTransitionAction(LevelState.Drive, LevelState.Build, count));
+
+		Play.Click("LevelGUI/Hud/Content/Drive");
+		Assert.Equal(LevelState.Drive, machine.state);
+		Assert.True(Play.Shows("LevelGUI/Hud/Content/DriveControls"));
+		Assert.False(Play.Shows("LevelGUI/Hud/Content/BuildControls"));
+		Play.Click("LevelGUI/Hud/Content/Build");
+		Play.Click("LevelGUI/Hud/Content/Drive");
+
+		Assert.Equal(3, switches);
+		machine.Remove(count);
+		Play.Click("LevelGUI/Hud/Content/Build");
+		Assert.Equal(3, switches);
+	}
+
+	[Fact]
+	public void LeavingALevelAutosavesTheBridgeAndReturnsToItsScreen()
+	{
+		Play.Start();
+		Play.Screen("LevelSelection");
+		Play.Click(details + "Start");
+		var bridge = new BridgeSaveData();
+		bridge.links.Add(new BridgeLinkSaveData { linkType = BridgeLinkType.Wood });
+		Play.The<BridgeController>().SetBridgeFromSaveData(bridge);
+
+		Play.Click("LevelGUI/Hud/Content/Exit");
+
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+		Assert.True(Play.The<LayerManager>().IsSet("Screens", "LevelSelection"));
+		Play.Click(details + "Start");
+		Assert.Equal(BridgeLinkType.Wood, Play.The<BridgeController>().GetStoredBridgeForSerialization().links.Single().linkType);
+	}
+
+	[Fact]
+	public void NextLevelFromTheFinishScreenSelectsTheNextLevel()
+	{
+		Play.Start();
+		Play.Screen("LevelSelection");
+		Play.Click(details + "Start");
+		Play.Click("LevelGUI/Hud/Content/Drive");
+		Play.The<LevelStateMachine>().state = LevelState.LevelFinish;
+		Host.RunSeconds(0.5f);
+
+		Play.Click("LevelGUI/LevelFinishWindow/Content/Next");
+
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+		Assert.Equal("Level02", Play.The<Levels>().selectedLevel.configuration.id);
+		Assert.True(Play.The<LayerManager>().IsSet("Screens", "LevelSelection"));
+	}
+}
