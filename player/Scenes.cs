@@ -29,6 +29,7 @@ public static class Scenes
 		Make.Set(configuration, "coinPackageConfigurationsFile", Boot.Data("CoinPackages"));
 		Make.Set(configuration, "nonConsumableConfigurationsFile", Boot.Data("NonConsumables"));
 		Make.Set(root.GetComponent<Localizer>(), "localizationFile", Boot.Data("Localization"));
+		root.GetComponent<BridgeConstructorApplication>().isFreeVersion = true;
 		UnityEngine.Object.DontDestroyOnLoad(root);
 		root.SetActive(true);
 		return root;

@@ -85,7 +85,6 @@ public class ModelTests
 	public void FreeEditionUnlocksAPackageWithEnoughCoinsOnly()
 	{
 		Play.Start();
-		Play.The<BridgeConstructorApplication>().isFreeVersion = true;
 		Levels levels = Play.The<Levels>();
 		foreach (Level level in levels.levelPackages[0].levels)
 		{
@@ -109,6 +108,7 @@ public class ModelTests
 	public void FullEditionUnlocksAPackageWithoutCoinsOnceThePreviousIsFinished()
 	{
 		Play.Start();
+		Play.The<BridgeConstructorApplication>().isFreeVersion = false;
 		Levels levels = Play.The<Levels>();
 		Play.Screen("LevelPackageSelection");
 		Assert.False(Play.Shows(packages + "Campaign2/Unlock"));
@@ -153,6 +153,19 @@ public class ModelTests
 		machine.Remove(count);
 		Play.Click("LevelGUI/Hud/Content/Build");
 		Assert.Equal(3, switches);
+	}
+
+	[Fact]
+	public void ADrivingOnlyLevelStartsInDrive()
+	{
+		Play.Start();
+		Level level = Play.The<Levels>().levels.Single(l => l.configuration.onlyDriving);
+
+		Play.The<LevelLoader>().LoadLevel(level);
+		Host.RunFrames(3);
+
+		Assert.Equal(level.configuration.scene, Application.loadedLevelName);
+		Assert.Equal(LevelState.Drive, Play.The<LevelStateMachine>().state);
 	}
 
 	[Fact]
