@@ -105,4 +105,18 @@ public class FrameworkTests
 		Assert.True(levels.levels[0].isPassed);
 		Assert.False(levels.levels[1].isPassed);
 	}
+
+	[Fact]
+	public void AMissingServiceIsLoggedAndItsUserNeverStarts()
+	{
+		Host.Reset();
+		Play.log.Clear();
+		GameObject orphan = Make.Object("Orphan", null, typeof(Image), typeof(UnityEngine.UI.Button), typeof(LayerButton));
+		orphan.SetActive(true);
+		Host.RunFrame();
+
+		Assert.Contains(Play.log, line => line.StartsWith("Error") && line.Contains("LayerManager") && line.Contains("LayerButton"));
+		// Never initialised, so it never listens: a click reaches no missing layer manager.
+		orphan.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+	}
 }

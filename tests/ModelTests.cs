@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using System.Text;
 using TordeRel;
@@ -58,6 +59,42 @@ public class ModelTests
 		Assert.False(levels.levels[1].isPassed);
 		Assert.True(levels.levelPackages[1].isUnlocked);
 		Assert.Equal(1234, levels.globalScore);
+	}
+
+	[Fact]
+	public void ACorruptProfileStartsEmptyAndAMissingReplayIsDropped()
+	{
+		string save = Play.Start();
+		Level level = Play.The<Levels>().levels[0];
+		ReplaySavegame kept = level.CreateReplaySavegame("kept", 10, ScoringResult.LevelSolved);
+		ReplaySavegame lost = level.CreateReplaySavegame("lost", 20, ScoringResult.LevelFailed);
+		var storage = Play.The<ReplaySavegameStorage>();
+		storage.WriteSavegame(kept, new byte[] { 1 });
+		storage.WriteSavegame(lost, new byte[] { 2 });
+		storage.WriteSavegameMetaData();
+		storage.DeleteSavegame(lost);
+
+		Play.Restart(save);
+		Assert.Equal(new[] { "kept" }, Play.The<Levels>().levels[0].replaySavegames.Select(r => r.name));
+
+		File.WriteAllBytes(Path.Combine(save, "Profile.bytes"), new byte[] { 9, 9, 9, 9, 9 });
+		Play.Restart(save);
+		Assert.Empty(Play.The<Levels>().levels[0].replaySavegames);
+		Assert.Contains(Play.log, line => line.StartsWith("Error"));
+	}
+
+	[Fact]
+	public void AnInvalidStateChangeIsLoggedAndIgnored()
+	{
+		Play.Start();
+		Play.Screen("LevelSelection");
+		Play.Click(details + "Start");
+		var machine = Play.The<LevelStateMachine>();
+
+		machine.state = LevelState.LevelFinish;
+
+		Assert.Equal(LevelState.Build, machine.state);
+		Assert.Contains(Play.log, line => line.StartsWith("Error"));
 	}
 
 	[Fact]
