@@ -6,7 +6,6 @@ namespace TordeRel.AdProvider
 	public enum AdLocation
 	{
 		LevelStart,
-		LevelFinished,
-		Custom
+		LevelFinished
 	}
 }
