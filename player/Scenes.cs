@@ -61,6 +61,9 @@ public static class Scenes
 			Make.Object("Button", unlock, typeof(UnityEngine.UI.Button), typeof(UnlockLevelPackageButton));
 		}, typeof(LevelPackageRootBinding), typeof(UnityEngine.UI.Button), typeof(SelectLevelPackageButton));
 		Carousel(packages, "Packages", typeof(LevelPackageBrowser), "levelPackageEntryPrefab", packageEntry);
+		GameObject globalScore = Text(packages, "GlobalScore", typeof(GlobalScoreText));
+		Make.Set(globalScore.GetComponent<GlobalScoreText>(), "key", "LC_LevelPackages_GlobalScore");
+		Make.Set(globalScore.GetComponent<GlobalScoreText>(), "token", "{score}");
 
 		Transform levels = Screen(gui, "LevelSelection");
 		GameObject levelEntry = Make.Prefab("LevelEntry", entry =>

@@ -101,7 +101,9 @@ public class ModelTests
 	public void BrowsingShowsPackagesLevelsAndTheSelectedLevelsDetails()
 	{
 		Play.Start();
+		Play.The<Levels>().levels[0].score = 1234;
 		Play.Screen("LevelPackageSelection");
+		Assert.Equal("Global score: 1234", Play.TextAt("MainMenuGUI/LevelPackageSelection/Content/GlobalScore"));
 		Assert.True(Play.Shows(packages + "Campaign1/Unlocked"));
 		Assert.False(Play.Shows(packages + "Campaign2/Unlocked"));
 		Assert.NotEqual("", Play.TextAt(packages + "Campaign1/UnlockItems"));
