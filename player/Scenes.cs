@@ -124,8 +124,8 @@ public static class Scenes
 
 		Transform gui = Canvas("LevelGUI");
 		Transform hud = Screen(gui, "Hud");
-		StateButton(hud, "Build", LevelState.Build);
-		StateButton(hud, "Drive", LevelState.Drive);
+		StateButton(hud, "Build", LevelState.Build, LevelState.Drive);
+		StateButton(hud, "Drive", LevelState.Drive, LevelState.Build, LevelState.Drive);
 		Make.Set(Shown(hud, "BuildControls", typeof(LevelStateVisibility)), "levelStates", new[] { LevelState.Build });
 		Make.Set(Shown(hud, "DriveControls", typeof(LevelStateVisibility)), "levelStates", new[] { LevelState.Drive });
 		Make.Object("Exit", hud, typeof(UnityEngine.UI.Button), typeof(ExitLevelButton));
@@ -184,9 +184,15 @@ public static class Scenes
 		return shown.GetComponent(visibilityType);
 	}
 
-	private static void StateButton(Transform parent, string name, LevelState state)
+	/// <summary>A button that switches the level to a state, usable only in the given states when any are given.</summary>
+	private static void StateButton(Transform parent, string name, LevelState state, params LevelState[] usableIn)
 	{
 		GameObject button = Make.Object(name, parent, typeof(UnityEngine.UI.Button), typeof(LevelStateButton));
 		Make.Set(button.GetComponent<LevelStateButton>(), "levelState", state);
+		if (usableIn.Length > 0)
+		{
+			button.AddComponent<CanvasGroup>();
+			Make.Set(button.AddComponent<LevelStateInteractability>(), "levelStates", usableIn);
+		}
 	}
 }

@@ -176,6 +176,7 @@ public class ModelTests
 		var machine = Play.The<LevelStateMachine>();
 		Assert.Equal(LevelState.Build, machine.state);
 		Assert.True(Play.Shows("LevelGUI/Hud/Content/BuildControls"));
+		Assert.False(Play.At("LevelGUI/Hud/Content/Build").GetComponent<CanvasGroup>().interactable);
 		int switches = 0;
 		System.Action count = () => switches++;
 		machine.Add(new LevelStateMachineTransitionAction(LevelState.Build, LevelState.Drive, count));
@@ -185,6 +186,7 @@ public class ModelTests
 		Assert.Equal(LevelState.Drive, machine.state);
 		Assert.True(Play.Shows("LevelGUI/Hud/Content/DriveControls"));
 		Assert.False(Play.Shows("LevelGUI/Hud/Content/BuildControls"));
+		Assert.True(Play.At("LevelGUI/Hud/Content/Build").GetComponent<CanvasGroup>().interactable);
 		Play.Click("LevelGUI/Hud/Content/Build");
 		Play.Click("LevelGUI/Hud/Content/Drive");
 
