@@ -84,6 +84,13 @@ public static class Scenes
 		Text(details, "HighScore", typeof(SelectedLevelHighScoreText));
 		Text(details, "Vehicle", typeof(SelectedLevelVehicleText));
 		Text(details, "Budget", typeof(LevelBudgetLabel));
+		Text(details, "Objectives", typeof(LevelObjectivesText));
+		Transform materials = Make.Object("Materials", details).transform;
+		foreach (BridgeLinkType material in new[] { BridgeLinkType.Wood, BridgeLinkType.Steel, BridgeLinkType.Cable })
+		{
+			Component available = Shown(materials, material.ToString(), typeof(IsMaterialAvailableVisibility));
+			Make.Set(available.gameObject.AddComponent<MaterialBinding>(), "material", material);
+		}
 		Make.Object("Start", details, typeof(UnityEngine.UI.Button), typeof(StartLevelButton));
 		Make.Object("Back", levels, typeof(Image), typeof(UnityEngine.UI.Button), typeof(LayerButton), typeof(BackButton));
 		Make.Set(levels.Find("Back").GetComponent<LayerButton>(), "layer", "Screens");

@@ -117,7 +117,9 @@ public class ModelTests
 		Assert.Contains(level.configuration.budget.ToString(), Play.TextAt(details + "Budget"));
 		Assert.Contains("Articulated dump truck", Play.TextAt(details + "Vehicle"));
 		Assert.NotEqual("", Play.TextAt(details + "Name"));
-		Assert.True(level.objectives.Count > 1);
+		Assert.Contains("Score at least " + level.configuration.requiredScore, Play.TextAt(details + "Objectives"));
+		Assert.Equal(level.materials.Contains(BridgeLinkType.Cable), Play.Shows(details + "Materials/Cable"));
+		Assert.True(Play.Shows(details + "Materials/Wood"));
 	}
 
 	[Fact]
