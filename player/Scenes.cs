@@ -113,6 +113,51 @@ public static class Scenes
 		gui.gameObject.SetActive(true);
 	}
 
+	/// <summary>The level's stored bridges: select, load, rename and delete each.</summary>
+	private static void ConstructionBrowser(Transform gui)
+	{
+		Transform browser = Screen(gui, "ConstructionBrowser");
+		Make.Set(browser.gameObject.AddComponent<BridgeSavegameBrowser>(), "stateAfterBackButton", "Hud");
+		Make.Set(browser.GetComponent<BridgeSavegameBrowser>(), "stateAfterLoadButton", "Hud");
+		browser.gameObject.AddComponent<LevelsBinding>();
+		browser.gameObject.AddComponent<AllLevelsBinding>();
+		browser.gameObject.AddComponent<HasBridgeSavegamesBinding>();
+		Text(browser, "Header", typeof(SavegameBrowserHeaderText));
+		Make.Object("Back", browser, typeof(UnityEngine.UI.Button), typeof(SavegameBrowserBackButton));
+		Transform list = Make.Object("Savegames", browser, typeof(HasSavegamesVisibility)).transform;
+		GameObject grid = Make.Object("Grid", list, typeof(SavegameGridItemPrefabProvider), typeof(SavegameGrid), typeof(BridgeSavegameGridItems));
+		Make.Set(grid.GetComponent<SavegameGridItemPrefabProvider>(), "_prefab", Make.Prefab("Savegame", item =>
+		{
+			Text(item.transform, "Name", typeof(SavegameNameText));
+			Shown(item.transform, "Selected", typeof(IsSavegameSelectedVisibility));
+			Make.Object("Load", item.transform, typeof(UnityEngine.UI.Button), typeof(SavegameBrowserLoadButton));
+			GameObject rename = Make.Object("Rename", item.transform, typeof(BridgeSavegameRenameDialog), typeof(SavegameRenameDialogNameBinding));
+			Make.Set<BridgeSavegameRenameDialog>(rename, "layer", "Screens");
+			Make.Set<BridgeSavegameRenameDialog>(rename, "stateAfterRename", "ConstructionBrowser");
+			NameField(rename.transform);
+			Make.Object("Rename", rename.transform, typeof(UnityEngine.UI.Button), typeof(SavegameRenameDialogRenameButton));
+			GameObject delete = Make.Object("Delete", item.transform, typeof(BridgeSavegameDeleteDialog));
+			Make.Set<BridgeSavegameDeleteDialog>(delete, "layer", "Screens");
+			Make.Set<BridgeSavegameDeleteDialog>(delete, "stateAfterDelete", "ConstructionBrowser");
+			Make.Object("Delete", delete.transform, typeof(UnityEngine.UI.Button), typeof(SavegameDeleteDialogDeleteButton));
+		}, typeof(SavegameRootBinding), typeof(SavegameToBridgeSavegameBinding), typeof(UnityEngine.UI.Button), typeof(SavegameBrowserSelectButton)));
+	}
+
+	/// <summary>A name input that writes what is typed into the dialog's name, wired as the scene file wires it.</summary>
+	private static void NameField(Transform dialog)
+	{
+		GameObject field = Make.Object("Name", dialog, typeof(InputField), typeof(NameInputField));
+		var input = field.GetComponent<InputField>();
+		input.onValueChange.AddPersistentListener(field.GetComponent<NameInputField>(), "OnValueChange", input);
+	}
+
+	private static void LayerButton(Transform parent, string name, string layer, string state)
+	{
+		GameObject button = Make.Object(name, parent, typeof(UnityEngine.UI.Button), typeof(LayerButton));
+		Make.Set(button.GetComponent<LayerButton>(), "layer", layer);
+		Make.Set(button.GetComponent<LayerButton>(), "state", state);
+	}
+
 	/// <summary>The GUI's parts stand in front of its camera, so they can be seen and hit.</summary>
 	private static void InFrontOfCamera(Transform gui)
 	{
@@ -126,7 +171,8 @@ public static class Scenes
 	public static void Level(string scene)
 	{
 		GameObject root = Make.Object("GameRoot", null, typeof(HierarchyServicesProvider), typeof(LayerManager),
-			typeof(LevelStateMachine), typeof(LevelController), typeof(BridgeController), typeof(AutomaticBridgeSavegameSaver));
+			typeof(LevelStateMachine), typeof(LevelController), typeof(BridgeController), typeof(AutomaticBridgeSavegameSaver),
+			typeof(SelectedLevelBinding), typeof(BridgeSavegameLoader));
 		Make.Layers(root.GetComponent<LayerManager>(), "Screens", "Hud", "Windows", "");
 
 		Transform gui = Canvas("LevelGUI");
@@ -136,6 +182,20 @@ public static class Scenes
 		Make.Set(Shown(hud, "BuildControls", typeof(LevelStateVisibility)), "levelStates", new[] { LevelState.Build });
 		Make.Set(Shown(hud, "DriveControls", typeof(LevelStateVisibility)), "levelStates", new[] { LevelState.Drive });
 		Make.Object("Exit", hud, typeof(UnityEngine.UI.Button), typeof(ExitLevelButton));
+		LayerButton(hud, "Constructions", "Screens", "ConstructionBrowser");
+		LayerButton(hud, "Save", "Windows", "SaveConstruction");
+		ConstructionBrowser(gui);
+
+		Transform save = Screen(gui, "SaveConstruction", "Windows");
+		var dialog = save.gameObject.AddComponent<BridgeSavegameSaveDialog>();
+		save.gameObject.AddComponent<SavegameSaveDialogNameBinding>();
+		Make.Set(dialog, "layer", "Windows");
+		Make.Set(dialog, "stateAfterSave", "");
+		Make.Set(dialog, "stateAfterCancel", "");
+		Text(save, "Header", typeof(SavegameSaveDialogHeaderText));
+		NameField(save);
+		Make.Object("Save", save, typeof(UnityEngine.UI.Button), typeof(SavegameSaveDialogSaveButton));
+		Make.Object("Cancel", save, typeof(UnityEngine.UI.Button), typeof(SavegameSaveDialogCancelButton));
 
 		Transform finish = Screen(gui, "LevelFinishWindow");
 		finish.parent.gameObject.AddComponent<OpenLevelFinishScreen>();
@@ -158,11 +218,11 @@ public static class Scenes
 		return gui.transform;
 	}
 
-	/// <summary>A screen of the "Screens" layer, shown while the layer is in the state named like it.</summary>
-	private static Transform Screen(Transform parent, string name)
+	/// <summary>A screen of a layer ("Screens" unless given), shown while the layer is in the state named like it.</summary>
+	private static Transform Screen(Transform parent, string name, string layer = "Screens")
 	{
 		GameObject screen = Make.Object(name, parent, typeof(LayerVisibility));
-		Make.Set(screen.GetComponent<LayerVisibility>(), "layer", "Screens");
+		Make.Set(screen.GetComponent<LayerVisibility>(), "layer", layer);
 		return Make.Object("Content", screen.transform).transform;
 	}
 

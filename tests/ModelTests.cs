@@ -3,6 +3,7 @@ using System.Linq;
 using System.Text;
 using TordeRel;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class ModelTests
@@ -227,6 +228,52 @@ public class ModelTests
 		Assert.True(Play.The<LayerManager>().IsSet("Screens", "LevelSelection"));
 		Play.Click(details + "Start");
 		Assert.Equal(BridgeLinkType.Wood, Play.The<BridgeController>().GetStoredBridgeForSerialization().links.Single().linkType);
+	}
+
+	[Fact]
+	public void ABridgeIsSavedUnderItsNameThenLoadedRenamedAndDeleted()
+	{
+		const string hud = "LevelGUI/Hud/Content/";
+		const string browser = "LevelGUI/ConstructionBrowser/Content/";
+		string save = Play.Start();
+		Play.Screen("LevelSelection");
+		Play.Click(details + "Start");
+		var bridgeController = Play.The<BridgeController>();
+		bridgeController.SetBridgeFromSaveData(Bridge(BridgeLinkType.Steel));
+		Play.Click(hud + "Save");
+		Play.At("LevelGUI/SaveConstruction/Content/Name").GetComponent<InputField>().text = "Arch";
+		Play.Click("LevelGUI/SaveConstruction/Content/Save");
+		bridgeController.SetBridgeFromSaveData(Bridge(BridgeLinkType.Wood));
+
+		Play.Click(hud + "Constructions");
+		string item = browser + "Savegames/Grid/Savegame 01";
+		Assert.Equal("Arch", Play.TextAt(item + "/Name"));
+		Play.Click(item);
+		Assert.True(Play.Shows(item + "/Selected"));
+		Play.Click(item + "/Load");
+		Assert.True(Play.The<LayerManager>().IsSet("Screens", "Hud"));
+		Assert.Equal(BridgeLinkType.Steel, bridgeController.GetStoredBridgeForSerialization().links.Single().linkType);
+
+		Play.Click(hud + "Constructions");
+		Play.At(item + "/Rename/Name").GetComponent<InputField>().text = "Tower";
+		Play.Click(item + "/Rename/Rename");
+		Play.Restart(save);
+		Level level = Play.The<Levels>().levels[0];
+		Assert.Equal("Tower", level.bridgeSavegames.Single().name);
+
+		Play.The<LevelLoader>().LoadLevel(level);
+		Host.RunFrames(3);
+		Play.Click(hud + "Constructions");
+		Play.Click(item + "/Delete/Delete");
+		Assert.Empty(level.bridgeSavegames);
+		Assert.Null(GameObject.Find(browser + "Savegames/Grid"));
+	}
+
+	static BridgeSaveData Bridge(BridgeLinkType material)
+	{
+		var bridge = new BridgeSaveData();
+		bridge.links.Add(new BridgeLinkSaveData { linkType = material });
+		return bridge;
 	}
 
 	[Fact]

@@ -11,7 +11,7 @@ namespace UnityEngine.Events
 	public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
 
 	/// <summary>
-	/// Holds runtime listeners only. They are not serialized, so a copied object starts with none.
+	/// Holds runtime listeners, which are not serialized, so a copied object starts with none, and persistent calls.
 	/// </summary>
 	[Serializable]
 	public abstract class UnityEventBase
@@ -56,6 +56,34 @@ namespace UnityEngine.Events
 		{
 			Listeners.Clear();
 		}
+
+		/// <summary>
+		/// Calls wired as a scene file wires them: a method of a target object, given a fixed argument or, without
+		/// one, the event's own arguments. They are copied with the object, and a copy calls the copied target.
+		/// </summary>
+		private List<PersistentCall> persistentCalls = new List<PersistentCall>();
+
+		[Serializable]
+		private class PersistentCall
+		{
+			public Object target;
+			public string methodName;
+			public Object argument;
+		}
+
+		/// <summary>For the host's part, which builds the scenes: wires a call as the scene file would.</summary>
+		public void AddPersistentListener(Object target, string methodName, Object argument = null)
+		{
+			persistentCalls.Add(new PersistentCall { target = target, methodName = methodName, argument = argument });
+		}
+
+		protected void InvokePersistent(params object[] arguments)
+		{
+			foreach (PersistentCall call in persistentCalls.ToArray())
+			{
+				call.target.GetType().GetMethod(call.methodName).Invoke(call.target, call.argument != null ? new object[] { call.argument } : arguments);
+			}
+		}
 	}
 
 	[Serializable]
@@ -73,6 +101,7 @@ namespace UnityEngine.Events
 
 		public void Invoke()
 		{
+			InvokePersistent();
 			foreach (Delegate call in GetDelegates())
 			{
 				((UnityAction)call)();
@@ -95,6 +124,7 @@ namespace UnityEngine.Events
 
 		public void Invoke(T0 arg0)
 		{
+			InvokePersistent(arg0);
 			foreach (Delegate call in GetDelegates())
 			{
 				((UnityAction<T0>)call)(arg0);
@@ -117,6 +147,7 @@ namespace UnityEngine.Events
 
 		public void Invoke(T0 arg0, T1 arg1)
 		{
+			InvokePersistent(arg0, arg1);
 			foreach (Delegate call in GetDelegates())
 			{
 				((UnityAction<T0, T1>)call)(arg0, arg1);
@@ -139,6 +170,7 @@ namespace UnityEngine.Events
 
 		public void Invoke(T0 arg0, T1 arg1, T2 arg2)
 		{
+			InvokePersistent(arg0, arg1, arg2);
 			foreach (Delegate call in GetDelegates())
 			{
 				((UnityAction<T0, T1, T2>)call)(arg0, arg1, arg2);
@@ -161,6 +193,7 @@ namespace UnityEngine.Events
 
 		public void Invoke(T0 arg0, T1 arg1, T2 arg2, T3 arg3)
 		{
+			InvokePersistent(arg0, arg1, arg2, arg3);
 			foreach (Delegate call in GetDelegates())
 			{
 				((UnityAction<T0, T1, T2, T3>)call)(arg0, arg1, arg2, arg3);
