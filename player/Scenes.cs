@@ -97,11 +97,17 @@ public static class Scenes
 		Make.Set(levels.Find("Back").GetComponent<LayerButton>(), "state", "LevelPackageSelection");
 
 		Transform replays = Screen(gui, "ReplaySavegameBrowser");
+		Make.Set(replays.gameObject.AddComponent<ReplaySavegameBrowser>(), "stateAfterBackButton", "Title");
+		replays.gameObject.AddComponent<MainMenuReplaySavegameLoader>();
+		Text(replays, "Header", typeof(SavegameBrowserHeaderText));
+		Make.Object("Back", replays, typeof(UnityEngine.UI.Button), typeof(SavegameBrowserBackButton));
 		GameObject replayLevels = Make.Object("Levels", replays, typeof(LevelsBinding), typeof(LevelsWithReplaySavegamesBinding),
 			typeof(LevelGridItemPrefabProvider), typeof(LevelGrid), typeof(LevelGridItems));
 		Make.Set(replayLevels.GetComponent<LevelGridItemPrefabProvider>(), "_prefab", Make.Prefab("LevelItem", item =>
 		{
 			Text(item.transform, "Name", typeof(LevelNameText));
+			SavegameGrid(item.transform, typeof(ReplaySavegameGridItems), "ReplaySavegameBrowser", typeof(SavegameToReplaySavegameBinding),
+				typeof(ReplaySavegameRenameDialog), typeof(ReplaySavegameDeleteDialog), typeof(ReplaySavegameScoreText));
 		}, typeof(LevelRootBinding)));
 
 		Transform options = Screen(gui, "Options");
@@ -125,22 +131,36 @@ public static class Scenes
 		Text(browser, "Header", typeof(SavegameBrowserHeaderText));
 		Make.Object("Back", browser, typeof(UnityEngine.UI.Button), typeof(SavegameBrowserBackButton));
 		Transform list = Make.Object("Savegames", browser, typeof(HasSavegamesVisibility)).transform;
-		GameObject grid = Make.Object("Grid", list, typeof(SavegameGridItemPrefabProvider), typeof(SavegameGrid), typeof(BridgeSavegameGridItems));
+		SavegameGrid(list, typeof(BridgeSavegameGridItems), "ConstructionBrowser", typeof(SavegameToBridgeSavegameBinding),
+			typeof(BridgeSavegameRenameDialog), typeof(BridgeSavegameDeleteDialog));
+	}
+
+	/// <summary>
+	/// The grid of a level's stored bridges or replays: each item selects its savegame on a click, and loads,
+	/// renames or deletes it; the browser screen stays open after a rename or delete.
+	/// </summary>
+	private static void SavegameGrid(Transform parent, Type itemsType, string browserScreen, Type bindingType, Type renameType, Type deleteType, Type scoreText = null)
+	{
+		GameObject grid = Make.Object("Grid", parent, typeof(SavegameGridItemPrefabProvider), typeof(SavegameGrid), itemsType);
 		Make.Set(grid.GetComponent<SavegameGridItemPrefabProvider>(), "_prefab", Make.Prefab("Savegame", item =>
 		{
 			Text(item.transform, "Name", typeof(SavegameNameText));
+			if (scoreText != null)
+			{
+				Text(item.transform, "Score", scoreText);
+			}
 			Shown(item.transform, "Selected", typeof(IsSavegameSelectedVisibility));
 			Make.Object("Load", item.transform, typeof(UnityEngine.UI.Button), typeof(SavegameBrowserLoadButton));
-			GameObject rename = Make.Object("Rename", item.transform, typeof(BridgeSavegameRenameDialog), typeof(SavegameRenameDialogNameBinding));
-			Make.Set<BridgeSavegameRenameDialog>(rename, "layer", "Screens");
-			Make.Set<BridgeSavegameRenameDialog>(rename, "stateAfterRename", "ConstructionBrowser");
+			GameObject rename = Make.Object("Rename", item.transform, renameType, typeof(SavegameRenameDialogNameBinding));
+			Make.Set(rename.GetComponent(renameType), "layer", "Screens");
+			Make.Set(rename.GetComponent(renameType), "stateAfterRename", browserScreen);
 			NameField(rename.transform);
 			Make.Object("Rename", rename.transform, typeof(UnityEngine.UI.Button), typeof(SavegameRenameDialogRenameButton));
-			GameObject delete = Make.Object("Delete", item.transform, typeof(BridgeSavegameDeleteDialog));
-			Make.Set<BridgeSavegameDeleteDialog>(delete, "layer", "Screens");
-			Make.Set<BridgeSavegameDeleteDialog>(delete, "stateAfterDelete", "ConstructionBrowser");
+			GameObject delete = Make.Object("Delete", item.transform, deleteType);
+			Make.Set(delete.GetComponent(deleteType), "layer", "Screens");
+			Make.Set(delete.GetComponent(deleteType), "stateAfterDelete", browserScreen);
 			Make.Object("Delete", delete.transform, typeof(UnityEngine.UI.Button), typeof(SavegameDeleteDialogDeleteButton));
-		}, typeof(SavegameRootBinding), typeof(SavegameToBridgeSavegameBinding), typeof(UnityEngine.UI.Button), typeof(SavegameBrowserSelectButton)));
+		}, typeof(SavegameRootBinding), bindingType, typeof(UnityEngine.UI.Button), typeof(SavegameBrowserSelectButton)));
 	}
 
 	/// <summary>A name input that writes what is typed into the dialog's name, wired as the scene file wires it.</summary>

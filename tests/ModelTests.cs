@@ -269,6 +269,33 @@ public class ModelTests
 		Assert.Null(GameObject.Find(browser + "Savegames/Grid"));
 	}
 
+	[Fact]
+	public void AReplayIsListedUnderItsLevelThenRenamedDeletedAndLoaded()
+	{
+		Play.Start();
+		Levels levels = Play.The<Levels>();
+		var storage = Play.The<ReplaySavegameStorage>();
+		foreach (string name in new[] { "first", "second" })
+		{
+			storage.WriteSavegame(levels.levels[1].CreateReplaySavegame(name, 700, ScoringResult.LevelSolved), new byte[] { 1 });
+		}
+		storage.WriteSavegameMetaData();
+		Play.Screen("ReplaySavegameBrowser");
+		const string grid = "MainMenuGUI/ReplaySavegameBrowser/Content/Levels/LevelItem 01/Grid/";
+		Assert.Equal("700", Play.TextAt(grid + "Savegame 01/Score"));
+
+		Play.At(grid + "Savegame 01/Rename/Name").GetComponent<InputField>().text = "best";
+		Play.Click(grid + "Savegame 01/Rename/Rename");
+		Play.Click(grid + "Savegame 02/Delete/Delete");
+		Assert.Equal(new[] { "best" }, levels.levels[1].replaySavegames.Select(r => r.name));
+
+		Play.Click(grid + "Savegame 01/Load");
+		Assert.Equal(levels.levels[1].configuration.scene, Application.loadedLevelName);
+		Assert.Same(levels.levels[1], levels.selectedLevel);
+		Play.Click("LevelGUI/Hud/Content/Exit");
+		Assert.True(Play.The<LayerManager>().IsSet("Screens", "ReplaySavegameBrowser"));
+	}
+
 	static BridgeSaveData Bridge(BridgeLinkType material)
 	{
 		var bridge = new BridgeSaveData();
