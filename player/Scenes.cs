@@ -9,7 +9,7 @@ using Text = UnityEngine.UI.Text;
 /// Builds the scenes' objects with the game's real classes, as the engine would load them from the scene
 /// files (which do not exist here): the persistent GameRoot, the main menu and the level scenes.
 /// </summary>
-public static class Scenes
+public static partial class Scenes
 {
 	/// <summary>The persistent GameRoot of the boot scene, kept across scene loads.</summary>
 	public static GameObject GameRoot()
