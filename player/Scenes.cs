@@ -30,6 +30,7 @@ public static partial class Scenes
 		Make.Set(configuration, "nonConsumableConfigurationsFile", Boot.Data("NonConsumables"));
 		Make.Set(root.GetComponent<Localizer>(), "localizationFile", Boot.Data("Localization"));
 		root.GetComponent<BridgeConstructorApplication>().isFreeVersion = true;
+		Services(root);
 		UnityEngine.Object.DontDestroyOnLoad(root);
 		root.SetActive(true);
 		return root;
@@ -113,6 +114,7 @@ public static partial class Scenes
 		Transform options = Screen(gui, "Options");
 		GameObject music = Make.Object("MusicVolume", options, typeof(Slider), typeof(MusicVolumeSlider));
 		music.GetComponent<Slider>().onValueChanged.AddListener(value => music.GetComponent<MusicVolumeSlider>().OnSliderValueChanged());
+		MainMenuServices(root, gui);
 
 		InFrontOfCamera(gui);
 		root.SetActive(true);
@@ -222,6 +224,7 @@ public static partial class Scenes
 		StateButton(finish, "Retry", LevelState.Build);
 		Make.Object("Next", finish, typeof(UnityEngine.UI.Button), typeof(NextLevelButton));
 		Make.Object("Exit", finish, typeof(UnityEngine.UI.Button), typeof(ExitLevelButton));
+		LevelServices(root, gui);
 
 		InFrontOfCamera(gui);
 		root.SetActive(true);

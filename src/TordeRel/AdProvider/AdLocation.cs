@@ -6,6 +6,7 @@ namespace TordeRel.AdProvider
 	public enum AdLocation
 	{
 		LevelStart,
-		LevelFinished
+		LevelFinished,
+		Custom2
 	}
 }

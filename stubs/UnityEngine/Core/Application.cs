@@ -144,5 +144,14 @@ namespace UnityEngine
 			loadedLevelName = "";
 			loadedLevel = 0;
 		}
+
+		/// <summary>There is no browser or store app here: the URL is only kept (and logged) for the host to read.</summary>
+		public static string openedURL { get; private set; }
+
+		public static void OpenURL(string url)
+		{
+			openedURL = url;
+			Console.WriteLine("Application.OpenURL " + url);
+		}
 	}
 }

@@ -1,0 +1,27 @@
+// Stand-in for the Ogury (Presage) ads plug-in: no ad server is reached, so every ad request answers "not found".
+namespace WPresage
+{
+	public interface IADHandler
+	{
+		void OnAdNotFound();
+		void OnAdFound();
+		void OnAdClosed();
+	}
+
+	public class WPresage
+	{
+		public static bool isInitialized { get; private set; }
+		public static int adRequests { get; private set; }
+
+		public static void Initialize()
+		{
+			isInitialized = true;
+		}
+
+		public static void AdToServe(string placement, IADHandler handler)
+		{
+			adRequests++;
+			handler.OnAdNotFound();
+		}
+	}
+}

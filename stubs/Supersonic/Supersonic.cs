@@ -1,0 +1,121 @@
+// Stand-in for the Supersonic ads and offer wall plug-in: no ad server is reached and nothing is shown. The agent
+// counts the interstitials and offer walls it is asked to show; offer-wall credits come only from AddOfferwallCredits,
+// which only a test calls (the offer network's server granting coins for a completed offer).
+using System.Collections.Generic;
+
+public class Supersonic
+{
+	private static Supersonic agent = new Supersonic();
+
+	public static Supersonic Agent
+	{
+		get { return agent; }
+	}
+
+	public bool isStarted { get; private set; }
+	public int interstitialsShown { get; private set; }
+	public int offerwallsShown { get; private set; }
+
+	private bool isOfferwallInitialized;
+	private int pendingCredits;
+	private int totalCredits;
+
+	/// <summary>A new session of the plug-in: nothing is initialized, shown or credited yet.</summary>
+	public void start()
+	{
+		agent = this;
+		isStarted = true;
+		isOfferwallInitialized = false;
+		interstitialsShown = 0;
+		offerwallsShown = 0;
+		pendingCredits = 0;
+		totalCredits = 0;
+	}
+
+	public void onPause()
+	{
+	}
+
+	public void onResume()
+	{
+	}
+
+	public void initOfferwall(string appKey, string userId)
+	{
+		isOfferwallInitialized = true;
+		SupersonicEvents.Raise(SupersonicEvents.onOfferwallInitSuccessEvent);
+	}
+
+	public void initRewardedVideo(string appKey, string userId)
+	{
+	}
+
+	/// <summary>The stand-in always has an interstitial ready once initialized.</summary>
+	public void initInterstitial(string appKey, string userId)
+	{
+		SupersonicEvents.Raise(SupersonicEvents.onInterstitialInitSuccessEvent);
+		if (SupersonicEvents.onInterstitialAvailabilityEvent != null)
+		{
+			SupersonicEvents.onInterstitialAvailabilityEvent(true);
+		}
+	}
+
+	public void showInterstitial()
+	{
+		interstitialsShown++;
+	}
+
+	public bool isOfferwallAvailable()
+	{
+		return isStarted && isOfferwallInitialized;
+	}
+
+	public void showOfferwall()
+	{
+		offerwallsShown++;
+		SupersonicEvents.Raise(SupersonicEvents.onOfferwallOpenedEvent);
+		SupersonicEvents.Raise(SupersonicEvents.onOfferwallClosedEvent);
+	}
+
+	/// <summary>Hands the credits granted since the last request to the credited event, with the running total.</summary>
+	public void getOfferwallCredits()
+	{
+		if (pendingCredits <= 0 || SupersonicEvents.onOfferwallAdCreditedEvent == null)
+		{
+			return;
+		}
+		totalCredits += pendingCredits;
+		var credits = new Dictionary<string, object> { { "credits", pendingCredits }, { "totalCredits", totalCredits } };
+		pendingCredits = 0;
+		SupersonicEvents.onOfferwallAdCreditedEvent(credits);
+	}
+
+	/// <summary>Only a test calls this: the offer network grants credits, fetched by the next getOfferwallCredits.</summary>
+	public void AddOfferwallCredits(int credits)
+	{
+		pendingCredits += credits;
+	}
+}
+
+public class SupersonicConfig
+{
+	public static readonly SupersonicConfig Instance = new SupersonicConfig();
+
+	public bool clientSideCallbacks { get; private set; }
+
+	public void setClientSideCallbacks(bool enabled)
+	{
+		clientSideCallbacks = enabled;
+	}
+}
+
+/// <summary>Why the plug-in failed; the stand-in never fails, so it raises none.</summary>
+public class SupersonicError
+{
+	public string description;
+
+	public override string ToString()
+	{
+		return description;
+	}
+}

@@ -1,0 +1,192 @@
+using System.IO;
+using System.Linq;
+using TordeRel;
+using TordeRel.VideoSharing;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+public class ServicesTests
+{
+	const string services = "MainMenuGUI/Services/";
+	const string details = "MainMenuGUI/LevelSelection/Content/Details/";
+	const string hud = "LevelGUI/Hud/Content/";
+
+	/// <summary>Enters the first level from the level selection.</summary>
+	static void StartFirstLevel()
+	{
+		Play.Screen("LevelSelection");
+		Play.Click(details + "Start");
+	}
+
+	[Fact]
+	public void FreeEditionShowsInterstitialsAtLevelStartDriveToBuildAndLevelFinish()
+	{
+		Play.Start();
+		Supersonic ads = Supersonic.Agent;
+		int shown = ads.interstitialsShown;
+
+		StartFirstLevel();
+		Assert.Equal(shown + 1, ads.interstitialsShown);
+		Play.Click(hud + "Drive");
+		Play.Click(hud + "Build");
+		Assert.Equal(shown + 2, ads.interstitialsShown);
+		Play.Click(hud + "Drive");
+		Play.The<LevelStateMachine>().state = LevelState.LevelFinish;
+		Host.RunSeconds(0.5f);
+		Play.Click("LevelGUI/LevelFinishWindow/Content/Next");
+		Assert.Contains(Play.log, line => line.EndsWith("Fullscreen ad requested at LevelFinished"));
+		Assert.True(ads.interstitialsShown >= shown + 3);
+	}
+
+	[Fact]
+	public void FullEditionAndPremiumUpgradeShowNoFullscreenAds()
+	{
+		Play.Start();
+		Play.The<BridgeConstructorApplication>().isFreeVersion = false;
+		int shown = Supersonic.Agent.interstitialsShown;
+		StartFirstLevel();
+		Play.Click(hud + "Drive");
+		Play.Click(hud + "Build");
+		Assert.Equal(shown, Supersonic.Agent.interstitialsShown);
+
+		Play.Start();
+		Play.The<Profile>().isFreeVersionWithPremiumUpgrade = true;
+		shown = Supersonic.Agent.interstitialsShown;
+		StartFirstLevel();
+		Assert.Equal(shown, Supersonic.Agent.interstitialsShown);
+	}
+
+	[Fact]
+	public void OfferwallCoinsAreAddedToTheProfileAndShownInAWindowOnce()
+	{
+		Play.Start();
+		Profile profile = Play.The<Profile>();
+		int coins = profile.coins;
+		Play.Click(services + "Offerwall/Shown/Open");
+		Assert.Equal(1, Supersonic.Agent.offerwallsShown);
+
+		Supersonic.Agent.AddOfferwallCredits(150);
+		Play.Click(services + "FirePendingOfferwallEvents");
+		Host.RunSeconds(1f);
+		Assert.Equal(coins + 150, profile.coins);
+		Assert.Equal(150, profile.totalOfferwallCoins);
+
+		Play.Screen("LevelPackageSelection");
+		Assert.True(Play.The<LayerManager>().IsSet("Windows", "OfferwallReceivedCoinsWindow"));
+		Assert.Equal("You received 150 coins from the offer wall.", Play.TextAt("MainMenuGUI/OfferwallReceivedCoinsWindow/Content/Coins"));
+		Play.Click("MainMenuGUI/OfferwallReceivedCoinsWindow/Content/Confirm");
+		Assert.True(Play.The<LayerManager>().IsSet("Windows", ""));
+		Assert.Equal(0, Play.The<Offerwall>().receivedCoins);
+
+		// A reward whose running total is not above the credited one adds nothing.
+		TordeRel.AdProvider.AdProvider.OnRewardPlayer(new PlayerReward("credits", 50, 150));
+		Host.RunSeconds(1f);
+		Assert.Equal(coins + 150, profile.coins);
+	}
+
+	[Fact]
+	public void SignInIsKeptForTheNextStartUntilSignOut()
+	{
+		string save = Play.Start();
+		Assert.False(Play.Shows(services + "LoggedIn"));
+		Play.Click(services + "GamersNetworkLogIn");
+		Assert.True(Play.Shows(services + "LoggedIn"));
+
+		var network = Play.The<GamersNetworkImplementation_PGSAndroid>();
+		Play.Click(services + "Achievements");
+		Assert.Equal("Achievements", network.shownView);
+		Play.Click(services + "Leaderboards");
+		Assert.Equal("Leaderboard all", network.shownView);
+		Play.The<Levels>().levels[0].score = 17890;
+		Host.RunFrame();
+		Assert.Equal(Leaderboards.AdjustScore(17890), network.leaderboardScores["globalscore"]);
+
+		Play.Restart(save);
+		Host.RunFrames(2);
+		Assert.True(Play.Shows(services + "LoggedIn"));
+		Play.Click(services + "LoggedIn/Shown/LogOut");
+		Assert.False(Play.Shows(services + "LoggedIn"));
+
+		Play.Restart(save);
+		Host.RunFrames(2);
+		Assert.False(Play.Shows(services + "LoggedIn"));
+	}
+
+	[Theory]
+	[InlineData(RuntimePlatform.LinuxPlayer, false, false)]
+	[InlineData(RuntimePlatform.Android, true, false)]
+	[InlineData(RuntimePlatform.IPhonePlayer, false, true)]
+	public void GamersNetworkEntriesShowOnTheirPlatform(RuntimePlatform platform, bool android, bool ios)
+	{
+		Host.Reset();
+		Application.persistentDataPath = Directory.CreateTempSubdirectory("game-").FullName;
+		Application.platform = platform;
+		Boot.Start();
+		Host.RunFrames(3);
+
+		Assert.Equal(android, Play.Shows(services + "Android"));
+		Assert.Equal(ios, Play.Shows(services + "Ios"));
+	}
+
+	[Fact]
+	public void AnalyticsEventsReachTheTrackerAndTheFirstLaunchIsTrackedOnce()
+	{
+		GA_Queue.items.Clear();
+		string save = Play.Start();
+		StartFirstLevel();
+		string[] events = GA_Queue.items.Select(e => (string)e.Value["event_id"]).Where(e => e != null).ToArray();
+		Assert.Contains(events, e => e.StartsWith("FirstAppLaunch"));
+		Assert.Contains(events, e => e.StartsWith("LevelEntered"));
+
+		GA_Queue.items.Clear();
+		Play.Restart(save);
+		events = GA_Queue.items.Select(e => (string)e.Value["event_id"]).Where(e => e != null).ToArray();
+		Assert.Contains(events, e => e.StartsWith("AppInfo"));
+		Assert.DoesNotContain(events, e => e.StartsWith("FirstAppLaunch"));
+	}
+
+	[Fact]
+	public void VideoButtonsOptionAndTheLevelsSharerWork()
+	{
+		Play.Start();
+		int shown = Everyplay.timesShown;
+		Play.Click(services + "Everyplay");
+		Assert.Equal(shown + 1, Everyplay.timesShown);
+
+		Play.Screen("Options");
+		Toggle toggle = Play.At("MainMenuGUI/Options/Content/AutomaticVideoRecording").GetComponent<Toggle>();
+		bool wasOn = toggle.isOn;
+		toggle.OnPointerClick(new PointerEventData(EventSystem.current));
+		Host.RunFrame();
+		Assert.Equal(!wasOn, Play.The<Options>().isAutomaticVideoRecordingEnabled.value);
+		Assert.Equal(!wasOn, Play.Shows("MainMenuGUI/Options/Content/Recording"));
+
+		StartFirstLevel();
+		IVideoSharer sharer = Play.The<VideoSharer>();
+		Assert.True(sharer.isSupportedPlatform);
+		sharer.StartRecording();
+		Assert.True(sharer.isRecording);
+		sharer.StopRecording();
+		Assert.True(sharer.hasRecording && sharer.isStopped);
+	}
+
+	[Fact]
+	public void RatingPromptsAtItsLevelAndRateAndMoreGamesOpenTheStore()
+	{
+		Play.Start();
+		Play.Click(services + "MoreGames");
+		Assert.Equal("market://search?q=pub:Publisher", Application.openedURL);
+
+		StartFirstLevel();
+		Assert.False(Play.The<LayerManager>().IsSet("Windows", "RatingWindow"));
+		Levels levels = Play.The<Levels>();
+		levels.SetSelectedLevelPackageAndLevel(levels.levelPackages[0], levels.levels[1]);
+		Play.The<LevelLoader>().LoadLevel(levels.levels[1]);
+		Host.RunFrames(3);
+		Assert.True(Play.The<LayerManager>().IsSet("Windows", "RatingWindow"));
+		Play.Click("LevelGUI/RatingWindow/Content/Rate");
+		Assert.Equal("market://details?id=game.free", Application.openedURL);
+	}
+}
