@@ -21,6 +21,7 @@ public class StuntsTracker : TordeRel.InitializationBehaviour
 	BridgeConstructorApplication application;
 	Profile profile;
 	Levels levels;
+	CheatingObserver cheatingObserver;
 
 	TordeRel.PlayerPreferences.Bool appAlreadyStarted;
 	TordeRel.PlayerPreferences.String firstLaunchCalendarWeek;
@@ -54,8 +55,10 @@ public class StuntsTracker : TordeRel.InitializationBehaviour
 			base.AwakeEx(),
 			this.GetService<BridgeConstructorApplication>(out this.application),
 			this.GetService<Profile>(out this.profile),
-			this.GetService<Levels>(out this.levels)
+			this.GetService<Levels>(out this.levels),
+			this.GetService<CheatingObserver>(out this.cheatingObserver)
 		);
+		this.cheatingObserver.IsCheaterChanged += this.OnIsCheaterChanged;
 
 		bool isCampaignInfoCallbackSet = false;
 

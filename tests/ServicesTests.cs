@@ -131,20 +131,36 @@ public class ServicesTests
 	}
 
 	[Fact]
-	public void AnalyticsEventsReachTheTrackerAndTheFirstLaunchIsTrackedOnce()
+	public void AnalyticsEventsReachTheTrackerOnceForTheFirstLaunchAndNotForACheater()
 	{
+		TordeRel.Tracker.Tracker.isTracking = true;
 		GA_Queue.items.Clear();
 		string save = Play.Start();
 		StartFirstLevel();
-		string[] events = GA_Queue.items.Select(e => (string)e.Value["event_id"]).Where(e => e != null).ToArray();
-		Assert.Contains(events, e => e.StartsWith("FirstAppLaunch"));
-		Assert.Contains(events, e => e.StartsWith("LevelEntered"));
+		Assert.Contains(TrackedEvents(), e => e.StartsWith("FirstAppLaunch"));
+		Assert.Contains(TrackedEvents(), e => e.StartsWith("LevelEntered"));
 
 		GA_Queue.items.Clear();
 		Play.Restart(save);
-		events = GA_Queue.items.Select(e => (string)e.Value["event_id"]).Where(e => e != null).ToArray();
-		Assert.Contains(events, e => e.StartsWith("AppInfo"));
-		Assert.DoesNotContain(events, e => e.StartsWith("FirstAppLaunch"));
+		Assert.Contains(TrackedEvents(), e => e.StartsWith("AppInfo"));
+		Assert.DoesNotContain(TrackedEvents(), e => e.StartsWith("FirstAppLaunch"));
+
+		try
+		{
+			Play.The<CheatingObserver>().IsCheater = true;
+			GA_Queue.items.Clear();
+			StartFirstLevel();
+			Assert.Empty(TrackedEvents());
+		}
+		finally
+		{
+			TordeRel.Tracker.Tracker.isTracking = true;
+		}
+	}
+
+	static string[] TrackedEvents()
+	{
+		return GA_Queue.items.Select(e => (string)e.Value["event_id"]).Where(e => e != null).ToArray();
 	}
 
 	[Fact]
