@@ -36,8 +36,9 @@ public class ServicesTests
 		Play.The<LevelStateMachine>().state = LevelState.LevelFinish;
 		Host.RunSeconds(0.5f);
 		Play.Click("LevelGUI/LevelFinishWindow/Content/Next");
+		// The level's finish ad, then the main menu's promotion.
+		Assert.Equal(shown + 4, ads.interstitialsShown);
 		Assert.Contains(Play.log, line => line.EndsWith("Fullscreen ad requested at LevelFinished"));
-		Assert.True(ads.interstitialsShown >= shown + 3);
 	}
 
 	[Fact]

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 public class Supersonic
 {
-	private static Supersonic agent = new Supersonic();
+	private static readonly Supersonic agent = new Supersonic();
 
 	public static Supersonic Agent
 	{
@@ -23,7 +23,6 @@ public class Supersonic
 	/// <summary>A new session of the plug-in: nothing is initialized, shown or credited yet.</summary>
 	public void start()
 	{
-		agent = this;
 		isStarted = true;
 		isOfferwallInitialized = false;
 		interstitialsShown = 0;
