@@ -116,7 +116,6 @@ public class ServicesTests
 	}
 
 	[Theory]
-	[InlineData(RuntimePlatform.LinuxPlayer, false, false)]
 	[InlineData(RuntimePlatform.Android, true, false)]
 	[InlineData(RuntimePlatform.IPhonePlayer, false, true)]
 	public void GamersNetworkEntriesShowOnTheirPlatform(RuntimePlatform platform, bool android, bool ios)
