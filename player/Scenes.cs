@@ -187,6 +187,8 @@ public static partial class Scenes
 		}
 	}
 
+	static partial void Replay(GameObject root, Transform gui, Transform hud);
+
 	/// <summary>A level scene: the state machine with build, drive and finish screens.</summary>
 	public static void Level(string scene)
 	{
@@ -205,6 +207,7 @@ public static partial class Scenes
 		LayerButton(hud, "Constructions", "Screens", "ConstructionBrowser");
 		LayerButton(hud, "Save", "Windows", "SaveConstruction");
 		ConstructionBrowser(gui);
+		Replay(root, gui, hud);
 
 		Transform save = Screen(gui, "SaveConstruction", "Windows");
 		var dialog = save.gameObject.AddComponent<BridgeSavegameSaveDialog>();

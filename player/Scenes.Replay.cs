@@ -1,0 +1,73 @@
+using TordeRel.Replay.TordeRelReplay;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+	/// <summary>
+	/// A level's replay: the recorder and player services, a crate that falls while it is recorded, the drive input
+	/// that starts a run (and with it the recording), the replay controls and the dialog that saves the replay.
+	/// </summary>
+	static partial void Replay(GameObject root, Transform gui, Transform hud)
+	{
+		var replayPrefabs = ScriptableObject.CreateInstance<ReplayPrefabs>();
+		replayPrefabs.prefabIds.Add(new PrefabIdPair { id = "Crate", prefab = Crate(null) });
+		Crate(root.transform).transform.position = new Vector3(0f, 10f, 0f);
+
+		GameObject replay = Make.Object("Replay", root.transform, typeof(RecorderSampler), typeof(TordeRelReplayRecorder),
+			typeof(PlayerSampler), typeof(StuntsComponentsToKeepOnReplayInstances), typeof(TordeRelReplayPlayer), typeof(TordeRelReplaySerializer),
+			typeof(ReplayRecording), typeof(ReplayPlaying), typeof(ReplaySavegameLoader), typeof(ReplaySavegameLoaderStateAfterLoad),
+			typeof(ThrottleBrakeInput), typeof(DriveModeRun), typeof(FrameRate));
+		replay.GetComponent<RecorderSampler>().recordingOptions = new GameObjectTrackPlayer.RecordingOptions();
+		replay.GetComponent<TordeRelReplayPlayer>().replayPrefabs = replayPrefabs;
+		replay.GetComponent<TordeRelReplayPlayer>().replayAudioClips = ScriptableObject.CreateInstance<ReplayAudioClips>();
+		var input = replay.GetComponent<ThrottleBrakeInput>();
+		input.throttle = Input(KeyCode.UpArrow);
+		input.brake = Input(KeyCode.DownArrow);
+		input.frontRotation = Input(KeyCode.RightArrow);
+		input.backRotation = Input(KeyCode.LeftArrow);
+
+		Make.Object("Replay", hud, typeof(UnityEngine.UI.Button), typeof(ReplayModeButton));
+		GameObject controls = Make.Object("ReplayControls", hud, typeof(LevelStateVisibility));
+		Make.Set<LevelStateVisibility>(controls, "levelStates", new[] { LevelState.Replay, LevelState.LevelFinishReplay });
+		Transform shown = Make.Object("Shown", controls.transform).transform;
+		Make.Object("Play", Make.Object("Shown", Make.Object("Paused", shown, typeof(ReplayPlayerIsPausedVisibility)).transform).transform,
+			typeof(UnityEngine.UI.Button), typeof(PlayReplayButton));
+		Make.Object("Pause", Make.Object("Shown", Make.Object("Playing", shown, typeof(ReplayPlayerIsPlayingVisibility)).transform).transform,
+			typeof(UnityEngine.UI.Button), typeof(PauseReplayButton));
+		GameObject timeline = Make.Object("Timeline", shown, typeof(Slider), typeof(UGUIScrubbableTimeline), typeof(ReplayTimeline));
+		timeline.GetComponent<UGUIScrubbableTimeline>().slider = timeline.GetComponent<Slider>();
+		timeline.GetComponent<Slider>().onValueChanged.AddListener(value => timeline.GetComponent<UGUIScrubbableTimeline>().OnTimelineChanged());
+		Text(shown, "Time", typeof(ReplayTimeText));
+		StateButton(shown, "Build", LevelState.Build);
+		LayerButton(shown, "Save", "Windows", "SaveReplay");
+		shown.Find("Save").gameObject.AddComponent<CanvasGroup>();
+		shown.Find("Save").gameObject.AddComponent<ReplayPlayerHasReplayInteractability>();
+
+		Transform save = Screen(gui, "SaveReplay", "Windows");
+		Make.Set(save.gameObject.AddComponent<ReplaySavegameSaveDialog>(), "layer", "Windows");
+		Make.Set(save.GetComponent<ReplaySavegameSaveDialog>(), "stateAfterSave", "");
+		Make.Set(save.GetComponent<ReplaySavegameSaveDialog>(), "stateAfterCancel", "");
+		save.gameObject.AddComponent<SavegameSaveDialogNameBinding>();
+		Text(save, "Header", typeof(SavegameSaveDialogHeaderText));
+		NameField(save);
+		Make.Object("Save", save, typeof(UnityEngine.UI.Button), typeof(SavegameSaveDialogSaveButton));
+		Make.Object("Cancel", save, typeof(UnityEngine.UI.Button), typeof(SavegameSaveDialogCancelButton));
+	}
+
+	/// <summary>The recorded crate: a prefab asset when it has no parent, else its copy in the level.</summary>
+	private static GameObject Crate(Transform parent)
+	{
+		GameObject crate = parent == null
+			? Make.Prefab("Crate", null, typeof(MeshFilter), typeof(MeshRenderer), typeof(Rigidbody), typeof(StuntsReplayRecordable))
+			: Make.Object("Crate", parent, typeof(MeshFilter), typeof(MeshRenderer), typeof(Rigidbody), typeof(StuntsReplayRecordable));
+		Make.Set(crate.GetComponent<StuntsReplayRecordable>(), "_prefabId", "Crate");
+		Make.Set(crate.GetComponent<StuntsReplayRecordable>(), "recordGlobalTransforms", true);
+		return crate;
+	}
+
+	private static VehicleInput Input(KeyCode key)
+	{
+		return new VehicleInput { key = key, digitalToAnalogInput = new DigitalToAnalogInput() };
+	}
+}
