@@ -1,150 +1,12 @@
 using System.Collections.Generic;
-using System.Linq;
-using TordeRel;
-using TordeRel.Replay;
+using ProtoBuf.Meta;
 using TordeRel.Replay.TordeRelReplay;
 using TordeRel.Replay.TordeRelReplay.Serialization;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
-public class ReplayTests
+public partial class ReplayTests
 {
-	const string hud = "LevelGUI/Hud/Content/";
-	const string controls = hud + "ReplayControls/Shown/";
-
-	/// <summary>Starts the first level, drives (the throttle starts the run) for two seconds and goes back to Build.</summary>
-	static string RecordARun()
-	{
-		string save = Play.Start();
-		Play.Screen("LevelSelection");
-		Play.Click("MainMenuGUI/LevelSelection/Content/Details/Start");
-		Play.Click(hud + "Drive");
-		Input.SetKey(KeyCode.UpArrow, true);
-		Host.RunFrames(2);
-		Input.SetKey(KeyCode.UpArrow, false);
-		Host.RunSeconds(2f);
-		return save;
-	}
-
-	static GameObject ReplayCrate()
-	{
-		return GameObject.Find(TordeRelReplayPlayer.replayInstancesParentName).transform.GetChild(0).gameObject;
-	}
-
-	[Fact]
-	public void DrivingRecordsTheLevelsObjectsUntilDriveIsLeft()
-	{
-		RecordARun();
-		IReplayRecorder recorder = Play.The<TordeRelReplayRecorder>();
-		Assert.True(recorder.isRecording);
-
-		Play.Click(hud + "Build");
-
-		Assert.False(recorder.isRecording);
-		Assert.True(recorder.hasReplay);
-		float duration = ((TordeRelReplay)recorder.GetReplay()).lastKey;
-		Assert.InRange(duration, 1.8f, 2.2f);
-		Host.RunSeconds(1f);
-		Assert.Equal(duration, ((TordeRelReplay)recorder.GetReplay()).lastKey);
-	}
-
-	[Fact]
-	public void TheReplayShowsACopyThatFollowsTheRecordedFallInsteadOfTheLiveObject()
-	{
-		RecordARun();
-		GameObject crate = GameObject.Find("GameRoot/Crate");
-		float endHeight = crate.transform.position.y;
-		Play.Click(hud + "Build");
-		crate.transform.position = Vector3.zero;
-
-		Play.Click(hud + "Replay");
-
-		Assert.False(crate.activeSelf);
-		IReplayPlayer player = Play.The<TordeRelReplayPlayer>();
-		Assert.True(player.isPlaying);
-		GameObject copy = ReplayCrate();
-		Assert.Null(copy.GetComponent<Rigidbody>());
-		Assert.True(copy.transform.position.y < 10f && copy.transform.position.y > endHeight, copy.transform.position + " " + endHeight + " " + player.time);
-		Host.RunSeconds(2f);
-		Assert.Equal(endHeight, copy.transform.position.y, 1);
-
-		Play.Click(controls + "Build");
-		Assert.True(crate.activeSelf);
-		Assert.False(copy.activeInHierarchy);
-	}
-
-	[Fact]
-	public void PauseAndPlaySwapTheirButtonsAndPlayAtTheEndStartsOver()
-	{
-		RecordARun();
-		Play.Click(hud + "Replay");
-		IReplayPlayer player = Play.The<TordeRelReplayPlayer>();
-		Assert.True(Play.Shows(controls + "Playing"));
-		Assert.False(Play.Shows(controls + "Paused"));
-
-		Play.Click(controls + "Playing/Shown/Pause");
-		float pausedAt = player.time;
-		Host.RunSeconds(0.5f);
-
-		Assert.True(player.isPaused);
-		Assert.Equal(pausedAt, player.time);
-		Assert.True(Play.Shows(controls + "Paused"));
-		Assert.False(Play.Shows(controls + "Playing"));
-		Play.Click(controls + "Paused/Shown/Play");
-		Assert.True(player.time > pausedAt);
-		Host.RunSeconds(3f);
-		Assert.Equal(player.duration, player.time);
-		Assert.True(Play.Shows(controls + "Paused"));
-
-		Play.Click(controls + "Paused/Shown/Play");
-		Assert.True(player.isPlaying);
-		Assert.True(player.time < 1f);
-	}
-
-	[Fact]
-	public void ScrubbingTheTimelineSeeksPausesAndShowsTheTime()
-	{
-		RecordARun();
-		Play.Click(hud + "Replay");
-		IReplayPlayer player = Play.The<TordeRelReplayPlayer>();
-		Slider timeline = Play.At(controls + "Timeline").GetComponent<Slider>();
-		Host.RunSeconds(1.5f);
-		Assert.Equal(player.time / player.duration, timeline.value, 3);
-		Assert.Equal("0:01", Play.TextAt(controls + "Time"));
-
-		timeline.value = 0.25f;
-		Host.RunFrame();
-
-		Assert.True(player.isPaused);
-		Assert.Equal(player.duration / 4f, player.time, 3);
-		Assert.Equal("0:00", Play.TextAt(controls + "Time"));
-	}
-
-	[Fact]
-	public void ASavedReplayKeepsItsScoreAndPlaysInItsLevelFromTheMainMenu()
-	{
-		string save = RecordARun();
-		Play.Click(hud + "Replay");
-		int score = Play.The<Scoring>().totalScore;
-		Play.Click(controls + "Save");
-		Play.At("LevelGUI/SaveReplay/Content/Name").GetComponent<InputField>().text = "Fall";
-		Play.Click("LevelGUI/SaveReplay/Content/Save");
-		Level level = Play.The<Levels>().selectedLevel;
-		Assert.Equal(score, level.replaySavegames.Single().score);
-
-		Play.Restart(save);
-		Play.Screen("ReplaySavegameBrowser");
-		Play.Click("MainMenuGUI/ReplaySavegameBrowser/Content/Levels/LevelItem 01/Grid/Savegame 01/Load");
-
-		Assert.Equal(LevelState.Replay, Play.The<LevelStateMachine>().state);
-		IReplayPlayer player = Play.The<TordeRelReplayPlayer>();
-		Assert.True(player.isPlaying);
-		Assert.InRange(player.duration, 1.8f, 2.2f);
-		Assert.False(GameObject.Find("GameRoot/Crate") != null);
-		Assert.True(ReplayCrate().activeInHierarchy);
-	}
-
 	[Fact]
 	public void AStoredReplayComesBackWithItsChildTracksPairedAndNearEqualKeyframesPlayable()
 	{
@@ -153,17 +15,15 @@ public class ReplayTests
 		root.transform.positionKeyframes.Add(new StuntsPositionKeyframe { time = 100.01f, x = 1000.25f, y = 2f, z = 3f });
 		root.transform.positionKeyframes.Add(new StuntsPositionKeyframe { time = 100.02f, x = 2000.5f, y = 2f, z = 3f });
 		child.gameObject.isActiveKeyframes.Add(new BooleanKeyframe { time = 0f, value = true });
-		var replay = new TordeRelReplay { gameObjectTracks = new List<GameObjectTrack> { root, child }, recordingOptions = new GameObjectTrackPlayer.RecordingOptions { samplingInterval = 0.2f } };
-		IReplaySerializer serializer = new GameObject("Serializer", typeof(TordeRelReplaySerializer)).GetComponent<TordeRelReplaySerializer>();
 
-		var loaded = (TordeRelReplay)serializer.Deserialize(serializer.Serialize(replay));
+		var loaded = (Replay)RuntimeTypeModel.Default.DeepClone(new Replay(new List<GameObjectTrack> { root, child }, 0.2f));
 
 		Assert.Same(loaded.gameObjectTracks[0], loaded.gameObjectTracks[1].rootTrack);
 		Assert.True(loaded.gameObjectTracks[0].globalTransforms);
-		Assert.Equal(0.2f, loaded.recordingOptions.samplingInterval);
+		Assert.Equal(0.2f, loaded.recordingInterval);
 		var keys = loaded.gameObjectTracks[0].transform.positionKeyframes;
 		Assert.Equal(1000.25f, keys[0].x);
-		Assert.Equal(100f, loaded.lastKey);
+		Assert.Equal(100f, loaded.gameObjectTracks[0].lastKey);
 		Assert.Equal(new Vector3(1000.25f, 2f, 3f), Interpolator.Interpolate(keys.Sample(100f), 100f));
 	}
 }

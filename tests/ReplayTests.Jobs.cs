@@ -1,0 +1,147 @@
+using System.Collections.Generic;
+using System.Linq;
+using TordeRel;
+using TordeRel.Replay;
+using TordeRel.Replay.TordeRelReplay;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>The replay jobs, played through the level scene.</summary>
+public partial class ReplayTests
+{
+	const string hud = "LevelGUI/Hud/Content/";
+	const string controls = hud + "ReplayControls/Shown/";
+
+	/// <summary>Starts the first level, drives (the throttle starts the run) for two seconds and goes back to Build.</summary>
+	static string RecordARun()
+	{
+		string save = Play.Start();
+		Play.Screen("LevelSelection");
+		Play.Click("MainMenuGUI/LevelSelection/Content/Details/Start");
+		Play.Click(hud + "Drive");
+		Input.SetKey(KeyCode.UpArrow, true);
+		Host.RunFrames(2);
+		Input.SetKey(KeyCode.UpArrow, false);
+		Host.RunSeconds(2f);
+		return save;
+	}
+
+	static GameObject ReplayCrate()
+	{
+		return GameObject.Find(TordeRelReplayPlayer.replayInstancesParentName).transform.GetChild(0).gameObject;
+	}
+
+	[Fact]
+	public void DrivingRecordsTheLevelsObjectsUntilDriveIsLeft()
+	{
+		RecordARun();
+		IReplayRecorder recorder = Play.The<TordeRelReplayRecorder>();
+		Assert.True(recorder.isRecording);
+
+		Play.Click(hud + "Build");
+
+		Assert.False(recorder.isRecording);
+		Assert.True(recorder.hasReplay);
+		float duration = ((TordeRelReplay)recorder.GetReplay()).lastKey;
+		Assert.InRange(duration, 1.8f, 2.2f);
+		Host.RunSeconds(1f);
+		Assert.Equal(duration, ((TordeRelReplay)recorder.GetReplay()).lastKey);
+	}
+
+	[Fact]
+	public void TheReplayShowsACopyThatFollowsTheRecordedFallInsteadOfTheLiveObject()
+	{
+		RecordARun();
+		GameObject crate = GameObject.Find("GameRoot/Crate");
+		float endHeight = crate.transform.position.y;
+		Play.Click(hud + "Build");
+		crate.transform.position = Vector3.zero;
+
+		Play.Click(hud + "Replay");
+
+		Assert.False(crate.activeSelf);
+		IReplayPlayer player = Play.The<TordeRelReplayPlayer>();
+		Assert.True(player.isPlaying);
+		GameObject copy = ReplayCrate();
+		Assert.Null(copy.GetComponent<Rigidbody>());
+		Assert.True(copy.transform.position.y < 10f && copy.transform.position.y > endHeight, copy.transform.position + " " + endHeight + " " + player.time);
+		Host.RunSeconds(2f);
+		Assert.Equal(endHeight, copy.transform.position.y, 1);
+
+		Play.Click(controls + "Build");
+		Assert.True(crate.activeSelf);
+		Assert.False(copy.activeInHierarchy);
+	}
+
+	[Fact]
+	public void PauseAndPlaySwapTheirButtonsAndPlayAtTheEndStartsOver()
+	{
+		RecordARun();
+		Play.Click(hud + "Replay");
+		IReplayPlayer player = Play.The<TordeRelReplayPlayer>();
+		Assert.True(Play.Shows(controls + "Playing"));
+		Assert.False(Play.Shows(controls + "Paused"));
+
+		Play.Click(controls + "Playing/Shown/Pause");
+		float pausedAt = player.time;
+		Host.RunSeconds(0.5f);
+
+		Assert.True(player.isPaused);
+		Assert.Equal(pausedAt, player.time);
+		Assert.True(Play.Shows(controls + "Paused"));
+		Assert.False(Play.Shows(controls + "Playing"));
+		Play.Click(controls + "Paused/Shown/Play");
+		Assert.True(player.time > pausedAt);
+		Host.RunSeconds(3f);
+		Assert.Equal(player.duration, player.time);
+		Assert.True(Play.Shows(controls + "Paused"));
+
+		Play.Click(controls + "Paused/Shown/Play");
+		Assert.True(player.isPlaying);
+		Assert.True(player.time < 1f);
+	}
+
+	[Fact]
+	public void ScrubbingTheTimelineSeeksPausesAndShowsTheTime()
+	{
+		RecordARun();
+		Play.Click(hud + "Replay");
+		IReplayPlayer player = Play.The<TordeRelReplayPlayer>();
+		Slider timeline = Play.At(controls + "Timeline").GetComponent<Slider>();
+		Host.RunSeconds(1.5f);
+		Assert.Equal(player.time / player.duration, timeline.value, 3);
+		Assert.Equal("0:01", Play.TextAt(controls + "Time"));
+
+		timeline.value = 0.25f;
+		Host.RunFrame();
+
+		Assert.True(player.isPaused);
+		Assert.Equal(player.duration / 4f, player.time, 3);
+		Assert.Equal("0:00", Play.TextAt(controls + "Time"));
+	}
+
+	[Fact]
+	public void ASavedReplayKeepsItsScoreAndPlaysInItsLevelFromTheMainMenu()
+	{
+		string save = RecordARun();
+		Play.Click(hud + "Replay");
+		int score = Play.The<Scoring>().totalScore;
+		Play.Click(controls + "Save");
+		Play.At("LevelGUI/SaveReplay/Content/Name").GetComponent<InputField>().text = "Fall";
+		Play.Click("LevelGUI/SaveReplay/Content/Save");
+		Level level = Play.The<Levels>().selectedLevel;
+		Assert.Equal(score, level.replaySavegames.Single().score);
+
+		Play.Restart(save);
+		Play.Screen("ReplaySavegameBrowser");
+		Play.Click("MainMenuGUI/ReplaySavegameBrowser/Content/Levels/LevelItem 01/Grid/Savegame 01/Load");
+
+		Assert.Equal(LevelState.Replay, Play.The<LevelStateMachine>().state);
+		IReplayPlayer player = Play.The<TordeRelReplayPlayer>();
+		Assert.True(player.isPlaying);
+		Assert.InRange(player.duration, 1.8f, 2.2f);
+		Assert.False(GameObject.Find("GameRoot/Crate") != null);
+		Assert.True(ReplayCrate().activeInHierarchy);
+	}
+}
