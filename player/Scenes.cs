@@ -30,6 +30,7 @@ public static partial class Scenes
 		Make.Set(configuration, "nonConsumableConfigurationsFile", Boot.Data("NonConsumables"));
 		Make.Set(root.GetComponent<Localizer>(), "localizationFile", Boot.Data("Localization"));
 		root.GetComponent<BridgeConstructorApplication>().isFreeVersion = true;
+		Store(root);
 		UnityEngine.Object.DontDestroyOnLoad(root);
 		root.SetActive(true);
 		return root;
@@ -113,6 +114,7 @@ public static partial class Scenes
 		Transform options = Screen(gui, "Options");
 		GameObject music = Make.Object("MusicVolume", options, typeof(Slider), typeof(MusicVolumeSlider));
 		music.GetComponent<Slider>().onValueChanged.AddListener(value => music.GetComponent<MusicVolumeSlider>().OnSliderValueChanged());
+		Shop(gui);
 
 		InFrontOfCamera(gui);
 		root.SetActive(true);

@@ -177,7 +177,7 @@ namespace TordeRel.InAppStore
 
                     info.token = purchase.purchaseToken;
                     info.orderID = purchase.orderId;
-                    info.restoredPurchase = true;
+                    info.restoredPurchase = false;
 
                     InAppStore.FireProductPurchaseSucceeded(product,info);
 
@@ -257,7 +257,7 @@ namespace TordeRel.InAppStore
 
                 info.token = purchase.purchaseToken;
                 info.orderID = purchase.orderId;
-                info.restoredPurchase = true;
+                info.restoredPurchase = false;
 
                 InAppStore.FireProductPurchaseSucceeded(product,info);
 

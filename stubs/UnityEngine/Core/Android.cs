@@ -1,5 +1,7 @@
-// Stand-in for the Unity engine: the Java bridge of Android builds. No Java is reached: calls return default values.
+// Stand-in for the Unity engine: the Java bridge of Android builds. No Java is reached: calls return default values,
+// except static calls to the Java classes that a plug-in's stand-in provides (AddJavaClass).
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -7,6 +9,7 @@ namespace UnityEngine
 	{
 		public AndroidJavaObject(string className, params object[] args)
 		{
+			javaClassName = className;
 		}
 
 		public void Call(string methodName, params object[] args)
@@ -24,6 +27,11 @@ namespace UnityEngine
 
 		public ReturnType CallStatic<ReturnType>(string methodName, params object[] args)
 		{
+			Type javaClass;
+			if (javaClassName != null && javaClasses.TryGetValue(javaClassName, out javaClass))
+			{
+				return (ReturnType)javaClass.GetMethod(methodName).Invoke(null, args);
+			}
 			return default(ReturnType);
 		}
 
@@ -39,6 +47,15 @@ namespace UnityEngine
 
 		public void Dispose()
 		{
+		}
+
+		readonly string javaClassName;
+		static readonly Dictionary<string, Type> javaClasses = new Dictionary<string, Type>();
+
+		/// <summary>A plug-in's stand-in provides a Java class by name: its static methods answer CallStatic.</summary>
+		public static void AddJavaClass(string className, Type standIn)
+		{
+			javaClasses[className] = standIn;
 		}
 	}
 

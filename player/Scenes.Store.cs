@@ -1,0 +1,90 @@
+using System.Collections.Generic;
+using TordeRel.InAppStore;
+using UnityEngine;
+
+/// <summary>The in-app store's scene objects: the store and purchaser of the GameRoot, and the main menu's shop.</summary>
+public static partial class Scenes
+{
+	/// <summary>
+	/// The GameRoot's store, on Google Play billing as on Android, with one product per row of the coin package and
+	/// non-consumable sheets (its Google ID is the row's Id in lower case), and the purchaser. The products are
+	/// listed in the billing stand-in's store as the developer lists them in the Play console, priced in dollars.
+	/// </summary>
+	private static void Store(GameObject root)
+	{
+		GameObject store = Make.Object("InAppStore", root.transform, typeof(StuntsInAppStore), typeof(GoogleInAppStoreImplementation), typeof(Purchaser));
+		var stuntsInAppStore = store.GetComponent<StuntsInAppStore>();
+		stuntsInAppStore.googleBillingKey_FREE = GoogleIAB.developerPublicKey;
+		stuntsInAppStore.googleBillingKey_FULL = GoogleIAB.developerPublicKey;
+
+		var products = new List<InAppStoreProduct>();
+		Configuration.ReadLines(Boot.Data("CoinPackages"), csv =>
+		{
+			var package = new CoinPackageConfiguration(csv);
+			products.Add(Product(package.id, true, package.coins + " Coins", package.cost.Value));
+		});
+		Configuration.ReadLines(Boot.Data("NonConsumables"), csv =>
+		{
+			var nonConsumable = new NonConsumableConfiguration(csv);
+			products.Add(Product(nonConsumable.id, false, nonConsumable.id, nonConsumable.cost.Value));
+		});
+		stuntsInAppStore.products = products.ToArray();
+	}
+
+	private static InAppStoreProduct Product(string id, bool consumable, string title, double dollars)
+	{
+		string googleID = id.ToLowerInvariant();
+		GoogleIAB.AddProduct(googleID, title, title, (long)System.Math.Round(dollars * 1000000), "$" + dollars.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture), "USD");
+		var product = new InAppStoreProduct { productID = id, consumable = consumable };
+		product.implementationID.entries = new[] { new ImplementationIDContainer.Entry { implementationID = GoogleInAppStoreImplementation.GOOGLE_IMPLEMENTATION_ID, id = googleID } };
+		return product;
+	}
+
+	/// <summary>
+	/// The main menu's shop screen: an entry per coin package with its coins, price and buy button, the premium
+	/// upgrade in the free edition, restoring purchases where the store needs it, and the purchase windows.
+	/// </summary>
+	private static void Shop(Transform gui)
+	{
+		LayerButton(gui, "OpenShop", "Screens", "Shop");
+		Transform shop = Screen(gui, "Shop");
+		var successWindows = new List<PurchaseSuccessWindowLayerSetter.Window>();
+		int index = 0;
+		Configuration.ReadLines(Boot.Data("CoinPackages"), csv =>
+		{
+			index++;
+			GameObject entry = Make.Object("CoinPackage" + index, shop, typeof(CoinPackageConfigurationBinding));
+			Make.Set(entry.GetComponent<CoinPackageConfigurationBinding>(), "index", index);
+			TokenText(entry.transform, "Coins", typeof(CoinPackageCoinsText), "LC_Shop_CoinPackage", "{coins}");
+			Text(entry.transform, "Cost", typeof(CoinPackageCostText));
+			Make.Object("Buy", entry.transform, typeof(UnityEngine.UI.Button), typeof(PurchaseCoinPackageButton));
+			successWindows.Add(new PurchaseSuccessWindowLayerSetter.Window { product = new CoinPackageConfiguration(csv).id, window = "CoinsPurchasedWindow" });
+		});
+		Transform upgrade = Make.Object("PremiumUpgrade", shop, typeof(IsFreeVersionAndNotUpgradedVisibility)).transform;
+		Transform offer = Make.Object("Shown", upgrade).transform;
+		TokenText(offer, "Cost", typeof(PremiumUpgradeCostText), "LC_Shop_PremiumUpgrade", "{cost}");
+		Make.Object("Buy", offer, typeof(UnityEngine.UI.Button), typeof(PurchasePremiumUpgradeButton));
+		Shown(shop, "Premium", typeof(IsFullVersionOrUpgradedVisibility));
+		Transform restore = Make.Object("Restore", shop, typeof(RequiresRestorePurchasesVisibility)).transform;
+		Make.Object("Button", Make.Object("Shown", restore).transform, typeof(UnityEngine.UI.Button), typeof(RestorePurchasesButton));
+		LayerButton(shop, "Back", "Screens", "Title");
+
+		GameObject windows = Make.Object("PurchaseWindows", gui, typeof(PurchaseInProgressWindowLayerSetter), typeof(PurchaseErrorWindowLayerSetter), typeof(PurchaseSuccessWindowLayerSetter));
+		successWindows.Add(new PurchaseSuccessWindowLayerSetter.Window { product = NonConsumableConfiguration.premiumUpgradeName, window = "PremiumUpgradePurchasedWindow" });
+		Make.Set(windows.GetComponent<PurchaseSuccessWindowLayerSetter>(), "windows", successWindows.ToArray());
+		Screen(gui, "PurchaseInProgressWindow", "Windows");
+		Transform error = Screen(gui, "PurchaseErrorWindow", "Windows");
+		Make.Object("Message", error, typeof(PurchaserErrorBinding));
+		Text(error.Find("Message"), "Text", typeof(StringText));
+		Make.Object("Ok", error, typeof(UnityEngine.UI.Button), typeof(PurchaserConfirmErrorMessageButton));
+		LayerButton(Screen(gui, "CoinsPurchasedWindow", "Windows"), "Ok", "Windows", "");
+		LayerButton(Screen(gui, "PremiumUpgradePurchasedWindow", "Windows"), "Ok", "Windows", "");
+	}
+
+	private static void TokenText(Transform parent, string name, System.Type textType, string key, string token)
+	{
+		Component text = Text(parent, name, textType).GetComponent(textType);
+		Make.Set(text, "key", key);
+		Make.Set(text, "token", token);
+	}
+}

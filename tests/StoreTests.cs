@@ -1,0 +1,87 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class StoreTests
+{
+	const string shop = "MainMenuGUI/Shop/Content/";
+
+	static Profile profile
+	{
+		get { return Play.The<Profile>(); }
+	}
+
+	static void OpenShop()
+	{
+		Play.Click("MainMenuGUI/OpenShop");
+	}
+
+	[Fact]
+	public void ShopListsEachCoinPackageWithItsCoinsAndTheStoresPrice()
+	{
+		Play.Start();
+		OpenShop();
+
+		Assert.Equal("1000 Coins", Play.TextAt(shop + "CoinPackage1/Coins"));
+		Assert.Equal("$0.99", Play.TextAt(shop + "CoinPackage1/Cost"));
+		Assert.Equal("7000 Coins", Play.TextAt(shop + "CoinPackage3/Coins"));
+		Assert.Equal("$4.99", Play.TextAt(shop + "CoinPackage3/Cost"));
+		Assert.Equal("Upgrade to premium for $2.99", Play.TextAt(shop + "PremiumUpgrade/Shown/Cost"));
+	}
+
+	[Fact]
+	public void APaidCoinPackageAddsItsCoinsOnceTheStoreReportsIt()
+	{
+		Play.Start();
+		OpenShop();
+		int coins = profile.coins;
+
+		GoogleIAB.ApproveNextPurchase();
+		Play.Click(shop + "CoinPackage2/Buy");
+		Assert.True(Play.At("MainMenuGUI/PurchaseInProgressWindow/Content") != null);
+		Assert.Equal(coins, profile.coins);
+
+		Host.RunSeconds(GoogleIAB.purchaseDialogSeconds);
+		Assert.Equal(coins + 3500, profile.coins);
+		Assert.Equal(1, profile.coinPackagesPurchased);
+		Play.Click("MainMenuGUI/CoinsPurchasedWindow/Content/Ok");
+		Assert.Null(GameObject.Find("MainMenuGUI/CoinsPurchasedWindow/Content"));
+	}
+
+	[Fact]
+	public void ACancelledPurchaseShowsTheErrorAndAddsNothing()
+	{
+		Play.Start();
+		OpenShop();
+		int coins = profile.coins;
+
+		Play.Click(shop + "CoinPackage1/Buy");
+		Host.RunSeconds(GoogleIAB.purchaseDialogSeconds);
+
+		Assert.Equal(coins, profile.coins);
+		Assert.Equal("Purchase failed!", Play.TextAt("MainMenuGUI/PurchaseErrorWindow/Content/Message/Text"));
+		Play.Click("MainMenuGUI/PurchaseErrorWindow/Content/Ok");
+		Assert.Null(GameObject.Find("MainMenuGUI/PurchaseErrorWindow/Content"));
+	}
+
+	[Fact]
+	public void ThePremiumUpgradeUpgradesTheFreeEditionAndIsRestoredAfterAReinstall()
+	{
+		string save = Play.Start();
+		OpenShop();
+
+		GoogleIAB.ApproveNextPurchase();
+		Play.Click(shop + "PremiumUpgrade/Shown/Buy");
+		Host.RunSeconds(GoogleIAB.purchaseDialogSeconds);
+		Assert.True(profile.isFreeVersionWithPremiumUpgrade);
+		Assert.True(Play.At("MainMenuGUI/PremiumUpgradePurchasedWindow/Content") != null);
+		Assert.True(Play.Shows(shop + "Premium"));
+		Assert.False(Play.Shows(shop + "PremiumUpgrade"));
+
+		foreach (string file in Directory.GetFiles(save))
+			File.Delete(file);
+		Play.Restart(save);
+
+		Assert.True(profile.isFreeVersionWithPremiumUpgrade);
+	}
+}
