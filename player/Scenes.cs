@@ -52,6 +52,7 @@ public static partial class Scenes
 		{
 			Text(entry.transform, "Name", typeof(LevelPackageNameText));
 			Text(entry.transform, "UnlockItems", typeof(LevelPackageUnlockItemsText));
+			Text(entry.transform, "UnlockConditions", typeof(LevelPackageUnlockConditionsText));
 			GameObject cost = Text(entry.transform, "Cost", typeof(LevelPackageCostTokenText));
 			Make.Set(cost.GetComponent<LevelPackageCostTokenText>(), "key", "LC_LevelPackage_Cost");
 			Make.Set(cost.GetComponent<LevelPackageCostTokenText>(), "token", "{cost}");

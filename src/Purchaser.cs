@@ -232,7 +232,10 @@ public class Purchaser : SingletonInitializationBehaviour<Purchaser>
 		}
 
 		isPurchasing = true;
-		InAppStore.Purchase(productId);
+		if (!InAppStore.Purchase(productId))
+		{
+			isPurchasing = false;
+		}
 		SetChanged();
 	}
 

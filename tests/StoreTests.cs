@@ -1,4 +1,5 @@
 using System.IO;
+using TordeRel.InAppStore;
 using UnityEngine;
 using Xunit;
 
@@ -62,12 +63,21 @@ public class StoreTests
 		Assert.Equal("Purchase failed!", Play.TextAt("MainMenuGUI/PurchaseErrorWindow/Content/Message/Text"));
 		Play.Click("MainMenuGUI/PurchaseErrorWindow/Content/Ok");
 		Assert.Null(GameObject.Find("MainMenuGUI/PurchaseErrorWindow/Content"));
+
+		// A store that can't take the purchase leaves no purchase in progress, so a later one can start.
+		InAppStore.DeInitialize();
+		Play.Click(shop + "CoinPackage1/Buy");
+		Assert.False(Play.The<Purchaser>().isPurchasing);
+		Assert.Null(GameObject.Find("MainMenuGUI/PurchaseInProgressWindow/Content"));
 	}
 
 	[Fact]
 	public void ThePremiumUpgradeUpgradesTheFreeEditionAndIsRestoredAfterAReinstall()
 	{
 		string save = Play.Start();
+		const string conditions = "MainMenuGUI/LevelPackageSelection/Content/Packages/Content/Campaign2/UnlockConditions";
+		Play.Screen("LevelPackageSelection");
+		Assert.Equal("Unlock this campaign with coins.", Play.TextAt(conditions));
 		OpenShop();
 
 		GoogleIAB.ApproveNextPurchase();
@@ -77,6 +87,8 @@ public class StoreTests
 		Assert.True(Play.At("MainMenuGUI/PremiumUpgradePurchasedWindow/Content") != null);
 		Assert.True(Play.Shows(shop + "Premium"));
 		Assert.False(Play.Shows(shop + "PremiumUpgrade"));
+		Play.Screen("LevelPackageSelection");
+		Assert.Equal("Finish the previous campaign to unlock this one.", Play.TextAt(conditions));
 
 		foreach (string file in Directory.GetFiles(save))
 			File.Delete(file);
