@@ -30,6 +30,37 @@ public class StoreTests
 		Assert.Equal("Upgrade to premium for $2.99", Play.TextAt(shop + "PremiumUpgrade/Shown/Cost"));
 	}
 
+	static void Background(float seconds)
+	{
+		Host.Pause(true);
+		Host.frameDeltaTime = seconds;
+		Host.RunFrame();
+		Host.frameDeltaTime = 1f / 60f;
+		Host.Pause(false);
+		Host.RunFrames(3);
+	}
+
+	[Fact]
+	public void PricesAreAskedFromTheStoreAgainAfterALongPause()
+	{
+		Play.Start();
+		GoogleIAB.AddProduct("coinpackage1", "1200 Coins", "", 0, "1.234,56 €", "EUR");
+
+		Background(60f);
+		OpenShop();
+		Assert.Equal("$0.99", Play.TextAt(shop + "CoinPackage1/Cost"));
+
+		Background(200f);
+		Assert.Equal(1234.56, Play.The<Configuration>().coinPackageConfigurations[0].cost.Value, 2);
+		// Less the VAT of 19 % and the store's 30 %, truncated to cents.
+		Assert.Equal(726.21, InAppStore.GetProduct("CoinPackage1").info.netRevenue, 2);
+		Application.LoadLevel(Boot.MainMenuScene);
+		Host.RunFrames(3);
+		OpenShop();
+		Assert.Equal("1.234,56 €", Play.TextAt(shop + "CoinPackage1/Cost"));
+		Assert.Equal("1200 Coins", Play.TextAt(shop + "CoinPackage1/Coins"));
+	}
+
 	[Fact]
 	public void APaidCoinPackageAddsItsCoinsOnceTheStoreReportsIt()
 	{

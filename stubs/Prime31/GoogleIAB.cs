@@ -63,6 +63,7 @@ public static class GoogleIAB
 
 	public static void init(string publicKey)
 	{
+		approveNextPurchase = false;
 		GoogleIABManager.Answer(0f, () => GoogleIABManager.billingSupportedEvent?.Invoke());
 	}
 
