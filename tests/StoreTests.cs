@@ -1,4 +1,6 @@
+using System;
 using System.IO;
+using System.Security.Cryptography;
 using TordeRel.InAppStore;
 using UnityEngine;
 using Xunit;
@@ -81,7 +83,7 @@ public class StoreTests
 	}
 
 	[Fact]
-	public void ACancelledPurchaseShowsTheErrorAndAddsNothing()
+	public void ACancelledOrUnverifiedPurchaseAddsNothing()
 	{
 		Play.Start();
 		OpenShop();
@@ -94,6 +96,15 @@ public class StoreTests
 		Assert.Equal("Purchase failed!", Play.TextAt("MainMenuGUI/PurchaseErrorWindow/Content/Message/Text"));
 		Play.Click("MainMenuGUI/PurchaseErrorWindow/Content/Ok");
 		Assert.Null(GameObject.Find("MainMenuGUI/PurchaseErrorWindow/Content"));
+
+		// A purchase that the app's key does not verify adds nothing and marks the player as a cheater.
+		Play.The<GoogleInAppStoreImplementation>().GoogleBilling_PublicKey = Convert.ToBase64String(RSA.Create().ExportSubjectPublicKeyInfo());
+		GoogleIAB.ApproveNextPurchase();
+		Play.Click(shop + "CoinPackage1/Buy");
+		Host.RunSeconds(GoogleIAB.purchaseDialogSeconds);
+		Assert.Equal(coins, profile.coins);
+		Assert.True(Play.The<CheatingObserver>().IsCheater);
+		Assert.False(Play.The<Purchaser>().isPurchasing);
 
 		// A store that can't take the purchase leaves no purchase in progress, so a later one can start.
 		InAppStore.DeInitialize();
