@@ -66,7 +66,7 @@ public class StoreTests
 	[Fact]
 	public void APaidCoinPackageAddsItsCoinsOnceTheStoreReportsIt()
 	{
-		Play.Start();
+		string save = Play.Start();
 		OpenShop();
 		int coins = profile.coins;
 
@@ -80,6 +80,13 @@ public class StoreTests
 		Assert.Equal(1, profile.coinPackagesPurchased);
 		Play.Click("MainMenuGUI/CoinsPurchasedWindow/Content/Ok");
 		Assert.Null(GameObject.Find("MainMenuGUI/CoinsPurchasedWindow/Content"));
+
+		// Paid, but the game stopped before the store answered: the next start gets the coins.
+		GoogleIAB.ApproveNextPurchase();
+		Play.Click(shop + "CoinPackage1/Buy");
+		Play.Restart(save);
+		Assert.Equal(coins + 3500 + 1000, profile.coins);
+		Assert.Equal(2, profile.coinPackagesPurchased);
 	}
 
 	[Fact]

@@ -332,6 +332,10 @@ namespace TordeRel.InAppStore
 			OnInitialize_Failure -= _MyOnInitialize_Failure;
 			OnInitialize_Success -= _MyOnInitialize_Success;
 			OnProductInfoObtain_Success -= _MyOnProductInfoObtain_Success;
+
+			// The recorded purchases are static too; a later store must not report this one's again.
+			_firedPurchases.Clear ();
+			_firedValidatedPurchases.Clear ();
 		}
 
 		protected override void Awake()
