@@ -139,8 +139,8 @@ public class StoreTests
 		Play.Screen("LevelPackageSelection");
 		Assert.Equal("Finish the previous campaign to unlock this one.", Play.TextAt(conditions));
 
-		foreach (string file in Directory.GetFiles(save))
-			File.Delete(file);
+		Directory.Delete(save, true);
+		Directory.CreateDirectory(save);
 		Play.Restart(save);
 
 		Assert.True(profile.isFreeVersionWithPremiumUpgrade);
