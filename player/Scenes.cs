@@ -30,6 +30,7 @@ public static partial class Scenes
 		Make.Set(configuration, "nonConsumableConfigurationsFile", Boot.Data("NonConsumables"));
 		Make.Set(root.GetComponent<Localizer>(), "localizationFile", Boot.Data("Localization"));
 		root.GetComponent<BridgeConstructorApplication>().isFreeVersion = true;
+		Store(root);
 		Services(root);
 		UnityEngine.Object.DontDestroyOnLoad(root);
 		root.SetActive(true);
@@ -52,6 +53,7 @@ public static partial class Scenes
 		{
 			Text(entry.transform, "Name", typeof(LevelPackageNameText));
 			Text(entry.transform, "UnlockItems", typeof(LevelPackageUnlockItemsText));
+			Text(entry.transform, "UnlockConditions", typeof(LevelPackageUnlockConditionsText));
 			GameObject cost = Text(entry.transform, "Cost", typeof(LevelPackageCostTokenText));
 			Make.Set(cost.GetComponent<LevelPackageCostTokenText>(), "key", "LC_LevelPackage_Cost");
 			Make.Set(cost.GetComponent<LevelPackageCostTokenText>(), "token", "{cost}");
@@ -114,6 +116,7 @@ public static partial class Scenes
 		Transform options = Screen(gui, "Options");
 		GameObject music = Make.Object("MusicVolume", options, typeof(Slider), typeof(MusicVolumeSlider));
 		music.GetComponent<Slider>().onValueChanged.AddListener(value => music.GetComponent<MusicVolumeSlider>().OnSliderValueChanged());
+		Shop(gui);
 		MainMenuServices(root, gui);
 
 		InFrontOfCamera(gui);
