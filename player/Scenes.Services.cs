@@ -11,7 +11,7 @@ using UnityEngine.UI;
 /// </summary>
 public static partial class Scenes
 {
-	/// <summary>The persistent services: ads with the offer wall, analytics, the gamers network with its leaderboard and the store link.</summary>
+	/// <summary>The persistent services: ads with the banner and the offer wall, analytics, the gamers network with its leaderboard and the store link.</summary>
 	private static void Services(GameObject root)
 	{
 		GameObject ads = Make.Object("AdProvider", root.transform, typeof(AdProvider), typeof(AdProviderImplementation_AdMob_Android_FREE),
@@ -21,6 +21,7 @@ public static partial class Scenes
 		supersonic.appKey = "app-key";
 		supersonic.useOfferwall = true;
 		supersonic.useInterstitials = true;
+		root.AddComponent<AdBannerEnabler>();
 		Make.Object("Offerwall", root.transform, typeof(Offerwall));
 		Make.Object("Leaderboards", root.transform, typeof(Leaderboards));
 
@@ -49,10 +50,11 @@ public static partial class Scenes
 		return Make.Prefab(name, link => link.GetComponent<AppStoreLink>().reviewUrls = new[] { reviewUrl }, typeof(AppStoreLink));
 	}
 
-	/// <summary>The main menu's service buttons, the offer wall's notice and the video recording option.</summary>
+	/// <summary>The main menu's service buttons, the level selection's banner, the offer wall's notice and the video recording option.</summary>
 	private static void MainMenuServices(GameObject root, Transform gui)
 	{
 		root.AddComponent<OfferwallReceivedCoinsWindowLayerSetter>();
+		gui.Find("LevelSelection/Content").gameObject.AddComponent<AdBanner>();
 		Make.Set(root.AddComponent<ShowFullScreenAdAtStart>(), "isPromo", true);
 
 		Transform services = Make.Object("Services", gui).transform;

@@ -21,13 +21,18 @@ public class ServicesTests
 	}
 
 	[Fact]
-	public void FreeEditionShowsInterstitialsAtLevelStartDriveToBuildAndLevelFinish()
+	public void FreeEditionShowsTheBannerAndInterstitialsAtLevelStartDriveToBuildAndLevelFinish()
 	{
 		Play.Start();
 		Supersonic ads = Supersonic.Agent;
 		int shown = ads.interstitialsShown;
+		var banner = Play.The<AdProviderImplementation_AdMob_Android_FREE>();
+		Play.Screen("LevelSelection");
+		Host.RunSeconds(3f);
+		Assert.True(banner.isBannerShown);
 
 		StartFirstLevel();
+		Assert.False(banner.isBannerShown);
 		Assert.Equal(shown + 1, ads.interstitialsShown);
 		Play.Click(hud + "Drive");
 		Play.Click(hud + "Build");
@@ -42,7 +47,7 @@ public class ServicesTests
 	}
 
 	[Fact]
-	public void FullEditionAndPremiumUpgradeShowNoFullscreenAds()
+	public void FullEditionAndPremiumUpgradeShowNoAds()
 	{
 		Play.Start();
 		Play.The<BridgeConstructorApplication>().isFreeVersion = false;
@@ -55,6 +60,9 @@ public class ServicesTests
 		Play.Start();
 		Play.The<Profile>().isFreeVersionWithPremiumUpgrade = true;
 		shown = Supersonic.Agent.interstitialsShown;
+		Play.Screen("LevelSelection");
+		Host.RunSeconds(3f);
+		Assert.False(Play.The<AdProviderImplementation_AdMob_Android_FREE>().isBannerShown);
 		StartFirstLevel();
 		Assert.Equal(shown, Supersonic.Agent.interstitialsShown);
 	}
