@@ -202,6 +202,7 @@ public static partial class Scenes
 		Make.Set(Shown(hud, "BuildControls", typeof(LevelStateVisibility)), "levelStates", new[] { LevelState.Build });
 		Make.Set(Shown(hud, "DriveControls", typeof(LevelStateVisibility)), "levelStates", new[] { LevelState.Drive });
 		Make.Object("Exit", hud, typeof(UnityEngine.UI.Button), typeof(ExitLevelButton));
+		Bridge(root, hud);
 		LayerButton(hud, "Constructions", "Screens", "ConstructionBrowser");
 		LayerButton(hud, "Save", "Windows", "SaveConstruction");
 		ConstructionBrowser(gui);

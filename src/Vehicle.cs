@@ -251,7 +251,7 @@ public class Vehicle : InitializationBehaviour
 		{
 			return 0f;
 		}
-		float throttleFactor = vehicleControls.GetThrottleBrakeFactor();
+		float throttleFactor = ((IControlVariant)vehicleControls).GetThrottleBrakeFactor();
 		isBraking = throttleFactor < 0f;
 
 		if (isBraking)

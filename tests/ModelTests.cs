@@ -1,3 +1,4 @@
+using ProtoBuf.UnityDataTypes;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -219,7 +220,7 @@ public class ModelTests
 		Play.Screen("LevelSelection");
 		Play.Click(details + "Start");
 		var bridge = new BridgeSaveData();
-		bridge.links.Add(new BridgeLinkSaveData { linkType = BridgeLinkType.Wood });
+		bridge.links.Add(new BridgeLinkSaveData { linkType = BridgeLinkType.Wood, posFrom = (float2)new Vector2(-2f, 0f), posTo = (float2)new Vector2(-1.5f, 0f) });
 		Play.The<BridgeController>().SetBridgeFromSaveData(bridge);
 
 		Play.Click("LevelGUI/Hud/Content/Exit");
@@ -299,7 +300,7 @@ public class ModelTests
 	static BridgeSaveData Bridge(BridgeLinkType material)
 	{
 		var bridge = new BridgeSaveData();
-		bridge.links.Add(new BridgeLinkSaveData { linkType = material });
+		bridge.links.Add(new BridgeLinkSaveData { linkType = material, posFrom = (float2)new Vector2(-2f, 0f), posTo = (float2)new Vector2(-1.5f, 0f) });
 		return bridge;
 	}
 

@@ -1,0 +1,81 @@
+using OldFingerGestures;
+using UnityEngine;
+
+public static partial class Scenes
+{
+	/// <summary>Plane positions of the level's anchors: the road's ends on both banks, and a support below each.</summary>
+	public static readonly Vector2[] anchors = { new Vector2(-2f, 0f), new Vector2(2f, 0f), new Vector2(-2f, -1f), new Vector2(2f, -1f) };
+
+	/// <summary>
+	/// The level's bridge building: the bridge and its input services on the root, the construction
+	/// plane, the view camera, the banks' anchor joints, and the build controls of the HUD.
+	/// </summary>
+	public static void Bridge(GameObject root, Transform hud)
+	{
+		Host.DefineLayer(8, "Link");
+		Host.DefineLayer(9, "Link_fast");
+		Host.DefineLayer(10, "Link_Track");
+		Host.DefineLayer(11, "No_collision");
+		foreach (var type in new[] { typeof(BridgeBuilder), typeof(StuntsInput), typeof(Scoring), typeof(DestructionScorer),
+			typeof(StuntScorer), typeof(Checkpoints), typeof(Vehicles), typeof(UnlockItemScorer), typeof(FingerGestures),
+			typeof(FingerGesturesInputMask), typeof(LongPressGestureRecognizer), typeof(DragGestureRecognizer), typeof(JointSelector),
+			typeof(JointMover), typeof(LinkSelector), typeof(BridgeLinkToggler) })
+		{
+			root.AddComponent(type);
+		}
+		var controller = root.GetComponent<BridgeController>();
+		GameObject jointPrefab = Make.Prefab("Joint", prefab => Joint(prefab), typeof(Rigidbody), typeof(BridgeJoint));
+		controller.jointPrefab = jointPrefab;
+		controller.linkPrefab = Make.Prefab("Link", null, typeof(MeshFilter), typeof(MeshRenderer), typeof(Rigidbody), typeof(BridgeLinkColor), typeof(BridgeLink));
+		controller.linkPrefab.GetComponent<MeshFilter>().mesh = new Mesh();
+		controller.jointMaterial = Blank();
+		controller.linkMaterialSet = new BridgeLinkMaterialSet { MaterialColor = Blank(), VertexColor = Blank() };
+		controller.trackMaterialSet = new BridgeLinkMaterialSet { MaterialColor = Blank(), VertexColor = Blank() };
+		for (int i = 0; i < anchors.Length; i++)
+		{
+			GameObject anchor = Joint(Make.Object("Anchor " + i, root.transform, typeof(Rigidbody), typeof(BridgeJoint)));
+			anchor.transform.position = BridgeController.CoordWorld(anchors[i]);
+			var joint = anchor.GetComponent<BridgeJoint>();
+			joint.Grounded = true;
+			joint.TrackBuildType = i >= 2 ? TrackBuildType.Invalid : anchors[i].x < 0 ? TrackBuildType.Right : TrackBuildType.Left;
+		}
+
+		GameObject plane = Make.Object("ConstructionPlane", root.transform, typeof(BoxCollider), typeof(MeshRenderer), typeof(ConstructionPlane));
+		plane.GetComponent<BoxCollider>().size = new Vector3(100f, 100f, 0.01f);
+		Make.Set(plane.GetComponent<ConstructionPlane>(), "grid4x4", Blank());
+		Make.Set(plane.GetComponent<ConstructionPlane>(), "grid8x8", Blank());
+
+		GameObject view = Make.Object("ViewCamera", root.transform, typeof(Camera));
+		view.tag = "MainCamera";
+		view.transform.position = new Vector3(0f, 0f, -10f);
+
+		Transform controls = hud.Find("BuildControls/Shown");
+		foreach (BridgeLinkType material in new[] { BridgeLinkType.Wood, BridgeLinkType.Steel, BridgeLinkType.Cable })
+		{
+			GameObject button = Make.Object(material.ToString(), controls, typeof(UnityEngine.UI.Button), typeof(SelectMaterialButton));
+			Make.Set(button.AddComponent<MaterialBinding>(), "material", material);
+			Make.Object("Shown", Make.Object("Selected", button.transform, typeof(IsMaterialSelectedVisibility)).transform);
+		}
+		Make.Object("Undo", controls, typeof(UnityEngine.UI.Button), typeof(UndoButton));
+		Make.Object("Shown", Make.Object("Clear", controls, typeof(ClearConstructionButtonVisibility)).transform)
+			.AddComponent<UnityEngine.UI.Button>().gameObject.AddComponent<ClearConstructionButton>();
+		Text(controls, "Spent", typeof(BridgeValueLabel));
+		StateButton(hud, "Simulate", LevelState.Simulate, LevelState.Build);
+		StateButton(hud, "EndSimulation", LevelState.Build, LevelState.Simulate);
+		Make.Object("BuildLimit", hud, typeof(BuildLimitMessage));
+	}
+
+	/// <summary>A joint: its handle is a child drawn with a blank material.</summary>
+	private static GameObject Joint(GameObject joint)
+	{
+		GameObject handle = Make.Object("Handle", joint.transform, typeof(MeshRenderer));
+		Make.Set(joint.GetComponent<BridgeJoint>(), "handleRenderer", handle.GetComponent<MeshRenderer>());
+		return joint;
+	}
+
+	/// <summary>Missing art: a blank material.</summary>
+	private static Material Blank()
+	{
+		return new Material(Shader.Find("Standard"));
+	}
+}

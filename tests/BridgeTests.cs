@@ -1,0 +1,151 @@
+using System.Linq;
+using OldFingerGestures;
+using TordeRel;
+using UnityEngine;
+using Xunit;
+
+public class BridgeTests
+{
+	const string controls = "LevelGUI/Hud/Content/BuildControls/Shown/";
+	static readonly Vector2 left = Scenes.anchors[0];
+
+	static BridgeController Level()
+	{
+		Play.Start();
+		Play.Screen("LevelSelection");
+		Play.Click("MainMenuGUI/LevelSelection/Content/Details/Start");
+		Assert.Equal(LevelState.Build, Play.The<LevelStateMachine>().state);
+		return Play.The<BridgeController>();
+	}
+
+	static Vector2 ScreenAt(Vector2 plane)
+	{
+		return Camera.main.WorldToScreenPoint(BridgeController.CoordWorld(plane));
+	}
+
+	static void Drag(Vector2 from, Vector2 to)
+	{
+		FingerGestures.Press(ScreenAt(from));
+		FingerGestures.DragTo(ScreenAt(Vector2.Lerp(from, to, 0.5f)));
+		FingerGestures.DragTo(ScreenAt(to));
+		FingerGestures.Release(ScreenAt(to));
+		Host.RunFrames(2);
+	}
+
+	static BridgeLink[] Links()
+	{
+		return Object.FindObjectsOfType<BridgeLink>().Where(l => l.IsValid() && !l.IsBuildingUIElement).ToArray();
+	}
+
+	[Fact]
+	public void DraggingFromAJointBuildsALinkOfTheSelectedMaterialWithinTheBudget()
+	{
+		BridgeController bridge = Level();
+		Play.Click(controls + "Steel");
+		Assert.True(Play.Shows(controls + "Steel/Selected"));
+		Assert.False(Play.Shows(controls + "Wood/Selected"));
+
+		Drag(left, left + new Vector2(0.5f, 0.5f));
+		Drag(left, left + new Vector2(3f, 0f));
+
+		BridgeLink link = Links().Single();
+		Assert.Equal(BridgeLinkType.Steel, link.LinkType);
+		Assert.NotNull(bridge.GetJointAt(left + new Vector2(0.5f, 0.5f)));
+		Assert.Equal(bridge.GetBridgeValue(new BridgeLinkCounter()).ToString(), Play.TextAt(controls + "Spent"));
+		Assert.NotEqual("0", Play.TextAt(controls + "Spent"));
+	}
+
+	[Fact]
+	public void OverTheLinkCapNothingIsBuiltAndTheLimitMessageShows()
+	{
+		BridgeController bridge = Level();
+		bridge.MaximumAllowedLinks = 1;
+
+		Drag(left, left + new Vector2(0.5f, 0f));
+
+		Assert.Empty(Links());
+		Assert.True(Play.The<LayerManager>().IsSet("Windows", "BuildLimitMessage"));
+	}
+
+	[Fact]
+	public void AFlatLinkFromTheRoadBecomesATrackASteepOneAndACableDoNot()
+	{
+		BridgeController bridge = Level();
+		Drag(left, left + new Vector2(0.5f, 0f));
+		Drag(left, left + new Vector2(0f, 0.5f));
+		Play.Click(controls + "Cable");
+		Drag(Scenes.anchors[1], Scenes.anchors[1] - new Vector2(0.5f, 0f));
+
+		Assert.True(Links().Single(l => l.LinkType == BridgeLinkType.Wood && l.GetJointPosition(1).y == 0f).IsTrack);
+		Assert.False(Links().Single(l => l.GetJointPosition(1).y > 0f).IsTrack);
+		Assert.False(Links().Single(l => l.LinkType == BridgeLinkType.Cable).IsTrack);
+	}
+
+	[Fact]
+	public void TappingDeletesUndoRestoresAndClearRemovesAll()
+	{
+		BridgeController bridge = Level();
+		Vector2 end = left + new Vector2(0.5f, 0f);
+		Drag(left, end);
+		Drag(end, end + new Vector2(0.5f, 0f));
+
+		FingerGestures.Tap(ScreenAt(end + new Vector2(0.25f, 0f)));
+		Assert.Single(Links());
+		Play.Click(controls + "Undo");
+		Assert.Equal(2, Links().Length);
+
+		Play.Click(controls + "Clear/Shown");
+		Assert.Empty(Links());
+		Assert.Equal("0", Play.TextAt(controls + "Spent"));
+		Play.Click(controls + "Undo");
+		Assert.Equal(2, Links().Length);
+	}
+
+	[Fact]
+	public void ALongPressedJointIsDraggedElsewhereAndUndoPutsItBack()
+	{
+		BridgeController bridge = Level();
+		Vector2 joint = left + new Vector2(0.5f, 0f);
+		Vector2 moved = left + new Vector2(0.5f, 0.5f);
+		Drag(left, joint);
+
+		FingerGestures.LongPress(ScreenAt(joint));
+		FingerGestures.DragTo(ScreenAt(moved));
+		FingerGestures.Release(ScreenAt(moved));
+		Host.RunFrames(2);
+
+		Assert.Null(bridge.GetJointAt(joint));
+		Assert.Equal(moved, Links().Single().GetJoint(1).GetOriginalPos());
+		Play.Click(controls + "Undo");
+		Assert.Equal(joint, Links().Single().GetJoint(1).GetOriginalPos());
+	}
+
+	[Fact]
+	public void TappingADrawbridgePieceTurnsItToTheOtherSide()
+	{
+		BridgeController bridge = Level();
+		bridge.AddLink(BridgeLinkType.BridgeLeft, left, left + new Vector2(0.5f, 0f), BuildTrackMode.None);
+
+		FingerGestures.Tap(ScreenAt(left + new Vector2(0.25f, 0f)));
+
+		Assert.Equal(BridgeLinkType.BridgeRight, Links().Single().LinkType);
+	}
+
+	[Fact]
+	public void UnderItsOwnWeightAFlatSpanBreaksAndBuildRestoresIt()
+	{
+		BridgeController bridge = Level();
+		for (float x = -2f; x < 2f; x += 0.5f)
+		{
+			bridge.AddLink(BridgeLinkType.Wood, new Vector2(x, 0f), new Vector2(x + 0.5f, 0f), BuildTrackMode.TrackOrBridge);
+		}
+		int links = Links().Length;
+		Play.Click("LevelGUI/Hud/Content/Simulate");
+		Assert.True(bridge.isSimulationRunning);
+		Host.RunSeconds(1.5f);
+
+		Assert.Contains(Object.FindObjectsOfType<BridgeLink>(), l => l.IsBroken());
+		Play.Click("LevelGUI/Hud/Content/EndSimulation");
+		Assert.Equal(links, Links().Length);
+	}
+}
