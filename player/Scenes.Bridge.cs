@@ -19,7 +19,8 @@ public static partial class Scenes
 		foreach (var type in new[] { typeof(BridgeBuilder), typeof(StuntsInput), typeof(Scoring), typeof(DestructionScorer),
 			typeof(StuntScorer), typeof(Checkpoints), typeof(Vehicles), typeof(UnlockItemScorer), typeof(FingerGestures),
 			typeof(FingerGesturesInputMask), typeof(LongPressGestureRecognizer), typeof(DragGestureRecognizer), typeof(JointSelector),
-			typeof(JointMover), typeof(LinkSelector), typeof(BridgeLinkToggler) })
+			typeof(JointMover), typeof(LinkSelector), typeof(BridgeLinkToggler), typeof(FrameRate), typeof(BuildCameraMover),
+			typeof(DriveCameraMover), typeof(ReplayCameraMover), typeof(CameraMovement) })
 		{
 			root.AddComponent(type);
 		}
@@ -45,9 +46,12 @@ public static partial class Scenes
 		Make.Set(plane.GetComponent<ConstructionPlane>(), "grid4x4", Blank());
 		Make.Set(plane.GetComponent<ConstructionPlane>(), "grid8x8", Blank());
 
-		GameObject view = Make.Object("ViewCamera", root.transform, typeof(Camera));
+		GameObject view = Make.Object("ViewCamera", root.transform, typeof(Camera), typeof(ViewCamera));
 		view.tag = "MainCamera";
-		view.transform.position = new Vector3(0f, 0f, -10f);
+		view.transform.position = new Vector3(0f, 0f, -14f);
+		Make.Object("LevelTop", root.transform).transform.position = new Vector3(0f, 10f, 0f);
+		Make.Object("LevelBottom", root.transform).transform.position = new Vector3(0f, -10f, 0f);
+		Make.Object("VehicleStartPosition", root.transform, typeof(VehicleStartPosition)).transform.position = BridgeController.CoordWorld(anchors[0]);
 
 		Transform controls = hud.Find("BuildControls/Shown");
 		foreach (BridgeLinkType material in new[] { BridgeLinkType.Wood, BridgeLinkType.Steel, BridgeLinkType.Cable })

@@ -24,6 +24,7 @@ public class BuildCameraMover : CameraMover
 
     protected override void UpdateCamera()
     {
+        inertialMovement.UpdatePosition();
         viewCamera.transform.rotation = viewCamera.originalRotation;
         // The camera sits behind the target along its forward axis at twice the zoom; zoom 10 puts
         // it 20 units back.

@@ -148,4 +148,23 @@ public class BridgeTests
 		Play.Click("LevelGUI/Hud/Content/EndSimulation");
 		Assert.Equal(links, Links().Length);
 	}
+
+	[Fact]
+	public void TwoFingersPanTheBuildCameraAndTheWheelZoomsIt()
+	{
+		Level();
+		ViewCamera view = Play.The<ViewCamera>();
+		Vector2 target = view.GetTargetOnPlaneInPlaneSpace();
+		float zoom = view.planeSpaceZoom;
+
+		FingerGestures.TwoFingerDrag(new Vector2(640f, 360f), new Vector2(-100f, -50f));
+		Host.RunFrames(2);
+		Input.SetAxis("Mouse ScrollWheel", -1f);
+		Host.RunFrames(1);
+		Input.SetAxis("Mouse ScrollWheel", 0f);
+		Host.RunFrames(2);
+
+		Assert.NotEqual(target, view.GetTargetOnPlaneInPlaneSpace());
+		Assert.True(view.planeSpaceZoom > zoom, view.planeSpaceZoom + " " + zoom + " " + target + view.GetTargetOnPlaneInPlaneSpace());
+	}
 }
