@@ -20,7 +20,8 @@ public static partial class Scenes
 			typeof(StuntScorer), typeof(Checkpoints), typeof(Vehicles), typeof(UnlockItemScorer), typeof(FingerGestures),
 			typeof(FingerGesturesInputMask), typeof(LongPressGestureRecognizer), typeof(DragGestureRecognizer), typeof(JointSelector),
 			typeof(JointMover), typeof(LinkSelector), typeof(BridgeLinkToggler), typeof(FrameRate), typeof(BuildCameraMover),
-			typeof(DriveCameraMover), typeof(ReplayCameraMover), typeof(CameraMovement) })
+			typeof(DriveCameraMover), typeof(ReplayCameraMover), typeof(CameraMovement), typeof(JointMovementVisualizer),
+			typeof(FingerOffsetCamera), typeof(JointsPinner) })
 		{
 			root.AddComponent(type);
 		}
@@ -72,7 +73,7 @@ public static partial class Scenes
 	/// <summary>A joint: its handle is a child drawn with a blank material.</summary>
 	private static GameObject Joint(GameObject joint)
 	{
-		GameObject handle = Make.Object("Handle", joint.transform, typeof(MeshRenderer));
+		GameObject handle = Make.Object("Handle", joint.transform, typeof(MeshRenderer), typeof(JointHandleScaler));
 		Make.Set(joint.GetComponent<BridgeJoint>(), "handleRenderer", handle.GetComponent<MeshRenderer>());
 		return joint;
 	}

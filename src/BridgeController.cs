@@ -75,7 +75,6 @@ public class BridgeController : InitializationBehaviour
 	private readonly List<BridgeLink> links = new List<BridgeLink>();
 	private readonly BridgeConstructionStack constructionStack = new BridgeConstructionStack();
 	private BridgeSaveData bridgeBeforeSimulation;
-	private bool showStress;
 	private LevelStateMachine levelStateMachine;
 
 	protected override IEnumerable AwakeEx()
@@ -204,7 +203,7 @@ public class BridgeController : InitializationBehaviour
 	/// </summary>
 	public bool GetShowStress()
 	{
-		return showStress;
+		return isSimulationRunning && levelStateMachine != null && levelStateMachine.state == LevelState.Simulate;
 	}
 
 	public void LimitVelocity(Rigidbody body)
@@ -580,7 +579,6 @@ public class BridgeController : InitializationBehaviour
 		DestroyAllBuildingUIElements();
 		bridgeBeforeSimulation = GetStoredBridgeForSerialization();
 		isSimulationRunning = true;
-		showStress = levelStateMachine.state == LevelState.Simulate;
 		foreach (var joint in joints)
 			joint.EnableRigidbody(!joint.Grounded, true);
 		foreach (var link in links)
@@ -597,7 +595,6 @@ public class BridgeController : InitializationBehaviour
 		if (!isSimulationRunning)
 			return;
 		isSimulationRunning = false;
-		showStress = false;
 		bool broken = links.Any(l => l.IsBroken()) || bridgeBeforeSimulation.links.Count != GetTotalLinkCount();
 		foreach (var joint in joints)
 		{

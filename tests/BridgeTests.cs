@@ -34,7 +34,7 @@ public class BridgeTests
 
 	static BridgeLink[] Links()
 	{
-		return Object.FindObjectsOfType<BridgeLink>().Where(l => l.IsValid() && !l.IsBuildingUIElement).ToArray();
+		return Object.FindObjectsOfType<BridgeLink>().Where(l => l.IsValid() && !l.IsBuildingUIElement && !l.IsBroken()).ToArray();
 	}
 
 	[Fact]
@@ -132,7 +132,7 @@ public class BridgeTests
 	}
 
 	[Fact]
-	public void UnderItsOwnWeightAFlatSpanBreaksAndBuildRestoresIt()
+	public void PinnedAFlatSpanHoldsUnpinnedItBreaksUnderItsOwnWeightAndBuildRestoresIt()
 	{
 		BridgeController bridge = Level();
 		for (float x = -2f; x < 2f; x += 0.5f)
@@ -140,13 +140,25 @@ public class BridgeTests
 			bridge.AddLink(BridgeLinkType.Wood, new Vector2(x, 0f), new Vector2(x + 0.5f, 0f), BuildTrackMode.TrackOrBridge);
 		}
 		int links = Links().Length;
+		Cheat.Instance.isGuiVisible = true;
+		GUI.Click("Pin Joints");
+		Host.RunFrames(1);
 		Play.Click("LevelGUI/Hud/Content/Simulate");
-		Assert.True(bridge.isSimulationRunning);
 		Host.RunSeconds(1.5f);
+		Assert.DoesNotContain(Object.FindObjectsOfType<BridgeLink>(), l => l.IsBroken());
+		Assert.Equal(new Color(0f, 1f, 0f, 0.5f), Links().First().GetComponent<BridgeLinkColor>().color);
+		Play.Click("LevelGUI/Hud/Content/EndSimulation");
+		GUI.Click("Pin Joints");
+		Host.RunFrames(1);
 
+		Play.The<LevelStateMachine>().state = LevelState.Simulate;
+		Host.RunFrames(5);
+		Assert.True(Links().First().GetComponent<BridgeLinkColor>().color.r > 0f);
+		Host.RunSeconds(1.5f);
 		Assert.Contains(Object.FindObjectsOfType<BridgeLink>(), l => l.IsBroken());
 		Play.Click("LevelGUI/Hud/Content/EndSimulation");
 		Assert.Equal(links, Links().Length);
+		Assert.DoesNotContain(Object.FindObjectsOfType<BridgeLink>(), l => l.IsBroken() && l.isActiveAndEnabled);
 	}
 
 	[Fact]
@@ -166,5 +178,20 @@ public class BridgeTests
 
 		Assert.NotEqual(target, view.GetTargetOnPlaneInPlaneSpace());
 		Assert.True(view.planeSpaceZoom > zoom, view.planeSpaceZoom + " " + zoom + " " + target + view.GetTargetOnPlaneInPlaneSpace());
+	}
+
+	[Fact]
+	public void APlatformBuildsItsTerrainMeshFromItsPoints()
+	{
+		Host.Reset();
+		GameObject terrain = new GameObject("Terrain", typeof(MeshFilter), typeof(MeshRenderer), typeof(PlatformBuilder));
+		var builder = terrain.GetComponent<PlatformBuilder>();
+		builder.AddPoint().transform.position = new Vector3(0f, 0f, 0f);
+		builder.AddPoint().transform.position = new Vector3(4f, 1f, 0f);
+		builder.AddPoint().transform.position = new Vector3(8f, 0f, 0f);
+		builder.BuildMesh();
+
+		Assert.Equal(3, builder.GetIndividualPoints().Count);
+		Assert.NotEmpty(terrain.GetComponent<MeshFilter>().sharedMesh.triangles);
 	}
 }
