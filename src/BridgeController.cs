@@ -20,6 +20,19 @@ public class BridgeController : InitializationBehaviour
 		fast
 	}
 
+	/// <summary>
+	/// The engine's quality levels, in their order.
+	/// </summary>
+	public enum GraphicsQuality
+	{
+		Fastest,
+		Fast,
+		Simple,
+		Good,
+		Beautiful,
+		Fantastic
+	}
+
 	public GameObject jointPrefab;
 	public GameObject linkPrefab;
 	public Material jointMaterial;
@@ -111,6 +124,11 @@ public class BridgeController : InitializationBehaviour
 	public static Vector2 CoordPlane(Vector3 world)
 	{
 		return new Vector2(-world.x, world.y) * 0.5f;
+	}
+
+	public static GraphicsQuality GetGraphicsQuality()
+	{
+		return (GraphicsQuality)Mathf.Clamp(QualitySettings.GetQualityLevel(), 0, (int)GraphicsQuality.Fantastic);
 	}
 
 	public static bool AreJointPositionsTheSame(Vector2 a, Vector2 b)

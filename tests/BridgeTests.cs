@@ -194,4 +194,18 @@ public class BridgeTests
 		Assert.Equal(3, builder.GetIndividualPoints().Count);
 		Assert.NotEmpty(terrain.GetComponent<MeshFilter>().sharedMesh.triangles);
 	}
+
+	[Fact]
+	public void TheWaterFollowsTheGraphicsQualityWithoutWaves()
+	{
+		Host.Reset();
+		QualitySettings.SetQualityLevel((int)BridgeController.GraphicsQuality.Good);
+		GameObject water = new GameObject("Water", typeof(WaterBase), typeof(GerstnerDisplace), typeof(AdjustWaterQuality));
+		QualitySettings.SetQualityLevel(0);
+		Host.RunFrames(1);
+
+		Assert.Equal(WaterQuality.Medium, water.GetComponent<WaterBase>().waterQuality);
+		Assert.True(water.GetComponent<WaterBase>().edgeBlend);
+		Assert.Null(water.GetComponent<GerstnerDisplace>());
+	}
 }

@@ -1,0 +1,6 @@
+/// <summary>
+/// The game's model namespace; AdjustWaterQuality imports it.
+/// </summary>
+namespace BridgeConstructorModel
+{
+}
