@@ -37,6 +37,11 @@ public class BridgeTests
 		return Object.FindObjectsOfType<BridgeLink>().Where(l => l.IsValid() && !l.IsBuildingUIElement && !l.IsBroken()).ToArray();
 	}
 
+	static string[] Saved()
+	{
+		return Links().Select(l => l.GetSaveData()).Select(d => d.linkType + " " + (Vector2)d.posFrom + (Vector2)d.posTo + d.isTrack).OrderBy(d => d).ToArray();
+	}
+
 	[Fact]
 	public void DraggingFromAJointBuildsALinkOfTheSelectedMaterialWithinTheBudget()
 	{
@@ -207,5 +212,22 @@ public class BridgeTests
 		Assert.Equal(WaterQuality.Medium, water.GetComponent<WaterBase>().waterQuality);
 		Assert.True(water.GetComponent<WaterBase>().edgeBlend);
 		Assert.Null(water.GetComponent<GerstnerDisplace>());
+	}
+
+	[Fact]
+	public void ABridgeLeftInALevelComesBackWithTheSameJointsAndLinks()
+	{
+		BridgeController bridge = Level();
+		Vector2 end = left + new Vector2(0.5f, 0f);
+		Drag(left, end);
+		Play.Click(controls + "Cable");
+		Drag(end, Scenes.anchors[2]);
+		string[] built = Saved();
+
+		Play.Click("LevelGUI/Hud/Content/Exit");
+		Play.Click("MainMenuGUI/LevelSelection/Content/Details/Start");
+
+		Assert.Equal(built, Saved());
+		Assert.Contains("Track", string.Join(",", built));
 	}
 }
