@@ -107,7 +107,7 @@ public class BridgeTests
 	}
 
 	[Fact]
-	public void ALongPressedJointIsDraggedElsewhereAndUndoPutsItBack()
+	public void ALongPressedJointIsDraggedElsewhereUndoPutsItBackAndAnInvalidPlaceIsRefused()
 	{
 		BridgeController bridge = Level();
 		Vector2 joint = left + new Vector2(0.5f, 0f);
@@ -122,6 +122,13 @@ public class BridgeTests
 		Assert.Null(bridge.GetJointAt(joint));
 		Assert.Equal(moved, Links().Single().GetJoint(1).GetOriginalPos());
 		Play.Click(controls + "Undo");
+		Assert.Equal(joint, Links().Single().GetJoint(1).GetOriginalPos());
+
+		FingerGestures.LongPress(ScreenAt(joint));
+		FingerGestures.DragTo(ScreenAt(left + new Vector2(2.5f, 0f)));
+		Assert.True(Links().Single().isInvalid);
+		FingerGestures.Release(ScreenAt(left + new Vector2(2.5f, 0f)));
+		Assert.False(Links().Single().isInvalid);
 		Assert.Equal(joint, Links().Single().GetJoint(1).GetOriginalPos());
 	}
 
