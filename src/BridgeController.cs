@@ -45,11 +45,11 @@ public class BridgeController : InitializationBehaviour
 
 	// physics, in plane units
 	public float Joint_Mass = 0.2f;
-	public float ExponentialVelocityDamping = 4f;
+	public float ExponentialVelocityDamping = 10f;
 	public float ConstantDragMaxVelocity = 3f;
 	public float ConstantDragStrength = 0.3f;
 	public float GravityForAcceleration = 4.905f;
-	public float GravityForBridgeForce = 4.905f;
+	public float GravityForBridgeForce = 1.5f;
 	public float LinkForceSmoothFactor = 3f;
 	public float LinkForceSmoothFactorColor = 10f;
 	public float MinOverlappingLinkAngle = 10f;
@@ -62,9 +62,9 @@ public class BridgeController : InitializationBehaviour
 	public float maxVelocity = 20f;
 
 	// per link type: Wood, Steel, Cable (other types use steel's values)
-	public float[] massPerMeter = { 1f, 2f, 0.5f };
-	public float[] stiffness = { 600f, 1500f, 900f };
-	public float[] breakForce = { 25f, 60f, 40f };
+	public float[] massPerMeter = { 1f, 1.5f, 0.5f };
+	public float[] stiffness = { 300f, 600f, 400f };
+	public float[] breakForce = { 20f, 150f, 80f };
 
 	// costs and limits
 	public float Wood_Costs = 400f;

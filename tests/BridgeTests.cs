@@ -237,4 +237,23 @@ public class BridgeTests
 		Assert.Equal(built, Saved());
 		Assert.Contains("Track", string.Join(",", built));
 	}
+
+	[Fact]
+	public void UnderItsOwnWeightASteelTrussHoldsWithItsStressShown()
+	{
+		BridgeController bridge = Level();
+		for (float x = -2f; x < 2f; x += 0.5f)
+		{
+			bridge.AddLink(BridgeLinkType.Steel, new Vector2(x, 0f), new Vector2(x + 0.5f, 0f), BuildTrackMode.TrackOrBridge);
+			bridge.AddLink(BridgeLinkType.Steel, new Vector2(x, 0f), new Vector2(x + 0.25f, 0.5f), BuildTrackMode.BridgeOnly);
+			bridge.AddLink(BridgeLinkType.Steel, new Vector2(x + 0.25f, 0.5f), new Vector2(x + 0.5f, 0f), BuildTrackMode.BridgeOnly);
+			if (x < 1.5f)
+				bridge.AddLink(BridgeLinkType.Steel, new Vector2(x + 0.25f, 0.5f), new Vector2(x + 0.75f, 0.5f), BuildTrackMode.BridgeOnly);
+		}
+		Play.Click("LevelGUI/Hud/Content/Simulate");
+		Host.RunSeconds(3f);
+
+		Assert.DoesNotContain(Object.FindObjectsOfType<BridgeLink>(), l => l.IsBroken());
+		Assert.Contains(Links(), l => l.GetComponent<BridgeLinkColor>().color.r > 0.1f);
+	}
 }
