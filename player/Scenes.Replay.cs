@@ -8,7 +8,7 @@ public static partial class Scenes
 	/// A level's replay: the recorder and player services, a crate that falls while it is recorded, the drive input
 	/// that starts a run (and with it the recording), the replay controls and the dialog that saves the replay.
 	/// </summary>
-	static partial void Replay(GameObject root, Transform gui, Transform hud)
+	private static void Replay(GameObject root, Transform gui, Transform hud)
 	{
 		var replayPrefabs = ScriptableObject.CreateInstance<ReplayPrefabs>();
 		replayPrefabs.prefabIds.Add(new PrefabIdPair { id = "Crate", prefab = Crate(null) });
@@ -17,7 +17,7 @@ public static partial class Scenes
 		GameObject replay = Make.Object("Replay", root.transform, typeof(RecorderSampler), typeof(TordeRelReplayRecorder),
 			typeof(PlayerSampler), typeof(StuntsComponentsToKeepOnReplayInstances), typeof(TordeRelReplayPlayer), typeof(TordeRelReplaySerializer),
 			typeof(ReplayRecording), typeof(ReplayPlaying), typeof(ReplaySavegameLoader), typeof(ReplaySavegameLoaderStateAfterLoad),
-			typeof(ThrottleBrakeInput), typeof(DriveModeRun), typeof(FrameRate));
+			typeof(ThrottleBrakeInput), typeof(DriveModeRun));
 		replay.GetComponent<RecorderSampler>().recordingOptions = new GameObjectTrackPlayer.RecordingOptions();
 		replay.GetComponent<TordeRelReplayPlayer>().replayPrefabs = replayPrefabs;
 		replay.GetComponent<TordeRelReplayPlayer>().replayAudioClips = ScriptableObject.CreateInstance<ReplayAudioClips>();

@@ -192,8 +192,6 @@ public static partial class Scenes
 		}
 	}
 
-	static partial void Replay(GameObject root, Transform gui, Transform hud);
-
 	/// <summary>A level scene: the state machine with build, drive and finish screens.</summary>
 	public static void Level(string scene)
 	{
