@@ -19,7 +19,8 @@ public static partial class Scenes
 			typeof(ProfileSerializer), typeof(ProfileStorage), typeof(AutomaticProfileSaver), typeof(Levels),
 			typeof(MainMenuContext), typeof(LevelLoader), typeof(NextLevelRequest), typeof(BridgeSavegameStorage),
 			typeof(ReplaySavegameStorage), typeof(BridgeConstructorApplication), typeof(StuntsTracker),
-			typeof(CheatingObserver), typeof(Cheat), typeof(AudioController), typeof(Options));
+			typeof(CheatingObserver), typeof(Cheat), typeof(AudioController), typeof(Options), typeof(MusicSelection), typeof(ShaderReferences));
+		LoadingScreen(root);
 		root.GetComponent<AudioController>().AudioCategories = new[] { new AudioCategory { Name = "Music" }, new AudioCategory { Name = "Default" } };
 		var configuration = root.GetComponent<Configuration>();
 		Make.Set(configuration, "levelPackageConfigurationsFile", Boot.Data("LevelPackages"));
@@ -113,6 +114,7 @@ public static partial class Scenes
 		Transform options = Screen(gui, "Options");
 		GameObject music = Make.Object("MusicVolume", options, typeof(Slider), typeof(MusicVolumeSlider));
 		music.GetComponent<Slider>().onValueChanged.AddListener(value => music.GetComponent<MusicVolumeSlider>().OnSliderValueChanged());
+		MainMenuAudio(root);
 
 		InFrontOfCamera(gui);
 		root.SetActive(true);
@@ -206,6 +208,7 @@ public static partial class Scenes
 		LayerButton(hud, "Constructions", "Screens", "ConstructionBrowser");
 		LayerButton(hud, "Save", "Windows", "SaveConstruction");
 		ConstructionBrowser(gui);
+		Ui(root, gui);
 
 		Transform save = Screen(gui, "SaveConstruction", "Windows");
 		var dialog = save.gameObject.AddComponent<BridgeSavegameSaveDialog>();

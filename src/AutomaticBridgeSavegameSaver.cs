@@ -3,7 +3,8 @@ using TordeRel;
 
 /// <summary>
 /// Keeps one autosaved bridge per level: written when the player leaves the level, loaded when the
-/// level starts again. A level loaded to watch a replay neither writes nor loads it.
+/// level starts again. A level loaded to watch a replay neither writes nor loads it, and a tutorial
+/// that already loaded its default bridge keeps that one.
 /// </summary>
 public class AutomaticBridgeSavegameSaver : InitializationBehaviour
 {
@@ -11,6 +12,7 @@ public class AutomaticBridgeSavegameSaver : InitializationBehaviour
 	private BridgeSavegameStorage bridgeSavegameStorage;
 	private Levels levels;
 	private LevelLoader levelLoader;
+	private Tutorial tutorial;
 
 	protected override IEnumerable AwakeEx()
 	{
@@ -19,7 +21,8 @@ public class AutomaticBridgeSavegameSaver : InitializationBehaviour
 			GetService(out bridgeController),
 			GetService(out bridgeSavegameStorage),
 			GetService(out levels),
-			GetService(out levelLoader)
+			GetService(out levelLoader),
+			TryGetService(out tutorial)
 		);
 
 		LoadAutosave();
@@ -44,7 +47,7 @@ public class AutomaticBridgeSavegameSaver : InitializationBehaviour
 	private void LoadAutosave()
 	{
 		BridgeSavegame autosave = levels.selectedLevel.autosaveBridgeSavegame;
-		if (autosave == null || levelLoader.levelLoadIntention != null)
+		if (autosave == null || levelLoader.levelLoadIntention != null || (tutorial != null && tutorial.loadedBridgeSavegame))
 		{
 			return;
 		}

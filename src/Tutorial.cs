@@ -149,7 +149,7 @@ public class Tutorial : InitializationBehaviour
 
     private void OnMaterialSelected(BridgeLinkType type)
     {
-        if (type == BridgeLinkType.CABLE)
+        if (type == BridgeLinkType.Cable)
         {
           FireTutorialEvent("CableSelected");
         }

@@ -8,38 +8,18 @@ using UnityEngine;
 /// id, or, for music, until the next PlayMusic. Without a controller Play returns null, IsPlaying
 /// false, and Stop does nothing.
 /// </summary>
-public class AudioController : MonoBehaviour
+public class AudioController : SingletonMonoBehaviour<AudioController>
 {
-	private static AudioController instance;
-
 	/// <summary>Set by the host before Awake, as the inspector would.</summary>
 	public AudioCategory[] AudioCategories = new AudioCategory[0];
 
 	private readonly List<AudioObject> playing = new List<AudioObject>();
 	private AudioObject currentMusic;
 
-	public static AudioController Instance
-	{
-		get { return instance; }
-	}
-
-	public static bool DoesInstanceExist()
-	{
-		return instance != null;
-	}
-
-	private void Awake()
-	{
-		instance = this;
-	}
-
-	private void OnDestroy()
+	protected override void OnDestroy()
 	{
 		StopAll();
-		if (ReferenceEquals(instance, this))
-		{
-			instance = null;
-		}
+		base.OnDestroy();
 	}
 
 	public static AudioObject Play(string audioID)
@@ -55,7 +35,7 @@ public class AudioController : MonoBehaviour
 			return null;
 		}
 		AudioObject audioObject = new AudioObject(audioID, parentObj);
-		instance.playing.Add(audioObject);
+		Instance.playing.Add(audioObject);
 		return audioObject;
 	}
 
@@ -66,12 +46,12 @@ public class AudioController : MonoBehaviour
 		{
 			return null;
 		}
-		if (instance.currentMusic != null)
+		if (Instance.currentMusic != null)
 		{
-			instance.currentMusic.Stop();
+			Instance.currentMusic.Stop();
 		}
-		instance.currentMusic = Play(audioID);
-		return instance.currentMusic;
+		Instance.currentMusic = Play(audioID);
+		return Instance.currentMusic;
 	}
 
 	/// <summary>Stops every playing object of the id.</summary>
@@ -82,7 +62,7 @@ public class AudioController : MonoBehaviour
 			return false;
 		}
 		bool found = false;
-		foreach (AudioObject audioObject in instance.playing.ToArray())
+		foreach (AudioObject audioObject in Instance.playing.ToArray())
 		{
 			if (audioObject.audioID == audioID)
 			{
@@ -95,7 +75,7 @@ public class AudioController : MonoBehaviour
 
 	public static bool IsPlaying(string audioID)
 	{
-		return DoesInstanceExist() && instance.playing.Exists(a => a.audioID == audioID);
+		return DoesInstanceExist() && Instance.playing.Exists(a => a.audioID == audioID);
 	}
 
 	private void StopAll()

@@ -1,3 +1,4 @@
+// Stand-in for the third-party audio toolkit plug-in: its singleton base, which the game's own singletons use too.
 using UnityEngine;
 
 /// <summary>

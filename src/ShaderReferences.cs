@@ -1,0 +1,32 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using TordeRel;
+using UnityEngine;
+
+/// <summary>
+/// Holds references to the game's shaders so they ship with it, and warms them up at start, one a
+/// frame, by making a material of each. ProgressChanged reports the warmed-up share from 0 to 1.
+/// </summary>
+public class ShaderReferences : InitializationBehaviour
+{
+	[SerializeField]
+	private Shader[] shaders = new Shader[0];
+
+	private readonly List<Material> warmedUpMaterials = new List<Material>();
+
+	public event Action<float> ProgressChanged;
+
+	private IEnumerator Start()
+	{
+		for (int i = 0; i < shaders.Length; i++)
+		{
+			yield return null;
+			warmedUpMaterials.Add(new Material(shaders[i]));
+			if (ProgressChanged != null)
+			{
+				ProgressChanged((float)(i + 1) / shaders.Length);
+			}
+		}
+	}
+}

@@ -1,0 +1,114 @@
+using System.Linq;
+using System.Reflection;
+using TordeRel;
+using UnityEngine;
+using Xunit;
+
+public class UiTests
+{
+	const string gui = "LevelGUI/";
+	const string hud = "LevelGUI/Hud/Content/";
+
+	static void LoadLevel(int index)
+	{
+		Play.The<LevelLoader>().LoadLevel(Play.The<Levels>().levels[index]);
+		Host.RunSeconds(0.5f);
+	}
+
+	static bool WindowIs(string state)
+	{
+		return Play.The<LayerManager>().IsSet("Windows", state);
+	}
+
+	[Fact]
+	public void TheTutorialGuidesTheLevelUntilItIsFinishedAndThenNoMore()
+	{
+		string save = Play.Start();
+		LoadLevel(1);
+		Assert.True(WindowIs("TutorialOkWindow"));
+		Assert.Equal("Build a bridge so the truck reaches the finish.", Play.TextAt(gui + "TutorialOkWindow/Content/Message"));
+		Assert.False(Play.Shows(hud + "Hints"));
+		Assert.True(Play.Shows(hud + "BuildControls/Shown/Clear"));
+
+		Play.Click(gui + "TutorialOkWindow/Content/Ok");
+
+		Assert.True(WindowIs("TutorialOverlayWindow"));
+		Assert.Equal("Drag a joint to move it.", Play.TextAt(gui + "TutorialOverlayWindow/Content/Message"));
+		Assert.True(Play.Shows(hud + "Hints"));
+		Assert.False(Play.Shows(hud + "BuildControls/Shown/Clear"));
+		Assert.True(Play.The<TutorialHighlight>().isHighlightEnabled);
+		Assert.Single(new[] { "leftArrow", "rightArrow", "topArrow", "bottomArrow" }, arrow => GameObject.Find(gui + "TutorialHighlight/" + arrow) != null);
+
+		// Driving before moving a joint takes the fork to "Done", which hides the hints.
+		Play.Click(hud + "Drive");
+		Assert.False(Play.Shows(hud + "Hints"));
+		Assert.True(WindowIs(""));
+		Assert.False(Play.The<TutorialHighlight>().isHighlightEnabled);
+		typeof(Scoring).GetMethod("SetSuccess", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Play.The<Scoring>(), new object[] { 100, 0 });
+		Host.RunSeconds(0.5f);
+		Assert.True(WindowIs("TutorialOkWindow"));
+		Assert.Equal("Well done.", Play.TextAt(gui + "TutorialOkWindow/Content/Message"));
+
+		Play.Restart(save);
+		Assert.True(Play.The<Profile>().IsTutorialFinished("Level02"));
+		LoadLevel(1);
+		Assert.True(WindowIs(""));
+	}
+
+	[Fact]
+	public void MovingAJointLeadsToTheHighlightedDriveButton()
+	{
+		Play.Start();
+		LoadLevel(1);
+		Play.Click(gui + "TutorialOkWindow/Content/Ok");
+		Vector2 drive = Play.At(hud + "Drive").GetComponent<UITutorialHighlightable>().center;
+
+		Play.The<Tutorial>().FireTutorialEvent("JointMoved");
+		Host.RunFrames(2);
+
+		Assert.Equal("Start driving.", Play.TextAt(gui + "TutorialOverlayWindow/Content/Message"));
+		Assert.Equal(drive, Play.The<TutorialHighlight>().center);
+		Assert.True(Play.Shows(hud + "Hints"));
+	}
+
+	[Fact]
+	public void MenuMusicGivesWayToBuildAndDriveMusicInALevel()
+	{
+		Play.Start();
+		Assert.True(AudioController.IsPlaying("Menu_Music"));
+
+		LoadLevel(0);
+		Assert.True(AudioController.IsPlaying("Build_Music_1"));
+		Assert.False(AudioController.IsPlaying("Menu_Music"));
+		Assert.Null(Play.The<DriveModeAudioController>().Play("WaterSplash"));
+
+		Play.Click(hud + "Drive");
+		Assert.True(AudioController.IsPlaying("Drive_Music_1"));
+		Assert.False(AudioController.IsPlaying("Build_Music_1"));
+		Assert.NotNull(Play.The<DriveModeAudioController>().Play("WaterSplash"));
+		Assert.True(AudioController.IsPlaying("WaterSplash"));
+	}
+
+	[Fact]
+	public void TheLoadingTextCountsTheShaderWarmUpToAHundredPercent()
+	{
+		Play.Start();
+		Host.RunFrames(5);
+
+		Assert.Equal("Loading 100%", Play.TextAt("GameRoot/LoadingScreen"));
+	}
+
+	[Fact]
+	public void ThePauseScreenStopsGameTimeUntilResumed()
+	{
+		Play.Start();
+		LoadLevel(0);
+		Assert.Equal(1f, Time.timeScale);
+
+		Play.Click(hud + "Pause");
+		Assert.True(Time.timeScale < 1e-3f);
+
+		Play.Click(gui + "Pause/Content/Resume");
+		Assert.Equal(1f, Time.timeScale);
+	}
+}
