@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Reflection;
+using OldFingerGestures;
 using TordeRel;
 using UnityEngine;
 using Xunit;
@@ -37,7 +38,7 @@ public class UiTests
 		Assert.True(Play.Shows(hud + "Hints"));
 		Assert.False(Play.Shows(hud + "BuildControls/Shown/Clear"));
 		Assert.True(Play.The<TutorialHighlight>().isHighlightEnabled);
-		Assert.Single(new[] { "leftArrow", "rightArrow", "topArrow", "bottomArrow" }, arrow => GameObject.Find(gui + "TutorialHighlight/" + arrow) != null);
+		Assert.Single(new[] { "leftArrow", "rightArrow", "topArrow", "bottomArrow" }, arrow => GameObject.Find(gui + "TutorialOverlay/TutorialHighlight/" + arrow) != null);
 
 		// Driving before moving a joint takes the fork to "Done", which hides the hints.
 		Play.Click(hud + "Drive");
@@ -55,6 +56,11 @@ public class UiTests
 		Assert.True(WindowIs(""));
 	}
 
+	static Vector2 ScreenAt(Vector2 plane)
+	{
+		return Camera.main.WorldToScreenPoint(BridgeController.CoordWorld(plane));
+	}
+
 	[Fact]
 	public void MovingAJointLeadsToTheHighlightedDriveButton()
 	{
@@ -63,7 +69,14 @@ public class UiTests
 		Play.Click(gui + "TutorialOkWindow/Content/Ok");
 		Vector2 drive = Play.At(hud + "Drive").GetComponent<UITutorialHighlightable>().center;
 
-		Play.The<Tutorial>().FireTutorialEvent("JointMoved");
+		Vector2 left = Scenes.anchors[0], joint = left + new Vector2(0.5f, 0f), moved = left + new Vector2(0.5f, 0.5f);
+		FingerGestures.Press(ScreenAt(left));
+		FingerGestures.DragTo(ScreenAt(joint));
+		FingerGestures.Release(ScreenAt(joint));
+		Host.RunFrames(2);
+		FingerGestures.LongPress(ScreenAt(joint));
+		FingerGestures.DragTo(ScreenAt(moved));
+		FingerGestures.Release(ScreenAt(moved));
 		Host.RunFrames(2);
 
 		Assert.Equal("Start driving.", Play.TextAt(gui + "TutorialOverlayWindow/Content/Message"));
