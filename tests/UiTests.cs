@@ -12,7 +12,9 @@ public class UiTests
 
 	static void LoadLevel(int index)
 	{
-		Play.The<LevelLoader>().LoadLevel(Play.The<Levels>().levels[index]);
+		Level level = Play.The<Levels>().levels[index];
+		Play.The<Levels>().SetSelectedLevelPackageAndLevel(level.levelPackage, level);
+		Play.The<LevelLoader>().LoadLevel(level);
 		Host.RunSeconds(0.5f);
 	}
 
@@ -62,18 +64,15 @@ public class UiTests
 	}
 
 	[Fact]
-	public void MovingAJointLeadsToTheHighlightedDriveButton()
+	public void MovingTheDefaultJointLeadsToTheHighlightedDriveButton()
 	{
 		Play.Start();
 		LoadLevel(1);
 		Play.Click(gui + "TutorialOkWindow/Content/Ok");
 		Vector2 drive = Play.At(hud + "Drive").GetComponent<UITutorialHighlightable>().center;
 
-		Vector2 left = Scenes.anchors[0], joint = left + new Vector2(0.5f, 0f), moved = left + new Vector2(0.5f, 0.5f);
-		FingerGestures.Press(ScreenAt(left));
-		FingerGestures.DragTo(ScreenAt(joint));
-		FingerGestures.Release(ScreenAt(joint));
-		Host.RunFrames(2);
+		// The tutorial starts from its default construction, whose joint this moves.
+		Vector2 joint = Scenes.anchors[0] + new Vector2(0.5f, 0f), moved = joint + new Vector2(0f, 0.5f);
 		FingerGestures.LongPress(ScreenAt(joint));
 		FingerGestures.DragTo(ScreenAt(moved));
 		FingerGestures.Release(ScreenAt(moved));
@@ -82,6 +81,13 @@ public class UiTests
 		Assert.Equal("Start driving.", Play.TextAt(gui + "TutorialOverlayWindow/Content/Message"));
 		Assert.Equal(drive, Play.The<TutorialHighlight>().center);
 		Assert.True(Play.Shows(hud + "Hints"));
+
+		// Back in the unfinished tutorial, its default construction comes before the autosave of the moved joint.
+		Assert.Null(Play.The<BridgeController>().GetJointAt(joint));
+		Play.Click(hud + "Exit");
+		LoadLevel(1);
+		Assert.NotNull(Play.The<BridgeController>().GetJointAt(joint));
+		Assert.True(Play.The<Levels>().levels[1].autosaveBridgeSavegame != null);
 	}
 
 	[Fact]
