@@ -208,7 +208,6 @@ public static partial class Scenes
 		LayerButton(hud, "Constructions", "Screens", "ConstructionBrowser");
 		LayerButton(hud, "Save", "Windows", "SaveConstruction");
 		ConstructionBrowser(gui);
-		Ui(root, gui);
 
 		Transform save = Screen(gui, "SaveConstruction", "Windows");
 		var dialog = save.gameObject.AddComponent<BridgeSavegameSaveDialog>();
@@ -226,6 +225,7 @@ public static partial class Scenes
 		StateButton(finish, "Retry", LevelState.Build);
 		Make.Object("Next", finish, typeof(UnityEngine.UI.Button), typeof(NextLevelButton));
 		Make.Object("Exit", finish, typeof(UnityEngine.UI.Button), typeof(ExitLevelButton));
+		Ui(root, gui);
 
 		InFrontOfCamera(gui);
 		root.SetActive(true);

@@ -23,6 +23,13 @@ public class UiTests
 		return Play.The<LayerManager>().IsSet("Windows", state);
 	}
 
+	/// <summary>The level is solved with a score of 100, as when the vehicle reaches the finish.</summary>
+	static void Succeed()
+	{
+		typeof(Scoring).GetMethod("SetSuccess", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Play.The<Scoring>(), new object[] { 100, 0 });
+		Host.RunSeconds(0.5f);
+	}
+
 	[Fact]
 	public void TheTutorialGuidesTheLevelUntilItIsFinishedAndThenNoMore()
 	{
@@ -47,8 +54,7 @@ public class UiTests
 		Assert.False(Play.Shows(hud + "Hints"));
 		Assert.True(WindowIs(""));
 		Assert.False(Play.The<TutorialHighlight>().isHighlightEnabled);
-		typeof(Scoring).GetMethod("SetSuccess", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Play.The<Scoring>(), new object[] { 100, 0 });
-		Host.RunSeconds(0.5f);
+		Succeed();
 		Assert.True(WindowIs("TutorialOkWindow"));
 		Assert.Equal("Well done.", Play.TextAt(gui + "TutorialOkWindow/Content/Message"));
 
@@ -88,6 +94,32 @@ public class UiTests
 		LoadLevel(1);
 		Assert.NotNull(Play.The<BridgeController>().GetJointAt(joint));
 		Assert.True(Play.The<Levels>().levels[1].autosaveBridgeSavegame != null);
+	}
+
+	[Fact]
+	public void TheFinishScreenShowsTheResultHighScoreAndObjectivesOfEachRun()
+	{
+		const string finish = gui + "LevelFinishWindow/Content/";
+		Play.Start();
+		LoadLevel(0);
+		Play.Click(hud + "Drive");
+		Succeed();
+
+		Assert.True(Play.Shows(finish + "Solved"));
+		Assert.False(Play.Shows(finish + "Failed"));
+		Assert.True(Play.Shows(finish + "NewHighscore"));
+		Assert.True(Play.Shows(finish + "Score"));
+		Assert.False(Play.Shows(finish + "ReachFinish"));
+		Assert.Equal("x0", Play.TextAt(finish + "GreenStarsCount"));
+
+		Play.Click(finish + "Retry");
+		Play.Screen("Hud");
+		Play.Click(hud + "Drive");
+		Play.The<Scoring>().SetFailure();
+		Host.RunSeconds(0.5f);
+
+		Assert.True(Play.Shows(finish + "Failed"));
+		Assert.False(Play.Shows(finish + "Solved"));
 	}
 
 	[Fact]
