@@ -150,16 +150,19 @@ public class UiTests
 	}
 
 	[Fact]
-	public void ThePauseScreenStopsGameTimeUntilResumed()
+	public void ThePauseScreenStopsGameTimeAndBlursTheViewUntilResumed()
 	{
 		Play.Start();
 		LoadLevel(0);
 		Assert.Equal(1f, Time.timeScale);
+		Assert.False(Play.The<ActivateCameraBlur>().isBlurred);
 
 		Play.Click(hud + "Pause");
 		Assert.True(Time.timeScale < 1e-3f);
+		Assert.True(Play.The<ActivateCameraBlur>().isBlurred);
 
 		Play.Click(gui + "Pause/Content/Resume");
 		Assert.Equal(1f, Time.timeScale);
+		Assert.False(Play.The<ActivateCameraBlur>().isBlurred);
 	}
 }
