@@ -97,6 +97,19 @@ public class UiTests
 	}
 
 	[Fact]
+	public void SelectingTheCableMaterialAdvancesTheCableTutorial()
+	{
+		Play.Start();
+		LoadLevel(2);
+		Play.Click(gui + "TutorialOkWindow/Content/Ok");
+		Assert.Equal("Select the cable.", Play.TextAt(gui + "TutorialOverlayWindow/Content/Message"));
+
+		Play.Click(hud + "BuildControls/Shown/Cable");
+
+		Assert.Equal("Add a bridge element.", Play.TextAt(gui + "TutorialOverlayWindow/Content/Message"));
+	}
+
+	[Fact]
 	public void TheFinishScreenShowsTheResultHighScoreAndObjectivesOfEachRun()
 	{
 		const string finish = gui + "LevelFinishWindow/Content/";
@@ -111,6 +124,7 @@ public class UiTests
 		Assert.True(Play.Shows(finish + "Score"));
 		Assert.False(Play.Shows(finish + "ReachFinish"));
 		Assert.Equal("x0", Play.TextAt(finish + "GreenStarsCount"));
+		Assert.True(AudioController.IsPlaying("LevelSuccess"));
 
 		Play.Click(finish + "Retry");
 		Play.Screen("Hud");
@@ -120,6 +134,7 @@ public class UiTests
 
 		Assert.True(Play.Shows(finish + "Failed"));
 		Assert.False(Play.Shows(finish + "Solved"));
+		Assert.True(AudioController.IsPlaying("LevelFail"));
 	}
 
 	[Fact]
