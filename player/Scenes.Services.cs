@@ -97,7 +97,7 @@ public static partial class Scenes
 		Make.Set(sharing.GetComponent<PlatformVideoSharerSelector>(), "dummyVideoSharer",
 			Make.Object("Dummy", sharing.transform, typeof(DummyVideoSharer)).GetComponent<DummyVideoSharer>());
 
-		Make.Set(root.AddComponent<Rating>(), "occurrances", new[] { "Level02" });
+		Make.Set(root.AddComponent<Rating>(), "occurrances", new[] { "Level04" });
 		Transform rating = Screen(gui, "RatingWindow", "Windows");
 		Make.Object("Rate", rating, typeof(UnityEngine.UI.Button), typeof(RateButton));
 		LayerButton(rating, "Close", "Windows", "");

@@ -19,7 +19,8 @@ public static partial class Scenes
 			typeof(ProfileSerializer), typeof(ProfileStorage), typeof(AutomaticProfileSaver), typeof(Levels),
 			typeof(MainMenuContext), typeof(LevelLoader), typeof(NextLevelRequest), typeof(BridgeSavegameStorage),
 			typeof(ReplaySavegameStorage), typeof(BridgeConstructorApplication), typeof(StuntsTracker),
-			typeof(CheatingObserver), typeof(Cheat), typeof(AudioController), typeof(Options));
+			typeof(CheatingObserver), typeof(Cheat), typeof(AudioController), typeof(Options), typeof(MusicSelection), typeof(ShaderReferences));
+		LoadingScreen(root);
 		root.GetComponent<AudioController>().AudioCategories = new[] { new AudioCategory { Name = "Music" }, new AudioCategory { Name = "Default" } };
 		var configuration = root.GetComponent<Configuration>();
 		Make.Set(configuration, "levelPackageConfigurationsFile", Boot.Data("LevelPackages"));
@@ -118,6 +119,7 @@ public static partial class Scenes
 		music.GetComponent<Slider>().onValueChanged.AddListener(value => music.GetComponent<MusicVolumeSlider>().OnSliderValueChanged());
 		Shop(gui);
 		MainMenuServices(root, gui);
+		MainMenuAudio(root);
 
 		InFrontOfCamera(gui);
 		root.SetActive(true);
@@ -230,6 +232,7 @@ public static partial class Scenes
 		Make.Object("Next", finish, typeof(UnityEngine.UI.Button), typeof(NextLevelButton));
 		Make.Object("Exit", finish, typeof(UnityEngine.UI.Button), typeof(ExitLevelButton));
 		LevelServices(root, gui);
+		Ui(root, gui);
 
 		InFrontOfCamera(gui);
 		root.SetActive(true);

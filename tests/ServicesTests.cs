@@ -206,8 +206,8 @@ public class ServicesTests
 		StartFirstLevel();
 		Assert.False(Play.The<LayerManager>().IsSet("Windows", "RatingWindow"));
 		Levels levels = Play.The<Levels>();
-		levels.SetSelectedLevelPackageAndLevel(levels.levelPackages[0], levels.levels[1]);
-		Play.The<LevelLoader>().LoadLevel(levels.levels[1]);
+		levels.SetSelectedLevelPackageAndLevel(levels.levelPackages[1], levels.levels[3]);
+		Play.The<LevelLoader>().LoadLevel(levels.levels[3]);
 		Host.RunFrames(3);
 		Assert.True(Play.The<LayerManager>().IsSet("Windows", "RatingWindow"));
 		Play.Click("LevelGUI/RatingWindow/Content/Rate");

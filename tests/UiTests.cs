@@ -1,0 +1,183 @@
+using System.Linq;
+using System.Reflection;
+using OldFingerGestures;
+using TordeRel;
+using UnityEngine;
+using Xunit;
+
+public class UiTests
+{
+	const string gui = "LevelGUI/";
+	const string hud = "LevelGUI/Hud/Content/";
+
+	static void LoadLevel(int index)
+	{
+		Level level = Play.The<Levels>().levels[index];
+		Play.The<Levels>().SetSelectedLevelPackageAndLevel(level.levelPackage, level);
+		Play.The<LevelLoader>().LoadLevel(level);
+		Host.RunSeconds(0.5f);
+	}
+
+	static bool WindowIs(string state)
+	{
+		return Play.The<LayerManager>().IsSet("Windows", state);
+	}
+
+	/// <summary>The level is solved with a score of 100, as when the vehicle reaches the finish.</summary>
+	static void Succeed()
+	{
+		typeof(Scoring).GetMethod("SetSuccess", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Play.The<Scoring>(), new object[] { 100, 0 });
+		Host.RunSeconds(0.5f);
+	}
+
+	[Fact]
+	public void TheTutorialGuidesTheLevelUntilItIsFinishedAndThenNoMore()
+	{
+		string save = Play.Start();
+		LoadLevel(1);
+		Assert.True(WindowIs("TutorialOkWindow"));
+		Assert.Equal("Build a bridge so the truck reaches the finish.", Play.TextAt(gui + "TutorialOkWindow/Content/Message"));
+		Assert.False(Play.Shows(hud + "Hints"));
+		Assert.True(Play.Shows(hud + "BuildControls/Shown/Clear"));
+
+		Play.Click(gui + "TutorialOkWindow/Content/Ok");
+
+		Assert.True(WindowIs("TutorialOverlayWindow"));
+		Assert.Equal("Drag a joint to move it.", Play.TextAt(gui + "TutorialOverlayWindow/Content/Message"));
+		Assert.True(Play.Shows(hud + "Hints"));
+		Assert.False(Play.Shows(hud + "BuildControls/Shown/Clear"));
+		Assert.True(Play.The<TutorialHighlight>().isHighlightEnabled);
+		Assert.Single(new[] { "leftArrow", "rightArrow", "topArrow", "bottomArrow" }, arrow => GameObject.Find(gui + "TutorialOverlay/TutorialHighlight/" + arrow) != null);
+
+		// Driving before moving a joint takes the fork to "Done", which hides the hints.
+		Play.Click(hud + "Drive");
+		Assert.False(Play.Shows(hud + "Hints"));
+		Assert.True(WindowIs(""));
+		Assert.False(Play.The<TutorialHighlight>().isHighlightEnabled);
+		Succeed();
+		Assert.True(WindowIs("TutorialOkWindow"));
+		Assert.Equal("Well done.", Play.TextAt(gui + "TutorialOkWindow/Content/Message"));
+
+		Play.Restart(save);
+		Assert.True(Play.The<Profile>().IsTutorialFinished("Level02"));
+		LoadLevel(1);
+		Assert.True(WindowIs(""));
+	}
+
+	static Vector2 ScreenAt(Vector2 plane)
+	{
+		return Camera.main.WorldToScreenPoint(BridgeController.CoordWorld(plane));
+	}
+
+	[Fact]
+	public void MovingTheDefaultJointLeadsToTheHighlightedDriveButton()
+	{
+		Play.Start();
+		LoadLevel(1);
+		Play.Click(gui + "TutorialOkWindow/Content/Ok");
+		Vector2 drive = Play.At(hud + "Drive").GetComponent<UITutorialHighlightable>().center;
+
+		// The tutorial starts from its default construction, whose joint this moves.
+		Vector2 joint = Scenes.anchors[0] + new Vector2(0.5f, 0f), moved = joint + new Vector2(0f, 0.5f);
+		FingerGestures.LongPress(ScreenAt(joint));
+		FingerGestures.DragTo(ScreenAt(moved));
+		FingerGestures.Release(ScreenAt(moved));
+		Host.RunFrames(2);
+
+		Assert.Equal("Start driving.", Play.TextAt(gui + "TutorialOverlayWindow/Content/Message"));
+		Assert.Equal(drive, Play.The<TutorialHighlight>().center);
+		Assert.True(Play.Shows(hud + "Hints"));
+
+		// Back in the unfinished tutorial, its default construction comes before the autosave of the moved joint.
+		Assert.Null(Play.The<BridgeController>().GetJointAt(joint));
+		Play.Click(hud + "Exit");
+		LoadLevel(1);
+		Assert.NotNull(Play.The<BridgeController>().GetJointAt(joint));
+		Assert.True(Play.The<Levels>().levels[1].autosaveBridgeSavegame != null);
+	}
+
+	[Fact]
+	public void SelectingTheCableMaterialAdvancesTheCableTutorial()
+	{
+		Play.Start();
+		LoadLevel(2);
+		Play.Click(gui + "TutorialOkWindow/Content/Ok");
+		Assert.Equal("Select the cable.", Play.TextAt(gui + "TutorialOverlayWindow/Content/Message"));
+
+		Play.Click(hud + "BuildControls/Shown/Cable");
+
+		Assert.Equal("Add a bridge element.", Play.TextAt(gui + "TutorialOverlayWindow/Content/Message"));
+	}
+
+	[Fact]
+	public void TheFinishScreenShowsTheResultHighScoreAndObjectivesOfEachRun()
+	{
+		const string finish = gui + "LevelFinishWindow/Content/";
+		Play.Start();
+		LoadLevel(0);
+		Play.Click(hud + "Drive");
+		Succeed();
+
+		Assert.True(Play.Shows(finish + "Solved"));
+		Assert.False(Play.Shows(finish + "Failed"));
+		Assert.True(Play.Shows(finish + "NewHighscore"));
+		Assert.True(Play.Shows(finish + "Score"));
+		Assert.False(Play.Shows(finish + "ReachFinish"));
+		Assert.Equal("x0", Play.TextAt(finish + "GreenStarsCount"));
+		Assert.True(AudioController.IsPlaying("LevelSuccess"));
+
+		Play.Click(finish + "Retry");
+		Play.Screen("Hud");
+		Play.Click(hud + "Drive");
+		Play.The<Scoring>().SetFailure();
+		Host.RunSeconds(0.5f);
+
+		Assert.True(Play.Shows(finish + "Failed"));
+		Assert.False(Play.Shows(finish + "Solved"));
+		Assert.True(AudioController.IsPlaying("LevelFail"));
+	}
+
+	[Fact]
+	public void MenuMusicGivesWayToBuildAndDriveMusicInALevel()
+	{
+		Play.Start();
+		Assert.True(AudioController.IsPlaying("Menu_Music"));
+
+		LoadLevel(0);
+		Assert.True(AudioController.IsPlaying("Build_Music_1"));
+		Assert.False(AudioController.IsPlaying("Menu_Music"));
+		Assert.Null(Play.The<DriveModeAudioController>().Play("WaterSplash"));
+
+		Play.Click(hud + "Drive");
+		Assert.True(AudioController.IsPlaying("Drive_Music_1"));
+		Assert.False(AudioController.IsPlaying("Build_Music_1"));
+		Assert.NotNull(Play.The<DriveModeAudioController>().Play("WaterSplash"));
+		Assert.True(AudioController.IsPlaying("WaterSplash"));
+	}
+
+	[Fact]
+	public void TheLoadingTextCountsTheShaderWarmUpToAHundredPercent()
+	{
+		Play.Start();
+		Host.RunFrames(5);
+
+		Assert.Equal("Loading 100%", Play.TextAt("GameRoot/LoadingScreen"));
+	}
+
+	[Fact]
+	public void ThePauseScreenStopsGameTimeAndBlursTheViewUntilResumed()
+	{
+		Play.Start();
+		LoadLevel(0);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(Play.The<ActivateCameraBlur>().isBlurred);
+
+		Play.Click(hud + "Pause");
+		Assert.True(Time.timeScale < 1e-3f);
+		Assert.True(Play.The<ActivateCameraBlur>().isBlurred);
+
+		Play.Click(gui + "Pause/Content/Resume");
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(Play.The<ActivateCameraBlur>().isBlurred);
+	}
+}
