@@ -230,6 +230,7 @@ public static partial class Scenes
 		Make.Object("Next", finish, typeof(UnityEngine.UI.Button), typeof(NextLevelButton));
 		Make.Object("Exit", finish, typeof(UnityEngine.UI.Button), typeof(ExitLevelButton));
 		LevelServices(root, gui);
+		Drive(root, gui, scene);
 
 		InFrontOfCamera(gui);
 		root.SetActive(true);

@@ -1,0 +1,112 @@
+using System;
+using System.Linq;
+using UnityEngine;
+
+public static partial class Scenes
+{
+	/// <summary>Plane positions of the level's finish, its green star, its unlock item and the fail zone below the gap.</summary>
+	public static readonly Vector2 finish = new Vector2(4f, 0.5f), greenStar = new Vector2(0f, 2f), unlockItem = new Vector2(3f, 0.5f), obstacleAt = new Vector2(1f, 0.5f), failZone = new Vector2(0f, -6f);
+
+	/// <summary>
+	/// A level's driving: the vehicles of the vehicle sheet (blank placeholder art), the control variants, the
+	/// checkpoints (finish, green star, unlock item), the fail zone, an obstacle to smash, the drive buttons and the finish screen.
+	/// </summary>
+	private static void Drive(GameObject root, Transform gui, string scene)
+	{
+		Host.DefineLayer(12, "Vehicle");
+		Host.DefineLayer(13, "VehicleWheel");
+		Host.DefineLayer(14, "DestroyedObstacles");
+		root.AddComponent<DriveModeAudioController>();
+		var vehicles = root.GetComponent<Vehicles>();
+		foreach (string line in Boot.Data("Vehicles").text.Split('\n').Skip(1).Where(l => l.Trim().Length > 0))
+		{
+			string id = line.Split(',')[0];
+			vehicles.vehicleSpecs.Add(new VehicleSpecs { name = id, Prefab = Vehicle(id), runCount = 1 });
+		}
+
+		string[] level = Boot.Data("Levels").text.Split('\n').Select(l => l.Trim().Split(',')).First(l => l[2] == scene);
+		root.GetComponent<LevelController>().controlsVariant = level[14] == "true"
+			? ControlVariantSetting.ThrottleBrakeAirControlRotation : ControlVariantSetting.ThrottleBrake;
+		Make.Object("Controls", root.transform, typeof(ControlVariantSelector), typeof(NoControl), typeof(StartSpeed), typeof(ThrottleBrake),
+			typeof(ThrottleBrakeAirControlRotation), typeof(ThrottleBrakeAirControlTranslation), typeof(ThrottleBrakeAirControlAngularAcceleration),
+			typeof(VehicleControls));
+
+		CheckpointAt(root.transform, "Finish", finish, Checkpoint.Type.Final);
+		CheckpointAt(root.transform, "GreenStar", greenStar, Checkpoint.Type.Optional);
+		CheckpointAt(root.transform, "UnlockItem", unlockItem, Checkpoint.Type.UnlockItem);
+		GameObject obstacle = Trigger(root.transform, "Obstacle", obstacleAt, typeof(Rigidbody), typeof(DestructibleObstacle));
+		Make.Set<DestructibleObstacle>(obstacle, "id", "Crate");
+		Make.Set<DestructibleObstacle>(obstacle, "points", 500);
+		Make.Set<DestructibleObstacle>(obstacle, "breakingForceWhenUndamaged", 1f);
+		Trigger(root.transform, "FailZone", failZone, typeof(LevelFailTrigger)).GetComponent<BoxCollider>().size = new Vector3(100f, 1f, 10f);
+
+		Transform controls = gui.Find("Hud/Content/DriveControls/Shown");
+		DriveButton(controls, "Throttle", typeof(ThrottleButton), new Vector2(300f, -200f));
+		DriveButton(controls, "Brake", typeof(BrakeButton), new Vector2(-300f, -200f));
+		DriveButton(controls, "FrontRotation", typeof(FrontRotationButton), new Vector2(300f, 0f));
+		DriveButton(controls, "BackRotation", typeof(BackRotationButton), new Vector2(-300f, 0f));
+		Text(controls, "Score", typeof(DriveModeScoreLabel));
+		Finish(gui.Find("LevelFinishWindow"));
+	}
+
+	/// <summary>The finish screen: the scores counted up, the result, a new highscore and the objectives reached.</summary>
+	private static void Finish(Transform window)
+	{
+		window.gameObject.AddComponent<LevelFinishScoreDisplay>();
+		Transform content = window.Find("Content");
+		Make.Set<TotalScoreText>(Text(content, "Total", typeof(TotalScoreText)), "key", "LC_LevelFinish_Score");
+		Make.Set<TotalScoreText>(content.Find("Total").gameObject, "token", "{score}");
+		Text(content, "Flips", typeof(TotalFlipsScoreText));
+		Text(content, "AirTime", typeof(TotalAirTimeScoreText));
+		Text(content, "GreenStars", typeof(TotalGreenStarsScoreText));
+		Text(content, "GreenStarsCount", typeof(TotalGreenStarsCountText));
+		Text(content, "Destruction", typeof(TotalDestructionScoreText));
+		Make.Set(Shown(content, "Solved", typeof(LevelResultVisibility)), "result", ScoringResult.LevelSolved);
+		Make.Set(Shown(content, "Failed", typeof(LevelResultVisibility)), "result", ScoringResult.LevelFailed);
+		Shown(content, "NewHighscore", typeof(NewHighscoreVisibility));
+		foreach (LevelObjectiveCheckMarkVisibility.LevelObjectiveType objective in Enum.GetValues(typeof(LevelObjectiveCheckMarkVisibility.LevelObjectiveType)))
+		{
+			((LevelObjectiveCheckMarkVisibility)Shown(content, objective.ToString(), typeof(LevelObjectiveCheckMarkVisibility))).objective = objective;
+		}
+	}
+
+	/// <summary>A checkpoint with the marks that show it reached by a vehicle and passed by all.</summary>
+	private static void CheckpointAt(Transform parent, string name, Vector2 position, Checkpoint.Type type)
+	{
+		GameObject checkpoint = Trigger(parent, name, position, typeof(Checkpoint));
+		Make.Set<Checkpoint>(checkpoint, "type", type);
+		Shown(checkpoint.transform, "Reached", typeof(CheckpointReachedVisibility));
+		Shown(checkpoint.transform, "Passed", typeof(CheckpointPassedVisibility));
+	}
+
+	/// <summary>A vehicle prefab: a body that is its own wheel (one rigidbody, as the stand-in solves no joints), followed by the cameras.</summary>
+	private static GameObject Vehicle(string id)
+	{
+		return Make.Prefab(id, prefab =>
+		{
+			GameObject body = Make.Object("Body", prefab.transform, typeof(Rigidbody), typeof(CapsuleCollider), typeof(Vehicle), typeof(VehicleWheel),
+				typeof(AirStuntDetector), typeof(GreenStarCollectionDetector), typeof(UnlockItemCollectionDetector));
+			body.layer = LayerMask.NameToLayer("Vehicle");
+			body.tag = "VehicleWheel";
+			body.GetComponent<CapsuleCollider>().radius = 0.5f;
+			body.transform.localPosition = new Vector3(0f, 0.5f, 0f);
+			Make.Object("VisualCenter", body.transform, typeof(VisualCenter));
+		});
+	}
+
+	/// <summary>A trigger box at a plane position.</summary>
+	private static GameObject Trigger(Transform parent, string name, Vector2 position, params Type[] types)
+	{
+		GameObject trigger = Make.Object(name, parent, new[] { typeof(BoxCollider) }.Concat(types).ToArray());
+		trigger.GetComponent<BoxCollider>().isTrigger = true;
+		trigger.transform.position = BridgeController.CoordWorld(position);
+		return trigger;
+	}
+
+	/// <summary>An on-screen hold button: a finger down on it holds its input, lifting releases it.</summary>
+	private static void DriveButton(Transform parent, string name, Type type, Vector2 position)
+	{
+		GameObject button = Make.Object(name, parent, typeof(UnityEngine.UI.Image), typeof(UnityEngine.UI.Button), type, typeof(ThrottleBrakeButtonClicker));
+		button.transform.localPosition = position;
+	}
+}

@@ -1,0 +1,120 @@
+using System.Linq;
+using OldFingerGestures;
+using TordeRel;
+using UnityEngine;
+using Xunit;
+
+public class DriveTests
+{
+	const string hud = "LevelGUI/Hud/Content/";
+
+	/// <summary>Starts the first level and builds a road from bank to bank.</summary>
+	static void Road()
+	{
+		Play.Start();
+		Play.Screen("LevelSelection");
+		Play.Click("MainMenuGUI/LevelSelection/Content/Details/Start");
+		Drag(Scenes.anchors[0], Scenes.anchors[0] + new Vector2(2f, 0f));
+		Drag(Scenes.anchors[0] + new Vector2(2f, 0f), Scenes.anchors[1]);
+	}
+
+	static void Drag(Vector2 from, Vector2 to)
+	{
+		FingerGestures.Press(Camera.main.WorldToScreenPoint(BridgeController.CoordWorld(from)));
+		FingerGestures.DragTo(Camera.main.WorldToScreenPoint(BridgeController.CoordWorld(Vector2.Lerp(from, to, 0.5f))));
+		FingerGestures.DragTo(Camera.main.WorldToScreenPoint(BridgeController.CoordWorld(to)));
+		FingerGestures.Release(Camera.main.WorldToScreenPoint(BridgeController.CoordWorld(to)));
+		Host.RunFrames(2);
+	}
+
+	static Vehicle Car()
+	{
+		return Play.The<Vehicles>().spawnedVehicles.Single();
+	}
+
+	/// <summary>The host's part: the vehicle's body enters the trigger of the level object at the path.</summary>
+	static void Enter(string path, Vehicle car)
+	{
+		GameObject.Find(path).SendMessage("OnTriggerEnter", car.GetComponent<Collider>());
+	}
+
+	static Vector2 At(Vehicle vehicle)
+	{
+		return BridgeController.CoordPlane(vehicle.transform.position);
+	}
+
+	[Fact]
+	public void OnDriveTheLevelsVehicleSpawnsAtTheStartDrivesOnTheRoadWithThrottleAndIsRemovedInBuild()
+	{
+		Road();
+		Play.Click(hud + "Drive");
+		Vehicle car = Car();
+		Assert.Equal("PickupTruck", car.transform.root.name.Replace("(Clone)", ""));
+		Assert.Equal(Scenes.anchors[0].x, At(car).x, 1);
+
+		Input.SetKey(KeyCode.UpArrow, true);
+		Host.RunSeconds(2f);
+		Input.SetKey(KeyCode.UpArrow, false);
+		Assert.True(At(car).x > Scenes.anchors[0].x + 0.5f, "moved to " + At(car));
+		Assert.True(At(car).y > -0.5f, "fell to " + At(car));
+
+		Play.Click(hud + "Build");
+		Assert.False(Play.The<Vehicles>().hasSpawnedVehicles);
+		Assert.Null(Play.The<Vehicle>());
+	}
+
+	[Fact]
+	public void DrivingOverTheBridgeThroughTheUnlockItemAndAnObstacleToTheFinishPassesTheLevelWithItsHighscore()
+	{
+		Road();
+		Play.Click(hud + "Drive");
+		Vehicle car = Car();
+		Input.SetKey(KeyCode.UpArrow, true);
+		Host.RunSeconds(1f);
+		Enter("GameRoot/Obstacle", car);
+		Enter("GameRoot/UnlockItem", car);
+		Enter("GameRoot/Finish", car);
+		Assert.True(Play.Shows("GameRoot/Finish/Reached") && Play.Shows("GameRoot/Finish/Passed"));
+		Assert.False(Play.Shows("GameRoot/GreenStar/Reached"));
+		Host.RunSeconds(1f);
+		Input.SetKey(KeyCode.UpArrow, false);
+
+		var scoring = Play.The<Scoring>();
+		Assert.Equal(LevelState.LevelFinish, Play.The<LevelStateMachine>().state);
+		Assert.Equal(ScoringResult.LevelSolved, scoring.result);
+		Assert.True(scoring.totalScore > 0);
+		Level level = Play.The<Levels>().selectedLevel;
+		Assert.True(level.isPassed);
+		Assert.Equal(scoring.totalScore, level.score);
+		Assert.Equal(1, level.collectedUnlockItems);
+
+		const string finish = "LevelGUI/LevelFinishWindow/Content/";
+		Assert.Equal("Score: 0", Play.TextAt(finish + "Total"));
+		Host.RunSeconds(3f);
+		Assert.Equal("Score: " + scoring.totalScore, Play.TextAt(finish + "Total"));
+		Assert.Equal(Play.The<DestructionScorer>().GetTotalDestructionScore(level.configuration.budget).ToString(), Play.TextAt(finish + "Destruction"));
+		Assert.NotEqual("0", Play.TextAt(finish + "Destruction"));
+		Assert.True(Play.Shows(finish + "Solved"));
+		Assert.False(Play.Shows(finish + "Failed"));
+		Assert.True(Play.Shows(finish + "NewHighscore"));
+		Assert.True(Play.Shows(finish + "ReachFinish"));
+		Assert.True(Play.Shows(finish + "Score"));
+	}
+
+	[Fact]
+	public void FallingIntoTheFailZoneFailsTheLevelAndStoresNothing()
+	{
+		Road();
+		Play.Click(hud + "Drive");
+		Vehicle car = Car();
+		car.transform.root.position += Vector3.up * 20f;
+		Host.RunSeconds(1f);
+		Enter("GameRoot/FailZone", car);
+		Host.RunSeconds(1f);
+
+		Assert.Equal(ScoringResult.LevelFailed, Play.The<Scoring>().result);
+		Assert.True(Play.Shows("LevelGUI/LevelFinishWindow/Content/Failed"));
+		Assert.False(Play.Shows("LevelGUI/LevelFinishWindow/Content/ReachFinish"));
+		Assert.False(Play.The<Levels>().selectedLevel.isPassed);
+	}
+}
