@@ -86,6 +86,7 @@ public static partial class Scenes
 		{
 			GameObject body = Make.Object("Body", prefab.transform, typeof(Rigidbody), typeof(CapsuleCollider), typeof(Vehicle), typeof(VehicleWheel),
 				typeof(AirStuntDetector), typeof(GreenStarCollectionDetector), typeof(UnlockItemCollectionDetector));
+			prefab.AddComponent<VehicleBridgePhysics>();
 			body.layer = LayerMask.NameToLayer("Vehicle");
 			body.tag = "VehicleWheel";
 			body.GetComponent<CapsuleCollider>().radius = 0.5f;

@@ -110,7 +110,9 @@ public class Vehicles : InitializationBehaviour
 			Vector3 position = start.position + Vector3.left * (specs.offsetBetweenVehicles * i);
 			GameObject instance = (GameObject)Instantiate(specs.Prefab, position, start.rotation * specs.Prefab.transform.rotation);
 			spawnedInstances.Add(instance);
-			spawnedVehicles.Add(instance.GetComponentInChildren<Vehicle>());
+			Vehicle vehicle = instance.GetComponentInChildren<Vehicle>();
+			vehicle.vehicleBridgeMass = instance.GetComponent<VehicleBridgePhysics>().mass;
+			spawnedVehicles.Add(vehicle);
 		}
 
 		SetChanged();

@@ -8,12 +8,20 @@ public class DriveTests
 {
 	const string hud = "LevelGUI/Hud/Content/";
 
+	static void Level(string id = "Level01")
+	{
+		Play.Start();
+		var levels = Play.The<Levels>();
+		Level level = levels.levels.First(l => l.configuration.id == id);
+		levels.SetSelectedLevelPackageAndLevel(level.levelPackage, level);
+		Play.Screen("LevelSelection");
+		Play.Click("MainMenuGUI/LevelSelection/Content/Details/Start");
+	}
+
 	/// <summary>Starts the first level and builds a road from bank to bank.</summary>
 	static void Road()
 	{
-		Play.Start();
-		Play.Screen("LevelSelection");
-		Play.Click("MainMenuGUI/LevelSelection/Content/Details/Start");
+		Level();
 		Drag(Scenes.anchors[0], Scenes.anchors[0] + new Vector2(2f, 0f));
 		Drag(Scenes.anchors[0] + new Vector2(2f, 0f), Scenes.anchors[1]);
 	}
@@ -116,5 +124,78 @@ public class DriveTests
 		Assert.True(Play.Shows("LevelGUI/LevelFinishWindow/Content/Failed"));
 		Assert.False(Play.Shows("LevelGUI/LevelFinishWindow/Content/ReachFinish"));
 		Assert.False(Play.The<Levels>().selectedLevel.isPassed);
+	}
+
+	[Fact]
+	public void AFlipWithAirTimeScoresOnLandingAndAGreenStarIsCollected()
+	{
+		Level();
+		Play.Click(hud + "Drive");
+		Vehicle car = Car();
+		Host.RunSeconds(0.5f);
+		Assert.False(car.hasGroundContact);
+		car.GetComponent<Rigidbody>().angularVelocity = new Vector3(0f, 0f, 1.5f * Mathf.PI);
+		Host.RunSeconds(1.1f);
+		Enter("GameRoot/GreenStar", car);
+		car.GetComponent<Rigidbody>().angularVelocity = Vector3.zero;
+		car.SendMessage("OnCollisionStay", new Collision { contacts = new[] { new ContactPoint(car.transform.position, Vector3.up, null, null) } });
+		Host.RunFrames(2);
+
+		var stunts = Play.The<StuntScorer>();
+		Assert.True(car.hasGroundContact);
+		Assert.Equal(1, stunts.totalFlips);
+		Assert.Equal(stunts.frontFlipScore, stunts.totalFlipsScore);
+		Assert.Equal(Play.The<Scoring>().airTimeScorePerSecond, stunts.totalAirtimeScore);
+		Assert.Equal(1, stunts.totalGreenStars);
+		Assert.Equal(Play.The<Scoring>().driveModeScore.ToString(), Play.TextAt(hud + "DriveControls/Shown/Score"));
+		Assert.Equal(stunts.totalFlipsScore + stunts.totalAirtimeScore + stunts.totalStarsScore, Play.The<Scoring>().driveModeScore);
+	}
+
+	/// <summary>A finger held on an on-screen drive button for the given seconds.</summary>
+	static void Hold(string button, float seconds)
+	{
+		Vector2 position = Play.At("LevelGUI").GetComponent<Camera>().WorldToScreenPoint(Play.At(hud + "DriveControls/Shown/" + button).transform.position);
+		FingerGestures.Press(position);
+		Host.RunSeconds(seconds);
+		FingerGestures.Release(position);
+		Host.RunFrames(1);
+	}
+
+	[Fact]
+	public void HoldingTheOnScreenThrottleDrivesAndHoldingBrakeSlowsDown()
+	{
+		Road();
+		Play.Click(hud + "Drive");
+		Vehicle car = Car();
+		Hold("Throttle", 1f);
+		float speed = car.GetComponent<Rigidbody>().velocity.magnitude;
+		Assert.True(At(car).x > Scenes.anchors[0].x + 0.2f, "moved to " + At(car));
+		Assert.False(Play.The<ThrottleBrakeInput>().isUserAccelerating);
+
+		Hold("Brake", 0.3f);
+		Assert.True(car.isBraking);
+		Assert.True(car.GetComponent<Rigidbody>().velocity.magnitude < speed);
+	}
+
+	[Fact]
+	public void InALevelWithAirControlTheRotationButtonsTurnTheVehicleInTheAirOnly()
+	{
+		Level("Level05");
+		Play.Click(hud + "Drive");
+		Vehicle car = Car();
+		Assert.Equal("DumpTruckArticulated", car.transform.root.name.Replace("(Clone)", ""));
+		Host.RunSeconds(0.5f);
+		Quaternion before = car.transform.rotation;
+		Hold("FrontRotation", 0.5f);
+		float turned = Quaternion.Angle(before, car.transform.rotation);
+		Assert.True(turned > 10f, "turned " + turned);
+
+		Level("Level01");
+		Play.Click(hud + "Drive");
+		car = Car();
+		Host.RunSeconds(0.5f);
+		before = car.transform.rotation;
+		Hold("FrontRotation", 0.5f);
+		Assert.Equal(0f, Quaternion.Angle(before, car.transform.rotation), 1);
 	}
 }
