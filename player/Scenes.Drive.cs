@@ -17,6 +17,8 @@ public static partial class Scenes
 		Host.DefineLayer(13, "VehicleWheel");
 		Host.DefineLayer(14, "DestroyedObstacles");
 		root.AddComponent<DriveModeAudioController>();
+		root.AddComponent<StatisticsBinding>();
+		root.AddComponent<Achievements>();
 		var vehicles = root.GetComponent<Vehicles>();
 		foreach (string line in Boot.Data("Vehicles").text.Split('\n').Skip(1).Where(l => l.Trim().Length > 0))
 		{

@@ -46,6 +46,25 @@ public class DriveTests
 		GameObject.Find(path).SendMessage("OnTriggerEnter", car.GetComponent<Collider>());
 	}
 
+	/// <summary>Turns the falling vehicle the given times around, as a jump would.</summary>
+	static Vehicle Spin(Vehicle car, int turns)
+	{
+		for (float time = 0f; time < turns / 0.75f - 0.2f; time += Host.frameDeltaTime)
+		{
+			car.GetComponent<Rigidbody>().angularVelocity = new Vector3(0f, 0f, 1.5f * Mathf.PI);
+			Host.RunFrames(1);
+		}
+		car.GetComponent<Rigidbody>().angularVelocity = Vector3.zero;
+		return car;
+	}
+
+	/// <summary>The host's part: the vehicle touches flat ground.</summary>
+	static void Land(Vehicle car)
+	{
+		car.SendMessage("OnCollisionStay", new Collision { contacts = new[] { new ContactPoint(car.transform.position, Vector3.up, null, null) } });
+		Host.RunFrames(2);
+	}
+
 	static Vector2 At(Vehicle vehicle)
 	{
 		return BridgeController.CoordPlane(vehicle.transform.position);
@@ -134,12 +153,8 @@ public class DriveTests
 		Vehicle car = Car();
 		Host.RunSeconds(0.5f);
 		Assert.False(car.hasGroundContact);
-		car.GetComponent<Rigidbody>().angularVelocity = new Vector3(0f, 0f, 1.5f * Mathf.PI);
-		Host.RunSeconds(1.1f);
 		Enter("GameRoot/GreenStar", car);
-		car.GetComponent<Rigidbody>().angularVelocity = Vector3.zero;
-		car.SendMessage("OnCollisionStay", new Collision { contacts = new[] { new ContactPoint(car.transform.position, Vector3.up, null, null) } });
-		Host.RunFrames(2);
+		Land(Spin(car, 1));
 
 		var stunts = Play.The<StuntScorer>();
 		Assert.True(car.hasGroundContact);
@@ -197,5 +212,25 @@ public class DriveTests
 		before = car.transform.rotation;
 		Hold("FrontRotation", 0.5f);
 		Assert.Equal(0f, Quaternion.Angle(before, car.transform.rotation), 1);
+	}
+
+	[Fact]
+	public void FiveFlipsInOneJumpWithThePickupTruckReportAnAchievementToTheSignedInNetwork()
+	{
+		Play.Start();
+		Play.Click("MainMenuGUI/Services/GamersNetworkLogIn");
+		var network = Play.The<GamersNetworkImplementation_PGSAndroid>();
+		Play.Screen("LevelSelection");
+		Play.Click("MainMenuGUI/LevelSelection/Content/Details/Start");
+		Play.Click(hud + "Drive");
+		Host.RunSeconds(0.5f);
+		Land(Spin(Car(), 4));
+		Assert.False(network.achievements.ContainsKey("eighteenhundred"));
+
+		Play.Click(hud + "Drive");
+		Host.RunSeconds(0.5f);
+		Land(Spin(Car(), 5));
+		Assert.Equal(5, Play.The<StuntScorer>().totalFlips);
+		Assert.Equal(100, network.achievements["eighteenhundred"]);
 	}
 }
