@@ -81,20 +81,28 @@ public static partial class Scenes
 		Shown(checkpoint.transform, "Passed", typeof(CheckpointPassedVisibility));
 	}
 
-	/// <summary>A vehicle prefab: a body that is its own wheel (one rigidbody, as the stand-in solves no joints), followed by the cameras.</summary>
+	/// <summary>
+	/// A vehicle prefab: a body that is its own wheel (one rigidbody, as the stand-in solves no joints), followed by the
+	/// cameras, that explodes on a hard impact.
+	/// </summary>
 	private static GameObject Vehicle(string id)
 	{
 		return Make.Prefab(id, prefab =>
 		{
 			GameObject body = Make.Object("Body", prefab.transform, typeof(Rigidbody), typeof(CapsuleCollider), typeof(Vehicle), typeof(VehicleWheel),
-				typeof(AirStuntDetector), typeof(GreenStarCollectionDetector), typeof(UnlockItemCollectionDetector));
-			prefab.AddComponent<VehicleBridgePhysics>();
+				typeof(AirStuntDetector), typeof(GreenStarCollectionDetector), typeof(UnlockItemCollectionDetector), typeof(TordeRel.DetectCollision),
+				typeof(VehicleCollisionEffectsMaterialColor), typeof(VehicleCollisionEffects));
+			var explode = prefab.AddComponent<ExplodeCar>();
+			explode.vehicle = body.GetComponent<Vehicle>();
+			explode.prefab = Make.Prefab("Explosion", null);
+			explode.initiatedExplosionEffect = Make.Prefab("Fuse", null);
 			body.layer = LayerMask.NameToLayer("Vehicle");
 			body.tag = "VehicleWheel";
 			body.GetComponent<CapsuleCollider>().radius = 0.5f;
+			body.GetComponent<VehicleCollisionEffects>().connectedBreakableParts = new Rigidbody[0];
 			body.transform.localPosition = new Vector3(0f, 0.5f, 0f);
 			Make.Object("VisualCenter", body.transform, typeof(VisualCenter));
-		});
+		}, typeof(VehicleBridgePhysics), typeof(TordeRel.Explosion));
 	}
 
 	/// <summary>A trigger box at a plane position.</summary>

@@ -233,4 +233,23 @@ public class DriveTests
 		Assert.Equal(5, Play.The<StuntScorer>().totalFlips);
 		Assert.Equal(100, network.achievements["eighteenhundred"]);
 	}
+
+	[Fact]
+	public void AHardImpactExplodesTheVehicleWhichThenNoLongerDrives()
+	{
+		Road();
+		Play.Click(hud + "Drive");
+		Vehicle car = Car();
+		Input.SetKey(KeyCode.UpArrow, true);
+		Host.RunSeconds(1f);
+		var wall = new GameObject("Wall", typeof(BoxCollider));
+		Vector3 velocity = car.GetComponent<Rigidbody>().velocity;
+		car.SendMessage("OnCollisionEnter", new Collision { collider = wall.GetComponent<Collider>(), contacts = new[] { new ContactPoint(car.transform.position, -velocity.normalized, null, null) } });
+		Assert.True(car.isExploded);
+
+		Host.RunSeconds(2.5f);
+		Assert.Equal(0f, car.Acceleration);
+		Assert.True(car.GetComponent<Rigidbody>().velocity.y > 10f, "blown at " + car.GetComponent<Rigidbody>().velocity);
+		Input.SetKey(KeyCode.UpArrow, false);
+	}
 }
