@@ -35,6 +35,16 @@ public class DriveTests
 		Host.RunFrames(2);
 	}
 
+	/// <summary>Drives onto the road with the throttle key held for a second, and keeps it held.</summary>
+	static Vehicle Throttle()
+	{
+		Road();
+		Play.Click(hud + "Drive");
+		Input.SetKey(KeyCode.UpArrow, true);
+		Host.RunSeconds(1f);
+		return Car();
+	}
+
 	static Vehicle Car()
 	{
 		return Play.The<Vehicles>().spawnedVehicles.Single();
@@ -93,11 +103,7 @@ public class DriveTests
 	[Fact]
 	public void DrivingOverTheBridgeThroughTheUnlockItemAndAnObstacleToTheFinishPassesTheLevelWithItsHighscore()
 	{
-		Road();
-		Play.Click(hud + "Drive");
-		Vehicle car = Car();
-		Input.SetKey(KeyCode.UpArrow, true);
-		Host.RunSeconds(1f);
+		Vehicle car = Throttle();
 		Enter("GameRoot/Obstacle", car);
 		Enter("GameRoot/UnlockItem", car);
 		Enter("GameRoot/Finish", car);
@@ -237,11 +243,7 @@ public class DriveTests
 	[Fact]
 	public void AHardImpactExplodesTheVehicleWhichThenNoLongerDrives()
 	{
-		Road();
-		Play.Click(hud + "Drive");
-		Vehicle car = Car();
-		Input.SetKey(KeyCode.UpArrow, true);
-		Host.RunSeconds(1f);
+		Vehicle car = Throttle();
 		var wall = new GameObject("Wall", typeof(BoxCollider));
 		Vector3 velocity = car.GetComponent<Rigidbody>().velocity;
 		car.SendMessage("OnCollisionEnter", new Collision { collider = wall.GetComponent<Collider>(), contacts = new[] { new ContactPoint(car.transform.position, -velocity.normalized, null, null) } });
