@@ -48,7 +48,27 @@ public static partial class Scenes
 		DriveButton(controls, "FrontRotation", typeof(FrontRotationButton), new Vector2(300f, 0f));
 		DriveButton(controls, "BackRotation", typeof(BackRotationButton), new Vector2(-300f, 0f));
 		Text(controls, "Score", typeof(DriveModeScoreLabel));
+		Hud(controls);
 		Finish(gui.Find("LevelFinishWindow"));
+	}
+
+	/// <summary>While driving: the counting score, the stunt texts, the speedometer and the points of each smashed obstacle.</summary>
+	private static void Hud(Transform controls)
+	{
+		GameObject counter = Text(controls, "ScoreCounter", typeof(DriveModeScoreDisplay));
+		counter.GetComponent<DriveModeScoreDisplay>().scoreText = counter.GetComponent<UnityEngine.UI.Text>();
+
+		var stunts = Make.Object("Stunts", controls, typeof(AirStuntScoreDisplay)).GetComponent<AirStuntScoreDisplay>();
+		stunts.accumulatedScoreText = Text(stunts.transform, "Accumulated", typeof(UnityEngine.UI.Text)).GetComponent<UnityEngine.UI.Text>();
+		stunts.successScoreText = Text(stunts.transform, "Success", typeof(UnityEngine.UI.Text)).GetComponent<UnityEngine.UI.Text>();
+		stunts.failScoreText = Text(stunts.transform, "Fail", typeof(UnityEngine.UI.Text)).GetComponent<UnityEngine.UI.Text>();
+		stunts.stuntPopupText = Text(stunts.transform, "Popup", typeof(Animation)).GetComponent<UnityEngine.UI.Text>();
+
+		var speedometer = Make.Object("Speedometer", controls, typeof(Speedometer)).GetComponent<Speedometer>();
+		speedometer.needle = Make.Object("Needle", speedometer.transform).transform;
+
+		Make.Object("Destruction", controls, typeof(DestructionScoreDisplay)).GetComponent<DestructionScoreDisplay>().destructionPopupPrefab =
+			Make.Prefab("DestructionPopup", popup => Make.Object("Points", popup.transform, typeof(UnityEngine.UI.Text)), typeof(UIInWorldPositioner));
 	}
 
 	/// <summary>The finish screen: the scores counted up, the result, a new highscore and the objectives reached.</summary>

@@ -105,6 +105,7 @@ public class DriveTests
 	{
 		Vehicle car = Throttle();
 		Enter("GameRoot/Obstacle", car);
+		Assert.Equal(Play.The<DestructionScorer>().GetTotalDestructionScore(0).ToString(), Play.TextAt(hud + "DriveControls/Shown/Destruction/DestructionPopup(Clone)/Points"));
 		Enter("GameRoot/UnlockItem", car);
 		Enter("GameRoot/Finish", car);
 		Assert.True(Play.Shows("GameRoot/Finish/Reached") && Play.Shows("GameRoot/Finish/Passed"));
@@ -160,7 +161,10 @@ public class DriveTests
 		Host.RunSeconds(0.5f);
 		Assert.False(car.hasGroundContact);
 		Enter("GameRoot/GreenStar", car);
-		Land(Spin(car, 1));
+		Spin(car, 1);
+		Assert.Equal("Frontflip +2200", Play.TextAt(hud + "DriveControls/Shown/Stunts/Popup"));
+		Land(car);
+		Assert.Equal((2200 + 1000).ToString(), Play.TextAt(hud + "DriveControls/Shown/Stunts/Success"));
 
 		var stunts = Play.The<StuntScorer>();
 		Assert.True(car.hasGroundContact);
@@ -170,6 +174,8 @@ public class DriveTests
 		Assert.Equal(1, stunts.totalGreenStars);
 		Assert.Equal(Play.The<Scoring>().driveModeScore.ToString(), Play.TextAt(hud + "DriveControls/Shown/Score"));
 		Assert.Equal(stunts.totalFlipsScore + stunts.totalAirtimeScore + stunts.totalStarsScore, Play.The<Scoring>().driveModeScore);
+		Host.RunSeconds(1.5f);
+		Assert.Equal(Play.TextAt(hud + "DriveControls/Shown/Score"), Play.TextAt(hud + "DriveControls/Shown/ScoreCounter"));
 	}
 
 	/// <summary>A finger held on an on-screen drive button for the given seconds.</summary>
@@ -188,7 +194,9 @@ public class DriveTests
 		Road();
 		Play.Click(hud + "Drive");
 		Vehicle car = Car();
+		Quaternion needle = Play.At(hud + "DriveControls/Shown/Speedometer/Needle").transform.rotation;
 		Hold("Throttle", 1f);
+		Assert.NotEqual(needle, Play.At(hud + "DriveControls/Shown/Speedometer/Needle").transform.rotation);
 		float speed = car.GetComponent<Rigidbody>().velocity.magnitude;
 		Assert.True(At(car).x > Scenes.anchors[0].x + 0.2f, "moved to " + At(car));
 		Assert.False(Play.The<ThrottleBrakeInput>().isUserAccelerating);
