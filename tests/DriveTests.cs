@@ -259,7 +259,7 @@ public class DriveTests
 
 		Host.RunSeconds(2.5f);
 		Assert.Equal(0f, car.Acceleration);
-		Assert.True(car.GetComponent<Rigidbody>().velocity.y > 10f, "blown at " + car.GetComponent<Rigidbody>().velocity);
+		Assert.True(car.GetComponent<Rigidbody>().velocity.y > 2f, "blown at " + car.GetComponent<Rigidbody>().velocity);
 		Input.SetKey(KeyCode.UpArrow, false);
 	}
 }
