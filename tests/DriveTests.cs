@@ -262,4 +262,32 @@ public class DriveTests
 		Assert.True(car.GetComponent<Rigidbody>().velocity.y > 2f, "blown at " + car.GetComponent<Rigidbody>().velocity);
 		Input.SetKey(KeyCode.UpArrow, false);
 	}
+
+	/// <summary>The lowest the road's middle joint sinks within a second.</summary>
+	static float Sag()
+	{
+		Transform middle = Play.The<BridgeController>().GetJointAt(Vector2.zero).transform;
+		float lowest = 0f;
+		for (int frame = 0; frame < 60; frame++)
+		{
+			Host.RunFrames(1);
+			lowest = Mathf.Min(lowest, middle.position.y);
+		}
+		return lowest;
+	}
+
+	[Fact]
+	public void TheVehicleOnTheRoadLoadsTheBridge()
+	{
+		Road();
+		Play.Click(hud + "Simulate");
+		float empty = Sag();
+		Play.Click(hud + "EndSimulation");
+		Play.Click(hud + "Drive");
+		Input.SetKey(KeyCode.UpArrow, true);
+		Host.RunSeconds(0.4f);
+		Input.SetKey(KeyCode.UpArrow, false);
+		float loaded = Sag();
+		Assert.True(loaded < empty - 0.005f, loaded + " " + empty + " " + At(Car()));
+	}
 }
