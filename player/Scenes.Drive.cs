@@ -122,6 +122,7 @@ public static partial class Scenes
 			body.GetComponent<VehicleCollisionEffects>().connectedBreakableParts = new Rigidbody[0];
 			body.transform.localPosition = new Vector3(0f, 0.5f, 0f);
 			Make.Object("VisualCenter", body.transform, typeof(VisualCenter));
+			Make.Object("Wheel", body.transform, typeof(Animator), typeof(AnimateWheel), typeof(ParticleSystem), typeof(WheelEffect));
 		}, typeof(VehicleBridgePhysics), typeof(TordeRel.Explosion));
 	}
 

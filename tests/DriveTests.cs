@@ -178,12 +178,13 @@ public class DriveTests
 		Assert.Equal(Play.TextAt(hud + "DriveControls/Shown/Score"), Play.TextAt(hud + "DriveControls/Shown/ScoreCounter"));
 	}
 
-	/// <summary>A finger held on an on-screen drive button for the given seconds.</summary>
-	static void Hold(string button, float seconds)
+	/// <summary>A finger held on an on-screen drive button for the given seconds (and what is checked before it lifts).</summary>
+	static void Hold(string button, float seconds, System.Action whileHeld = null)
 	{
 		Vector2 position = Play.At("LevelGUI").GetComponent<Camera>().WorldToScreenPoint(Play.At(hud + "DriveControls/Shown/" + button).transform.position);
 		FingerGestures.Press(position);
 		Host.RunSeconds(seconds);
+		whileHeld?.Invoke();
 		FingerGestures.Release(position);
 		Host.RunFrames(1);
 	}
@@ -195,7 +196,11 @@ public class DriveTests
 		Play.Click(hud + "Drive");
 		Vehicle car = Car();
 		Quaternion needle = Play.At(hud + "DriveControls/Shown/Speedometer/Needle").transform.rotation;
-		Hold("Throttle", 1f);
+		Hold("Throttle", 1f, () =>
+		{
+			Assert.Equal(15f, car.GetComponentInChildren<ParticleSystem>().emissionRate);
+			Assert.True(car.GetComponentInChildren<Animator>().speed > 0f);
+		});
 		Assert.NotEqual(needle, Play.At(hud + "DriveControls/Shown/Speedometer/Needle").transform.rotation);
 		float speed = car.GetComponent<Rigidbody>().velocity.magnitude;
 		Assert.True(At(car).x > Scenes.anchors[0].x + 0.2f, "moved to " + At(car));
