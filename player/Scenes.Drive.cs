@@ -71,11 +71,13 @@ public static partial class Scenes
 			Make.Prefab("DestructionPopup", popup => Make.Object("Points", popup.transform, typeof(UnityEngine.UI.Text)), typeof(UIInWorldPositioner));
 	}
 
-	/// <summary>The finish screen: the scores counted up, the result, a new highscore and the objectives reached.</summary>
+	/// <summary>The finish screen: the scores counted up, the result, a new highscore and the objectives reached; Retry returns to the HUD.</summary>
 	private static void Finish(Transform window)
 	{
 		window.gameObject.AddComponent<LevelFinishScoreDisplay>();
 		Transform content = window.Find("Content");
+		Make.Set(content.Find("Retry").gameObject.AddComponent<TordeRel.LayerButton>(), "layer", "Screens");
+		Make.Set(content.Find("Retry").GetComponent<TordeRel.LayerButton>(), "state", "Hud");
 		Make.Set<TotalScoreText>(Text(content, "Total", typeof(TotalScoreText)), "key", "LC_LevelFinish_Score");
 		Make.Set<TotalScoreText>(content.Find("Total").gameObject, "token", "{score}");
 		Text(content, "Flips", typeof(TotalFlipsScoreText));

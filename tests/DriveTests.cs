@@ -8,9 +8,11 @@ public class DriveTests
 {
 	const string hud = "LevelGUI/Hud/Content/";
 
+	static string save;
+
 	static void Level(string id = "Level01")
 	{
-		Play.Start();
+		save = Play.Start();
 		var levels = Play.The<Levels>();
 		Level level = levels.levels.First(l => l.configuration.id == id);
 		levels.SetSelectedLevelPackageAndLevel(level.levelPackage, level);
@@ -133,6 +135,18 @@ public class DriveTests
 		Assert.True(Play.Shows(finish + "NewHighscore"));
 		Assert.True(Play.Shows(finish + "ReachFinish"));
 		Assert.True(Play.Shows(finish + "Score"));
+
+		int highscore = level.score;
+		Play.Click(finish + "Retry");
+		Play.Click(hud + "Drive");
+		Host.RunSeconds(0.5f);
+		Enter("GameRoot/Finish", Car());
+		Host.RunSeconds(1f);
+		Assert.Equal(ScoringResult.LevelSolved, scoring.result);
+		Assert.False(Play.Shows(finish + "NewHighscore"));
+		Assert.Equal(highscore, level.score);
+		Play.Restart(save);
+		Assert.Equal(highscore, Play.The<Levels>().levels.First(l => l.configuration.id == "Level01").score);
 	}
 
 	[Fact]
