@@ -21,9 +21,9 @@ public class DriveTests
 	}
 
 	/// <summary>Starts the first level and builds a road from bank to bank.</summary>
-	static void Road()
+	static void Road(string id = "Level01")
 	{
-		Level();
+		Level(id);
 		Drag(Scenes.anchors[0], Scenes.anchors[0] + new Vector2(2f, 0f));
 		Drag(Scenes.anchors[0] + new Vector2(2f, 0f), Scenes.anchors[1]);
 	}
@@ -308,5 +308,36 @@ public class DriveTests
 		Input.SetKey(KeyCode.UpArrow, false);
 		float loaded = Sag();
 		Assert.True(loaded < empty - 0.005f, loaded + " " + empty + " " + At(Car()));
+	}
+
+	[Fact]
+	public void ReachingTheFinishWithoutTheRequiredGreenStarsFailsTheLevel()
+	{
+		Road("Level05");
+		Play.Click(hud + "Drive");
+		Enter("GameRoot/Finish", Car());
+		Host.RunSeconds(1f);
+
+		Assert.Equal(ScoringResult.LevelFailed, Play.The<Scoring>().result);
+		Assert.True(Play.Shows("LevelGUI/LevelFinishWindow/Content/ReachFinish"));
+		Assert.False(Play.Shows("LevelGUI/LevelFinishWindow/Content/GreenStars"));
+		Assert.False(Play.The<Levels>().selectedLevel.isPassed);
+	}
+
+	[Fact]
+	public void ACrashInsteadOfALandingLosesTheQueuedFlip()
+	{
+		Level();
+		Play.Click(hud + "Drive");
+		Host.RunSeconds(0.5f);
+		Vehicle car = Spin(Car(), 1);
+		var ground = new GameObject("Ground", typeof(BoxCollider));
+		car.SendMessage("OnCollisionEnter", new Collision { collider = ground.GetComponent<Collider>(), contacts = new[] { new ContactPoint(car.transform.position, Vector3.up, null, null) } });
+		Host.RunSeconds(0.5f);
+
+		Assert.True(car.isExploded);
+		Assert.Equal(0, Play.The<StuntScorer>().totalFlips);
+		Assert.Equal((Play.The<StuntScorer>().frontFlipScore + Play.The<Scoring>().airTimeScorePerSecond).ToString(), Play.TextAt(hud + "DriveControls/Shown/Stunts/Fail"));
+		Assert.Equal(0, Play.The<StuntScorer>().totalAirtimeScore);
 	}
 }
