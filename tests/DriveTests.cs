@@ -77,6 +77,16 @@ public class DriveTests
 		Host.RunFrames(2);
 	}
 
+	/// <summary>The vehicle enters a trigger, and the level ends failed with nothing stored.</summary>
+	static void Failed(string trigger, Vehicle car)
+	{
+		Enter(trigger, car);
+		Host.RunSeconds(1f);
+		Assert.Equal(ScoringResult.LevelFailed, Play.The<Scoring>().result);
+		Assert.True(Play.Shows("LevelGUI/LevelFinishWindow/Content/Failed"));
+		Assert.False(Play.The<Levels>().selectedLevel.isPassed);
+	}
+
 	static Vector2 At(Vehicle vehicle)
 	{
 		return BridgeController.CoordPlane(vehicle.transform.position);
@@ -157,13 +167,8 @@ public class DriveTests
 		Vehicle car = Car();
 		car.transform.root.position += Vector3.up * 20f;
 		Host.RunSeconds(1f);
-		Enter("GameRoot/FailZone", car);
-		Host.RunSeconds(1f);
-
-		Assert.Equal(ScoringResult.LevelFailed, Play.The<Scoring>().result);
-		Assert.True(Play.Shows("LevelGUI/LevelFinishWindow/Content/Failed"));
+		Failed("GameRoot/FailZone", car);
 		Assert.False(Play.Shows("LevelGUI/LevelFinishWindow/Content/ReachFinish"));
-		Assert.False(Play.The<Levels>().selectedLevel.isPassed);
 	}
 
 	[Fact]
@@ -315,13 +320,9 @@ public class DriveTests
 	{
 		Road("Level05");
 		Play.Click(hud + "Drive");
-		Enter("GameRoot/Finish", Car());
-		Host.RunSeconds(1f);
-
-		Assert.Equal(ScoringResult.LevelFailed, Play.The<Scoring>().result);
+		Failed("GameRoot/Finish", Car());
 		Assert.True(Play.Shows("LevelGUI/LevelFinishWindow/Content/ReachFinish"));
 		Assert.False(Play.Shows("LevelGUI/LevelFinishWindow/Content/GreenStars"));
-		Assert.False(Play.The<Levels>().selectedLevel.isPassed);
 	}
 
 	[Fact]
