@@ -18,6 +18,7 @@ public static partial class Scenes
 		Host.DefineLayer(14, "DestroyedObstacles");
 		root.AddComponent<DriveModeAudioController>();
 		root.AddComponent<StatisticsBinding>();
+		root.AddComponent<StatisticsCounter>();
 		root.AddComponent<Achievements>();
 		var vehicles = root.GetComponent<Vehicles>();
 		foreach (string line in Boot.Data("Vehicles").text.Split('\n').Skip(1).Where(l => l.Trim().Length > 0))

@@ -253,7 +253,7 @@ public class DriveTests
 	}
 
 	[Fact]
-	public void FiveFlipsInOneJumpWithThePickupTruckReportAnAchievementToTheSignedInNetwork()
+	public void FiveFlipsInOneJumpWithThePickupTruckAndFlipsCountedOverAllRunsReportAchievementsToTheSignedInNetwork()
 	{
 		Play.Start();
 		Play.Click("MainMenuGUI/Services/GamersNetworkLogIn");
@@ -270,6 +270,14 @@ public class DriveTests
 		Land(Spin(Car(), 5));
 		Assert.Equal(5, Play.The<StuntScorer>().totalFlips);
 		Assert.Equal(100, network.achievements["eighteenhundred"]);
+		Assert.Equal(9, Play.The<Profile>().statistics.flips);
+		Assert.False(network.achievements.ContainsKey("feelingdizzy"));
+
+		Play.The<Profile>().statistics.flips = Achievements.flipsTheshold - 1;
+		Play.Click(hud + "Drive");
+		Host.RunSeconds(0.5f);
+		Land(Spin(Car(), 1));
+		Assert.Equal(100, network.achievements["feelingdizzy"]);
 	}
 
 	[Fact]

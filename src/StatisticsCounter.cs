@@ -1,0 +1,64 @@
+using System;
+using System.Collections;
+using TordeRel;
+
+/// <summary>
+/// Adds each run's flips, air time, green stars and destruction score to the player's lifetime
+/// statistics, which the achievements watch.
+/// </summary>
+public class StatisticsCounter : InitializationBehaviour
+{
+	private IBinding<Statistics> statisticsBinding;
+	private StuntScorer stuntScorer;
+	private DestructionScorer destructionScorer;
+
+	protected override IEnumerable AwakeEx()
+	{
+		yield return WaitAll(
+			base.AwakeEx(),
+			GetService(out statisticsBinding),
+			GetService(out stuntScorer),
+			GetService(out destructionScorer)
+		);
+
+		stuntScorer.FlipsSucceeded += OnFlipsSucceeded;
+		stuntScorer.AirTimeScored += OnAirTimeScored;
+		stuntScorer.GreenStarCollected += OnGreenStarCollected;
+		destructionScorer.DestructionScored += OnDestructionScored;
+	}
+
+	protected override void OnDestroyEx()
+	{
+		if (stuntScorer != null)
+		{
+			stuntScorer.FlipsSucceeded -= OnFlipsSucceeded;
+			stuntScorer.AirTimeScored -= OnAirTimeScored;
+			stuntScorer.GreenStarCollected -= OnGreenStarCollected;
+		}
+		if (destructionScorer != null)
+		{
+			destructionScorer.DestructionScored -= OnDestructionScored;
+		}
+		base.OnDestroyEx();
+	}
+
+	private void OnFlipsSucceeded(int flips)
+	{
+		statisticsBinding.Data.flips += flips;
+	}
+
+	private void OnAirTimeScored(float seconds)
+	{
+		statisticsBinding.Data.airTime += TimeSpan.FromSeconds(seconds);
+	}
+
+	private void OnGreenStarCollected()
+	{
+		statisticsBinding.Data.collectedGreenStars++;
+	}
+
+	private void OnDestructionScored(int score)
+	{
+		statisticsBinding.Data.destructionScore += score;
+	}
+}
