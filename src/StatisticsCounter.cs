@@ -4,7 +4,7 @@ using TordeRel;
 
 /// <summary>
 /// Adds each run's flips, air time, green stars and destruction score to the player's lifetime
-/// statistics, which the achievements watch.
+/// statistics, which the achievements watch. The scorers go with the level, so nothing unsubscribes.
 /// </summary>
 public class StatisticsCounter : InitializationBehaviour
 {
@@ -25,21 +25,6 @@ public class StatisticsCounter : InitializationBehaviour
 		stuntScorer.AirTimeScored += OnAirTimeScored;
 		stuntScorer.GreenStarCollected += OnGreenStarCollected;
 		destructionScorer.DestructionScored += OnDestructionScored;
-	}
-
-	protected override void OnDestroyEx()
-	{
-		if (stuntScorer != null)
-		{
-			stuntScorer.FlipsSucceeded -= OnFlipsSucceeded;
-			stuntScorer.AirTimeScored -= OnAirTimeScored;
-			stuntScorer.GreenStarCollected -= OnGreenStarCollected;
-		}
-		if (destructionScorer != null)
-		{
-			destructionScorer.DestructionScored -= OnDestructionScored;
-		}
-		base.OnDestroyEx();
 	}
 
 	private void OnFlipsSucceeded(int flips)
