@@ -27,8 +27,9 @@ public static partial class Scenes
 			vehicles.vehicleSpecs.Add(new VehicleSpecs { name = id, Prefab = Vehicle(id), runCount = 1 });
 		}
 
-		string[] level = Boot.Data("Levels").text.Split('\n').Select(l => l.Trim().Split(',')).First(l => l[2] == scene);
-		root.GetComponent<LevelController>().controlsVariant = level[14] == "true"
+		string[][] levels = Boot.Data("Levels").text.Split('\n').Select(l => l.Trim().Split(',')).ToArray();
+		string[] level = levels.First(l => l[Array.IndexOf(levels[0], "Scene")] == scene);
+		root.GetComponent<LevelController>().controlsVariant = level[Array.IndexOf(levels[0], "AirControl")] == "true"
 			? ControlVariantSetting.ThrottleBrakeAirControlRotation : ControlVariantSetting.ThrottleBrake;
 		Make.Object("Controls", root.transform, typeof(ControlVariantSelector), typeof(NoControl), typeof(StartSpeed), typeof(ThrottleBrake),
 			typeof(ThrottleBrakeAirControlRotation), typeof(ThrottleBrakeAirControlTranslation), typeof(ThrottleBrakeAirControlAngularAcceleration),
