@@ -233,6 +233,7 @@ public static partial class Scenes
 		Make.Object("Exit", finish, typeof(UnityEngine.UI.Button), typeof(ExitLevelButton));
 		LevelServices(root, gui);
 		Ui(root, gui);
+		Drive(root, gui, scene);
 
 		InFrontOfCamera(gui);
 		root.SetActive(true);

@@ -1,0 +1,49 @@
+using System;
+using System.Collections;
+using TordeRel;
+
+/// <summary>
+/// Adds each run's flips, air time, green stars and destruction score to the player's lifetime
+/// statistics, which the achievements watch. The scorers go with the level, so nothing unsubscribes.
+/// </summary>
+public class StatisticsCounter : InitializationBehaviour
+{
+	private IBinding<Statistics> statisticsBinding;
+	private StuntScorer stuntScorer;
+	private DestructionScorer destructionScorer;
+
+	protected override IEnumerable AwakeEx()
+	{
+		yield return WaitAll(
+			base.AwakeEx(),
+			GetService(out statisticsBinding),
+			GetService(out stuntScorer),
+			GetService(out destructionScorer)
+		);
+
+		stuntScorer.FlipsSucceeded += OnFlipsSucceeded;
+		stuntScorer.AirTimeScored += OnAirTimeScored;
+		stuntScorer.GreenStarCollected += OnGreenStarCollected;
+		destructionScorer.DestructionScored += OnDestructionScored;
+	}
+
+	private void OnFlipsSucceeded(int flips)
+	{
+		statisticsBinding.Data.flips += flips;
+	}
+
+	private void OnAirTimeScored(float seconds)
+	{
+		statisticsBinding.Data.airTime += TimeSpan.FromSeconds(seconds);
+	}
+
+	private void OnGreenStarCollected()
+	{
+		statisticsBinding.Data.collectedGreenStars++;
+	}
+
+	private void OnDestructionScored(int score)
+	{
+		statisticsBinding.Data.destructionScore += score;
+	}
+}
