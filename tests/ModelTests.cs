@@ -271,7 +271,7 @@ public class ModelTests
 	}
 
 	[Fact]
-	public void AReplayIsListedUnderItsLevelThenRenamedDeletedAndLoaded()
+	public void AReplayIsListedUnderItsLevelWithItsScoreThenRenamedAndDeleted()
 	{
 		Play.Start();
 		Levels levels = Play.The<Levels>();
@@ -289,12 +289,6 @@ public class ModelTests
 		Play.Click(grid + "Savegame 01/Rename/Rename");
 		Play.Click(grid + "Savegame 02/Delete/Delete");
 		Assert.Equal(new[] { "best" }, levels.levels[1].replaySavegames.Select(r => r.name));
-
-		Play.Click(grid + "Savegame 01/Load");
-		Assert.Equal(levels.levels[1].configuration.scene, Application.loadedLevelName);
-		Assert.Same(levels.levels[1], levels.selectedLevel);
-		Play.Click("LevelGUI/Hud/Content/Exit");
-		Assert.True(Play.The<LayerManager>().IsSet("Screens", "ReplaySavegameBrowser"));
 	}
 
 	static BridgeSaveData Bridge(BridgeLinkType material)

@@ -143,5 +143,8 @@ public partial class ReplayTests
 		Assert.InRange(player.duration, 1.8f, 2.2f);
 		Assert.False(GameObject.Find("GameRoot/Crate") != null);
 		Assert.True(ReplayCrate().activeInHierarchy);
+
+		Play.Click("LevelGUI/Hud/Content/Exit");
+		Assert.True(Play.The<LayerManager>().IsSet("Screens", "ReplaySavegameBrowser"));
 	}
 }

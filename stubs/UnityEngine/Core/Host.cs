@@ -98,7 +98,7 @@ namespace UnityEngine
 				any = false;
 				foreach (MonoBehaviour mb in Lifecycle.AllBehaviours())
 				{
-					if (!mb.started && mb.enabledState && !mb.isDestroyed && !mb.isDestroying)
+					if (!mb.started && mb.enabledState && !mb.isDestroyed && !mb.isDestroying && !Lifecycle.IsDestroyDue(mb))
 					{
 						mb.started = true;
 						any = true;

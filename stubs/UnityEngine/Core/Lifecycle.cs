@@ -294,6 +294,33 @@ namespace UnityEngine
 			pendingDestroys.Add(new PendingDestroy { target = obj, time = time });
 		}
 
+		/// <summary>
+		/// Whether a script, its object or a parent of it is to be destroyed at the end of this frame: such a script
+		/// gets no Start, as in the engine.
+		/// </summary>
+		internal static bool IsDestroyDue(MonoBehaviour mb)
+		{
+			foreach (PendingDestroy pending in pendingDestroys)
+			{
+				if (pending.time > Time.time)
+				{
+					continue;
+				}
+				if (ReferenceEquals(pending.target, mb))
+				{
+					return true;
+				}
+				for (Transform t = mb.transform; !ReferenceEquals(t, null); t = t.parent)
+				{
+					if (ReferenceEquals(pending.target, t.gameObject))
+					{
+						return true;
+					}
+				}
+			}
+			return false;
+		}
+
 		/// <summary>Destroys what is due at the end of the frame, including what their OnDestroy destroys.</summary>
 		internal static void ProcessPendingDestroys()
 		{
