@@ -24,7 +24,10 @@ public static partial class Scenes
 		foreach (string line in Boot.Data("Vehicles").text.Split('\n').Skip(1).Where(l => l.Trim().Length > 0))
 		{
 			string id = line.Split(',')[0];
-			vehicles.vehicleSpecs.Add(new VehicleSpecs { name = id, Prefab = Vehicle(id), runCount = 1 });
+			GameObject prefab = Vehicle(id);
+			vehicles.vehicleSpecs.Add(new VehicleSpecs { name = id, Prefab = prefab, runCount = 1 });
+			root.GetComponentInChildren<TordeRel.Replay.TordeRelReplay.TordeRelReplayPlayer>(true).replayPrefabs.prefabIds.Add(
+				new TordeRel.Replay.TordeRelReplay.PrefabIdPair { id = id, prefab = prefab });
 		}
 
 		string[][] levels = Boot.Data("Levels").text.Split('\n').Select(l => l.Trim().Split(',')).ToArray();
@@ -107,7 +110,7 @@ public static partial class Scenes
 
 	/// <summary>
 	/// A vehicle prefab: a body that is its own wheel (one rigidbody, as the stand-in solves no joints), followed by the
-	/// cameras, that explodes on a hard impact.
+	/// cameras, that explodes on a hard impact and is recorded for replays.
 	/// </summary>
 	private static GameObject Vehicle(string id)
 	{
@@ -126,8 +129,12 @@ public static partial class Scenes
 			body.GetComponent<VehicleCollisionEffects>().connectedBreakableParts = new Rigidbody[0];
 			body.transform.localPosition = new Vector3(0f, 0.5f, 0f);
 			Make.Object("VisualCenter", body.transform, typeof(VisualCenter));
+			GameObject chassis = Make.Object("Chassis", body.transform, typeof(MeshFilter), typeof(MeshRenderer));
+			chassis.GetComponent<MeshRenderer>().sharedMaterial = Blank();
+			body.GetComponent<VehicleCollisionEffectsMaterialColor>()._mesh = chassis.transform;
 			Make.Object("Wheel", body.transform, typeof(Animator), typeof(AnimateWheel), typeof(ParticleSystem), typeof(WheelEffect));
-		}, typeof(VehicleBridgePhysics), typeof(TordeRel.Explosion));
+			prefab.GetComponent<StuntsReplayRecordable>().prefabId = id;
+		}, typeof(VehicleBridgePhysics), typeof(TordeRel.Explosion), typeof(StuntsReplayRecordable));
 	}
 
 	/// <summary>A trigger box at a plane position.</summary>

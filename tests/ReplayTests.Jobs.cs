@@ -45,6 +45,8 @@ public partial class ReplayTests
 		Assert.True(recorder.hasReplay);
 		float duration = ((TordeRelReplay)recorder.GetReplay()).lastKey;
 		Assert.InRange(duration, 1.8f, 2.2f);
+		string vehicle = Play.The<Levels>().selectedLevel.configuration.vehicle;
+		Assert.Equal(new[] { "Crate", vehicle }, ((TordeRelReplay)recorder.GetReplay()).gameObjectTracks.Where(t => t.rootTrack == null).Select(t => t.prefabId));
 		Host.RunSeconds(1f);
 		Assert.Equal(duration, ((TordeRelReplay)recorder.GetReplay()).lastKey);
 	}

@@ -121,7 +121,11 @@ namespace TordeRel.Replay.TordeRelReplay
 					gameObjectTrackPlayers.Add(new GameObjectTrackPlayer(children[i], childTracks[i], replay.recordingOptions, replayAudioClips));
 				}
 			}
-			Sample();
+			// Stopped, the copies are hidden and their scripts not awake yet: Play poses them.
+			if (!isStopped)
+			{
+				Sample();
+			}
 		}
 
 		/// <summary>
