@@ -2,6 +2,7 @@ using System.Linq;
 using System.Reflection;
 using OldFingerGestures;
 using TordeRel;
+using TordeRel.Replay;
 using UnityEngine;
 using Xunit;
 
@@ -165,19 +166,27 @@ public class UiTests
 	}
 
 	[Fact]
-	public void ThePauseScreenStopsGameTimeAndBlursTheViewUntilResumed()
+	public void ThePauseScreenStopsGameTimeAndTheRecordingAndBlursTheViewUntilResumed()
 	{
 		Play.Start();
 		LoadLevel(0);
+		Play.Click(hud + "Drive");
+		Input.SetKey(KeyCode.UpArrow, true);
+		Host.RunFrames(2);
+		Input.SetKey(KeyCode.UpArrow, false);
+		IReplayRecorder recorder = Play.The<TordeRel.Replay.TordeRelReplay.TordeRelReplayRecorder>();
 		Assert.Equal(1f, Time.timeScale);
 		Assert.False(Play.The<ActivateCameraBlur>().isBlurred);
+		Assert.True(recorder.isRecording);
 
 		Play.Click(hud + "Pause");
 		Assert.True(Time.timeScale < 1e-3f);
 		Assert.True(Play.The<ActivateCameraBlur>().isBlurred);
+		Assert.True(recorder.isPaused);
 
 		Play.Click(gui + "Pause/Content/Resume");
 		Assert.Equal(1f, Time.timeScale);
 		Assert.False(Play.The<ActivateCameraBlur>().isBlurred);
+		Assert.True(recorder.isRecording);
 	}
 }
