@@ -104,6 +104,7 @@ public static partial class Scenes
 		Make.Set(replays.gameObject.AddComponent<ReplaySavegameBrowser>(), "stateAfterBackButton", "Title");
 		replays.gameObject.AddComponent<MainMenuReplaySavegameLoader>();
 		Text(replays, "Header", typeof(SavegameBrowserHeaderText));
+		Text(replays, "NoFiles", typeof(SavegameBrowserNoSavegamesAvailableText));
 		Make.Object("Back", replays, typeof(UnityEngine.UI.Button), typeof(SavegameBrowserBackButton));
 		GameObject replayLevels = Make.Object("Levels", replays, typeof(LevelsBinding), typeof(LevelsWithReplaySavegamesBinding),
 			typeof(LevelGridItemPrefabProvider), typeof(LevelGrid), typeof(LevelGridItems));
@@ -111,12 +112,14 @@ public static partial class Scenes
 		{
 			Text(item.transform, "Name", typeof(LevelNameText));
 			SavegameGrid(item.transform, typeof(ReplaySavegameGridItems), "ReplaySavegameBrowser", typeof(SavegameToReplaySavegameBinding),
-				typeof(ReplaySavegameRenameDialog), typeof(ReplaySavegameDeleteDialog), typeof(ReplaySavegameScoreText));
+				typeof(ReplaySavegameRenameDialog), typeof(ReplaySavegameDeleteDialog), true);
 		}, typeof(LevelRootBinding)));
 
 		Transform options = Screen(gui, "Options");
 		GameObject music = Make.Object("MusicVolume", options, typeof(Slider), typeof(MusicVolumeSlider));
 		music.GetComponent<Slider>().onValueChanged.AddListener(value => music.GetComponent<MusicVolumeSlider>().OnSliderValueChanged());
+		GameObject effects = Make.Object("EffectVolume", options, typeof(Slider), typeof(EffectVolumeSlider));
+		effects.GetComponent<Slider>().onValueChanged.AddListener(value => effects.GetComponent<EffectVolumeSlider>().OnSliderValueChanged());
 		Shop(gui);
 		MainMenuServices(root, gui);
 		MainMenuAudio(root);
@@ -136,6 +139,7 @@ public static partial class Scenes
 		browser.gameObject.AddComponent<AllLevelsBinding>();
 		browser.gameObject.AddComponent<HasBridgeSavegamesBinding>();
 		Text(browser, "Header", typeof(SavegameBrowserHeaderText));
+		Text(browser, "NoFiles", typeof(SavegameBrowserNoSavegamesAvailableText));
 		Make.Object("Back", browser, typeof(UnityEngine.UI.Button), typeof(SavegameBrowserBackButton));
 		Transform list = Make.Object("Savegames", browser, typeof(HasSavegamesVisibility)).transform;
 		SavegameGrid(list, typeof(BridgeSavegameGridItems), "ConstructionBrowser", typeof(SavegameToBridgeSavegameBinding),
@@ -146,15 +150,17 @@ public static partial class Scenes
 	/// The grid of a level's stored bridges or replays: each item selects its savegame on a click, and loads,
 	/// renames or deletes it; the browser screen stays open after a rename or delete.
 	/// </summary>
-	private static void SavegameGrid(Transform parent, Type itemsType, string browserScreen, Type bindingType, Type renameType, Type deleteType, Type scoreText = null)
+	private static void SavegameGrid(Transform parent, Type itemsType, string browserScreen, Type bindingType, Type renameType, Type deleteType, bool isReplay = false)
 	{
 		GameObject grid = Make.Object("Grid", parent, typeof(SavegameGridItemPrefabProvider), typeof(SavegameGrid), itemsType);
 		Make.Set(grid.GetComponent<SavegameGridItemPrefabProvider>(), "_prefab", Make.Prefab("Savegame", item =>
 		{
 			Text(item.transform, "Name", typeof(SavegameNameText));
-			if (scoreText != null)
+			Text(item.transform, "LastWrite", typeof(SavegameLastWriteTimeText));
+			if (isReplay)
 			{
-				Text(item.transform, "Score", scoreText);
+				Text(item.transform, "Score", typeof(ReplaySavegameScoreText));
+				Shown(item.transform, "Finished", typeof(IsReplayLevelFinishedVisibility));
 			}
 			Shown(item.transform, "Selected", typeof(IsSavegameSelectedVisibility));
 			Make.Object("Load", item.transform, typeof(UnityEngine.UI.Button), typeof(SavegameBrowserLoadButton));

@@ -276,14 +276,14 @@ public class ModelTests
 		Play.Start();
 		Levels levels = Play.The<Levels>();
 		var storage = Play.The<ReplaySavegameStorage>();
-		foreach (string name in new[] { "first", "second" })
-		{
-			storage.WriteSavegame(levels.levels[1].CreateReplaySavegame(name, 700, ScoringResult.LevelSolved), new byte[] { 1 });
-		}
+		storage.WriteSavegame(levels.levels[1].CreateReplaySavegame("first", 700, ScoringResult.LevelSolved), new byte[] { 1 });
+		storage.WriteSavegame(levels.levels[1].CreateReplaySavegame("second", 700, ScoringResult.LevelFailed), new byte[] { 1 });
 		storage.WriteSavegameMetaData();
 		Play.Screen("ReplaySavegameBrowser");
 		const string grid = "MainMenuGUI/ReplaySavegameBrowser/Content/Levels/LevelItem 01/Grid/";
 		Assert.Equal("700", Play.TextAt(grid + "Savegame 01/Score"));
+		Assert.True(Play.Shows(grid + "Savegame 01/Finished"));
+		Assert.False(Play.Shows(grid + "Savegame 02/Finished"));
 
 		Play.At(grid + "Savegame 01/Rename/Name").GetComponent<InputField>().text = "best";
 		Play.Click(grid + "Savegame 01/Rename/Rename");
