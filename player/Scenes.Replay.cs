@@ -6,7 +6,8 @@ public static partial class Scenes
 {
 	/// <summary>
 	/// A level's replay: the recorder and player services, a crate that falls while it is recorded, the drive input
-	/// that starts a run (and with it the recording), the replay controls and the dialog that saves the replay.
+	/// that starts a run (and with it the recording), the replay controls (hidden while the game is paused; a replay
+	/// opened from the main menu leaves to it) and the dialog that saves the replay.
 	/// </summary>
 	private static void Replay(GameObject root, Transform gui, Transform hud)
 	{
@@ -27,10 +28,11 @@ public static partial class Scenes
 		input.frontRotation = Input(KeyCode.RightArrow);
 		input.backRotation = Input(KeyCode.LeftArrow);
 
-		Make.Object("Replay", hud, typeof(UnityEngine.UI.Button), typeof(ReplayModeButton));
+		GameObject replayButton = Make.Object("Replay", hud, typeof(UnityEngine.UI.Button), typeof(ReplayModeButton), typeof(ReplayContextButton));
+		replayButton.GetComponent<ReplayContextButton>().context = ReplayContext.ReplayContexts.DriveMode;
 		GameObject controls = Make.Object("ReplayControls", hud, typeof(LevelStateVisibility));
 		Make.Set<LevelStateVisibility>(controls, "levelStates", new[] { LevelState.Replay, LevelState.LevelFinishReplay });
-		Transform shown = Make.Object("Shown", controls.transform).transform;
+		Transform shown = Make.Object("Shown", controls.transform, typeof(ReplayGuiElementsVisibility)).transform;
 		Make.Object("Play", Make.Object("Shown", Make.Object("Paused", shown, typeof(ReplayPlayerIsPausedVisibility)).transform).transform,
 			typeof(UnityEngine.UI.Button), typeof(PlayReplayButton));
 		Make.Object("Pause", Make.Object("Shown", Make.Object("Playing", shown, typeof(ReplayPlayerIsPlayingVisibility)).transform).transform,
@@ -40,6 +42,9 @@ public static partial class Scenes
 		timeline.GetComponent<Slider>().onValueChanged.AddListener(value => timeline.GetComponent<UGUIScrubbableTimeline>().OnTimelineChanged());
 		Text(shown, "Time", typeof(ReplayTimeText));
 		StateButton(shown, "Build", LevelState.Build);
+		var menu = (ReplayContextVisibility)Shown(shown, "Menu", typeof(ReplayContextVisibility));
+		menu.context = ReplayContext.ReplayContexts.MainMenuReplayBrowser;
+		Make.Object("Exit", menu.transform.GetChild(0), typeof(UnityEngine.UI.Button), typeof(ExitLevelButton));
 		LayerButton(shown, "Save", "Windows", "SaveReplay");
 		shown.Find("Save").gameObject.AddComponent<CanvasGroup>();
 		shown.Find("Save").gameObject.AddComponent<ReplayPlayerHasReplayInteractability>();

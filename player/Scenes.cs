@@ -19,7 +19,7 @@ public static partial class Scenes
 			typeof(ProfileSerializer), typeof(ProfileStorage), typeof(AutomaticProfileSaver), typeof(Levels),
 			typeof(MainMenuContext), typeof(LevelLoader), typeof(NextLevelRequest), typeof(BridgeSavegameStorage),
 			typeof(ReplaySavegameStorage), typeof(BridgeConstructorApplication), typeof(StuntsTracker),
-			typeof(CheatingObserver), typeof(Cheat), typeof(AudioController), typeof(Options), typeof(MusicSelection), typeof(ShaderReferences));
+			typeof(CheatingObserver), typeof(Cheat), typeof(AudioController), typeof(Options), typeof(MusicSelection), typeof(ShaderReferences), typeof(ReplayContext));
 		LoadingScreen(root);
 		root.GetComponent<AudioController>().AudioCategories = new[] { new AudioCategory { Name = "Music" }, new AudioCategory { Name = "Default" } };
 		var configuration = root.GetComponent<Configuration>();
@@ -163,7 +163,11 @@ public static partial class Scenes
 				Shown(item.transform, "Finished", typeof(IsReplayLevelFinishedVisibility));
 			}
 			Shown(item.transform, "Selected", typeof(IsSavegameSelectedVisibility));
-			Make.Object("Load", item.transform, typeof(UnityEngine.UI.Button), typeof(SavegameBrowserLoadButton));
+			GameObject load = Make.Object("Load", item.transform, typeof(UnityEngine.UI.Button), typeof(SavegameBrowserLoadButton));
+			if (isReplay)
+			{
+				load.AddComponent<ReplayContextButton>().context = ReplayContext.ReplayContexts.MainMenuReplayBrowser;
+			}
 			GameObject rename = Make.Object("Rename", item.transform, renameType, typeof(SavegameRenameDialogNameBinding));
 			Make.Set(rename.GetComponent(renameType), "layer", "Screens");
 			Make.Set(rename.GetComponent(renameType), "stateAfterRename", browserScreen);

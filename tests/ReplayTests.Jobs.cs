@@ -70,6 +70,7 @@ public partial class ReplayTests
 		Assert.True(copy.transform.position.y < 10f && copy.transform.position.y > endHeight, copy.transform.position + " " + endHeight + " " + player.time);
 		Host.RunSeconds(2f);
 		Assert.Equal(endHeight, copy.transform.position.y, 1);
+		Assert.False(Play.Shows(controls + "Menu"));
 
 		Play.Click(controls + "Build");
 		Assert.True(crate.activeSelf);
@@ -146,7 +147,7 @@ public partial class ReplayTests
 		Assert.False(GameObject.Find("GameRoot/Crate") != null);
 		Assert.True(ReplayCrate().activeInHierarchy);
 
-		Play.Click("LevelGUI/Hud/Content/Exit");
+		Play.Click(controls + "Menu/Shown/Exit");
 		Assert.True(Play.The<LayerManager>().IsSet("Screens", "ReplaySavegameBrowser"));
 	}
 }
