@@ -59,8 +59,11 @@ public static partial class Scenes
 			Make.Set(cost.GetComponent<LevelPackageCostTokenText>(), "key", "LC_LevelPackage_Cost");
 			Make.Set(cost.GetComponent<LevelPackageCostTokenText>(), "token", "{cost}");
 			Shown(entry.transform, "Unlocked", typeof(IsLevelPackageUnlockedVisibility));
+			Shown(entry.transform, "Affordable", typeof(IsLevelPackageBuyableVisibility));
+			Shown(entry.transform, "PreviousFinished", typeof(IsPreviousPackageFinishedVisibility));
 			Transform buy = Make.Object("Buy", entry.transform, typeof(IsLevelPackageUnlockableWithCoinsVisibility)).transform;
-			Make.Object("Button", buy, typeof(UnityEngine.UI.Button), typeof(BuyLevelPackageButton));
+			Make.Object("Button", buy, typeof(UnityEngine.UI.Button), typeof(CanvasGroup), typeof(IsLevelPackageUnlockableWithCoinsInteractability),
+				typeof(BuyLevelPackageButton));
 			Transform unlock = Make.Object("Unlock", entry.transform, typeof(IsLevelPackageUnlockableWithoutCoinsVisibility)).transform;
 			Make.Object("Button", unlock, typeof(UnityEngine.UI.Button), typeof(UnlockLevelPackageButton));
 		}, typeof(LevelPackageRootBinding), typeof(UnityEngine.UI.Button), typeof(SelectLevelPackageButton));

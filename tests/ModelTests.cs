@@ -136,12 +136,15 @@ public class ModelTests
 		Play.The<Profile>().coins = 100;
 		Play.Screen("LevelPackageSelection");
 		Assert.False(Play.Shows(packages + "Campaign2/Unlock"));
+		Assert.False(Play.Shows(packages + "Campaign2/Affordable"));
 
 		Play.Click(packages + "Campaign2/Buy/Button");
 		Assert.False(levels.levelPackages[1].isUnlocked);
 		Assert.Equal(100, Play.The<Profile>().coins);
 
 		Play.The<Profile>().coins = 600;
+		Host.RunFrame();
+		Assert.True(Play.Shows(packages + "Campaign2/Affordable"));
 		Play.Click(packages + "Campaign2/Buy/Button");
 		Assert.True(levels.levelPackages[1].isUnlocked);
 		Assert.Equal(100, Play.The<Profile>().coins);
@@ -156,6 +159,7 @@ public class ModelTests
 		Play.Screen("LevelPackageSelection");
 		Assert.False(Play.Shows(packages + "Campaign2/Unlock"));
 		Assert.False(Play.Shows(packages + "Campaign2/Buy"));
+		Assert.False(Play.Shows(packages + "Campaign2/PreviousFinished"));
 
 		foreach (Level level in levels.levelPackages[0].levels)
 		{
@@ -163,6 +167,7 @@ public class ModelTests
 		}
 		Play.Screen("LevelSelection");
 		Play.Screen("LevelPackageSelection");
+		Assert.True(Play.Shows(packages + "Campaign2/PreviousFinished"));
 		Play.Click(packages + "Campaign2/Unlock/Button");
 
 		Assert.True(levels.levelPackages[1].isUnlocked);
