@@ -83,8 +83,7 @@ public static partial class Scenes
 		Transform content = window.Find("Content");
 		Make.Set(content.Find("Retry").gameObject.AddComponent<TordeRel.LayerButton>(), "layer", "Screens");
 		Make.Set(content.Find("Retry").GetComponent<TordeRel.LayerButton>(), "state", "Hud");
-		Make.Set<TotalScoreText>(Text(content, "Total", typeof(TotalScoreText)), "key", "LC_LevelFinish_Score");
-		Make.Set<TotalScoreText>(content.Find("Total").gameObject, "token", "{score}");
+		TokenText(content, "Total", typeof(TotalScoreText), "LC_LevelFinish_Score", "{score}");
 		Text(content, "Flips", typeof(TotalFlipsScoreText));
 		Text(content, "AirTime", typeof(TotalAirTimeScoreText));
 		Text(content, "GreenStars", typeof(TotalGreenStarsScoreText));

@@ -71,13 +71,9 @@ public static partial class Scenes
 		Make.Object("Open", offerwall, typeof(UnityEngine.UI.Button), typeof(CanvasGroup), typeof(HasOfferwallInteractability), typeof(OfferwallButton));
 
 		Transform window = Screen(gui, "OfferwallReceivedCoinsWindow", "Windows");
-		GameObject coins = Text(window, "Coins", typeof(OfferwallReceivedCoinsText));
-		Make.Set(coins.GetComponent<OfferwallReceivedCoinsText>(), "key", "LC_Offerwall_ReceivedCoins");
-		Make.Set(coins.GetComponent<OfferwallReceivedCoinsText>(), "token", "{coins}");
+		TokenText(window, "Coins", typeof(OfferwallReceivedCoinsText), "LC_Offerwall_ReceivedCoins", "{coins}");
 		// The coins are confirmed before the window closes, or the closing would open it again.
-		GameObject confirm = Make.Object("Confirm", window, typeof(UnityEngine.UI.Button), typeof(ConfirmOfferwallReceivedCoinsButton), typeof(LayerButton));
-		Make.Set(confirm.GetComponent<LayerButton>(), "layer", "Windows");
-		Make.Set(confirm.GetComponent<LayerButton>(), "state", "");
+		LayerButton(window, "Confirm", "Windows", "", typeof(ConfirmOfferwallReceivedCoinsButton));
 
 		Transform options = gui.Find("Options/Content");
 		GameObject recording = Make.Object("AutomaticVideoRecording", options, typeof(Toggle), typeof(AutomaticVideoRecordingToggle));

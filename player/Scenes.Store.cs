@@ -80,11 +80,4 @@ public static partial class Scenes
 		LayerButton(Screen(gui, "CoinsPurchasedWindow", "Windows"), "Ok", "Windows", "");
 		LayerButton(Screen(gui, "PremiumUpgradePurchasedWindow", "Windows"), "Ok", "Windows", "");
 	}
-
-	private static void TokenText(Transform parent, string name, System.Type textType, string key, string token)
-	{
-		Component text = Text(parent, name, textType).GetComponent(textType);
-		Make.Set(text, "key", key);
-		Make.Set(text, "token", token);
-	}
 }

@@ -55,9 +55,7 @@ public static partial class Scenes
 			Text(entry.transform, "Name", typeof(LevelPackageNameText));
 			Text(entry.transform, "UnlockItems", typeof(LevelPackageUnlockItemsText));
 			Text(entry.transform, "UnlockConditions", typeof(LevelPackageUnlockConditionsText));
-			GameObject cost = Text(entry.transform, "Cost", typeof(LevelPackageCostTokenText));
-			Make.Set(cost.GetComponent<LevelPackageCostTokenText>(), "key", "LC_LevelPackage_Cost");
-			Make.Set(cost.GetComponent<LevelPackageCostTokenText>(), "token", "{cost}");
+			TokenText(entry.transform, "Cost", typeof(LevelPackageCostTokenText), "LC_LevelPackage_Cost", "{cost}");
 			Shown(entry.transform, "Unlocked", typeof(IsLevelPackageUnlockedVisibility));
 			Shown(entry.transform, "Affordable", typeof(IsLevelPackageBuyableVisibility));
 			Shown(entry.transform, "PreviousFinished", typeof(IsPreviousPackageFinishedVisibility));
@@ -68,9 +66,7 @@ public static partial class Scenes
 			Make.Object("Button", unlock, typeof(UnityEngine.UI.Button), typeof(UnlockLevelPackageButton));
 		}, typeof(LevelPackageRootBinding), typeof(UnityEngine.UI.Button), typeof(SelectLevelPackageButton));
 		Carousel(packages, "Packages", typeof(LevelPackageBrowser), "levelPackageEntryPrefab", packageEntry);
-		GameObject globalScore = Text(packages, "GlobalScore", typeof(GlobalScoreText));
-		Make.Set(globalScore.GetComponent<GlobalScoreText>(), "key", "LC_LevelPackages_GlobalScore");
-		Make.Set(globalScore.GetComponent<GlobalScoreText>(), "token", "{score}");
+		TokenText(packages, "GlobalScore", typeof(GlobalScoreText), "LC_LevelPackages_GlobalScore", "{score}");
 
 		Transform levels = Screen(gui, "LevelSelection");
 		GameObject levelEntry = Make.Prefab("LevelEntry", entry =>
@@ -99,9 +95,7 @@ public static partial class Scenes
 			Make.Set(available.gameObject.AddComponent<MaterialBinding>(), "material", material);
 		}
 		Make.Object("Start", details, typeof(UnityEngine.UI.Button), typeof(StartLevelButton));
-		Make.Object("Back", levels, typeof(Image), typeof(UnityEngine.UI.Button), typeof(LayerButton), typeof(BackButton));
-		Make.Set(levels.Find("Back").GetComponent<LayerButton>(), "layer", "Screens");
-		Make.Set(levels.Find("Back").GetComponent<LayerButton>(), "state", "LevelPackageSelection");
+		LayerButton(levels, "Back", "Screens", "LevelPackageSelection", typeof(Image), typeof(BackButton));
 
 		Transform replays = Screen(gui, "ReplaySavegameBrowser");
 		Make.Set(replays.gameObject.AddComponent<ReplaySavegameBrowser>(), "stateAfterBackButton", "Title");
@@ -191,11 +185,23 @@ public static partial class Scenes
 		input.onValueChange.AddPersistentListener(field.GetComponent<NameInputField>(), "OnValueChange", input);
 	}
 
-	private static void LayerButton(Transform parent, string name, string layer, string state)
+	/// <summary>A button that sets a layer's state; the given components come before the LayerButton, so they act first on a click.</summary>
+	private static void LayerButton(Transform parent, string name, string layer, string state, params Type[] components)
 	{
-		GameObject button = Make.Object(name, parent, typeof(UnityEngine.UI.Button), typeof(LayerButton));
+		var types = new System.Collections.Generic.List<Type> { typeof(UnityEngine.UI.Button) };
+		types.AddRange(components);
+		types.Add(typeof(LayerButton));
+		GameObject button = Make.Object(name, parent, types.ToArray());
 		Make.Set(button.GetComponent<LayerButton>(), "layer", layer);
 		Make.Set(button.GetComponent<LayerButton>(), "state", state);
+	}
+
+	/// <summary>A localized text whose token is replaced by its service's value.</summary>
+	private static void TokenText(Transform parent, string name, Type textType, string key, string token)
+	{
+		Component text = Text(parent, name, textType).GetComponent(textType);
+		Make.Set(text, "key", key);
+		Make.Set(text, "token", token);
 	}
 
 	/// <summary>The GUI's parts stand in front of its camera, so they can be seen and hit.</summary>

@@ -12,25 +12,12 @@ public class BridgeTests
 	static BridgeController Level()
 	{
 		Play.Start();
-		Play.Screen("LevelSelection");
-		Play.Click("MainMenuGUI/LevelSelection/Content/Details/Start");
+		Play.StartSelectedLevel();
 		Assert.Equal(LevelState.Build, Play.The<LevelStateMachine>().state);
 		return Play.The<BridgeController>();
 	}
 
-	static Vector2 ScreenAt(Vector2 plane)
-	{
-		return Camera.main.WorldToScreenPoint(BridgeController.CoordWorld(plane));
-	}
 
-	static void Drag(Vector2 from, Vector2 to)
-	{
-		FingerGestures.Press(ScreenAt(from));
-		FingerGestures.DragTo(ScreenAt(Vector2.Lerp(from, to, 0.5f)));
-		FingerGestures.DragTo(ScreenAt(to));
-		FingerGestures.Release(ScreenAt(to));
-		Host.RunFrames(2);
-	}
 
 	static BridgeLink[] Links()
 	{
@@ -50,8 +37,8 @@ public class BridgeTests
 		Assert.True(Play.Shows(controls + "Steel/Selected"));
 		Assert.False(Play.Shows(controls + "Wood/Selected"));
 
-		Drag(left, left + new Vector2(0.5f, 0.5f));
-		Drag(left, left + new Vector2(3f, 0f));
+		Play.Drag(left, left + new Vector2(0.5f, 0.5f));
+		Play.Drag(left, left + new Vector2(3f, 0f));
 
 		BridgeLink link = Links().Single();
 		Assert.Equal(BridgeLinkType.Steel, link.LinkType);
@@ -66,7 +53,7 @@ public class BridgeTests
 		BridgeController bridge = Level();
 		bridge.MaximumAllowedLinks = 1;
 
-		Drag(left, left + new Vector2(0.5f, 0f));
+		Play.Drag(left, left + new Vector2(0.5f, 0f));
 
 		Assert.Empty(Links());
 		Assert.True(Play.The<LayerManager>().IsSet("Windows", "BuildLimitMessage"));
@@ -76,10 +63,10 @@ public class BridgeTests
 	public void AFlatLinkFromTheRoadBecomesATrackASteepOneAndACableDoNot()
 	{
 		BridgeController bridge = Level();
-		Drag(left, left + new Vector2(0.5f, 0f));
-		Drag(left, left + new Vector2(0f, 0.5f));
+		Play.Drag(left, left + new Vector2(0.5f, 0f));
+		Play.Drag(left, left + new Vector2(0f, 0.5f));
 		Play.Click(controls + "Cable");
-		Drag(Scenes.anchors[1], Scenes.anchors[1] - new Vector2(0.5f, 0f));
+		Play.Drag(Scenes.anchors[1], Scenes.anchors[1] - new Vector2(0.5f, 0f));
 
 		Assert.True(Links().Single(l => l.LinkType == BridgeLinkType.Wood && l.GetJointPosition(1).y == 0f).IsTrack);
 		Assert.False(Links().Single(l => l.GetJointPosition(1).y > 0f).IsTrack);
@@ -91,10 +78,10 @@ public class BridgeTests
 	{
 		BridgeController bridge = Level();
 		Vector2 end = left + new Vector2(0.5f, 0f);
-		Drag(left, end);
-		Drag(end, end + new Vector2(0.5f, 0f));
+		Play.Drag(left, end);
+		Play.Drag(end, end + new Vector2(0.5f, 0f));
 
-		FingerGestures.Tap(ScreenAt(end + new Vector2(0.25f, 0f)));
+		FingerGestures.Tap(Play.ScreenAt(end + new Vector2(0.25f, 0f)));
 		Assert.Single(Links());
 		Play.Click(controls + "Undo");
 		Assert.Equal(2, Links().Length);
@@ -112,11 +99,11 @@ public class BridgeTests
 		BridgeController bridge = Level();
 		Vector2 joint = left + new Vector2(0.5f, 0f);
 		Vector2 moved = left + new Vector2(0.5f, 0.5f);
-		Drag(left, joint);
+		Play.Drag(left, joint);
 
-		FingerGestures.LongPress(ScreenAt(joint));
-		FingerGestures.DragTo(ScreenAt(moved));
-		FingerGestures.Release(ScreenAt(moved));
+		FingerGestures.LongPress(Play.ScreenAt(joint));
+		FingerGestures.DragTo(Play.ScreenAt(moved));
+		FingerGestures.Release(Play.ScreenAt(moved));
 		Host.RunFrames(2);
 
 		Assert.Null(bridge.GetJointAt(joint));
@@ -124,10 +111,10 @@ public class BridgeTests
 		Play.Click(controls + "Undo");
 		Assert.Equal(joint, Links().Single().GetJoint(1).GetOriginalPos());
 
-		FingerGestures.LongPress(ScreenAt(joint));
-		FingerGestures.DragTo(ScreenAt(left + new Vector2(2.5f, 0f)));
+		FingerGestures.LongPress(Play.ScreenAt(joint));
+		FingerGestures.DragTo(Play.ScreenAt(left + new Vector2(2.5f, 0f)));
 		Assert.True(Links().Single().isInvalid);
-		FingerGestures.Release(ScreenAt(left + new Vector2(2.5f, 0f)));
+		FingerGestures.Release(Play.ScreenAt(left + new Vector2(2.5f, 0f)));
 		Assert.False(Links().Single().isInvalid);
 		Assert.Equal(joint, Links().Single().GetJoint(1).GetOriginalPos());
 	}
@@ -138,7 +125,7 @@ public class BridgeTests
 		BridgeController bridge = Level();
 		bridge.AddLink(BridgeLinkType.BridgeLeft, left, left + new Vector2(0.5f, 0f), BuildTrackMode.None);
 
-		FingerGestures.Tap(ScreenAt(left + new Vector2(0.25f, 0f)));
+		FingerGestures.Tap(Play.ScreenAt(left + new Vector2(0.25f, 0f)));
 
 		Assert.Equal(BridgeLinkType.BridgeRight, Links().Single().LinkType);
 	}
@@ -226,9 +213,9 @@ public class BridgeTests
 	{
 		BridgeController bridge = Level();
 		Vector2 end = left + new Vector2(0.5f, 0f);
-		Drag(left, end);
+		Play.Drag(left, end);
 		Play.Click(controls + "Cable");
-		Drag(end, Scenes.anchors[2]);
+		Play.Drag(end, Scenes.anchors[2]);
 		string[] built = Saved();
 
 		Play.Click("LevelGUI/Hud/Content/Exit");

@@ -16,26 +16,17 @@ public class DriveTests
 		var levels = Play.The<Levels>();
 		Level level = levels.levels.First(l => l.configuration.id == id);
 		levels.SetSelectedLevelPackageAndLevel(level.levelPackage, level);
-		Play.Screen("LevelSelection");
-		Play.Click("MainMenuGUI/LevelSelection/Content/Details/Start");
+		Play.StartSelectedLevel();
 	}
 
 	/// <summary>Starts the first level and builds a road from bank to bank.</summary>
 	static void Road(string id = "Level01")
 	{
 		Level(id);
-		Drag(Scenes.anchors[0], Scenes.anchors[0] + new Vector2(2f, 0f));
-		Drag(Scenes.anchors[0] + new Vector2(2f, 0f), Scenes.anchors[1]);
+		Play.Drag(Scenes.anchors[0], Scenes.anchors[0] + new Vector2(2f, 0f));
+		Play.Drag(Scenes.anchors[0] + new Vector2(2f, 0f), Scenes.anchors[1]);
 	}
 
-	static void Drag(Vector2 from, Vector2 to)
-	{
-		FingerGestures.Press(Camera.main.WorldToScreenPoint(BridgeController.CoordWorld(from)));
-		FingerGestures.DragTo(Camera.main.WorldToScreenPoint(BridgeController.CoordWorld(Vector2.Lerp(from, to, 0.5f))));
-		FingerGestures.DragTo(Camera.main.WorldToScreenPoint(BridgeController.CoordWorld(to)));
-		FingerGestures.Release(Camera.main.WorldToScreenPoint(BridgeController.CoordWorld(to)));
-		Host.RunFrames(2);
-	}
 
 	/// <summary>Drives onto the road with the throttle key held for a second, and keeps it held.</summary>
 	static Vehicle Throttle()
@@ -258,8 +249,7 @@ public class DriveTests
 		Play.Start();
 		Play.Click("MainMenuGUI/Services/GamersNetworkLogIn");
 		var network = Play.The<GamersNetworkImplementation_PGSAndroid>();
-		Play.Screen("LevelSelection");
-		Play.Click("MainMenuGUI/LevelSelection/Content/Details/Start");
+		Play.StartSelectedLevel();
 		Play.Click(hud + "Drive");
 		Host.RunSeconds(0.5f);
 		Land(Spin(Car(), 4));

@@ -89,8 +89,7 @@ public class ModelTests
 	public void AnInvalidStateChangeIsLoggedAndIgnored()
 	{
 		Play.Start();
-		Play.Screen("LevelSelection");
-		Play.Click(details + "Start");
+		Play.StartSelectedLevel();
 		var machine = Play.The<LevelStateMachine>();
 
 		machine.state = LevelState.LevelFinish;
@@ -178,8 +177,7 @@ public class ModelTests
 	public void StartingALevelEntersBuildAndEverySwitchFiresItsTransitions()
 	{
 		Play.Start();
-		Play.Screen("LevelSelection");
-		Play.Click(details + "Start");
+		Play.StartSelectedLevel();
 
 		Assert.Equal("Level01", Application.loadedLevelName);
 		var machine = Play.The<LevelStateMachine>();
@@ -222,8 +220,7 @@ public class ModelTests
 	public void LeavingALevelAutosavesTheBridgeAndReturnsToItsScreen()
 	{
 		Play.Start();
-		Play.Screen("LevelSelection");
-		Play.Click(details + "Start");
+		Play.StartSelectedLevel();
 		var bridge = new BridgeSaveData();
 		bridge.links.Add(new BridgeLinkSaveData { linkType = BridgeLinkType.Wood, posFrom = (float2)new Vector2(-2f, 0f), posTo = (float2)new Vector2(-1.5f, 0f) });
 		Play.The<BridgeController>().SetBridgeFromSaveData(bridge);
@@ -242,8 +239,7 @@ public class ModelTests
 		const string hud = "LevelGUI/Hud/Content/";
 		const string browser = "LevelGUI/ConstructionBrowser/Content/";
 		string save = Play.Start();
-		Play.Screen("LevelSelection");
-		Play.Click(details + "Start");
+		Play.StartSelectedLevel();
 		var bridgeController = Play.The<BridgeController>();
 		bridgeController.SetBridgeFromSaveData(Bridge(BridgeLinkType.Steel));
 		Play.Click(hud + "Save");
@@ -307,8 +303,7 @@ public class ModelTests
 	public void NextLevelFromTheFinishScreenSelectsTheNextLevel()
 	{
 		Play.Start();
-		Play.Screen("LevelSelection");
-		Play.Click(details + "Start");
+		Play.StartSelectedLevel();
 		Play.Click("LevelGUI/Hud/Content/Drive");
 		Play.The<LevelStateMachine>().state = LevelState.LevelFinish;
 		Host.RunSeconds(0.5f);

@@ -71,4 +71,27 @@ public static class Play
 		The<TordeRel.LayerManager>().Set("Screens", state);
 		Host.RunSeconds(0.5f);
 	}
+
+	/// <summary>Starts the selected level from the level selection, as the player does.</summary>
+	public static void StartSelectedLevel()
+	{
+		Screen("LevelSelection");
+		Click("MainMenuGUI/LevelSelection/Content/Details/Start");
+	}
+
+	/// <summary>The screen point of a point of the construction plane.</summary>
+	public static Vector2 ScreenAt(Vector2 plane)
+	{
+		return Camera.main.WorldToScreenPoint(BridgeController.CoordWorld(plane));
+	}
+
+	/// <summary>A finger pressed at one plane point, dragged to another and lifted.</summary>
+	public static void Drag(Vector2 from, Vector2 to)
+	{
+		OldFingerGestures.FingerGestures.Press(ScreenAt(from));
+		OldFingerGestures.FingerGestures.DragTo(ScreenAt(Vector2.Lerp(from, to, 0.5f)));
+		OldFingerGestures.FingerGestures.DragTo(ScreenAt(to));
+		OldFingerGestures.FingerGestures.Release(ScreenAt(to));
+		Host.RunFrames(2);
+	}
 }

@@ -17,8 +17,7 @@ public partial class ReplayTests
 	static string RecordARun()
 	{
 		string save = Play.Start();
-		Play.Screen("LevelSelection");
-		Play.Click("MainMenuGUI/LevelSelection/Content/Details/Start");
+		Play.StartSelectedLevel();
 		Play.Click(hud + "Drive");
 		Input.SetKey(KeyCode.UpArrow, true);
 		Host.RunFrames(2);

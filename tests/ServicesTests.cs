@@ -10,15 +10,7 @@ using Xunit;
 public class ServicesTests
 {
 	const string services = "MainMenuGUI/Services/";
-	const string details = "MainMenuGUI/LevelSelection/Content/Details/";
 	const string hud = "LevelGUI/Hud/Content/";
-
-	/// <summary>Enters the first level from the level selection.</summary>
-	static void StartFirstLevel()
-	{
-		Play.Screen("LevelSelection");
-		Play.Click(details + "Start");
-	}
 
 	[Fact]
 	public void FreeEditionShowsTheBannerAndInterstitialsAtLevelStartDriveToBuildAndLevelFinish()
@@ -31,7 +23,7 @@ public class ServicesTests
 		Host.RunSeconds(3f);
 		Assert.True(banner.isBannerShown);
 
-		StartFirstLevel();
+		Play.StartSelectedLevel();
 		Assert.False(banner.isBannerShown);
 		Assert.Equal(shown + 1, ads.interstitialsShown);
 		Play.Click(hud + "Drive");
@@ -52,7 +44,7 @@ public class ServicesTests
 		Play.Start();
 		Play.The<BridgeConstructorApplication>().isFreeVersion = false;
 		int shown = Supersonic.Agent.interstitialsShown;
-		StartFirstLevel();
+		Play.StartSelectedLevel();
 		Play.Click(hud + "Drive");
 		Play.Click(hud + "Build");
 		Assert.Equal(shown, Supersonic.Agent.interstitialsShown);
@@ -63,7 +55,7 @@ public class ServicesTests
 		Play.Screen("LevelSelection");
 		Host.RunSeconds(3f);
 		Assert.False(Play.The<AdProviderImplementation_AdMob_Android_FREE>().isBannerShown);
-		StartFirstLevel();
+		Play.StartSelectedLevel();
 		Assert.Equal(shown, Supersonic.Agent.interstitialsShown);
 	}
 
@@ -144,7 +136,7 @@ public class ServicesTests
 		TordeRel.Tracker.Tracker.isTracking = true;
 		GA_Queue.items.Clear();
 		string save = Play.Start();
-		StartFirstLevel();
+		Play.StartSelectedLevel();
 		Assert.Contains(TrackedEvents(), e => e.StartsWith("FirstAppLaunch"));
 		Assert.Contains(TrackedEvents(), e => e.StartsWith("LevelEntered"));
 
@@ -157,7 +149,7 @@ public class ServicesTests
 		{
 			Play.The<CheatingObserver>().IsCheater = true;
 			GA_Queue.items.Clear();
-			StartFirstLevel();
+			Play.StartSelectedLevel();
 			Assert.Empty(TrackedEvents());
 		}
 		finally
@@ -187,7 +179,7 @@ public class ServicesTests
 		Assert.Equal(!wasOn, Play.The<Options>().isAutomaticVideoRecordingEnabled.value);
 		Assert.Equal(!wasOn, Play.Shows("MainMenuGUI/Options/Content/Recording"));
 
-		StartFirstLevel();
+		Play.StartSelectedLevel();
 		IVideoSharer sharer = Play.The<VideoSharer>();
 		Assert.True(sharer.isSupportedPlatform);
 		sharer.StartRecording();
@@ -203,7 +195,7 @@ public class ServicesTests
 		Play.Click(services + "MoreGames");
 		Assert.Equal("market://search?q=pub:Publisher", Application.openedURL);
 
-		StartFirstLevel();
+		Play.StartSelectedLevel();
 		Assert.False(Play.The<LayerManager>().IsSet("Windows", "RatingWindow"));
 		Levels levels = Play.The<Levels>();
 		levels.SetSelectedLevelPackageAndLevel(levels.levelPackages[1], levels.levels[3]);

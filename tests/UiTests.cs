@@ -65,10 +65,6 @@ public class UiTests
 		Assert.True(WindowIs(""));
 	}
 
-	static Vector2 ScreenAt(Vector2 plane)
-	{
-		return Camera.main.WorldToScreenPoint(BridgeController.CoordWorld(plane));
-	}
 
 	[Fact]
 	public void MovingTheDefaultJointLeadsToTheHighlightedDriveButton()
@@ -80,9 +76,9 @@ public class UiTests
 
 		// The tutorial starts from its default construction, whose joint this moves.
 		Vector2 joint = Scenes.anchors[0] + new Vector2(0.5f, 0f), moved = joint + new Vector2(0f, 0.5f);
-		FingerGestures.LongPress(ScreenAt(joint));
-		FingerGestures.DragTo(ScreenAt(moved));
-		FingerGestures.Release(ScreenAt(moved));
+		FingerGestures.LongPress(Play.ScreenAt(joint));
+		FingerGestures.DragTo(Play.ScreenAt(moved));
+		FingerGestures.Release(Play.ScreenAt(moved));
 		Host.RunFrames(2);
 
 		Assert.Equal("Start driving.", Play.TextAt(gui + "TutorialOverlayWindow/Content/Message"));

@@ -392,12 +392,7 @@ namespace UnityEngine
 					var mb = c as MonoBehaviour;
 					if (!ReferenceEquals(mb, null))
 					{
-						StopScript(mb);
-						if (mb.enabledState)
-						{
-							mb.enabledState = false;
-							Send(mb, "OnDisable");
-						}
+						StopAndDisable(mb);
 					}
 				}
 			}
@@ -432,18 +427,24 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>A script being destroyed: its coroutines and invokes end, and an enabled one gets OnDisable.</summary>
+		static void StopAndDisable(MonoBehaviour mb)
+		{
+			StopScript(mb);
+			if (mb.enabledState)
+			{
+				mb.enabledState = false;
+				Send(mb, "OnDisable");
+			}
+		}
+
 		static void DestroyComponent(Component c)
 		{
 			c.isDestroying = true;
 			var mb = c as MonoBehaviour;
 			if (!ReferenceEquals(mb, null))
 			{
-				StopScript(mb);
-				if (mb.enabledState)
-				{
-					mb.enabledState = false;
-					Send(mb, "OnDisable");
-				}
+				StopAndDisable(mb);
 				if (mb.awoken && !mb.destroySent)
 				{
 					mb.destroySent = true;
