@@ -59,11 +59,12 @@ public static partial class Scenes
 		{
 			GameObject button = Make.Object(material.ToString(), controls, typeof(UnityEngine.UI.Button), typeof(SelectMaterialButton));
 			Make.Set(button.AddComponent<MaterialBinding>(), "material", material);
-			Make.Object("Shown", Make.Object("Selected", button.transform, typeof(IsMaterialSelectedVisibility)).transform);
+			Shown(button.transform, "Selected", typeof(IsMaterialSelectedVisibility));
 		}
 		Make.Object("Undo", controls, typeof(UnityEngine.UI.Button), typeof(UndoButton));
-		Make.Object("Shown", Make.Object("Clear", controls, typeof(ClearConstructionButtonVisibility)).transform)
-			.AddComponent<UnityEngine.UI.Button>().gameObject.AddComponent<ClearConstructionButton>();
+		GameObject clear = Shown(controls, "Clear", typeof(ClearConstructionButtonVisibility)).transform.GetChild(0).gameObject;
+		clear.AddComponent<UnityEngine.UI.Button>();
+		clear.AddComponent<ClearConstructionButton>();
 		Text(controls, "Spent", typeof(BridgeValueLabel));
 		StateButton(hud, "Simulate", LevelState.Simulate, LevelState.Build);
 		StateButton(hud, "EndSimulation", LevelState.Build, LevelState.Simulate);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
@@ -21,18 +22,18 @@ public static partial class Scenes
 		root.AddComponent<StatisticsCounter>();
 		root.AddComponent<Achievements>();
 		var vehicles = root.GetComponent<Vehicles>();
-		foreach (string line in Boot.Data("Vehicles").text.Split('\n').Skip(1).Where(l => l.Trim().Length > 0))
+		var replayPrefabs = root.GetComponentInChildren<TordeRel.Replay.TordeRelReplay.TordeRelReplayPlayer>(true).replayPrefabs;
+		Configuration.ReadLines(Boot.Data("Vehicles"), csv =>
 		{
-			string id = line.Split(',')[0];
+			string id = new VehicleConfiguration(csv).id;
 			GameObject prefab = Vehicle(id);
 			vehicles.vehicleSpecs.Add(new VehicleSpecs { name = id, Prefab = prefab, runCount = 1 });
-			root.GetComponentInChildren<TordeRel.Replay.TordeRelReplay.TordeRelReplayPlayer>(true).replayPrefabs.prefabIds.Add(
-				new TordeRel.Replay.TordeRelReplay.PrefabIdPair { id = id, prefab = prefab });
-		}
+			replayPrefabs.prefabIds.Add(new TordeRel.Replay.TordeRelReplay.PrefabIdPair { id = id, prefab = prefab });
+		});
 
-		string[][] levels = Boot.Data("Levels").text.Split('\n').Select(l => l.Trim().Split(',')).ToArray();
-		string[] level = levels.First(l => l[Array.IndexOf(levels[0], "Scene")] == scene);
-		root.GetComponent<LevelController>().controlsVariant = level[Array.IndexOf(levels[0], "AirControl")] == "true"
+		var levels = new List<LevelConfiguration>();
+		Configuration.ReadLines(Boot.Data("Levels"), csv => levels.Add(new LevelConfiguration(csv)));
+		root.GetComponent<LevelController>().controlsVariant = levels.First(l => l.scene == scene).airControl
 			? ControlVariantSetting.ThrottleBrakeAirControlRotation : ControlVariantSetting.ThrottleBrake;
 		Make.Object("Controls", root.transform, typeof(ControlVariantSelector), typeof(NoControl), typeof(StartSpeed), typeof(ThrottleBrake),
 			typeof(ThrottleBrakeAirControlRotation), typeof(ThrottleBrakeAirControlTranslation), typeof(ThrottleBrakeAirControlAngularAcceleration),
@@ -64,9 +65,9 @@ public static partial class Scenes
 		counter.GetComponent<DriveModeScoreDisplay>().scoreText = counter.GetComponent<UnityEngine.UI.Text>();
 
 		var stunts = Make.Object("Stunts", controls, typeof(AirStuntScoreDisplay)).GetComponent<AirStuntScoreDisplay>();
-		stunts.accumulatedScoreText = Text(stunts.transform, "Accumulated", typeof(UnityEngine.UI.Text)).GetComponent<UnityEngine.UI.Text>();
-		stunts.successScoreText = Text(stunts.transform, "Success", typeof(UnityEngine.UI.Text)).GetComponent<UnityEngine.UI.Text>();
-		stunts.failScoreText = Text(stunts.transform, "Fail", typeof(UnityEngine.UI.Text)).GetComponent<UnityEngine.UI.Text>();
+		stunts.accumulatedScoreText = Make.Object("Accumulated", stunts.transform, typeof(UnityEngine.UI.Text)).GetComponent<UnityEngine.UI.Text>();
+		stunts.successScoreText = Make.Object("Success", stunts.transform, typeof(UnityEngine.UI.Text)).GetComponent<UnityEngine.UI.Text>();
+		stunts.failScoreText = Make.Object("Fail", stunts.transform, typeof(UnityEngine.UI.Text)).GetComponent<UnityEngine.UI.Text>();
 		stunts.stuntPopupText = Text(stunts.transform, "Popup", typeof(Animation)).GetComponent<UnityEngine.UI.Text>();
 
 		var speedometer = Make.Object("Speedometer", controls, typeof(Speedometer)).GetComponent<Speedometer>();

@@ -33,9 +33,9 @@ public static partial class Scenes
 		GameObject controls = Make.Object("ReplayControls", hud, typeof(LevelStateVisibility));
 		Make.Set<LevelStateVisibility>(controls, "levelStates", new[] { LevelState.Replay, LevelState.LevelFinishReplay });
 		Transform shown = Make.Object("Shown", controls.transform, typeof(ReplayGuiElementsVisibility)).transform;
-		Make.Object("Play", Make.Object("Shown", Make.Object("Paused", shown, typeof(ReplayPlayerIsPausedVisibility)).transform).transform,
+		Make.Object("Play", Shown(shown, "Paused", typeof(ReplayPlayerIsPausedVisibility)).transform.GetChild(0),
 			typeof(UnityEngine.UI.Button), typeof(PlayReplayButton));
-		Make.Object("Pause", Make.Object("Shown", Make.Object("Playing", shown, typeof(ReplayPlayerIsPlayingVisibility)).transform).transform,
+		Make.Object("Pause", Shown(shown, "Playing", typeof(ReplayPlayerIsPlayingVisibility)).transform.GetChild(0),
 			typeof(UnityEngine.UI.Button), typeof(PauseReplayButton));
 		GameObject timeline = Make.Object("Timeline", shown, typeof(Slider), typeof(UGUIScrubbableTimeline), typeof(ReplayTimeline));
 		timeline.GetComponent<UGUIScrubbableTimeline>().slider = timeline.GetComponent<Slider>();
@@ -49,15 +49,7 @@ public static partial class Scenes
 		shown.Find("Save").gameObject.AddComponent<CanvasGroup>();
 		shown.Find("Save").gameObject.AddComponent<ReplayPlayerHasReplayInteractability>();
 
-		Transform save = Screen(gui, "SaveReplay", "Windows");
-		Make.Set(save.gameObject.AddComponent<ReplaySavegameSaveDialog>(), "layer", "Windows");
-		Make.Set(save.GetComponent<ReplaySavegameSaveDialog>(), "stateAfterSave", "");
-		Make.Set(save.GetComponent<ReplaySavegameSaveDialog>(), "stateAfterCancel", "");
-		save.gameObject.AddComponent<SavegameSaveDialogNameBinding>();
-		Text(save, "Header", typeof(SavegameSaveDialogHeaderText));
-		NameField(save);
-		Make.Object("Save", save, typeof(UnityEngine.UI.Button), typeof(SavegameSaveDialogSaveButton));
-		Make.Object("Cancel", save, typeof(UnityEngine.UI.Button), typeof(SavegameSaveDialogCancelButton));
+		SaveDialog(gui, "SaveReplay", typeof(ReplaySavegameSaveDialog));
 	}
 
 	/// <summary>The recorded crate: a prefab asset when it has no parent, else its copy in the level.</summary>

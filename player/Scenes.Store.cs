@@ -60,13 +60,12 @@ public static partial class Scenes
 			Make.Object("Buy", entry.transform, typeof(UnityEngine.UI.Button), typeof(PurchaseCoinPackageButton));
 			successWindows.Add(new PurchaseSuccessWindowLayerSetter.Window { product = new CoinPackageConfiguration(csv).id, window = "CoinsPurchasedWindow" });
 		});
-		Transform upgrade = Make.Object("PremiumUpgrade", shop, typeof(IsFreeVersionAndNotUpgradedVisibility)).transform;
-		Transform offer = Make.Object("Shown", upgrade).transform;
+		Transform offer = Shown(shop, "PremiumUpgrade", typeof(IsFreeVersionAndNotUpgradedVisibility)).transform.GetChild(0);
 		TokenText(offer, "Cost", typeof(PremiumUpgradeCostText), "LC_Shop_PremiumUpgrade", "{cost}");
 		Make.Object("Buy", offer, typeof(UnityEngine.UI.Button), typeof(PurchasePremiumUpgradeButton));
 		Shown(shop, "Premium", typeof(IsFullVersionOrUpgradedVisibility));
-		Transform restore = Make.Object("Restore", shop, typeof(RequiresRestorePurchasesVisibility)).transform;
-		Make.Object("Button", Make.Object("Shown", restore).transform, typeof(UnityEngine.UI.Button), typeof(RestorePurchasesButton));
+		Transform restore = Shown(shop, "Restore", typeof(RequiresRestorePurchasesVisibility)).transform.GetChild(0);
+		Make.Object("Button", restore, typeof(UnityEngine.UI.Button), typeof(RestorePurchasesButton));
 		LayerButton(shop, "Back", "Screens", "Title");
 
 		GameObject windows = Make.Object("PurchaseWindows", gui, typeof(PurchaseInProgressWindowLayerSetter), typeof(PurchaseErrorWindowLayerSetter), typeof(PurchaseSuccessWindowLayerSetter));

@@ -177,6 +177,21 @@ public static partial class Scenes
 		}, typeof(SavegameRootBinding), bindingType, typeof(UnityEngine.UI.Button), typeof(SavegameBrowserSelectButton)));
 	}
 
+	/// <summary>A window of the "Windows" layer that saves a bridge or a replay under the typed name, then closes.</summary>
+	private static void SaveDialog(Transform gui, string window, Type dialogType)
+	{
+		Transform save = Screen(gui, window, "Windows");
+		Component dialog = save.gameObject.AddComponent(dialogType);
+		Make.Set(dialog, "layer", "Windows");
+		Make.Set(dialog, "stateAfterSave", "");
+		Make.Set(dialog, "stateAfterCancel", "");
+		save.gameObject.AddComponent<SavegameSaveDialogNameBinding>();
+		Text(save, "Header", typeof(SavegameSaveDialogHeaderText));
+		NameField(save);
+		Make.Object("Save", save, typeof(UnityEngine.UI.Button), typeof(SavegameSaveDialogSaveButton));
+		Make.Object("Cancel", save, typeof(UnityEngine.UI.Button), typeof(SavegameSaveDialogCancelButton));
+	}
+
 	/// <summary>A name input that writes what is typed into the dialog's name, wired as the scene file wires it.</summary>
 	private static void NameField(Transform dialog)
 	{
@@ -234,16 +249,7 @@ public static partial class Scenes
 		ConstructionBrowser(gui);
 		Replay(root, gui, hud);
 
-		Transform save = Screen(gui, "SaveConstruction", "Windows");
-		var dialog = save.gameObject.AddComponent<BridgeSavegameSaveDialog>();
-		save.gameObject.AddComponent<SavegameSaveDialogNameBinding>();
-		Make.Set(dialog, "layer", "Windows");
-		Make.Set(dialog, "stateAfterSave", "");
-		Make.Set(dialog, "stateAfterCancel", "");
-		Text(save, "Header", typeof(SavegameSaveDialogHeaderText));
-		NameField(save);
-		Make.Object("Save", save, typeof(UnityEngine.UI.Button), typeof(SavegameSaveDialogSaveButton));
-		Make.Object("Cancel", save, typeof(UnityEngine.UI.Button), typeof(SavegameSaveDialogCancelButton));
+		SaveDialog(gui, "SaveConstruction", typeof(BridgeSavegameSaveDialog));
 
 		Transform finish = Screen(gui, "LevelFinishWindow");
 		finish.parent.gameObject.AddComponent<OpenLevelFinishScreen>();

@@ -136,11 +136,7 @@ public class Vehicles : InitializationBehaviour
 	{
 		foreach (GameObject instance in spawnedInstances)
 		{
-			if (instance != null)
-			{
-				instance.SetActive(false);
-				Destroy(instance);
-			}
+			GameObjectHelper.Destroy(instance);
 		}
 		spawnedInstances.Clear();
 		spawnedVehicles = new List<Vehicle>();

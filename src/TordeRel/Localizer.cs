@@ -1,7 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
-using CsvHelper;
 using TordeRel;
 using UnityEngine;
 
@@ -45,15 +43,6 @@ public class Localizer : InitializationBehaviour
 	private void ReadTable()
 	{
 		texts.Clear();
-		using (var reader = new StringReader(localizationFile.text))
-		using (var csvReader = new CsvReader(reader))
-		{
-			csvReader.Read();
-			csvReader.ReadHeader();
-			while (csvReader.Read())
-			{
-				texts[csvReader.GetField(keyColumn)] = csvReader.GetField(languageColumn);
-			}
-		}
+		Configuration.ReadLines(localizationFile, csv => texts[csv.GetField(keyColumn)] = csv.GetField(languageColumn));
 	}
 }

@@ -18,11 +18,7 @@ namespace TordeRel
 		/// </summary>
 		public static Vector2 Vector2Project(Vector2 v, Vector2 onNormal)
 		{
-			float sqrMagnitude = Vector2.Dot(onNormal, onNormal);
-			if (sqrMagnitude < Mathf.Epsilon)
-				return Vector2.zero;
-
-			return onNormal * (Vector2.Dot(v, onNormal) / sqrMagnitude);
+			return Vector3.Project(v, onNormal);
 		}
 	}
 }

@@ -143,7 +143,7 @@ namespace TordeRel.AdProvider
 			}
 		}
 
-		internal static void OnFullscreenAdNotAvailable(AdProviderImplementationBase implementation)
+		internal static void OnFullscreenAdNotAvailable()
 		{
 			if (DoesInstanceExist())
 			{

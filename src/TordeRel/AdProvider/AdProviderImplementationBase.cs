@@ -23,7 +23,7 @@ namespace TordeRel.AdProvider
 		/// <summary>Tells the AdProvider that the last fullscreen ad asked for is not there, so it asks the next network.</summary>
 		protected void _NotifyLastFullScreenAdNotAvailable()
 		{
-			AdProvider.OnFullscreenAdNotAvailable(this);
+			AdProvider.OnFullscreenAdNotAvailable();
 		}
 
 		public void ShowFullscreenAd(string internalLocationID)

@@ -110,7 +110,8 @@ namespace TordeRel.Replay.TordeRelReplay
 					Debug.LogError("No replay prefab for " + rootTrack.prefabId.Quoted());
 					continue;
 				}
-				var instance = Instantiate(prefabIdPair.prefab, componentsToKeep);
+				// Copied inactive, so none of the copy's scripts wake up before they are stripped.
+				var instance = prefabIdPair.prefab.Instantiate(name: prefabIdPair.prefab.name, active: InstiantiateActive.AlwaysDeactivate);
 				instance.transform.parent = instancesParent.transform;
 				var children = GetRecordedChildren(instance);
 				var childTracks = replay.gameObjectTracks.Where(t => t.rootTrack == rootTrack).ToList();
@@ -126,20 +127,6 @@ namespace TordeRel.Replay.TordeRelReplay
 			{
 				Sample();
 			}
-		}
-
-		/// <summary>
-		/// Copies the prefab while it is inactive, so none of the copy's scripts wake up before
-		/// they are stripped.
-		/// </summary>
-		static GameObject Instantiate(GameObject prefab, List<Type> componentsToKeep)
-		{
-			var wasActive = prefab.activeSelf;
-			prefab.SetActive(false);
-			var instance = (GameObject)UnityEngine.Object.Instantiate(prefab);
-			prefab.SetActive(wasActive);
-			instance.name = prefab.name;
-			return instance;
 		}
 
 		/// <summary>
