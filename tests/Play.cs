@@ -18,19 +18,23 @@ public static class Play
 		Application.logMessageReceived += (message, stackTrace, type) => log.Add(type + ": " + message);
 	}
 
-	/// <summary>Starts the game with an empty persistent data folder and returns that folder.</summary>
-	public static string Start()
+	/// <summary>Starts the game with an empty persistent data folder and returns that folder; the platform is Android unless given.</summary>
+	public static string Start(RuntimePlatform? platform = null)
 	{
 		string save = Directory.CreateTempSubdirectory("game-").FullName;
-		Restart(save);
+		Restart(save, platform);
 		return save;
 	}
 
 	/// <summary>Starts the game again on the given persistent data folder, as a new run of the program.</summary>
-	public static void Restart(string save)
+	public static void Restart(string save, RuntimePlatform? platform = null)
 	{
 		Host.Reset();
 		Application.persistentDataPath = save;
+		if (platform.HasValue)
+		{
+			Application.platform = platform.Value;
+		}
 		log.Clear();
 		Boot.Start();
 		Host.RunFrames(3);

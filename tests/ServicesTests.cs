@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using TordeRel;
 using TordeRel.VideoSharing;
@@ -120,11 +119,7 @@ public class ServicesTests
 	[InlineData(RuntimePlatform.IPhonePlayer, false, true)]
 	public void GamersNetworkEntriesShowOnTheirPlatform(RuntimePlatform platform, bool android, bool ios)
 	{
-		Host.Reset();
-		Application.persistentDataPath = Directory.CreateTempSubdirectory("game-").FullName;
-		Application.platform = platform;
-		Boot.Start();
-		Host.RunFrames(3);
+		Play.Start(platform);
 
 		Assert.Equal(android, Play.Shows(services + "Android"));
 		Assert.Equal(ios, Play.Shows(services + "Ios"));
