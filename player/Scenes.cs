@@ -33,7 +33,6 @@ public static partial class Scenes
 		root.GetComponent<BridgeConstructorApplication>().isFreeVersion = true;
 		Store(root);
 		Services(root);
-		UnityEngine.Object.DontDestroyOnLoad(root);
 		root.SetActive(true);
 		return root;
 	}

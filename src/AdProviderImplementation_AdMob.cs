@@ -9,7 +9,6 @@ public abstract class AdProviderImplementation_AdMob : AdProviderImplementationB
 {
 	public bool isBannerCached { get; private set; }
 	public bool isBannerShown { get; private set; }
-	public BannerPlacement bannerPlacement { get; private set; }
 
 	public override void Init()
 	{
@@ -42,7 +41,6 @@ public abstract class AdProviderImplementation_AdMob : AdProviderImplementationB
 
 	public override void CacheBanner(BannerPlacement placement)
 	{
-		bannerPlacement = placement;
 		isBannerCached = true;
 	}
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using TordeRel;
 using UnityEngine;
 
@@ -13,8 +12,6 @@ public class ShaderReferences : InitializationBehaviour
 	[SerializeField]
 	private Shader[] shaders = new Shader[0];
 
-	private readonly List<Material> warmedUpMaterials = new List<Material>();
-
 	public event Action<float> ProgressChanged;
 
 	private IEnumerator Start()
@@ -22,7 +19,7 @@ public class ShaderReferences : InitializationBehaviour
 		for (int i = 0; i < shaders.Length; i++)
 		{
 			yield return null;
-			warmedUpMaterials.Add(new Material(shaders[i]));
+			new Material(shaders[i]);
 			if (ProgressChanged != null)
 			{
 				ProgressChanged((float)(i + 1) / shaders.Length);

@@ -1,22 +1,11 @@
-using System.Collections;
 using TordeRel;
 
 /// <summary>
 /// Exposes the lifetime statistics of the profile as binding data.
 /// </summary>
-public class StatisticsBinding : Binding<Statistics>
+public class StatisticsBinding : ServiceToBinding<Profile, Statistics>
 {
-	private Profile profile;
-
-	protected override IEnumerable AwakeEx()
-	{
-		return WaitAll(
-			base.AwakeEx(),
-			GetService(out profile)
-		);
-	}
-
-	protected override Statistics GetData()
+	protected override Statistics GetData(Profile profile)
 	{
 		return profile.statistics;
 	}
