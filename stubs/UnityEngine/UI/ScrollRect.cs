@@ -43,10 +43,6 @@ namespace UnityEngine.UI
 		[SerializeField]
 		private RectTransform m_Viewport;
 		[SerializeField]
-		private Scrollbar m_HorizontalScrollbar;
-		[SerializeField]
-		private Scrollbar m_VerticalScrollbar;
-		[SerializeField]
 		private ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
 
 		private Vector2 m_Velocity;
@@ -107,18 +103,6 @@ namespace UnityEngine.UI
 		{
 			get { return m_Viewport; }
 			set { m_Viewport = value; }
-		}
-
-		public Scrollbar horizontalScrollbar
-		{
-			get { return m_HorizontalScrollbar; }
-			set { m_HorizontalScrollbar = value; }
-		}
-
-		public Scrollbar verticalScrollbar
-		{
-			get { return m_VerticalScrollbar; }
-			set { m_VerticalScrollbar = value; }
 		}
 
 		public ScrollRectEvent onValueChanged
