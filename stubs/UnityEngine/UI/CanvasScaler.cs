@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: canvas scaler and masks (hold their settings only).
+// Stand-in for the Unity engine: canvas scaler (holds its settings only).
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -67,21 +67,5 @@ namespace UnityEngine.UI
 			get { return m_MatchWidthOrHeight; }
 			set { m_MatchWidthOrHeight = value; }
 		}
-	}
-
-	public class Mask : UIBehaviour
-	{
-		[SerializeField]
-		private bool m_ShowMaskGraphic = true;
-
-		public bool showMaskGraphic
-		{
-			get { return m_ShowMaskGraphic; }
-			set { m_ShowMaskGraphic = value; }
-		}
-	}
-
-	public class RectMask2D : UIBehaviour
-	{
 	}
 }

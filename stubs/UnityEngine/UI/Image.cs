@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: UI images (hold their sprite or texture, draw nothing).
+// Stand-in for the Unity engine: UI image (holds its sprite, draws nothing).
 namespace UnityEngine.UI
 {
 	public class Image : MaskableGraphic
@@ -108,33 +108,6 @@ namespace UnityEngine.UI
 		{
 			get { return m_FillOrigin; }
 			set { m_FillOrigin = value; }
-		}
-	}
-
-	public class RawImage : MaskableGraphic
-	{
-		[SerializeField]
-		private Texture m_Texture;
-		[SerializeField]
-		private Rect m_UVRect = new Rect(0.0f, 0.0f, 1.0f, 1.0f);
-
-		public Texture texture
-		{
-			get { return m_Texture; }
-			set
-			{
-				if (m_Texture != value)
-				{
-					m_Texture = value;
-					SetMaterialDirty();
-				}
-			}
-		}
-
-		public Rect uvRect
-		{
-			get { return m_UVRect; }
-			set { m_UVRect = value; }
 		}
 	}
 }
