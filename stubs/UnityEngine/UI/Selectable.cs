@@ -31,43 +31,10 @@ namespace UnityEngine.UI
 		}
 	}
 
-	[Serializable]
-	public struct SpriteState
-	{
-		public Sprite highlightedSprite;
-		public Sprite pressedSprite;
-		public Sprite disabledSprite;
-	}
-
-	[Serializable]
-	public struct Navigation
-	{
-		[Flags]
-		public enum Mode
-		{
-			None = 0,
-			Horizontal = 1,
-			Vertical = 2,
-			Automatic = 3,
-			Explicit = 4
-		}
-
-		public Mode mode;
-		public Selectable selectOnUp;
-		public Selectable selectOnDown;
-		public Selectable selectOnLeft;
-		public Selectable selectOnRight;
-
-		public static Navigation defaultNavigation
-		{
-			get { return new Navigation { mode = Mode.Automatic }; }
-		}
-	}
-
 	/// <summary>
-	/// Holds interactability, colours and pointer/selection state. Transitions are not shown.
+	/// Holds interactability and colours; a left press selects it. Transitions are not shown.
 	/// </summary>
-	public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
+	public class Selectable : UIBehaviour, IPointerDownHandler, IDeselectHandler
 	{
 		public enum Transition
 		{
@@ -78,27 +45,13 @@ namespace UnityEngine.UI
 		}
 
 		[SerializeField]
-		private Navigation m_Navigation = Navigation.defaultNavigation;
-		[SerializeField]
 		private Transition m_Transition = Transition.ColorTint;
 		[SerializeField]
 		private ColorBlock m_Colors = ColorBlock.defaultColorBlock;
 		[SerializeField]
-		private SpriteState m_SpriteState;
-		[SerializeField]
 		private bool m_Interactable = true;
 		[SerializeField]
 		private Graphic m_TargetGraphic;
-
-		private bool isPointerInside;
-		private bool isPointerDown;
-		private bool hasSelection;
-
-		public Navigation navigation
-		{
-			get { return m_Navigation; }
-			set { m_Navigation = value; }
-		}
 
 		public Transition transition
 		{
@@ -110,18 +63,6 @@ namespace UnityEngine.UI
 		{
 			get { return m_Colors; }
 			set { m_Colors = value; }
-		}
-
-		public SpriteState spriteState
-		{
-			get { return m_SpriteState; }
-			set { m_SpriteState = value; }
-		}
-
-		public Graphic targetGraphic
-		{
-			get { return m_TargetGraphic; }
-			set { m_TargetGraphic = value; }
 		}
 
 		public bool interactable
@@ -136,16 +77,6 @@ namespace UnityEngine.UI
 			set { m_TargetGraphic = value; }
 		}
 
-		protected bool IsPressed()
-		{
-			return IsActive() && isPointerDown;
-		}
-
-		protected bool IsHighlighted()
-		{
-			return IsActive() && (isPointerInside || hasSelection) && !isPointerDown;
-		}
-
 		protected override void Awake()
 		{
 			base.Awake();
@@ -153,14 +84,6 @@ namespace UnityEngine.UI
 			{
 				m_TargetGraphic = GetComponent<Graphic>();
 			}
-		}
-
-		protected override void OnDisable()
-		{
-			isPointerInside = false;
-			isPointerDown = false;
-			hasSelection = false;
-			base.OnDisable();
 		}
 
 		/// <summary>
@@ -206,40 +129,14 @@ namespace UnityEngine.UI
 			{
 				return;
 			}
-			if (IsInteractable() && navigation.mode != Navigation.Mode.None && EventSystem.current != null)
+			if (IsInteractable() && EventSystem.current != null)
 			{
 				EventSystem.current.SetSelectedGameObject(gameObject, eventData);
 			}
-			isPointerDown = true;
-		}
-
-		public virtual void OnPointerUp(PointerEventData eventData)
-		{
-			if (eventData.button != PointerEventData.InputButton.Left)
-			{
-				return;
-			}
-			isPointerDown = false;
-		}
-
-		public virtual void OnPointerEnter(PointerEventData eventData)
-		{
-			isPointerInside = true;
-		}
-
-		public virtual void OnPointerExit(PointerEventData eventData)
-		{
-			isPointerInside = false;
-		}
-
-		public virtual void OnSelect(BaseEventData eventData)
-		{
-			hasSelection = true;
 		}
 
 		public virtual void OnDeselect(BaseEventData eventData)
 		{
-			hasSelection = false;
 		}
 	}
 }
