@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: IMGUI styles, with a rough text size estimate.
+// Stand-in for the Unity engine: IMGUI styles (hold their settings; nothing is measured or drawn).
 using System;
 
 namespace UnityEngine
@@ -54,9 +54,6 @@ namespace UnityEngine
 	[Serializable]
 	public class GUIStyle
 	{
-		/// <summary>Size used when fontSize is 0 (the font's own size).</summary>
-		private const int DefaultFontSize = 13;
-
 		public static GUIStyle none
 		{
 			get { return new GUIStyle(); }
@@ -125,54 +122,6 @@ namespace UnityEngine
 		public static implicit operator GUIStyle(string str)
 		{
 			return GUI.skin.GetStyle(str);
-		}
-
-		private float CharWidth
-		{
-			get { return (fontSize > 0 ? fontSize : DefaultFontSize) * 0.6f; }
-		}
-
-		public float lineHeight
-		{
-			get { return Mathf.Round((fontSize > 0 ? fontSize : DefaultFontSize) * 1.2f); }
-		}
-
-		/// <summary>
-		/// Estimate: each character is 0.6 of the font size wide, each line 1.2 of it high.
-		/// </summary>
-		public Vector2 CalcSize(GUIContent content)
-		{
-			string[] lines = (content.text ?? string.Empty).Split('\n');
-			int longest = 0;
-			foreach (string line in lines)
-			{
-				longest = Math.Max(longest, line.Length);
-			}
-			float width = fixedWidth > 0.0f ? fixedWidth : longest * CharWidth + padding.horizontal;
-			float height = fixedHeight > 0.0f ? fixedHeight : lines.Length * lineHeight + padding.vertical;
-			return new Vector2(width, height);
-		}
-
-		/// <summary>
-		/// With wordWrap, lines longer than the width (less padding) are counted as wrapped lines.
-		/// </summary>
-		public float CalcHeight(GUIContent content, float width)
-		{
-			if (fixedHeight > 0.0f)
-			{
-				return fixedHeight;
-			}
-			if (!wordWrap)
-			{
-				return CalcSize(content).y;
-			}
-			int charsPerLine = Math.Max(1, (int)((width - padding.horizontal) / CharWidth));
-			int lineCount = 0;
-			foreach (string line in (content.text ?? string.Empty).Split('\n'))
-			{
-				lineCount += Math.Max(1, (line.Length + charsPerLine - 1) / charsPerLine);
-			}
-			return lineCount * lineHeight + padding.vertical;
 		}
 	}
 }

@@ -15,9 +15,6 @@ namespace UnityEngine
 
 		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 
-		static readonly HashSet<long> ignoredLayerPairs = new HashSet<long>();
-		static readonly HashSet<(Collider, Collider)> ignoredColliderPairs = new HashSet<(Collider, Collider)>();
-
 		/// <summary>Called by the frame loop on each fixed step.</summary>
 		internal static void Simulate(float deltaTime)
 		{
@@ -25,49 +22,6 @@ namespace UnityEngine
 			{
 				body.Integrate(deltaTime);
 			}
-		}
-
-		/// <summary>Held for the host's collision messages; the queries ignore it.</summary>
-		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
-		{
-			long key = LayerPairKey(layer1, layer2);
-			if (ignore)
-			{
-				ignoredLayerPairs.Add(key);
-			}
-			else
-			{
-				ignoredLayerPairs.Remove(key);
-			}
-		}
-
-		public static bool GetIgnoreLayerCollision(int layer1, int layer2)
-		{
-			return ignoredLayerPairs.Contains(LayerPairKey(layer1, layer2));
-		}
-
-		/// <summary>Held for the host's collision messages; the queries ignore it.</summary>
-		public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore = true)
-		{
-			if (ignore)
-			{
-				ignoredColliderPairs.Add((collider1, collider2));
-			}
-			else
-			{
-				ignoredColliderPairs.Remove((collider1, collider2));
-				ignoredColliderPairs.Remove((collider2, collider1));
-			}
-		}
-
-		public static bool GetIgnoreCollision(Collider collider1, Collider collider2)
-		{
-			return ignoredColliderPairs.Contains((collider1, collider2)) || ignoredColliderPairs.Contains((collider2, collider1));
-		}
-
-		static long LayerPairKey(int layer1, int layer2)
-		{
-			return layer1 < layer2 ? ((long)layer1 << 32) | (uint)layer2 : ((long)layer2 << 32) | (uint)layer1;
 		}
 
 		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
@@ -126,18 +80,6 @@ namespace UnityEngine
 			return RaycastAll(ray.origin, ray.direction, maxDistance, layerMask);
 		}
 
-		public static bool Linecast(Vector3 start, Vector3 end, int layerMask = DefaultRaycastLayers)
-		{
-			RaycastHit hit;
-			return Linecast(start, end, out hit, layerMask);
-		}
-
-		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = DefaultRaycastLayers)
-		{
-			Vector3 segment = end - start;
-			return Raycast(start, segment, out hitInfo, segment.magnitude, layerMask);
-		}
-
 		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers)
 		{
 			List<Collider> result = new List<Collider>();
@@ -149,18 +91,6 @@ namespace UnityEngine
 				}
 			}
 			return result.ToArray();
-		}
-
-		public static bool CheckSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers)
-		{
-			foreach (Collider collider in LiveColliders(layerMask))
-			{
-				if (collider.OverlapsSphere(position, radius))
-				{
-					return true;
-				}
-			}
-			return false;
 		}
 
 		static IEnumerable<Collider> LiveColliders(int layerMask)
