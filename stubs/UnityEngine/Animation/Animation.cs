@@ -278,21 +278,15 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Holds the played state name, the speed and the parameters; no state machine runs.</summary>
+	/// <summary>Holds the speed and the float parameters; no state machine runs.</summary>
 	public class Animator : Behaviour
 	{
 		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-		readonly Dictionary<string, int> integers = new Dictionary<string, int>();
-		readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
 
 		public float speed = 1f;
 
-		/// <summary>The state last passed to Play.</summary>
-		internal string playedState;
-
 		public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
 		{
-			playedState = stateName;
 		}
 
 		public void SetFloat(string name, float value)
@@ -304,39 +298,6 @@ namespace UnityEngine
 		{
 			float value;
 			return floats.TryGetValue(name, out value) ? value : 0f;
-		}
-
-		public void SetInteger(string name, int value)
-		{
-			integers[name] = value;
-		}
-
-		public int GetInteger(string name)
-		{
-			int value;
-			return integers.TryGetValue(name, out value) ? value : 0;
-		}
-
-		public void SetBool(string name, bool value)
-		{
-			bools[name] = value;
-		}
-
-		public bool GetBool(string name)
-		{
-			bool value;
-			return bools.TryGetValue(name, out value) && value;
-		}
-
-		/// <summary>A trigger is a bool that stays set until reset (nothing consumes it).</summary>
-		public void SetTrigger(string name)
-		{
-			bools[name] = true;
-		}
-
-		public void ResetTrigger(string name)
-		{
-			bools[name] = false;
 		}
 	}
 }

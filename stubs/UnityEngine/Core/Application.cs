@@ -84,21 +84,8 @@ namespace UnityEngine
 
 		public static event LogCallback logMessageReceived;
 
-		static LogCallback registeredLogCallback;
-
-		/// <summary>The Unity 4 single-handler form of logMessageReceived.</summary>
-		public static void RegisterLogCallback(LogCallback handler)
-		{
-			registeredLogCallback = handler;
-		}
-
 		internal static void RaiseLogMessage(string condition, string stackTrace, LogType type)
 		{
-			LogCallback single = registeredLogCallback;
-			if (single != null)
-			{
-				single(condition, stackTrace, type);
-			}
 			LogCallback handlers = logMessageReceived;
 			if (handlers != null)
 			{

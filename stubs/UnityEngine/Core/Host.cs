@@ -174,7 +174,6 @@ namespace UnityEngine
 			Lifecycle.DestroyRoots(false);
 			Application.loadedLevelName = name;
 			Application.loadedLevel = index;
-			Time.levelLoadTime = Time.timeValue;
 			try
 			{
 				scenes[index].Value();
@@ -219,12 +218,6 @@ namespace UnityEngine
 		public static void Pause(bool paused)
 		{
 			SendToAwake("OnApplicationPause", paused, true);
-		}
-
-		/// <summary>Sends OnApplicationFocus(focused) to every awake script.</summary>
-		public static void Focus(bool focused)
-		{
-			SendToAwake("OnApplicationFocus", focused, true);
 		}
 
 		static void SendToAwake(string message, object argument, bool hasArgument)

@@ -9,7 +9,6 @@ namespace UnityEngine
 		internal static float unscaledTimeValue;
 		internal static float unscaledDeltaTimeValue;
 		internal static float realtimeValue;
-		internal static float levelLoadTime;
 		internal static int frameCountValue;
 
 		/// <summary>True while FixedUpdate runs: time and deltaTime then give the fixed step's values, as in Unity.</summary>
@@ -68,11 +67,6 @@ namespace UnityEngine
 			get { return realtimeValue; }
 		}
 
-		public static float timeSinceLevelLoad
-		{
-			get { return time - levelLoadTime; }
-		}
-
 		public static int frameCount
 		{
 			get { return frameCountValue; }
@@ -86,7 +80,6 @@ namespace UnityEngine
 			unscaledTimeValue = 0f;
 			unscaledDeltaTimeValue = 0f;
 			realtimeValue = 0f;
-			levelLoadTime = 0f;
 			frameCountValue = 0;
 			inFixedStep = false;
 			timeScaleValue = 1f;
