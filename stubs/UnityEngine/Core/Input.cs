@@ -96,12 +96,12 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// Keys, buttons, axes, mouse and touches as the host set them. A Down or Up flag is true during the frame after
+	/// Keys, mouse buttons and axes as the host set them; there are no touches. A Down or Up flag is true during the frame after
 	/// the host changed the state.
 	/// </summary>
 	public static class Input
 	{
-		/// <summary>Held keys, buttons ("button:Name") and mouse buttons ("mouse:0"), with the changes for the next frame and this one.</summary>
+		/// <summary>Held keys ("key:A") and mouse buttons ("mouse:0"), with the changes for the next frame and this one.</summary>
 		static readonly HashSet<string> held = new HashSet<string>();
 		static readonly HashSet<string> pendingDown = new HashSet<string>();
 		static readonly HashSet<string> pendingUp = new HashSet<string>();
@@ -119,24 +119,9 @@ namespace UnityEngine
 			Set(KeyName(key), pressed);
 		}
 
-		public static void SetButton(string buttonName, bool pressed)
-		{
-			Set("button:" + buttonName, pressed);
-		}
-
-		public static void SetMouseButton(int button, bool pressed)
-		{
-			Set("mouse:" + button, pressed);
-		}
-
 		public static void SetAxis(string axisName, float value)
 		{
 			axes[axisName] = value;
-		}
-
-		public static void SetTouches(params Touch[] touches)
-		{
-			touchList = touches ?? new Touch[0];
 		}
 
 		static void Set(string id, bool pressed)
@@ -234,11 +219,6 @@ namespace UnityEngine
 			return down.Contains(KeyName(key));
 		}
 
-		public static bool GetKeyUp(KeyCode key)
-		{
-			return up.Contains(KeyName(key));
-		}
-
 		public static bool GetKey(string name)
 		{
 			return held.Contains(KeyName(name));
@@ -249,26 +229,6 @@ namespace UnityEngine
 			return down.Contains(KeyName(name));
 		}
 
-		public static bool GetKeyUp(string name)
-		{
-			return up.Contains(KeyName(name));
-		}
-
-		public static bool GetButton(string buttonName)
-		{
-			return held.Contains("button:" + buttonName);
-		}
-
-		public static bool GetButtonDown(string buttonName)
-		{
-			return down.Contains("button:" + buttonName);
-		}
-
-		public static bool GetButtonUp(string buttonName)
-		{
-			return up.Contains("button:" + buttonName);
-		}
-
 		/// <summary>The value the host set, 0 for an axis it never set.</summary>
 		public static float GetAxis(string axisName)
 		{
@@ -276,19 +236,9 @@ namespace UnityEngine
 			return axes.TryGetValue(axisName, out value) ? value : 0f;
 		}
 
-		public static float GetAxisRaw(string axisName)
-		{
-			return GetAxis(axisName);
-		}
-
 		public static bool GetMouseButton(int button)
 		{
 			return held.Contains("mouse:" + button);
-		}
-
-		public static bool GetMouseButtonDown(int button)
-		{
-			return down.Contains("mouse:" + button);
 		}
 
 		public static bool GetMouseButtonUp(int button)
@@ -299,11 +249,6 @@ namespace UnityEngine
 		public static int touchCount
 		{
 			get { return touchList.Length; }
-		}
-
-		public static Touch GetTouch(int index)
-		{
-			return touchList[index];
 		}
 
 		public static Touch[] touches

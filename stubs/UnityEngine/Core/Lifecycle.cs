@@ -430,7 +430,8 @@ namespace UnityEngine
 		/// <summary>A script being destroyed: its coroutines and invokes end, and an enabled one gets OnDisable.</summary>
 		static void StopAndDisable(MonoBehaviour mb)
 		{
-			StopScript(mb);
+			Coroutines.StopAll(mb);
+			Invokes.Cancel(mb, null);
 			if (mb.enabledState)
 			{
 				mb.enabledState = false;
@@ -453,12 +454,6 @@ namespace UnityEngine
 			}
 			c.gameObjectRef.components.Remove(c);
 			c.isDestroyed = true;
-		}
-
-		static void StopScript(MonoBehaviour mb)
-		{
-			Coroutines.StopAll(mb);
-			Invokes.Cancel(mb, null);
 		}
 
 		/// <summary>Destroys every root that is not kept across loads (or every root at all).</summary>

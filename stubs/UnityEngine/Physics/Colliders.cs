@@ -59,7 +59,7 @@ namespace UnityEngine
 
 		internal virtual bool OverlapsSphere(Vector3 center, float radius)
 		{
-			return PhysicsShapes.DistanceToBounds(bounds, center) <= radius;
+			return (bounds.ClosestPoint(center) - center).magnitude <= radius;
 		}
 
 		/// <summary>Size of the shape along the object's axes, in world units (for the inertia).</summary>
@@ -181,7 +181,9 @@ namespace UnityEngine
 				float r;
 				GetWorldSegment(out start, out end, out r);
 				Vector3 extent = Vector3.one * r;
-				return PhysicsShapes.FromMinMax(Vector3.Min(start, end) - extent, Vector3.Max(start, end) + extent);
+				Bounds result = new Bounds();
+				result.SetMinMax(Vector3.Min(start, end) - extent, Vector3.Max(start, end) + extent);
+				return result;
 			}
 		}
 

@@ -42,12 +42,10 @@ namespace UnityEngine
 
 	/// <summary>
 	/// What a collision message carries. The host sets collider, relativeVelocity and contacts;
-	/// rigidbody, gameObject and transform follow from the collider unless set.
+	/// rigidbody, gameObject and transform follow from the collider.
 	/// </summary>
 	public class Collision
 	{
-		Rigidbody _rigidbody;
-
 		public Collider collider;
 		public Vector3 relativeVelocity;
 		public Vector3 impulse;
@@ -55,8 +53,7 @@ namespace UnityEngine
 
 		public Rigidbody rigidbody
 		{
-			get { return _rigidbody != null ? _rigidbody : collider != null ? collider.attachedRigidbody : null; }
-			set { _rigidbody = value; }
+			get { return collider != null ? collider.attachedRigidbody : null; }
 		}
 
 		public Transform transform

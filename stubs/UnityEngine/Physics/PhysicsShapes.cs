@@ -3,11 +3,6 @@ namespace UnityEngine
 {
 	internal static class PhysicsShapes
 	{
-		public static Bounds FromMinMax(Vector3 min, Vector3 max)
-		{
-			return new Bounds((min + max) * 0.5f, max - min);
-		}
-
 		/// <summary>World axis-aligned bounds of a local box through the transform.</summary>
 		public static Bounds TransformedBounds(Transform transform, Vector3 localMin, Vector3 localMax)
 		{
@@ -20,15 +15,9 @@ namespace UnityEngine
 				min = Vector3.Min(min, world);
 				max = Vector3.Max(max, world);
 			}
-			return FromMinMax(min, max);
-		}
-
-		public static float DistanceToBounds(Bounds bounds, Vector3 point)
-		{
-			Vector3 min = bounds.min;
-			Vector3 max = bounds.max;
-			Vector3 clamped = new Vector3(Mathf.Clamp(point.x, min.x, max.x), Mathf.Clamp(point.y, min.y, max.y), Mathf.Clamp(point.z, min.z, max.z));
-			return (clamped - point).magnitude;
+			Bounds bounds = new Bounds();
+			bounds.SetMinMax(min, max);
+			return bounds;
 		}
 
 		/// <summary>

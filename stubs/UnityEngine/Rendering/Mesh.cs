@@ -118,7 +118,8 @@ namespace UnityEngine
 				min = Vector3.Min(min, v);
 				max = Vector3.Max(max, v);
 			}
-			_bounds = PhysicsShapes.FromMinMax(min, max);
+			_bounds = new Bounds();
+			_bounds.SetMinMax(min, max);
 		}
 
 		/// <summary>Area-weighted face normals summed per vertex.</summary>
