@@ -109,19 +109,6 @@ namespace UnityEngine.EventSystems
 		}
 
 		/// <summary>
-		/// No input module tracks a pointer here, so no pointer is ever over a UI object.
-		/// </summary>
-		public bool IsPointerOverGameObject()
-		{
-			return false;
-		}
-
-		public bool IsPointerOverGameObject(int pointerId)
-		{
-			return false;
-		}
-
-		/// <summary>
 		/// The UI graphics under eventData.position, topmost first: every active raycast target under
 		/// enabled canvases and not under a group that lets raycasts through, whose screen quad holds the
 		/// point. Sorted by canvas sortingOrder, then drawing (hierarchy) order, both descending. There is

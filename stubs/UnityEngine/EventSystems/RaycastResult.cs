@@ -21,11 +21,6 @@ namespace UnityEngine.EventSystems
 			set { hitObject = value; }
 		}
 
-		public bool isValid
-		{
-			get { return module != null && hitObject != null; }
-		}
-
 		public void Clear()
 		{
 			this = default(RaycastResult);

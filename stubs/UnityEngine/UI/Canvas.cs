@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: UI canvas, canvas group and canvas renderer (hold state only).
+// Stand-in for the Unity engine: UI canvas, canvas group (hold state only) and canvas renderer.
 namespace UnityEngine
 {
 	public enum RenderMode
@@ -36,26 +36,5 @@ namespace UnityEngine
 
 	public sealed class CanvasRenderer : Component
 	{
-		private Color color = Color.white;
-
-		public void SetColor(Color color)
-		{
-			this.color = color;
-		}
-
-		public Color GetColor()
-		{
-			return color;
-		}
-
-		public void SetAlpha(float alpha)
-		{
-			color.a = alpha;
-		}
-
-		public float GetAlpha()
-		{
-			return color.a;
-		}
 	}
 }

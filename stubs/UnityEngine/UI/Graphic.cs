@@ -13,8 +13,6 @@ namespace UnityEngine.UI
 		[SerializeField]
 		private bool m_RaycastTarget = true;
 
-		private CanvasRenderer canvasRendererComponent;
-
 		public virtual Color color
 		{
 			get { return m_Color; }
@@ -55,25 +53,6 @@ namespace UnityEngine.UI
 		public Canvas canvas
 		{
 			get { return GetComponentInParent<Canvas>(); }
-		}
-
-		/// <summary>
-		/// The CanvasRenderer on this object, added when missing.
-		/// </summary>
-		public CanvasRenderer canvasRenderer
-		{
-			get
-			{
-				if (canvasRendererComponent == null)
-				{
-					canvasRendererComponent = GetComponent<CanvasRenderer>();
-					if (canvasRendererComponent == null)
-					{
-						canvasRendererComponent = gameObject.AddComponent<CanvasRenderer>();
-					}
-				}
-				return canvasRendererComponent;
-			}
 		}
 
 		public virtual void SetAllDirty()
