@@ -27,14 +27,14 @@ public class AudioController : SingletonMonoBehaviour<AudioController>
 		return Play(audioID, null);
 	}
 
-	/// <summary>The parent is where the sound would be placed; here it is only kept.</summary>
+	/// <summary>The parent is where the sound would be placed; here it is ignored.</summary>
 	public static AudioObject Play(string audioID, Transform parentObj)
 	{
 		if (!DoesInstanceExist())
 		{
 			return null;
 		}
-		AudioObject audioObject = new AudioObject(audioID, parentObj);
+		AudioObject audioObject = new AudioObject(audioID);
 		Instance.playing.Add(audioObject);
 		return audioObject;
 	}

@@ -8,18 +8,16 @@ public class AudioObject
 	private readonly AudioController controller;
 
 	public readonly string audioID;
-	public readonly UnityEngine.Transform parent;
 	public readonly AudioSubItem subItem = new AudioSubItem();
 	public float volume = 1f;
 	public float pitch = 1f;
 
 	public bool isPlaying { get; private set; }
 
-	internal AudioObject(string audioID, UnityEngine.Transform parent)
+	internal AudioObject(string audioID)
 	{
 		controller = AudioController.Instance;
 		this.audioID = audioID;
-		this.parent = parent;
 		isPlaying = true;
 	}
 

@@ -12,7 +12,6 @@ public static class Everyplay
 	public static event Action<int> UploadDidComplete;
 
 	public static int timesShown { get; private set; }
-	public static Dictionary<string, object> metadata { get; private set; }
 
 	public static bool IsSupported()
 	{
@@ -56,6 +55,5 @@ public static class Everyplay
 
 	public static void SetMetadata(Dictionary<string, object> data)
 	{
-		metadata = data;
 	}
 }

@@ -23,11 +23,8 @@ public static class GA
 		public static readonly GA_Business Business = new GA_Business();
 	}
 
-	public static bool isInitialized { get; private set; }
-
 	public static void InitAPI()
 	{
-		isInitialized = true;
 	}
 
 	public static void LogWarning(string message)

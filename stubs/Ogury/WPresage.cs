@@ -10,17 +10,12 @@ namespace WPresage
 
 	public class WPresage
 	{
-		public static bool isInitialized { get; private set; }
-		public static int adRequests { get; private set; }
-
 		public static void Initialize()
 		{
-			isInitialized = true;
 		}
 
 		public static void AdToServe(string placement, IADHandler handler)
 		{
-			adRequests++;
 			handler.OnAdNotFound();
 		}
 	}

@@ -16,7 +16,7 @@ using UnityEngine;
 public static class GoogleIAB
 {
 	/// <summary>BILLING_RESPONSE_RESULT codes of Google Play.</summary>
-	public const int UserCanceled = 1, ItemUnavailable = 4, ItemAlreadyOwned = 7, ItemNotOwned = 8;
+	public const int UserCanceled = 1, ItemUnavailable = 4, ItemAlreadyOwned = 7;
 
 	/// <summary>How long the player is in the store's purchase dialog.</summary>
 	public const float purchaseDialogSeconds = 1f;

@@ -100,11 +100,8 @@ public class SupersonicConfig
 {
 	public static readonly SupersonicConfig Instance = new SupersonicConfig();
 
-	public bool clientSideCallbacks { get; private set; }
-
 	public void setClientSideCallbacks(bool enabled)
 	{
-		clientSideCallbacks = enabled;
 	}
 }
 
