@@ -1,13 +1,6 @@
 // Stand-in for the Unity engine: audio sources, clips and the listener hold state; nothing is heard.
 namespace UnityEngine
 {
-	public enum AudioRolloffMode
-	{
-		Logarithmic = 0,
-		Linear = 1,
-		Custom = 2
-	}
-
 	/// <summary>A clip of a given sample count; only its length matters here.</summary>
 	public class AudioClip : Object
 	{
@@ -41,7 +34,6 @@ namespace UnityEngine
 	{
 		bool playing;
 		bool paused;
-		float delay;
 		float position;
 		float _pitch = 1f;
 		float lastClock;
@@ -49,12 +41,8 @@ namespace UnityEngine
 		public AudioClip clip;
 		public float volume = 1f;
 		public bool loop;
-		public bool mute;
 		public bool playOnAwake = true;
-		public float spatialBlend;
-		public float minDistance = 1f;
 		public float maxDistance = 500f;
-		public AudioRolloffMode rolloffMode = AudioRolloffMode.Logarithmic;
 
 		public float pitch
 		{
@@ -92,21 +80,10 @@ namespace UnityEngine
 
 		public void Play()
 		{
-			PlayDelayed(0f);
-		}
-
-		public void PlayDelayed(float delay)
-		{
 			CatchUp();
-			this.delay = delay;
 			position = 0f;
 			playing = clip != null;
 			paused = false;
-		}
-
-		/// <summary>Fire and forget: leaves this source's state alone.</summary>
-		public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
-		{
 		}
 
 		public void Stop()
@@ -120,18 +97,6 @@ namespace UnityEngine
 		{
 			CatchUp();
 			paused = playing;
-		}
-
-		/// <summary>Plays on a temporary object that is destroyed when the clip ends.</summary>
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume = 1f)
-		{
-			GameObject gameObject = new GameObject("One shot audio");
-			gameObject.transform.position = position;
-			AudioSource source = gameObject.AddComponent<AudioSource>();
-			source.clip = clip;
-			source.volume = volume;
-			source.Play();
-			Object.Destroy(gameObject, clip != null ? clip.length : 0f);
 		}
 
 		void OnEnable()
@@ -152,9 +117,7 @@ namespace UnityEngine
 			{
 				return;
 			}
-			float used = Mathf.Min(delay, step);
-			delay -= used;
-			position += (step - used) * _pitch;
+			position += step * _pitch;
 			float length = clip != null ? clip.length : 0f;
 			if (position >= length)
 			{
