@@ -3,13 +3,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum ScaleMode
-	{
-		StretchToFill = 0,
-		ScaleAndCrop = 1,
-		ScaleToFit = 2
-	}
-
 	/// <summary>
 	/// Controls draw nothing. A button or toggle reacts once, at its next call, to a click the host
 	/// queued with Click(label); text fields and sliders return their input unchanged; a window runs
@@ -25,8 +18,6 @@ namespace UnityEngine
 		private static Matrix4x4 currentMatrix = Matrix4x4.identity;
 
 		public static Color color = Color.white;
-		public static Color backgroundColor = Color.white;
-		public static Color contentColor = Color.white;
 		public static bool enabled = true;
 		public static bool changed;
 		public static int depth;
@@ -226,30 +217,6 @@ namespace UnityEngine
 			return clientRect;
 		}
 
-		public static void DragWindow()
-		{
-		}
-
-		public static void DragWindow(Rect position)
-		{
-		}
-
-		public static void BeginGroup(Rect position)
-		{
-		}
-
-		public static void BeginGroup(Rect position, string text)
-		{
-		}
-
-		public static void BeginGroup(Rect position, GUIStyle style)
-		{
-		}
-
-		public static void EndGroup()
-		{
-		}
-
 		public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect)
 		{
 			return scrollPosition;
@@ -261,22 +228,6 @@ namespace UnityEngine
 		}
 
 		public static void EndScrollView()
-		{
-		}
-
-		public static void DrawTexture(Rect position, Texture image)
-		{
-		}
-
-		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode)
-		{
-		}
-
-		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend)
-		{
-		}
-
-		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend, float imageAspect)
 		{
 		}
 	}

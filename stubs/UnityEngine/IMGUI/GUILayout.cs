@@ -2,20 +2,13 @@
 namespace UnityEngine
 {
 	/// <summary>
-	/// A layout request (width, height, expansion). Nothing is laid out, so it is only held.
+	/// A layout request (a fixed width). Nothing is laid out, so it is only held.
 	/// </summary>
 	public sealed class GUILayoutOption
 	{
 		internal enum Type
 		{
-			FixedWidth,
-			FixedHeight,
-			MinWidth,
-			MaxWidth,
-			MinHeight,
-			MaxHeight,
-			StretchWidth,
-			StretchHeight
+			FixedWidth
 		}
 
 		internal readonly Type type;
@@ -36,41 +29,6 @@ namespace UnityEngine
 		public static GUILayoutOption Width(float width)
 		{
 			return new GUILayoutOption(GUILayoutOption.Type.FixedWidth, width);
-		}
-
-		public static GUILayoutOption Height(float height)
-		{
-			return new GUILayoutOption(GUILayoutOption.Type.FixedHeight, height);
-		}
-
-		public static GUILayoutOption MinWidth(float minWidth)
-		{
-			return new GUILayoutOption(GUILayoutOption.Type.MinWidth, minWidth);
-		}
-
-		public static GUILayoutOption MaxWidth(float maxWidth)
-		{
-			return new GUILayoutOption(GUILayoutOption.Type.MaxWidth, maxWidth);
-		}
-
-		public static GUILayoutOption MinHeight(float minHeight)
-		{
-			return new GUILayoutOption(GUILayoutOption.Type.MinHeight, minHeight);
-		}
-
-		public static GUILayoutOption MaxHeight(float maxHeight)
-		{
-			return new GUILayoutOption(GUILayoutOption.Type.MaxHeight, maxHeight);
-		}
-
-		public static GUILayoutOption ExpandWidth(bool expand)
-		{
-			return new GUILayoutOption(GUILayoutOption.Type.StretchWidth, expand);
-		}
-
-		public static GUILayoutOption ExpandHeight(bool expand)
-		{
-			return new GUILayoutOption(GUILayoutOption.Type.StretchHeight, expand);
 		}
 
 		public static void Label(string text, params GUILayoutOption[] options)
@@ -194,30 +152,6 @@ namespace UnityEngine
 		}
 
 		public static void FlexibleSpace()
-		{
-		}
-
-		public static void BeginHorizontal(params GUILayoutOption[] options)
-		{
-		}
-
-		public static void BeginHorizontal(GUIStyle style, params GUILayoutOption[] options)
-		{
-		}
-
-		public static void EndHorizontal()
-		{
-		}
-
-		public static void BeginVertical(params GUILayoutOption[] options)
-		{
-		}
-
-		public static void BeginVertical(GUIStyle style, params GUILayoutOption[] options)
-		{
-		}
-
-		public static void EndVertical()
 		{
 		}
 
