@@ -1,11 +1,9 @@
 // Stand-in for the Unity engine: cameras with real perspective and orthographic mapping; no drawing.
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
 	/// <summary>
 	/// Looks along its transform's forward (+z). Viewport is 0..1 over the camera's rect, screen is
-	/// pixels (from Screen or the target texture), and z is the distance along forward.
+	/// pixels (from Screen), and z is the distance along forward.
 	/// </summary>
 	public class Camera : Behaviour
 	{
@@ -16,12 +14,10 @@ namespace UnityEngine
 		public bool orthographic;
 		public float orthographicSize = 5f;
 		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000f;
 		/// <summary>Normalized viewport rectangle on the screen.</summary>
 		public Rect rect = new Rect(0f, 0f, 1f, 1f);
 		public float depth;
 		public int cullingMask = -1;
-		public RenderTexture targetTexture;
 
 		/// <summary>The first enabled camera tagged MainCamera.</summary>
 		public static Camera main
@@ -39,32 +35,10 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>The enabled cameras, by depth.</summary>
-		public static Camera[] allCameras
-		{
-			get
-			{
-				List<Camera> cameras = new List<Camera>();
-				foreach (Camera camera in Object.FindObjectsOfType<Camera>())
-				{
-					if (camera.enabled)
-					{
-						cameras.Add(camera);
-					}
-				}
-				cameras.Sort((a, b) => a.depth.CompareTo(b.depth));
-				return cameras.ToArray();
-			}
-		}
-
 		Vector2 TargetSize
 		{
 			get
 			{
-				if (targetTexture != null)
-				{
-					return new Vector2(targetTexture.width, targetTexture.height);
-				}
 				return new Vector2(Screen.width, Screen.height);
 			}
 		}
@@ -83,17 +57,7 @@ namespace UnityEngine
 			}
 		}
 
-		public int pixelWidth
-		{
-			get { return (int)pixelRect.width; }
-		}
-
-		public int pixelHeight
-		{
-			get { return (int)pixelRect.height; }
-		}
-
-		/// <summary>Width over height of the pixel rect unless set; ResetAspect returns to that.</summary>
+		/// <summary>Width over height of the pixel rect unless set.</summary>
 		public float aspect
 		{
 			get
@@ -110,11 +74,6 @@ namespace UnityEngine
 				_aspect = value;
 				hasAspect = true;
 			}
-		}
-
-		public void ResetAspect()
-		{
-			hasAspect = false;
 		}
 
 		public void Render()

@@ -50,20 +50,14 @@ namespace UnityEngine
 		{
 			keywords.Remove(keyword);
 		}
-
-		public static bool IsKeywordEnabled(string keyword)
-		{
-			return keywords.Contains(keyword);
-		}
 	}
 
-	/// <summary>Properties live in dictionaries by name; HasProperty tells whether one was set.</summary>
+	/// <summary>Properties live in dictionaries by name.</summary>
 	public class Material : Object
 	{
 		readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
 		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 		readonly Dictionary<string, Vector4> vectors = new Dictionary<string, Vector4>();
-		readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
 		readonly Dictionary<string, Vector2> textureOffsets = new Dictionary<string, Vector2>();
 		readonly Dictionary<string, Vector2> textureScales = new Dictionary<string, Vector2>();
 
@@ -82,7 +76,6 @@ namespace UnityEngine
 			colors = new Dictionary<string, Color>(source.colors);
 			floats = new Dictionary<string, float>(source.floats);
 			vectors = new Dictionary<string, Vector4>(source.vectors);
-			textures = new Dictionary<string, Texture>(source.textures);
 			textureOffsets = new Dictionary<string, Vector2>(source.textureOffsets);
 			textureScales = new Dictionary<string, Vector2>(source.textureScales);
 		}
@@ -91,12 +84,6 @@ namespace UnityEngine
 		{
 			get { return GetColor("_Color"); }
 			set { SetColor("_Color", value); }
-		}
-
-		public Texture mainTexture
-		{
-			get { return GetTexture("_MainTex"); }
-			set { SetTexture("_MainTex", value); }
 		}
 
 		public Vector2 mainTextureOffset
@@ -109,11 +96,6 @@ namespace UnityEngine
 		{
 			get { return GetTextureScale("_MainTex"); }
 			set { SetTextureScale("_MainTex", value); }
-		}
-
-		public bool HasProperty(string propertyName)
-		{
-			return colors.ContainsKey(propertyName) || floats.ContainsKey(propertyName) || vectors.ContainsKey(propertyName) || textures.ContainsKey(propertyName);
 		}
 
 		public void SetColor(string propertyName, Color color)
@@ -133,32 +115,9 @@ namespace UnityEngine
 			floats[propertyName] = value;
 		}
 
-		public float GetFloat(string propertyName)
-		{
-			float value;
-			return floats.TryGetValue(propertyName, out value) ? value : 0f;
-		}
-
 		public void SetVector(string propertyName, Vector4 vector)
 		{
 			vectors[propertyName] = vector;
-		}
-
-		public Vector4 GetVector(string propertyName)
-		{
-			Vector4 value;
-			return vectors.TryGetValue(propertyName, out value) ? value : new Vector4(0f, 0f, 0f, 0f);
-		}
-
-		public void SetTexture(string propertyName, Texture texture)
-		{
-			textures[propertyName] = texture;
-		}
-
-		public Texture GetTexture(string propertyName)
-		{
-			Texture value;
-			return textures.TryGetValue(propertyName, out value) ? value : null;
 		}
 
 		public void SetTextureOffset(string propertyName, Vector2 offset)

@@ -11,31 +11,12 @@ namespace UnityEngine.UI
 			Filled = 3
 		}
 
-		public enum FillMethod
-		{
-			Horizontal = 0,
-			Vertical = 1,
-			Radial90 = 2,
-			Radial180 = 3,
-			Radial360 = 4
-		}
-
 		[SerializeField]
 		private Sprite m_Sprite;
 		[SerializeField]
 		private Type m_Type = Type.Simple;
 		[SerializeField]
 		private bool m_PreserveAspect;
-		[SerializeField]
-		private bool m_FillCenter = true;
-		[SerializeField]
-		private FillMethod m_FillMethod = FillMethod.Radial360;
-		[SerializeField]
-		private float m_FillAmount = 1.0f;
-		[SerializeField]
-		private bool m_FillClockwise = true;
-		[SerializeField]
-		private int m_FillOrigin;
 
 		private Sprite m_OverrideSprite;
 
@@ -78,36 +59,6 @@ namespace UnityEngine.UI
 		{
 			get { return m_PreserveAspect; }
 			set { m_PreserveAspect = value; }
-		}
-
-		public bool fillCenter
-		{
-			get { return m_FillCenter; }
-			set { m_FillCenter = value; }
-		}
-
-		public FillMethod fillMethod
-		{
-			get { return m_FillMethod; }
-			set { m_FillMethod = value; }
-		}
-
-		public float fillAmount
-		{
-			get { return m_FillAmount; }
-			set { m_FillAmount = Mathf.Clamp01(value); }
-		}
-
-		public bool fillClockwise
-		{
-			get { return m_FillClockwise; }
-			set { m_FillClockwise = value; }
-		}
-
-		public int fillOrigin
-		{
-			get { return m_FillOrigin; }
-			set { m_FillOrigin = value; }
 		}
 	}
 }
