@@ -34,7 +34,7 @@ namespace UnityEngine.UI
 	/// <summary>
 	/// Holds interactability and colours; a left press selects it. Transitions are not shown.
 	/// </summary>
-	public class Selectable : UIBehaviour, IPointerDownHandler, IDeselectHandler
+	public class Selectable : UIBehaviour, IPointerDownHandler
 	{
 		public enum Transition
 		{
@@ -133,10 +133,6 @@ namespace UnityEngine.UI
 			{
 				EventSystem.current.SetSelectedGameObject(gameObject, eventData);
 			}
-		}
-
-		public virtual void OnDeselect(BaseEventData eventData)
-		{
 		}
 	}
 }
