@@ -66,7 +66,7 @@ public static partial class Scenes
 		Shown(shop, "Premium", typeof(IsFullVersionOrUpgradedVisibility));
 		Transform restore = Shown(shop, "Restore", typeof(RequiresRestorePurchasesVisibility)).transform.GetChild(0);
 		Make.Object("Button", restore, typeof(UnityEngine.UI.Button), typeof(RestorePurchasesButton));
-		LayerButton(shop, "Back", "Screens", "Title");
+		LayerButton(shop, "Back", "Screens", "Title", typeof(UnityEngine.UI.Image), typeof(BackButton));
 
 		GameObject windows = Make.Object("PurchaseWindows", gui, typeof(PurchaseInProgressWindowLayerSetter), typeof(PurchaseErrorWindowLayerSetter), typeof(PurchaseSuccessWindowLayerSetter));
 		successWindows.Add(new PurchaseSuccessWindowLayerSetter.Window { product = NonConsumableConfiguration.premiumUpgradeName, window = "PremiumUpgradePurchasedWindow" });

@@ -48,6 +48,11 @@ public static partial class Scenes
 		Text(gui, "Coins", typeof(CoinsText));
 		Text(gui, "UnlockItems", typeof(TotalUnlockItemsText));
 
+		Transform title = Screen(gui, "Title");
+		LayerButton(title, "Play", "Screens", "LevelPackageSelection");
+		LayerButton(title, "Options", "Screens", "Options");
+		LayerButton(title, "Replays", "Screens", "ReplaySavegameBrowser");
+
 		Transform packages = Screen(gui, "LevelPackageSelection");
 		GameObject packageEntry = Make.Prefab("LevelPackageEntry", entry =>
 		{
@@ -55,7 +60,8 @@ public static partial class Scenes
 			Text(entry.transform, "UnlockItems", typeof(LevelPackageUnlockItemsText));
 			Text(entry.transform, "UnlockConditions", typeof(LevelPackageUnlockConditionsText));
 			TokenText(entry.transform, "Cost", typeof(LevelPackageCostTokenText), "LC_LevelPackage_Cost", "{cost}");
-			Shown(entry.transform, "Unlocked", typeof(IsLevelPackageUnlockedVisibility));
+			LayerButton(Shown(entry.transform, "Unlocked", typeof(IsLevelPackageUnlockedVisibility)).transform.GetChild(0), "Open", "Screens", "LevelSelection",
+				typeof(SelectLevelPackageButton));
 			Shown(entry.transform, "Affordable", typeof(IsLevelPackageBuyableVisibility));
 			Shown(entry.transform, "PreviousFinished", typeof(IsPreviousPackageFinishedVisibility));
 			Transform buy = Make.Object("Buy", entry.transform, typeof(IsLevelPackageUnlockableWithCoinsVisibility)).transform;
@@ -66,6 +72,7 @@ public static partial class Scenes
 		}, typeof(LevelPackageRootBinding), typeof(UnityEngine.UI.Button), typeof(SelectLevelPackageButton));
 		Carousel(packages, "Packages", typeof(LevelPackageBrowser), "levelPackageEntryPrefab", packageEntry);
 		TokenText(packages, "GlobalScore", typeof(GlobalScoreText), "LC_LevelPackages_GlobalScore", "{score}");
+		LayerButton(packages, "Back", "Screens", "Title", typeof(Image), typeof(BackButton));
 
 		Transform levels = Screen(gui, "LevelSelection");
 		GameObject levelEntry = Make.Prefab("LevelEntry", entry =>
@@ -101,7 +108,7 @@ public static partial class Scenes
 		replays.gameObject.AddComponent<MainMenuReplaySavegameLoader>();
 		Text(replays, "Header", typeof(SavegameBrowserHeaderText));
 		Text(replays, "NoFiles", typeof(SavegameBrowserNoSavegamesAvailableText));
-		Make.Object("Back", replays, typeof(UnityEngine.UI.Button), typeof(SavegameBrowserBackButton));
+		Make.Object("Back", replays, typeof(UnityEngine.UI.Button), typeof(Image), typeof(SavegameBrowserBackButton), typeof(BackButton));
 		GameObject replayLevels = Make.Object("Levels", replays, typeof(LevelsBinding), typeof(LevelsWithReplaySavegamesBinding),
 			typeof(LevelGridItemPrefabProvider), typeof(LevelGrid), typeof(LevelGridItems));
 		Make.Set(replayLevels.GetComponent<LevelGridItemPrefabProvider>(), "_prefab", Make.Prefab("LevelItem", item =>
@@ -116,6 +123,7 @@ public static partial class Scenes
 		music.GetComponent<Slider>().onValueChanged.AddListener(value => music.GetComponent<MusicVolumeSlider>().OnSliderValueChanged());
 		GameObject effects = Make.Object("EffectVolume", options, typeof(Slider), typeof(EffectVolumeSlider));
 		effects.GetComponent<Slider>().onValueChanged.AddListener(value => effects.GetComponent<EffectVolumeSlider>().OnSliderValueChanged());
+		LayerButton(options, "Back", "Screens", "Title", typeof(Image), typeof(BackButton));
 		Shop(gui);
 		MainMenuServices(root, gui);
 		MainMenuAudio(root);

@@ -13,10 +13,9 @@ public class DriveTests
 	static void Level(string id = "Level01")
 	{
 		save = Play.Start();
-		var levels = Play.The<Levels>();
-		Level level = levels.levels.First(l => l.configuration.id == id);
-		levels.SetSelectedLevelPackageAndLevel(level.levelPackage, level);
-		Play.StartSelectedLevel();
+		// Progress of an earlier run: the second campaign is unlocked.
+		Play.The<Levels>().levelPackages[1].Unlock();
+		Play.StartLevel(id);
 	}
 
 	/// <summary>Starts the first level and builds a road from bank to bank.</summary>

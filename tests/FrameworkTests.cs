@@ -10,7 +10,7 @@ public class FrameworkTests
 	public void LayerButtonSwitchesTheScreenThatLayerVisibilitiesShow()
 	{
 		Play.Start();
-		Play.Screen("LevelSelection");
+		Play.Open("LevelSelection");
 		Assert.NotNull(GameObject.Find("MainMenuGUI/LevelSelection/Content"));
 		Assert.Null(GameObject.Find("MainMenuGUI/LevelPackageSelection/Content"));
 
@@ -22,22 +22,35 @@ public class FrameworkTests
 	}
 
 	[Fact]
-	public void EscapeClicksTheTopmostBackButton()
+	public void EscapeClicksTheTopmostBackButtonOfEachScreen()
 	{
 		Play.Start();
-		Play.Screen("LevelSelection");
+		var layers = Play.The<LayerManager>();
+		foreach (string[] way in new[] { new[] { "LevelSelection", "LevelPackageSelection" }, new[] { "LevelPackageSelection", "Title" },
+			new[] { "Options", "Title" }, new[] { "ReplaySavegameBrowser", "Title" } })
+		{
+			Play.Open(way[0]);
+			Escape();
+			Assert.True(layers.IsSet("Screens", way[1]), way[0]);
+		}
+		Play.Click("MainMenuGUI/OpenShop");
+		Escape();
+		Assert.True(layers.IsSet("Screens", "Title"));
+	}
 
+	static void Escape()
+	{
 		Input.SetKey(KeyCode.Escape, true);
 		Host.RunFrames(2);
-
-		Assert.True(Play.The<LayerManager>().IsSet("Screens", "LevelPackageSelection"));
+		Input.SetKey(KeyCode.Escape, false);
+		Host.RunSeconds(0.5f);
 	}
 
 	[Fact]
 	public void VisibilityBoundToAServiceFollowsItsChanges()
 	{
 		Play.Start();
-		Play.Screen("LevelSelection");
+		Play.Open("LevelSelection");
 		string levels = "MainMenuGUI/LevelSelection/Content/Levels/Content/";
 		Assert.True(Play.Shows(levels + "Level01/Selected"));
 		Assert.False(Play.Shows(levels + "Level02/Selected"));
@@ -53,7 +66,7 @@ public class FrameworkTests
 	public void GridBuildsOneBoundItemPerElementAndRebuildsOnChange()
 	{
 		Play.Start();
-		Play.Screen("ReplaySavegameBrowser");
+		Play.Open("ReplaySavegameBrowser");
 		Transform grid = Play.At("MainMenuGUI/ReplaySavegameBrowser/Content/Levels").transform;
 		Assert.Equal(0, grid.childCount);
 
@@ -71,7 +84,7 @@ public class FrameworkTests
 	public void LocalizedTextShowsTheTableTextWithItsTokenReplaced()
 	{
 		Play.Start();
-		Play.Screen("LevelPackageSelection");
+		Play.Open("LevelPackageSelection");
 
 		Assert.Equal("Unlock for 500 coins", Play.TextAt("MainMenuGUI/LevelPackageSelection/Content/Packages/Content/Campaign2/Cost"));
 		Assert.Equal("Pickup truck", Play.The<Localizer>().Text("LC_Vehicle_PickupTruck"));
@@ -82,7 +95,7 @@ public class FrameworkTests
 	public void PreferencesKeepTheirValueAcrossARestart()
 	{
 		string save = Play.Start();
-		Play.Screen("Options");
+		Play.Open("Options");
 		Play.At("MainMenuGUI/Options/Content/MusicVolume").GetComponent<Slider>().value = 0.7f;
 
 		Play.Restart(save);

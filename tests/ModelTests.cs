@@ -103,14 +103,18 @@ public class ModelTests
 	{
 		Play.Start();
 		Play.The<Levels>().levels[0].score = 1234;
-		Play.Screen("LevelPackageSelection");
+		Play.Open("LevelPackageSelection");
 		Assert.Equal("Global score: 1234", Play.TextAt("MainMenuGUI/LevelPackageSelection/Content/GlobalScore"));
 		Assert.True(Play.Shows(packages + "Campaign1/Unlocked"));
 		Assert.False(Play.Shows(packages + "Campaign2/Unlocked"));
 		Assert.NotEqual("", Play.TextAt(packages + "Campaign1/UnlockItems"));
 
-		Play.Click(packages + "Campaign2");
-		Play.Screen("LevelSelection");
+		Assert.Null(GameObject.Find(packages + "Campaign2/Unlocked/Shown/Open"));
+
+		Play.The<Levels>().levelPackages[1].Unlock();
+		Host.RunFrame();
+		Play.Click(packages + "Campaign2/Unlocked/Shown/Open");
+		Assert.True(Play.The<LayerManager>().IsSet("Screens", "LevelSelection"));
 
 		Level level = Play.The<Levels>().selectedLevel;
 		Assert.Equal("Campaign2", level.levelPackage.configuration.id);
@@ -133,7 +137,7 @@ public class ModelTests
 			level.isPassed = true;
 		}
 		Play.The<Profile>().coins = 100;
-		Play.Screen("LevelPackageSelection");
+		Play.Open("LevelPackageSelection");
 		Assert.False(Play.Shows(packages + "Campaign2/Unlock"));
 		Assert.False(Play.Shows(packages + "Campaign2/Affordable"));
 
@@ -155,7 +159,7 @@ public class ModelTests
 		Play.Start();
 		Play.The<BridgeConstructorApplication>().isFreeVersion = false;
 		Levels levels = Play.The<Levels>();
-		Play.Screen("LevelPackageSelection");
+		Play.Open("LevelPackageSelection");
 		Assert.False(Play.Shows(packages + "Campaign2/Unlock"));
 		Assert.False(Play.Shows(packages + "Campaign2/Buy"));
 		Assert.False(Play.Shows(packages + "Campaign2/PreviousFinished"));
@@ -164,8 +168,8 @@ public class ModelTests
 		{
 			level.isPassed = true;
 		}
-		Play.Screen("LevelSelection");
-		Play.Screen("LevelPackageSelection");
+		Play.Open("LevelSelection");
+		Play.Open("LevelPackageSelection");
 		Assert.True(Play.Shows(packages + "Campaign2/PreviousFinished"));
 		Play.Click(packages + "Campaign2/Unlock/Button");
 
@@ -208,9 +212,9 @@ public class ModelTests
 	{
 		Play.Start();
 		Level level = Play.The<Levels>().levels.Single(l => l.configuration.onlyDriving);
+		level.levelPackage.Unlock();
 
-		Play.The<LevelLoader>().LoadLevel(level);
-		Host.RunFrames(3);
+		Play.StartLevel(level.configuration.id);
 
 		Assert.Equal(level.configuration.scene, Application.loadedLevelName);
 		Assert.Equal(LevelState.Drive, Play.The<LevelStateMachine>().state);
@@ -263,8 +267,7 @@ public class ModelTests
 		Level level = Play.The<Levels>().levels[0];
 		Assert.Equal("Tower", level.bridgeSavegames.Single().name);
 
-		Play.The<LevelLoader>().LoadLevel(level);
-		Host.RunFrames(3);
+		Play.StartLevel(level.configuration.id);
 		Play.Click(hud + "Constructions");
 		Play.Click(item + "/Delete/Delete");
 		Assert.Empty(level.bridgeSavegames);
@@ -280,7 +283,7 @@ public class ModelTests
 		storage.WriteSavegame(levels.levels[1].CreateReplaySavegame("first", 700, ScoringResult.LevelSolved), new byte[] { 1 });
 		storage.WriteSavegame(levels.levels[1].CreateReplaySavegame("second", 700, ScoringResult.LevelFailed), new byte[] { 1 });
 		storage.WriteSavegameMetaData();
-		Play.Screen("ReplaySavegameBrowser");
+		Play.Open("ReplaySavegameBrowser");
 		const string grid = "MainMenuGUI/ReplaySavegameBrowser/Content/Levels/LevelItem 01/Grid/";
 		Assert.Equal("700", Play.TextAt(grid + "Savegame 01/Score"));
 		Assert.True(Play.Shows(grid + "Savegame 01/Finished"));

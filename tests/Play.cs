@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
@@ -70,16 +71,54 @@ public static class Play
 		return GameObject.Find(path + "/Shown") != null;
 	}
 
-	public static void Screen(string state)
+	/// <summary>The main menu's screens by the screen that opens each, and the button there that opens it.</summary>
+	static readonly Dictionary<string, string[]> openers = new Dictionary<string, string[]>
 	{
-		The<TordeRel.LayerManager>().Set("Screens", state);
-		Host.RunSeconds(0.5f);
+		{ "LevelPackageSelection", new[] { "Title", "Title/Content/Play" } },
+		{ "LevelSelection", new[] { "LevelPackageSelection", null } },
+		{ "Options", new[] { "Title", "Title/Content/Options" } },
+		{ "ReplaySavegameBrowser", new[] { "Title", "Title/Content/Replays" } },
+	};
+
+	/// <summary>
+	/// Opens a main menu screen as the player does: back to a screen on its way from the title, then on by the
+	/// buttons; the level selection opens the selected package.
+	/// </summary>
+	public static void Open(string screen)
+	{
+		var way = new List<string> { screen };
+		while (openers.ContainsKey(way[0]))
+		{
+			way.Insert(0, openers[way[0]][0]);
+		}
+		var layers = The<TordeRel.LayerManager>();
+		int at;
+		while ((at = way.FindIndex(s => layers.IsSet("Screens", s))) < 0)
+		{
+			Click("MainMenuGUI/" + new[] { "LevelSelection", "LevelPackageSelection", "Options", "ReplaySavegameBrowser", "Shop" }
+				.First(s => layers.IsSet("Screens", s)) + "/Content/Back");
+		}
+		for (int i = at + 1; i < way.Count; i++)
+		{
+			Click("MainMenuGUI/" + (openers[way[i]][1] ?? "LevelPackageSelection/Content/Packages/Content/"
+				+ The<Levels>().selectedLevelPackage.configuration.id + "/Unlocked/Shown/Open"));
+		}
 	}
 
 	/// <summary>Starts the selected level from the level selection, as the player does.</summary>
 	public static void StartSelectedLevel()
 	{
-		Screen("LevelSelection");
+		Open("LevelSelection");
+		Click("MainMenuGUI/LevelSelection/Content/Details/Start");
+	}
+
+	/// <summary>Starts a level of an unlocked package from the main menu: its package, its entry, then Start.</summary>
+	public static void StartLevel(string id)
+	{
+		Level level = The<Levels>().levels.First(l => l.configuration.id == id);
+		Open("LevelPackageSelection");
+		Click("MainMenuGUI/LevelPackageSelection/Content/Packages/Content/" + level.levelPackage.configuration.id + "/Unlocked/Shown/Open");
+		Click("MainMenuGUI/LevelSelection/Content/Levels/Content/" + id);
 		Click("MainMenuGUI/LevelSelection/Content/Details/Start");
 	}
 

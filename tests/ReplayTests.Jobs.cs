@@ -136,7 +136,7 @@ public partial class ReplayTests
 		Assert.Equal(score, level.replaySavegames.Single().score);
 
 		Play.Restart(save);
-		Play.Screen("ReplaySavegameBrowser");
+		Play.Open("ReplaySavegameBrowser");
 		Play.Click("MainMenuGUI/ReplaySavegameBrowser/Content/Levels/LevelItem 01/Grid/Savegame 01/Load");
 
 		Assert.Equal(LevelState.Replay, Play.The<LevelStateMachine>().state);

@@ -18,7 +18,7 @@ public class ServicesTests
 		Supersonic ads = Supersonic.Agent;
 		int shown = ads.interstitialsShown;
 		var banner = Play.The<AdProviderImplementation_AdMob_Android_FREE>();
-		Play.Screen("LevelSelection");
+		Play.Open("LevelSelection");
 		Host.RunSeconds(3f);
 		Assert.True(banner.isBannerShown);
 
@@ -51,7 +51,7 @@ public class ServicesTests
 		Play.Start();
 		Play.The<Profile>().isFreeVersionWithPremiumUpgrade = true;
 		shown = Supersonic.Agent.interstitialsShown;
-		Play.Screen("LevelSelection");
+		Play.Open("LevelSelection");
 		Host.RunSeconds(3f);
 		Assert.False(Play.The<AdProviderImplementation_AdMob_Android_FREE>().isBannerShown);
 		Play.StartSelectedLevel();
@@ -73,7 +73,7 @@ public class ServicesTests
 		Assert.Equal(coins + 150, profile.coins);
 		Assert.Equal(150, profile.totalOfferwallCoins);
 
-		Play.Screen("LevelPackageSelection");
+		Play.Open("LevelPackageSelection");
 		Assert.True(Play.The<LayerManager>().IsSet("Windows", "OfferwallReceivedCoinsWindow"));
 		Assert.Equal("You received 150 coins from the offer wall.", Play.TextAt("MainMenuGUI/OfferwallReceivedCoinsWindow/Content/Coins"));
 		Play.Click("MainMenuGUI/OfferwallReceivedCoinsWindow/Content/Confirm");
@@ -166,7 +166,7 @@ public class ServicesTests
 		Play.Click(services + "Everyplay");
 		Assert.Equal(shown + 1, Everyplay.timesShown);
 
-		Play.Screen("Options");
+		Play.Open("Options");
 		Toggle toggle = Play.At("MainMenuGUI/Options/Content/AutomaticVideoRecording").GetComponent<Toggle>();
 		bool wasOn = toggle.isOn;
 		toggle.OnPointerClick(new PointerEventData(EventSystem.current));
@@ -192,10 +192,9 @@ public class ServicesTests
 
 		Play.StartSelectedLevel();
 		Assert.False(Play.The<LayerManager>().IsSet("Windows", "RatingWindow"));
-		Levels levels = Play.The<Levels>();
-		levels.SetSelectedLevelPackageAndLevel(levels.levelPackages[1], levels.levels[3]);
-		Play.The<LevelLoader>().LoadLevel(levels.levels[3]);
-		Host.RunFrames(3);
+		Play.Click("LevelGUI/Hud/Content/Exit");
+		Play.The<Levels>().levelPackages[1].Unlock();
+		Play.StartLevel("Level04");
 		Assert.True(Play.The<LayerManager>().IsSet("Windows", "RatingWindow"));
 		Play.Click("LevelGUI/RatingWindow/Content/Rate");
 		Assert.Equal("market://details?id=game.free", Application.openedURL);

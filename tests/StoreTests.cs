@@ -125,7 +125,7 @@ public class StoreTests
 	{
 		string save = Play.Start();
 		const string conditions = "MainMenuGUI/LevelPackageSelection/Content/Packages/Content/Campaign2/UnlockConditions";
-		Play.Screen("LevelPackageSelection");
+		Play.Open("LevelPackageSelection");
 		Assert.Equal("Unlock this campaign with coins.", Play.TextAt(conditions));
 		OpenShop();
 
@@ -136,7 +136,7 @@ public class StoreTests
 		Assert.True(Play.At("MainMenuGUI/PremiumUpgradePurchasedWindow/Content") != null);
 		Assert.True(Play.Shows(shop + "Premium"));
 		Assert.False(Play.Shows(shop + "PremiumUpgrade"));
-		Play.Screen("LevelPackageSelection");
+		Play.Open("LevelPackageSelection");
 		Assert.Equal("Finish the previous campaign to unlock this one.", Play.TextAt(conditions));
 
 		Directory.Delete(save, true);

@@ -13,10 +13,7 @@ public class UiTests
 
 	static void LoadLevel(int index)
 	{
-		Level level = Play.The<Levels>().levels[index];
-		Play.The<Levels>().SetSelectedLevelPackageAndLevel(level.levelPackage, level);
-		Play.The<LevelLoader>().LoadLevel(level);
-		Host.RunSeconds(0.5f);
+		Play.StartLevel(Play.The<Levels>().levels[index].configuration.id);
 	}
 
 	static bool WindowIs(string state)
@@ -124,7 +121,6 @@ public class UiTests
 		Assert.True(AudioController.IsPlaying("LevelSuccess"));
 
 		Play.Click(finish + "Retry");
-		Play.Screen("Hud");
 		Play.Click(hud + "Drive");
 		Play.The<Scoring>().SetFailure();
 		Host.RunSeconds(0.5f);
