@@ -57,14 +57,21 @@ public static partial class Scenes
 		Transform controls = hud.Find("BuildControls/Shown");
 		foreach (BridgeLinkType material in new[] { BridgeLinkType.Wood, BridgeLinkType.Steel, BridgeLinkType.Cable })
 		{
-			GameObject button = Make.Object(material.ToString(), controls, typeof(UnityEngine.UI.Button), typeof(SelectMaterialButton));
+			GameObject button = Make.Object(material.ToString(), controls, typeof(UnityEngine.UI.Button), typeof(SelectMaterialButton), typeof(TordeRel.ActionConfirm_Set_OnDragOver));
 			Make.Set(button.AddComponent<MaterialBinding>(), "material", material);
 			Shown(button.transform, "Selected", typeof(IsMaterialSelectedVisibility));
 		}
-		Make.Object("Undo", controls, typeof(UnityEngine.UI.Button), typeof(UndoButton));
+		Make.Object("Undo", controls, typeof(UnityEngine.UI.Button), typeof(UndoButton), typeof(TordeRel.ActionConfirm_Set_OnDragOver));
+		// Clearing takes two presses: the first arms it and shows the confirming button over it, which clears;
+		// the pointer on another build control disarms it.
+		controls.gameObject.AddComponent<TordeRel.ActionConfirm_Root>();
 		GameObject clear = Shown(controls, "Clear", typeof(ClearConstructionButtonVisibility)).transform.GetChild(0).gameObject;
 		clear.AddComponent<UnityEngine.UI.Button>();
-		clear.AddComponent<ClearConstructionButton>();
+		Make.Set(clear.AddComponent<TordeRel.ActionConfirm_Set_OnPress>(), "_state", TordeRel.ActionConfirmState.Show);
+		GameObject confirm = Shown(clear.transform, "Confirm", typeof(TordeRel.ActionConfirm_Visibility)).transform.GetChild(0).gameObject;
+		confirm.AddComponent<UnityEngine.UI.Button>();
+		confirm.AddComponent<ClearConstructionButton>();
+		confirm.AddComponent<TordeRel.ActionConfirmStateButton>();
 		Text(controls, "Spent", typeof(BridgeValueLabel));
 		StateButton(hud, "Simulate", LevelState.Simulate, LevelState.Build);
 		StateButton(hud, "EndSimulation", LevelState.Build, LevelState.Simulate);

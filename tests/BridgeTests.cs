@@ -86,8 +86,15 @@ public class BridgeTests
 		Play.Click(controls + "Undo");
 		Assert.Equal(2, Links().Length);
 
+		// Clearing is armed by a first press and done by a second; the pointer on another control disarms it.
 		Play.Click(controls + "Clear/Shown");
+		Play.Click(controls + "Wood");
+		Assert.False(Play.Shows(controls + "Clear/Shown/Confirm"));
+		Play.Click(controls + "Clear/Shown");
+		Assert.Equal(2, Links().Length);
+		Play.Click(controls + "Clear/Shown/Confirm/Shown");
 		Assert.Empty(Links());
+		Assert.False(Play.Shows(controls + "Clear/Shown/Confirm"));
 		Assert.Equal("0", Play.TextAt(controls + "Spent"));
 		Play.Click(controls + "Undo");
 		Assert.Equal(2, Links().Length);

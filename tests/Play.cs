@@ -54,11 +54,21 @@ public static class Play
 		return found;
 	}
 
-	/// <summary>Clicks the UI button at a path and lets the screen transitions finish.</summary>
+	/// <summary>Taps the UI button at a path (the pointer enters it, presses it and clicks it) and lets the screen transitions finish.</summary>
 	public static void Click(string path)
 	{
-		At(path).GetComponent<UnityEngine.UI.Button>().OnPointerClick(new PointerEventData(EventSystem.current));
+		Tap(path);
 		Host.RunSeconds(0.5f);
+	}
+
+	/// <summary>Taps the UI button at a path, sending the events the UI sends, without waiting.</summary>
+	public static void Tap(string path)
+	{
+		GameObject target = At(path);
+		var pointer = new PointerEventData(EventSystem.current);
+		ExecuteEvents.Execute<IPointerEnterHandler>(target, pointer, (handler, data) => handler.OnPointerEnter(pointer));
+		ExecuteEvents.Execute<IPointerDownHandler>(target, pointer, (handler, data) => handler.OnPointerDown(pointer));
+		target.GetComponent<UnityEngine.UI.Button>().OnPointerClick(pointer);
 	}
 
 	public static string TextAt(string path)

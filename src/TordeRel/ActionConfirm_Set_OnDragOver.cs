@@ -1,12 +1,13 @@
 using System.Collections;
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 namespace TordeRel
 {
     /// <summary>
-    /// Sets the named root's state when a drag passes over this object.
+    /// Sets the named root's state when the pointer, or a drag, enters this object.
     /// </summary>
-    public class ActionConfirm_Set_OnDragOver : InitializationBehaviour
+    public class ActionConfirm_Set_OnDragOver : InitializationBehaviour, IPointerEnterHandler
     {
         [SerializeField]
         ActionConfirmState _state;
@@ -19,11 +20,11 @@ namespace TordeRel
         protected override IEnumerable AwakeEx()
         {
             // Initialization waits until the root service has been resolved, so _root is set
-            // before OnDragOver uses it.
+            // before OnPointerEnter uses it.
             return WaitAll(base.AwakeEx(), GetService(out _root, _rootName));
         }
 
-        void OnDragOver()
+        public void OnPointerEnter(PointerEventData eventData)
         {
             _root.Set(_state);
         }

@@ -1,12 +1,13 @@
 using UnityEngine;
 using System.Collections;
+using UnityEngine.EventSystems;
 
 namespace TordeRel
 {
     /// <summary>
     /// Sets the named root's state when pressed; the release is ignored.
     /// </summary>
-    public class ActionConfirm_Set_OnPress : InitializationBehaviour
+    public class ActionConfirm_Set_OnPress : InitializationBehaviour, IPointerDownHandler
     {
         [SerializeField]
         ActionConfirmState _state;
@@ -21,11 +22,9 @@ namespace TordeRel
             return WaitAll(base.AwakeEx(), GetService(out _root, _rootName));
         }
 
-        void OnPress(bool isDown)
+        public void OnPointerDown(PointerEventData eventData)
         {
-            // Reacts only on press down, so press and release do not set the state twice.
-            if (isDown)
-                _root.Set(_state);
+            _root.Set(_state);
         }
     }
 }
