@@ -28,9 +28,8 @@ public class IsLevelPackageUnlockableWithCoinsInteractability : Interactability
 	{
 		base.OnServiceChanged();
 
-		// Re-evaluated when levels, the package binding or the application changes. Profile is
-		// read at that moment.
-		if (HasChanged (levels, levelPackage, bridgeConstructorApplication)) 
+		// Re-evaluated when levels, the package binding, the application or the profile changes.
+		if (HasChanged (levels, levelPackage, bridgeConstructorApplication, profile)) 
 		{
 			// Whether coins can unlock the package depends on the free-version flag and the
 			// profile's premium upgrade.

@@ -3,7 +3,7 @@ using TordeRel;
 
 /// <summary>
 /// Shows its target only while the bound package can be bought with coins; recomputed when levels,
-/// the package binding or the application change.
+/// the package binding, the application or the profile change.
 /// </summary>
 public class IsLevelPackageUnlockableWithCoinsVisibility : Visibility {
 	[Injected]
@@ -19,9 +19,7 @@ public class IsLevelPackageUnlockableWithCoinsVisibility : Visibility {
 
 	protected override void OnServiceChanged() {
 		base.OnServiceChanged();
-		if (HasChanged(levels, levelPackage, bridgeConstructorApplication)) {
-			// Profile changes alone do not trigger a refresh, since profile is not passed to
-			// HasChanged.
+		if (HasChanged(levels, levelPackage, bridgeConstructorApplication, profile)) {
 			SetVisible( levelPackage.Data.IsUnlockableWithCoins(bridgeConstructorApplication.isFreeVersion, this.profile.isFreeVersionWithPremiumUpgrade));
 		}
 	}

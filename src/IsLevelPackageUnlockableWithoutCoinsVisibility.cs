@@ -19,7 +19,7 @@ public class IsLevelPackageUnlockableWithoutCoinsVisibility : Visibility {
 
 	protected override void OnServiceChanged() {
 		base.OnServiceChanged();
-		if (HasChanged(levels, levelPackage, bridgeConstructorApplication)) {
+		if (HasChanged(levels, levelPackage, bridgeConstructorApplication, profile)) {
 			// Collected items and global score are passed along, but the shown predicate ignores
 			// them.
 			SetVisible( levelPackage.Data.IsUnlockableWithoutCoins(levels.collectedUnlockItems, levels.globalScore, bridgeConstructorApplication.isFreeVersion, this.profile.isFreeVersionWithPremiumUpgrade));

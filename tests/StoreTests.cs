@@ -145,4 +145,31 @@ public class StoreTests
 
 		Assert.True(profile.isFreeVersionWithPremiumUpgrade);
 	}
+
+	[Fact]
+	public void AnUpgradeThatArrivesWhileThePackagesAreShownTurnsTheCoinOfferIntoAnUnlock()
+	{
+		const string entry = "MainMenuGUI/LevelPackageSelection/Content/Packages/Content/Campaign2/";
+		Play.Start();
+		// Progress of an earlier run: the first campaign is finished.
+		foreach (Level level in Play.The<Levels>().levelPackages[0].levels)
+		{
+			level.isPassed = true;
+		}
+		OpenShop();
+
+		// The store answers while the player is back at the packages.
+		GoogleIAB.ApproveNextPurchase();
+		Play.Tap(shop + "PremiumUpgrade/Shown/Buy");
+		Play.Tap(shop + "Back");
+		Host.RunSeconds(0.2f);
+		Play.Tap("MainMenuGUI/Title/Content/Play");
+		Host.RunSeconds(0.5f);
+		Assert.NotNull(GameObject.Find(entry + "Buy/Button"));
+		Assert.Null(GameObject.Find(entry + "Unlock/Button"));
+
+		Host.RunSeconds(GoogleIAB.purchaseDialogSeconds);
+		Assert.Null(GameObject.Find(entry + "Buy/Button"));
+		Assert.NotNull(GameObject.Find(entry + "Unlock/Button"));
+	}
 }
