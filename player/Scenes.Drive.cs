@@ -128,6 +128,11 @@ public static partial class Scenes
 			body.GetComponent<CapsuleCollider>().radius = 0.5f;
 			body.GetComponent<VehicleCollisionEffects>().connectedBreakableParts = new Rigidbody[0];
 			body.transform.localPosition = new Vector3(0f, 0.5f, 0f);
+			var sounds = body.AddComponent<VehicleSounds>();
+			sounds.startingSound = "EngineStart";
+			sounds.runningSound = "EngineRunning";
+			sounds.reachedGoalSound = "VehicleGoal";
+			sounds.explodedSound = "VehicleExploded";
 			Make.Object("VisualCenter", body.transform, typeof(VisualCenter));
 			GameObject chassis = Make.Object("Chassis", body.transform, typeof(MeshFilter), typeof(MeshRenderer));
 			chassis.GetComponent<MeshRenderer>().sharedMaterial = Blank();

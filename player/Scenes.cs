@@ -21,7 +21,11 @@ public static partial class Scenes
 			typeof(ReplaySavegameStorage), typeof(BridgeConstructorApplication), typeof(StuntsTracker),
 			typeof(CheatingObserver), typeof(Cheat), typeof(AudioController), typeof(Options), typeof(MusicSelection), typeof(ShaderReferences), typeof(ReplayContext));
 		LoadingScreen(root);
-		root.GetComponent<AudioController>().AudioCategories = new[] { new AudioCategory { Name = "Music" }, new AudioCategory { Name = "Default" } };
+		root.GetComponent<AudioController>().AudioCategories = new[] { new AudioCategory { Name = "Music" }, new AudioCategory { Name = "Default", AudioItems = new[]
+		{
+			Sound("LevelSuccess", 2f), Sound("LevelFail", 2f), Sound("WaterSplash", 1f), Sound("EngineStart", 1f),
+			new AudioItem { Name = "EngineRunning", Loop = true }, new AudioItem { Name = "CountScore", Loop = true }
+		} } };
 		var configuration = root.GetComponent<Configuration>();
 		Make.Set(configuration, "levelPackageConfigurationsFile", Boot.Data("LevelPackages"));
 		Make.Set(configuration, "levelConfigurationsFile", Boot.Data("Levels"));
@@ -35,6 +39,12 @@ public static partial class Scenes
 		Services(root);
 		root.SetActive(true);
 		return root;
+	}
+
+	/// <summary>An audio item that plays once, with a silent clip of the given length.</summary>
+	private static AudioItem Sound(string id, float seconds)
+	{
+		return new AudioItem { Name = id, Clip = AudioClip.Create(id, (int)(seconds * 44100), 1, 44100, false) };
 	}
 
 	/// <summary>The main menu: the package carousel, the level carousel of the selected package and its details.</summary>

@@ -125,10 +125,10 @@ public class VehicleSounds : InitializationBehaviour
 
 		currentThrottleFactor = Mathf.SmoothDamp(currentThrottleFactor, pitchThrottleRange, ref throttleSmoothVelocity, 2f );
 
-		float pitch = Mathf.Lerp(runningSoundMinPitch, runningSoundMaxPitch, pitchThrottleRange);
+		float pitch = Mathf.Lerp(runningSoundMinPitch, runningSoundMaxPitch, currentThrottleFactor);
 		// A slow wobble of up to ±5% keeps the loop from sounding static.
 		pitch *= (1f + Mathf.Sin(Time.time) * Mathf.Cos(Time.time * 0.3f) * 0.05f);
-		float volume = maxEngineVolume * Mathf.Lerp(runningSoundMinVolume, runningSoundMaxVolume, pitchThrottleRange);
+		float volume = maxEngineVolume * Mathf.Lerp(runningSoundMinVolume, runningSoundMaxVolume, currentThrottleFactor);
 
 		if (vehicleRunningSound != null)
 		{

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using OldFingerGestures;
 using TordeRel;
 using UnityEngine;
@@ -282,6 +283,28 @@ public class DriveTests
 		Assert.Equal(0f, car.Acceleration);
 		Assert.True(car.GetComponent<Rigidbody>().velocity.y > 2f, "blown at " + car.GetComponent<Rigidbody>().velocity);
 		Input.SetKey(KeyCode.UpArrow, false);
+	}
+
+	[Fact]
+	public void TheThrottleStartsTheEngineWhoseSoundFollowsTheSmoothedThrottleUntilTheVehicleIsRemoved()
+	{
+		Road();
+		Play.Click(hud + "Drive");
+		Assert.False(AudioController.IsPlaying("EngineRunning"));
+		Input.SetKey(KeyCode.UpArrow, true);
+		Host.RunSeconds(2f);
+		Assert.True(AudioController.IsPlaying("EngineRunning"));
+		var sounds = Car().GetComponent<VehicleSounds>();
+		var engine = (AudioObject)typeof(VehicleSounds).GetField("vehicleRunningSound", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(sounds);
+
+		// Let go, the throttle is soon down to nothing, while the engine quietens more slowly.
+		Input.SetKey(KeyCode.UpArrow, false);
+		Host.RunSeconds(1.5f);
+		Assert.Equal(0f, Play.The<ThrottleBrakeInput>().throttleBrakeValue);
+		Assert.True(engine.volume > sounds.runningSoundMinVolume + 0.005f, "volume " + engine.volume);
+
+		Play.Click(hud + "Build");
+		Assert.False(AudioController.IsPlaying("EngineRunning"));
 	}
 
 	/// <summary>The lowest the road's middle joint sinks within a second.</summary>

@@ -4,9 +4,10 @@ using UnityEngine;
 
 /// <summary>
 /// The one audio controller of the scene, registered in Awake and cleared in OnDestroy. Play and
-/// PlayMusic start an AudioObject for any id (ids need no configuration); it plays until Stop of its
-/// id, or, for music, until the next PlayMusic. Without a controller Play returns null, IsPlaying
-/// false, and Stop does nothing.
+/// PlayMusic start an AudioObject for any id. Music plays until Stop of its id or the next PlayMusic;
+/// a sound that Play starts plays until Stop too when its category's item of the id loops, else it
+/// ends by itself after the item's clip, at once without one. Without a controller Play returns
+/// null, IsPlaying false, and Stop does nothing.
 /// </summary>
 public class AudioController : SingletonMonoBehaviour<AudioController>
 {
@@ -34,9 +35,31 @@ public class AudioController : SingletonMonoBehaviour<AudioController>
 		{
 			return null;
 		}
-		AudioObject audioObject = new AudioObject(audioID);
-		Instance.playing.Add(audioObject);
+		return Instance.Begin(audioID, Instance.Length(audioID));
+	}
+
+	private AudioObject Begin(string audioID, float length)
+	{
+		playing.RemoveAll(a => !a.isPlaying);
+		AudioObject audioObject = new AudioObject(audioID, length);
+		playing.Add(audioObject);
 		return audioObject;
+	}
+
+	/// <summary>How long a sound of the id plays: its item's clip length, for ever when the item loops.</summary>
+	private float Length(string audioID)
+	{
+		foreach (AudioCategory category in AudioCategories)
+		{
+			foreach (AudioItem item in category.AudioItems)
+			{
+				if (item.Name == audioID)
+				{
+					return item.Loop ? float.PositiveInfinity : item.Clip != null ? item.Clip.length : 0f;
+				}
+			}
+		}
+		return 0f;
 	}
 
 	/// <summary>Stops the music that played before and starts this one.</summary>
@@ -50,7 +73,7 @@ public class AudioController : SingletonMonoBehaviour<AudioController>
 		{
 			Instance.currentMusic.Stop();
 		}
-		Instance.currentMusic = Play(audioID);
+		Instance.currentMusic = Instance.Begin(audioID, float.PositiveInfinity);
 		return Instance.currentMusic;
 	}
 
@@ -64,7 +87,7 @@ public class AudioController : SingletonMonoBehaviour<AudioController>
 		bool found = false;
 		foreach (AudioObject audioObject in Instance.playing.ToArray())
 		{
-			if (audioObject.audioID == audioID)
+			if (audioObject.audioID == audioID && audioObject.isPlaying)
 			{
 				audioObject.Stop();
 				found = true;
@@ -75,7 +98,7 @@ public class AudioController : SingletonMonoBehaviour<AudioController>
 
 	public static bool IsPlaying(string audioID)
 	{
-		return DoesInstanceExist() && Instance.playing.Exists(a => a.audioID == audioID);
+		return DoesInstanceExist() && Instance.playing.Exists(a => a.audioID == audioID && a.isPlaying);
 	}
 
 	private void StopAll()
