@@ -37,6 +37,7 @@ public static partial class Scenes
 		root.GetComponent<BridgeConstructorApplication>().isFreeVersion = true;
 		Store(root);
 		Services(root);
+		ButtonColors(root);
 		root.SetActive(true);
 		return root;
 	}
@@ -104,6 +105,7 @@ public static partial class Scenes
 		Text(details, "Vehicle", typeof(SelectedLevelVehicleText));
 		Text(details, "Budget", typeof(LevelBudgetLabel));
 		Text(details, "Objectives", typeof(LevelObjectivesText));
+		Thumbnail(details);
 		Transform materials = Make.Object("Materials", details).transform;
 		foreach (BridgeLinkType material in new[] { BridgeLinkType.Wood, BridgeLinkType.Steel, BridgeLinkType.Cable })
 		{
@@ -220,7 +222,7 @@ public static partial class Scenes
 	/// <summary>A button that sets a layer's state; the given components come before the LayerButton, so they act first on a click.</summary>
 	private static void LayerButton(Transform parent, string name, string layer, string state, params Type[] components)
 	{
-		var types = new System.Collections.Generic.List<Type> { typeof(UnityEngine.UI.Button) };
+		var types = new System.Collections.Generic.List<Type> { typeof(UnityEngine.UI.Button), typeof(GetButtonColors) };
 		types.AddRange(components);
 		types.Add(typeof(LayerButton));
 		GameObject button = Make.Object(name, parent, types.ToArray());
@@ -276,6 +278,7 @@ public static partial class Scenes
 		LevelServices(root, gui);
 		Ui(root, gui);
 		Drive(root, gui, scene);
+		Presentation(root);
 
 		InFrontOfCamera(gui);
 		root.SetActive(true);
@@ -303,10 +306,13 @@ public static partial class Scenes
 	/// <summary>A scrolling list that a browser fills with one entry per element.</summary>
 	private static GameObject Carousel(Transform parent, string name, Type browserType, string prefabField, GameObject prefab)
 	{
-		GameObject list = Make.Object(name, parent, typeof(ScrollRect), typeof(VisibilityRectTweener2), typeof(SelectionFocus), browserType);
+		GameObject list = Make.Object(name, parent, typeof(ScrollRect), typeof(VisibilityRectTweener2), typeof(SelectionFocus), typeof(ScrollPositionSnapper), browserType);
 		Transform content = Make.Object("Content", list.transform).transform;
+		// The content is wider than the list, so that it scrolls.
+		((RectTransform)content).sizeDelta = new Vector2(1000f, 100f);
 		list.GetComponent<ScrollRect>().content = (RectTransform)content;
 		Make.Set(list.GetComponent<SelectionFocus>(), "contentTransform", content);
+		Make.Set(list.GetComponent<ScrollPositionSnapper>(), "contentTransform", content);
 		Make.Set(list.GetComponent(browserType), "contentParent", content);
 		Make.Set(list.GetComponent(browserType), prefabField, prefab);
 		return list;

@@ -18,6 +18,7 @@ public class FrameRate : InitializationBehaviour
   {
     // The target follows the display refresh rate, clamped: 120 Hz gives 100 and 30 Hz gives 50.
     _defaultTargetFPS = Mathf.Clamp( Screen.currentResolution.refreshRate, 50, 100 );
+    SetDefaultFPS();
     return base.AwakeEx();
   }
 

@@ -3,12 +3,13 @@ using System.Collections;
 using TordeRel;
 
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>
 /// Keeps the horizontal scroll inside a range sized from the number of content children.
 /// </summary>
-public class ScrollPositionSnapper : InitializationBehaviour
+public class ScrollPositionSnapper : InitializationBehaviour, IBeginDragHandler, IEndDragHandler
 {
     [HideInInspector]
     public ScrollDirections scrollDirection = ScrollDirections.Horizontal;
@@ -76,13 +77,14 @@ public class ScrollPositionSnapper : InitializationBehaviour
         // Stops any running snap, so a disabled list is not moved later.
         StopAllCoroutines();
     }
-    public void OnDragBegin()
+    public void OnBeginDrag(PointerEventData eventData)
     {
         // Stops any running snap, so a drag is not fought by it.
         StopAllCoroutines();
     }
-    public void OnDragEnd()
+    public void OnEndDrag(PointerEventData eventData)
     {
+        StartCoroutine(SnapScrolling());
     }
     private void Update()
     {

@@ -202,17 +202,45 @@ public class BridgeTests
 	}
 
 	[Fact]
-	public void TheWaterFollowsTheGraphicsQualityWithoutWaves()
+	public void TheLevelsWaterFollowsTheGraphicsQualityWithoutWaves()
 	{
-		Host.Reset();
+		Play.Start();
+		// The device's graphics setting.
 		QualitySettings.SetQualityLevel((int)BridgeController.GraphicsQuality.Good);
-		GameObject water = new GameObject("Water", typeof(WaterBase), typeof(GerstnerDisplace), typeof(AdjustWaterQuality));
+		Play.StartSelectedLevel();
 		QualitySettings.SetQualityLevel(0);
-		Host.RunFrames(1);
 
+		GameObject water = Play.At("GameRoot/Water");
 		Assert.Equal(WaterQuality.Medium, water.GetComponent<WaterBase>().waterQuality);
 		Assert.True(water.GetComponent<WaterBase>().edgeBlend);
 		Assert.Null(water.GetComponent<GerstnerDisplace>());
+	}
+
+	[Fact]
+	public void TheLevelsGhostLineRunsFromBankToBankWithAScrollingTexture()
+	{
+		Level();
+		var line = Play.At("GameRoot/GhostLine").GetComponent<LineRenderer>();
+		Vector3 start = BridgeController.CoordWorld(left), end = BridgeController.CoordWorld(Scenes.anchors[1]);
+		Assert.Equal(Vector3.Min(start, end), line.bounds.min);
+		Assert.Equal(Vector3.Max(start, end), line.bounds.max);
+
+		Vector2 offset = line.material.mainTextureOffset;
+		Host.RunSeconds(0.25f);
+		Assert.NotEqual(offset, line.material.mainTextureOffset);
+	}
+
+	[Fact]
+	public void TheFrameRateDropsWhileTheViewIsIdleAndComesBackWhenTheCameraMoves()
+	{
+		Level();
+		Assert.Equal(60, Application.targetFrameRate);
+		Host.RunSeconds(4f);
+		Assert.Equal(16, Application.targetFrameRate);
+
+		FingerGestures.TwoFingerDrag(new Vector2(640f, 360f), new Vector2(-100f, -50f));
+		Host.RunFrames(2);
+		Assert.Equal(60, Application.targetFrameRate);
 	}
 
 	[Fact]

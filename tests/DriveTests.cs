@@ -307,6 +307,21 @@ public class DriveTests
 		Assert.False(AudioController.IsPlaying("EngineRunning"));
 	}
 
+	[Fact]
+	public void AFallIntoTheWaterSplashesAtItsSurfaceWithASoundThatEndsSoTheNextFallIsHeardToo()
+	{
+		Vehicle car = Throttle();
+		Enter("GameRoot/Water", car);
+		Assert.True(AudioController.IsPlaying("WaterSplash"));
+		Assert.Equal(BridgeController.CoordWorld(Scenes.water).y, GameObject.Find("Splash(Clone)").transform.position.y);
+
+		Host.RunSeconds(1f);
+		Assert.False(AudioController.IsPlaying("WaterSplash"));
+		Enter("GameRoot/Water", car);
+		Assert.True(AudioController.IsPlaying("WaterSplash"));
+		Input.SetKey(KeyCode.UpArrow, false);
+	}
+
 	/// <summary>The lowest the road's middle joint sinks within a second.</summary>
 	static float Sag()
 	{

@@ -4,6 +4,8 @@ using OldFingerGestures;
 using TordeRel;
 using TordeRel.Replay;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 
 public class UiTests
@@ -146,6 +148,49 @@ public class UiTests
 		Assert.False(AudioController.IsPlaying("Build_Music_1"));
 		Assert.NotNull(Play.The<DriveModeAudioController>().Play("WaterSplash"));
 		Assert.True(AudioController.IsPlaying("WaterSplash"));
+	}
+
+	[Fact]
+	public void TheMenusButtonsTakeTheColourTheme()
+	{
+		Play.Start();
+
+		Assert.Equal(Play.The<ButtonColorsProvider>().GetColors("default").colors, Play.At("MainMenuGUI/Title/Content/Play").GetComponent<UnityEngine.UI.Button>().colors);
+	}
+
+	[Fact]
+	public void TheSelectedLevelsThumbnailIsShownWithItsDetails()
+	{
+		const string thumbnail = "MainMenuGUI/LevelSelection/Content/Details/Thumbnail";
+		Play.Start();
+		Play.Open("LevelSelection");
+		Assert.Equal("Level01(Clone)", Play.At(thumbnail).transform.GetChild(0).name);
+
+		Play.Click("MainMenuGUI/LevelSelection/Content/Levels/Content/Level02");
+		Assert.Equal("Level02(Clone)", Play.At(thumbnail).transform.GetChild(0).name);
+		Assert.Equal(1, Play.At(thumbnail).transform.childCount);
+	}
+
+	[Fact]
+	public void ADraggedCarouselSettlesOnItsNearestEntry()
+	{
+		Play.Start();
+		Play.Open("LevelSelection");
+		GameObject list = Play.At("MainMenuGUI/LevelSelection/Content/Levels");
+		var scroll = list.GetComponent<ScrollRect>();
+		float start = scroll.horizontalNormalizedPosition;
+
+		var pointer = new PointerEventData(EventSystem.current) { position = new Vector2(640f, 360f) };
+		ExecuteEvents.Execute<IBeginDragHandler>(list, pointer, (handler, data) => handler.OnBeginDrag(pointer));
+		pointer.position -= new Vector2(200f, 0f);
+		ExecuteEvents.Execute<IDragHandler>(list, pointer, (handler, data) => handler.OnDrag(pointer));
+		ExecuteEvents.Execute<IEndDragHandler>(list, pointer, (handler, data) => handler.OnEndDrag(pointer));
+		Assert.NotEqual(start, scroll.horizontalNormalizedPosition);
+		Host.RunSeconds(2f);
+
+		// Five entries with the paddings: their positions are a quarter apart.
+		float position = scroll.horizontalNormalizedPosition;
+		Assert.Equal(Mathf.Round(position * 4f) / 4f, position, 3);
 	}
 
 	[Fact]
