@@ -81,7 +81,7 @@ public static partial class Scenes
 		Shown(options, "Recording", typeof(IsAutomaticVideoRecordingEnabledVisibility));
 	}
 
-	/// <summary>The level's ads, its video sharer and the rating prompt of the levels that ask for it.</summary>
+	/// <summary>The level's ads, its video sharer with the recording of drives and the share button, and the rating prompt of the levels that ask for it.</summary>
 	private static void LevelServices(GameObject root, Transform gui)
 	{
 		root.AddComponent<LevelStartInterstitialAd>();
@@ -92,6 +92,10 @@ public static partial class Scenes
 			Make.Object("Everyplay", sharing.transform, typeof(EveryplayVideoSharer)).GetComponent<EveryplayVideoSharer>());
 		Make.Set(sharing.GetComponent<PlatformVideoSharerSelector>(), "dummyVideoSharer",
 			Make.Object("Dummy", sharing.transform, typeof(DummyVideoSharer)).GetComponent<DummyVideoSharer>());
+		// The finish screen's share button, shown while drives are recorded, is wired to the recording service as a scene file wires it.
+		var video = root.AddComponent<VideoSharing>();
+		Transform recorded = Shown(gui.Find("LevelFinishWindow/Content"), "Video", typeof(IsAutomaticVideoRecordingEnabledVisibility)).transform.GetChild(0);
+		Make.Object("Share", recorded, typeof(UnityEngine.UI.Button)).GetComponent<UnityEngine.UI.Button>().onClick.AddPersistentListener(video, "ShowSharingInterface");
 
 		Make.Set(root.AddComponent<Rating>(), "occurrances", new[] { "Level04" });
 		Transform rating = Screen(gui, "RatingWindow", "Windows");

@@ -3,9 +3,13 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using TordeRel;
-using VideoSharing = TordeRel.VideoSharing;
+using TordeRel.VideoSharing;
 
-public class DummyVideoSharer : InitializationBehaviour, IDependencyObject, VideoSharing.IVideoSharer
+/// <summary>
+/// A plain stand-in for the video service: it reports support on the mobile platforms and keeps
+/// its recording state (recording, paused, stopped) from the calls it gets, recording no video.
+/// </summary>
+public class DummyVideoSharer : InitializationBehaviour, IDependencyObject, IVideoSharer
 {
     public event Action<bool> RecordingEnabled;
     public event Action RecordingStarted;
@@ -15,22 +19,23 @@ public class DummyVideoSharer : InitializationBehaviour, IDependencyObject, Vide
 
     [SerializeField]
     bool isRecordingEnabled = true;
-    bool VideoSharing.IVideoSharer.isRecordingEnabled
+    bool IVideoSharer.isRecordingEnabled
     {
         get { return isRecordingEnabled; }
     }
 
     [SerializeField]
     bool isSupportedPlatform = true;
-    bool VideoSharing.IVideoSharer.isSupportedPlatform
+    bool IVideoSharer.isSupportedPlatform
     {
-        get { return isSupportedPlatform; }
+        // Video is recorded only on the mobile platforms.
+        get { return isSupportedPlatform && (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer); }
     }
 
     
     [SerializeField]
     bool hasRecording;
-    bool VideoSharing.IVideoSharer.hasRecording
+    bool IVideoSharer.hasRecording
     {
         get { return hasRecording; }
     }
@@ -38,30 +43,32 @@ public class DummyVideoSharer : InitializationBehaviour, IDependencyObject, Vide
 
     bool isSharingInterfaceVisible;
     bool isRecording;
-    bool VideoSharing.IVideoSharer.isRecording
+    bool isPaused;
+    bool IVideoSharer.isRecording
     {
         get { return isRecording; }
     }
 
-    bool VideoSharing.IVideoSharer.isPaused
+    bool IVideoSharer.isPaused
     {
-        get { return false; }
+        get { return isPaused; }
     }
 
-    bool VideoSharing.IVideoSharer.isStopped
+    bool IVideoSharer.isStopped
     {
-        get { return !isRecording; }
+        get { return !isRecording && !isPaused; }
     }
 
 
     /// <summary>
-    /// Starts at once and raises RecordingStarted synchronously, unlike the Everyplay sharer, which
-    /// waits for the library's callback.
+    /// Starts, or resumes a paused recording, at once and raises RecordingStarted synchronously,
+    /// unlike the Everyplay sharer, which waits for the library's callback.
     /// </summary>
-    void VideoSharing.IVideoSharer.StartRecording()
+    void IVideoSharer.StartRecording()
     {
         hasRecording = true;
         isRecording = true;
+        isPaused = false;
 
         if (RecordingStarted != null)
             RecordingStarted();
@@ -69,19 +76,20 @@ public class DummyVideoSharer : InitializationBehaviour, IDependencyObject, Vide
         SetChanged();
     }
 
-    /// <summary>
-    /// Pausing is ignored, so isPaused is always false here.
-    /// </summary>
-    void VideoSharing.IVideoSharer.PauseRecording()
+    void IVideoSharer.PauseRecording()
     {
+        isRecording = false;
+        isPaused = true;
+        SetChanged();
     }
 
     /// <summary>
     /// hasRecording stays true after stopping, so the clip can still be shared.
     /// </summary>
-    void VideoSharing.IVideoSharer.StopRecording()
+    void IVideoSharer.StopRecording()
     {
         isRecording = false;
+        isPaused = false;
 
         if (RecordingStopped != null)
             RecordingStopped();
@@ -89,13 +97,13 @@ public class DummyVideoSharer : InitializationBehaviour, IDependencyObject, Vide
         SetChanged();
     }
 
-    void VideoSharing.IVideoSharer.ShowSharingInterface()
+    void IVideoSharer.ShowSharingInterface()
     {
         isSharingInterfaceVisible = true;
         SetChanged();
     }
 
-    void VideoSharing.IVideoSharer.SetMetadata(Dictionary<string, object> data)
+    void IVideoSharer.SetMetadata(Dictionary<string, object> data)
     {
     }
 

@@ -48,7 +48,7 @@ public class LevelFinishScoreDisplay : InitializationBehaviour
 	private LevelState previousLevelState;
     private Levels levels;
 	private ReplayRecording replayRecording;
-	private TordeRel.VideoSharing.IVideoSharer videoSharing;
+	private VideoSharing videoSharing;
 
     /// <summary>
     /// Awake this instance.
@@ -66,7 +66,7 @@ public class LevelFinishScoreDisplay : InitializationBehaviour
             GetService<Scoring>(out scoring),
             GetService<Levels>(out levels),
 			GetService<ReplayRecording>(out replayRecording),
-			GetService(out videoSharing)
+			GetService<VideoSharing>(out videoSharing)
         );
     }
 

@@ -37,13 +37,13 @@ public class DriveTests
 		return Car();
 	}
 
-	static Vehicle Car()
+	internal static Vehicle Car()
 	{
 		return Play.The<Vehicles>().spawnedVehicles.Single();
 	}
 
 	/// <summary>The host's part: the vehicle's body enters the trigger of the level object at the path.</summary>
-	static void Enter(string path, Vehicle car)
+	internal static void Enter(string path, Vehicle car)
 	{
 		GameObject.Find(path).SendMessage("OnTriggerEnter", car.GetComponent<Collider>());
 	}

@@ -173,14 +173,44 @@ public class ServicesTests
 		Host.RunFrame();
 		Assert.Equal(!wasOn, Play.The<Options>().isAutomaticVideoRecordingEnabled.value);
 		Assert.Equal(!wasOn, Play.Shows("MainMenuGUI/Options/Content/Recording"));
+	}
 
+	[Fact]
+	public void WithAutomaticRecordingOnADriveIsRecordedPausedWithTheGameStoppedAtTheFinishAndShared()
+	{
+		Play.Start(RuntimePlatform.Android);
 		Play.StartSelectedLevel();
 		IVideoSharer sharer = Play.The<VideoSharer>();
+		Play.Click(hud + "Drive");
+		Host.RunFrames(2);
+		Assert.True(sharer.isStopped);
+		Play.Click("LevelGUI/Hud/Content/Exit");
+		// The option as set in an earlier run.
+		Play.The<Options>().isAutomaticVideoRecordingEnabled.value = true;
+		Play.StartSelectedLevel();
+		sharer = Play.The<VideoSharer>();
 		Assert.True(sharer.isSupportedPlatform);
-		sharer.StartRecording();
+		IVideoSharer everyplay = Play.The<EveryplayVideoSharer>();
+		Assert.False(everyplay.isSupportedPlatform);
+
+		Play.Click(hud + "Drive");
+		Input.SetKey(KeyCode.UpArrow, true);
+		Host.RunFrames(2);
+		Input.SetKey(KeyCode.UpArrow, false);
 		Assert.True(sharer.isRecording);
-		sharer.StopRecording();
-		Assert.True(sharer.hasRecording && sharer.isStopped);
+		Play.Click(hud + "Constructions");
+		Assert.True(sharer.isPaused);
+		Play.Click("LevelGUI/ConstructionBrowser/Content/Back");
+		Assert.True(sharer.isRecording);
+		DriveTests.Enter("GameRoot/Finish", DriveTests.Car());
+		Host.RunSeconds(4f);
+		Assert.True(sharer.isStopped && sharer.hasRecording);
+
+		GA_Queue.items.Clear();
+		Play.Click("LevelGUI/LevelFinishWindow/Content/Video/Shown/Share");
+		GUI.Click("Share");
+		Host.RunFrames(1);
+		Assert.Equal(new[] { "ShareButtonClicked", "VideoUploadCompleted" }, TrackedEvents().Select(e => e.Split(':')[0]).Distinct());
 	}
 
 	[Fact]

@@ -23,12 +23,11 @@ namespace TordeRel.VideoSharing
 
         bool IVideoSharer.isSupportedPlatform
         {
-            // The blacklist is scanned once and the result cached, but only a blacklist hit is
-            // remembered; otherwise every call asks Everyplay again.
+            // The blacklist is scanned once and the result cached; every call asks Everyplay again.
             get
             {
                 if (didCheckBlacklist)
-                    return !isBlacklisted;
+                    return !isBlacklisted && Everyplay.IsSupported() && Everyplay.IsRecordingSupported();
                 else
                     didCheckBlacklist = true;
 
