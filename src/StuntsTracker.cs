@@ -59,6 +59,8 @@ public class StuntsTracker : TordeRel.InitializationBehaviour
 			this.GetService<CheatingObserver>(out this.cheatingObserver)
 		);
 		this.cheatingObserver.IsCheaterChanged += this.OnIsCheaterChanged;
+		// The stored flag comes back without its event, so it is applied here.
+		this.OnIsCheaterChanged(this.cheatingObserver.IsCheater);
 
 		bool isCampaignInfoCallbackSet = false;
 
@@ -109,7 +111,7 @@ public class StuntsTracker : TordeRel.InitializationBehaviour
 
 	void OnIsCheaterChanged(bool isCheater)
 	{
-		Tracker.isTracking = false; // don't track users who try to cheat
+		Tracker.isTracking = !isCheater; // don't track users who try to cheat
 	}
 
 	private ITrackerImplementation[] GetImplementations()

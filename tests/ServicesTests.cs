@@ -146,6 +146,14 @@ public class ServicesTests
 			GA_Queue.items.Clear();
 			Play.StartSelectedLevel();
 			Assert.Empty(TrackedEvents());
+
+			// A new run of the program starts with tracking on, until the stored flag is applied.
+			TordeRel.Tracker.Tracker.isTracking = true;
+			Play.Restart(save);
+			Assert.Empty(TrackedEvents());
+			Play.The<CheatingObserver>().IsCheater = false;
+			Play.StartSelectedLevel();
+			Assert.Contains(TrackedEvents(), e => e.StartsWith("LevelEntered"));
 		}
 		finally
 		{
