@@ -10,7 +10,8 @@ public static partial class Scenes
 
 	/// <summary>
 	/// A level's driving: the vehicles of the vehicle sheet (blank placeholder art), the control variants, the
-	/// checkpoints (finish, green star, unlock item), the fail zone, an obstacle to smash, the drive buttons and the finish screen.
+	/// checkpoints (finish, green star, unlock item), the fail zone, obstacles to smash (a crate, and beside it a pickup and a red
+	/// explosive barrel, which the statistics count), the drive buttons and the finish screen.
 	/// </summary>
 	private static void Drive(GameObject root, Transform gui, string scene)
 	{
@@ -46,6 +47,14 @@ public static partial class Scenes
 		Make.Set<DestructibleObstacle>(obstacle, "id", "Crate");
 		Make.Set<DestructibleObstacle>(obstacle, "points", 500);
 		Make.Set<DestructibleObstacle>(obstacle, "breakingForceWhenUndamaged", 1f);
+		string[] counted = { StatisticsCounter.pickupId, StatisticsCounter.redExplosiveBarrelId };
+		for (int i = 0; i < counted.Length; i++)
+		{
+			GameObject placeholder = Trigger(root.transform, counted[i], obstacleAt + new Vector2(0.5f * (i + 1), 0f), typeof(Rigidbody), typeof(DestructibleObstacle));
+			Make.Set<DestructibleObstacle>(placeholder, "id", counted[i]);
+			Make.Set<DestructibleObstacle>(placeholder, "points", 500);
+			Make.Set<DestructibleObstacle>(placeholder, "breakingForceWhenUndamaged", 1f);
+		}
 		Trigger(root.transform, "FailZone", failZone, typeof(LevelFailTrigger)).GetComponent<BoxCollider>().size = new Vector3(100f, 1f, 10f);
 
 		Transform controls = gui.Find("Hud/Content/DriveControls/Shown");
@@ -77,17 +86,22 @@ public static partial class Scenes
 			Make.Prefab("DestructionPopup", popup => Make.Object("Points", popup.transform, typeof(UnityEngine.UI.Text)), typeof(UIInWorldPositioner));
 	}
 
-	/// <summary>The finish screen: the scores counted up, the result, a new highscore and the objectives reached; Retry returns to the HUD.</summary>
+	/// <summary>
+	/// The finish screen: the scores counted up, the result, a new highscore and the objectives reached (each score
+	/// text named apart from its objective's mark); Retry returns to the HUD, Replay shows the run's replay there.
+	/// </summary>
 	private static void Finish(Transform window)
 	{
 		window.gameObject.AddComponent<LevelFinishScoreDisplay>();
 		Transform content = window.Find("Content");
 		Make.Set(content.Find("Retry").gameObject.AddComponent<TordeRel.LayerButton>(), "layer", "Screens");
 		Make.Set(content.Find("Retry").GetComponent<TordeRel.LayerButton>(), "state", "Hud");
+		LayerButton(content, "Replay", "Screens", "Hud", typeof(ReplayModeButton), typeof(ReplayContextButton));
+		content.Find("Replay").GetComponent<ReplayContextButton>().context = ReplayContext.ReplayContexts.FinishScreen;
 		TokenText(content, "Total", typeof(TotalScoreText), "LC_LevelFinish_Score", "{score}");
-		Text(content, "Flips", typeof(TotalFlipsScoreText));
+		Text(content, "FlipsScore", typeof(TotalFlipsScoreText));
 		Text(content, "AirTime", typeof(TotalAirTimeScoreText));
-		Text(content, "GreenStars", typeof(TotalGreenStarsScoreText));
+		Text(content, "GreenStarsScore", typeof(TotalGreenStarsScoreText));
 		Text(content, "GreenStarsCount", typeof(TotalGreenStarsCountText));
 		Text(content, "Destruction", typeof(TotalDestructionScoreText));
 		Make.Set(Shown(content, "Solved", typeof(LevelResultVisibility)), "result", ScoringResult.LevelSolved);

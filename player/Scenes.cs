@@ -272,10 +272,15 @@ public static partial class Scenes
 		gui.gameObject.SetActive(true);
 	}
 
-	/// <summary>A GUI root named as the code looks it up, with its camera and a canvas drawn by that camera.</summary>
+	/// <summary>
+	/// A GUI root named as the code looks it up, with its camera and a canvas drawn by that camera; the camera is
+	/// orthographic, a screen pixel to a unit, so a screen point maps back to the GUI at any depth.
+	/// </summary>
 	private static Transform Canvas(string name)
 	{
 		GameObject gui = Make.Object(name, null, typeof(Camera), typeof(Canvas), typeof(EventSystem));
+		gui.GetComponent<Camera>().orthographic = true;
+		gui.GetComponent<Camera>().orthographicSize = UnityEngine.Screen.height / 2f;
 		var canvas = gui.GetComponent<Canvas>();
 		canvas.renderMode = RenderMode.ScreenSpaceCamera;
 		canvas.worldCamera = gui.GetComponent<Camera>();

@@ -1,13 +1,18 @@
 using System;
 using System.Collections;
 using TordeRel;
+using UnityEngine;
 
 /// <summary>
-/// Adds each run's flips, air time, green stars and destruction score to the player's lifetime
-/// statistics, which the achievements watch. The scorers go with the level, so nothing unsubscribes.
+/// Adds each run's flips, air time, green stars, destruction score and destroyed pickups and red
+/// explosive barrels (told apart by their obstacle ids) to the player's lifetime statistics, which
+/// the achievements watch. The scorers go with the level, so nothing unsubscribes.
 /// </summary>
 public class StatisticsCounter : InitializationBehaviour
 {
+	public const string pickupId = "Pickup";
+	public const string redExplosiveBarrelId = "RedExplosiveBarrel";
+
 	private IBinding<Statistics> statisticsBinding;
 	private StuntScorer stuntScorer;
 	private DestructionScorer destructionScorer;
@@ -25,6 +30,7 @@ public class StatisticsCounter : InitializationBehaviour
 		stuntScorer.AirTimeScored += OnAirTimeScored;
 		stuntScorer.GreenStarCollected += OnGreenStarCollected;
 		destructionScorer.DestructionScored += OnDestructionScored;
+		destructionScorer.ObstacleDestroyed += OnObstacleDestroyed;
 	}
 
 	private void OnFlipsSucceeded(int flips)
@@ -45,5 +51,17 @@ public class StatisticsCounter : InitializationBehaviour
 	private void OnDestructionScored(int score)
 	{
 		statisticsBinding.Data.destructionScore += score;
+	}
+
+	private void OnObstacleDestroyed(string id, int points, Vector3 worldPosition)
+	{
+		if (id == pickupId)
+		{
+			statisticsBinding.Data.pickupDestructions++;
+		}
+		else if (id == redExplosiveBarrelId)
+		{
+			statisticsBinding.Data.redExplosiveBarrelsDestroyed++;
+		}
 	}
 }

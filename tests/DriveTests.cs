@@ -107,7 +107,11 @@ public class DriveTests
 	{
 		Vehicle car = Throttle();
 		Enter("GameRoot/Obstacle", car);
-		Assert.Equal(Play.The<DestructionScorer>().GetTotalDestructionScore(0).ToString(), Play.TextAt(hud + "DriveControls/Shown/Destruction/DestructionPopup(Clone)/Points"));
+		const string popup = hud + "DriveControls/Shown/Destruction/DestructionPopup(Clone)";
+		Assert.Equal(Play.The<DestructionScorer>().GetTotalDestructionScore(0).ToString(), Play.TextAt(popup + "/Points"));
+		Host.RunFrames(1);
+		Vector2 shownAt = Play.At("LevelGUI").GetComponent<Camera>().WorldToScreenPoint(Play.At(popup).transform.position);
+		Assert.True(Vector2.Distance(Play.ScreenAt(Scenes.obstacleAt), shownAt) < 1f, "pops up at " + shownAt);
 		Enter("GameRoot/UnlockItem", car);
 		Enter("GameRoot/Finish", car);
 		Assert.True(Play.Shows("GameRoot/Finish/Reached") && Play.Shows("GameRoot/Finish/Passed"));
@@ -135,6 +139,7 @@ public class DriveTests
 		Assert.True(Play.Shows(finish + "NewHighscore"));
 		Assert.True(Play.Shows(finish + "ReachFinish"));
 		Assert.True(Play.Shows(finish + "Score"));
+		Assert.True(Play.Shows(finish + "GreenStars") && Play.Shows(finish + "Flips"));
 
 		int highscore = level.score;
 		Play.Click(finish + "Retry");
@@ -147,6 +152,50 @@ public class DriveTests
 		Assert.Equal(highscore, level.score);
 		Play.Restart(save);
 		Assert.Equal(highscore, Play.The<Levels>().levels.First(l => l.configuration.id == "Level01").score);
+	}
+
+	[Fact]
+	public void TheFinishScreensReplayShowsTheFinishedRunAndItsFinishButtonReturnsWithoutCountingAgain()
+	{
+		Vehicle car = Throttle();
+		Enter("GameRoot/Obstacle", car);
+		Enter("GameRoot/Finish", car);
+		Input.SetKey(KeyCode.UpArrow, false);
+		Host.RunSeconds(4f);
+		const string finish = "LevelGUI/LevelFinishWindow/Content/";
+		string total = Play.TextAt(finish + "Total");
+		Assert.NotEqual("Score: 0", total);
+
+		Play.Click(finish + "Replay");
+		Assert.Equal(LevelState.LevelFinishReplay, Play.The<LevelStateMachine>().state);
+		Assert.True(((TordeRel.Replay.IReplayPlayer)Play.The<TordeRel.Replay.TordeRelReplay.TordeRelReplayPlayer>()).isPlaying);
+		Assert.True(Play.Shows(hud + "ReplayControls"));
+
+		Play.Click(hud + "ReplayControls/Shown/Finish");
+		Assert.True(Play.The<LayerManager>().IsSet("Screens", "LevelFinishWindow"));
+		Assert.Equal(total, Play.TextAt(finish + "Total"));
+	}
+
+	[Fact]
+	public void SmashedPickupsAndRedExplosiveBarrelsCountTowardsTheirAchievements()
+	{
+		Play.Start();
+		Play.Click("MainMenuGUI/Services/GamersNetworkLogIn");
+		var network = Play.The<GamersNetworkImplementation_PGSAndroid>();
+		Statistics statistics = Play.The<Profile>().statistics;
+		statistics.pickupDestructions = Achievements.pickupDestructionsThreshold - 1;
+		statistics.redExplosiveBarrelsDestroyed = Achievements.redExplosiveBarrelsDestroyedThreshold - 1;
+		Play.StartSelectedLevel();
+		Play.Click(hud + "Drive");
+		Host.RunSeconds(0.5f);
+
+		Enter("GameRoot/Obstacle", Car());
+		Assert.Equal(Achievements.pickupDestructionsThreshold - 1, statistics.pickupDestructions);
+		Enter("GameRoot/Pickup", Car());
+		Assert.Equal(100, network.achievements["insurancenightmare"]);
+		Assert.False(network.achievements.ContainsKey("explosivesexpert"));
+		Enter("GameRoot/RedExplosiveBarrel", Car());
+		Assert.Equal(100, network.achievements["explosivesexpert"]);
 	}
 
 	[Fact]
