@@ -103,20 +103,7 @@ public static partial class Scenes
 		Make.Object("Start", details, typeof(UnityEngine.UI.Button), typeof(StartLevelButton));
 		LayerButton(levels, "Back", "Screens", "LevelPackageSelection", typeof(Image), typeof(BackButton));
 
-		Transform replays = Screen(gui, "ReplaySavegameBrowser");
-		Make.Set(replays.gameObject.AddComponent<ReplaySavegameBrowser>(), "stateAfterBackButton", "Title");
-		replays.gameObject.AddComponent<MainMenuReplaySavegameLoader>();
-		Text(replays, "Header", typeof(SavegameBrowserHeaderText));
-		Text(replays, "NoFiles", typeof(SavegameBrowserNoSavegamesAvailableText));
-		Make.Object("Back", replays, typeof(UnityEngine.UI.Button), typeof(Image), typeof(SavegameBrowserBackButton), typeof(BackButton));
-		GameObject replayLevels = Make.Object("Levels", replays, typeof(LevelsBinding), typeof(LevelsWithReplaySavegamesBinding),
-			typeof(LevelGridItemPrefabProvider), typeof(LevelGrid), typeof(LevelGridItems));
-		Make.Set(replayLevels.GetComponent<LevelGridItemPrefabProvider>(), "_prefab", Make.Prefab("LevelItem", item =>
-		{
-			Text(item.transform, "Name", typeof(LevelNameText));
-			SavegameGrid(item.transform, typeof(ReplaySavegameGridItems), "ReplaySavegameBrowser", typeof(SavegameToReplaySavegameBinding),
-				typeof(ReplaySavegameRenameDialog), typeof(ReplaySavegameDeleteDialog), true);
-		}, typeof(LevelRootBinding)));
+		ReplayBrowser(gui, "Title", string.Empty, ReplayContext.ReplayContexts.MainMenuReplayBrowser).gameObject.AddComponent<MainMenuReplaySavegameLoader>();
 
 		Transform options = Screen(gui, "Options");
 		GameObject music = Make.Object("MusicVolume", options, typeof(Slider), typeof(MusicVolumeSlider));
@@ -139,6 +126,8 @@ public static partial class Scenes
 		Transform browser = Screen(gui, "ConstructionBrowser");
 		Make.Set(browser.gameObject.AddComponent<BridgeSavegameBrowser>(), "stateAfterBackButton", "Hud");
 		Make.Set(browser.GetComponent<BridgeSavegameBrowser>(), "stateAfterLoadButton", "Hud");
+		// The loader sits beside its browser, so the level's replay browser finds the replay loader.
+		browser.gameObject.AddComponent<BridgeSavegameLoader>();
 		browser.gameObject.AddComponent<LevelsBinding>();
 		browser.gameObject.AddComponent<AllLevelsBinding>();
 		browser.gameObject.AddComponent<HasBridgeSavegamesBinding>();
@@ -151,11 +140,36 @@ public static partial class Scenes
 	}
 
 	/// <summary>
-	/// The grid of a level's stored bridges or replays: each item selects its savegame on a click, and loads,
-	/// renames or deletes it; the browser screen stays open after a rename or delete.
+	/// The stored replays, a grid for each level that has any: each replay is loaded (by the scene's replay loader, setting
+	/// the given replay context), renamed or deleted; Back and Load set the given screens.
 	/// </summary>
-	private static void SavegameGrid(Transform parent, Type itemsType, string browserScreen, Type bindingType, Type renameType, Type deleteType, bool isReplay = false)
+	private static Transform ReplayBrowser(Transform gui, string stateAfterBack, string stateAfterLoad, ReplayContext.ReplayContexts loadContext)
 	{
+		Transform replays = Screen(gui, "ReplaySavegameBrowser");
+		Make.Set(replays.gameObject.AddComponent<ReplaySavegameBrowser>(), "stateAfterBackButton", stateAfterBack);
+		Make.Set(replays.GetComponent<ReplaySavegameBrowser>(), "stateAfterLoadButton", stateAfterLoad);
+		Text(replays, "Header", typeof(SavegameBrowserHeaderText));
+		Text(replays, "NoFiles", typeof(SavegameBrowserNoSavegamesAvailableText));
+		Make.Object("Back", replays, typeof(UnityEngine.UI.Button), typeof(Image), typeof(SavegameBrowserBackButton), typeof(BackButton));
+		GameObject replayLevels = Make.Object("Levels", replays, typeof(LevelsBinding), typeof(LevelsWithReplaySavegamesBinding),
+			typeof(LevelGridItemPrefabProvider), typeof(LevelGrid), typeof(LevelGridItems));
+		Make.Set(replayLevels.GetComponent<LevelGridItemPrefabProvider>(), "_prefab", Make.Prefab("LevelItem", item =>
+		{
+			Text(item.transform, "Name", typeof(LevelNameText));
+			SavegameGrid(item.transform, typeof(ReplaySavegameGridItems), "ReplaySavegameBrowser", typeof(SavegameToReplaySavegameBinding),
+				typeof(ReplaySavegameRenameDialog), typeof(ReplaySavegameDeleteDialog), loadContext);
+		}, typeof(LevelRootBinding)));
+		return replays;
+	}
+
+	/// <summary>
+	/// The grid of a level's stored bridges or replays: each item selects its savegame on a click, and loads,
+	/// renames or deletes it; the browser screen stays open after a rename or delete. A replay's load sets the replay context.
+	/// </summary>
+	private static void SavegameGrid(Transform parent, Type itemsType, string browserScreen, Type bindingType, Type renameType, Type deleteType,
+		ReplayContext.ReplayContexts? replayLoadContext = null)
+	{
+		bool isReplay = replayLoadContext.HasValue;
 		GameObject grid = Make.Object("Grid", parent, typeof(SavegameGridItemPrefabProvider), typeof(SavegameGrid), itemsType);
 		Make.Set(grid.GetComponent<SavegameGridItemPrefabProvider>(), "_prefab", Make.Prefab("Savegame", item =>
 		{
@@ -170,7 +184,7 @@ public static partial class Scenes
 			GameObject load = Make.Object("Load", item.transform, typeof(UnityEngine.UI.Button), typeof(SavegameBrowserLoadButton));
 			if (isReplay)
 			{
-				load.AddComponent<ReplayContextButton>().context = ReplayContext.ReplayContexts.MainMenuReplayBrowser;
+				load.AddComponent<ReplayContextButton>().context = replayLoadContext.Value;
 			}
 			GameObject rename = Make.Object("Rename", item.transform, renameType, typeof(SavegameRenameDialogNameBinding));
 			Make.Set(rename.GetComponent(renameType), "layer", "Screens");
@@ -240,7 +254,7 @@ public static partial class Scenes
 	{
 		GameObject root = Make.Object("GameRoot", null, typeof(HierarchyServicesProvider), typeof(LayerManager),
 			typeof(LevelStateMachine), typeof(LevelController), typeof(BridgeController), typeof(AutomaticBridgeSavegameSaver),
-			typeof(SelectedLevelBinding), typeof(BridgeSavegameLoader));
+			typeof(SelectedLevelBinding));
 		Make.Layers(root.GetComponent<LayerManager>(), "Screens", "Hud", "Windows", "");
 
 		Transform gui = Canvas("LevelGUI");
@@ -253,7 +267,9 @@ public static partial class Scenes
 		Bridge(root, hud);
 		LayerButton(hud, "Constructions", "Screens", "ConstructionBrowser");
 		LayerButton(hud, "Save", "Windows", "SaveConstruction");
+		LayerButton(hud, "Replays", "Screens", "ReplaySavegameBrowser");
 		ConstructionBrowser(gui);
+		ReplayBrowser(gui, "Hud", "Hud", ReplayContext.ReplayContexts.DriveMode);
 		Replay(root, gui, hud);
 
 		SaveDialog(gui, "SaveConstruction", typeof(BridgeSavegameSaveDialog));

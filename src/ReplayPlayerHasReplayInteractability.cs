@@ -9,15 +9,15 @@ using TordeRel.Replay;
 /// </summary>
 public class ReplayPlayerHasReplayInteractability : Interactability 
 {		
-	IReplayRecorder replayRecorder;
+	IReplayPlayer replayPlayer;
 		
 	protected override IEnumerable AwakeEx ()
 	{
-		return WaitAll (base.AwakeEx (), GetService (out replayRecorder));
+		return WaitAll (base.AwakeEx (), GetService (out replayPlayer));
 	}
 
 	void Update () 
 	{
-		SetInteractable(replayRecorder.hasReplay);
+		SetInteractable(replayPlayer.hasReplay);
 	}
 }

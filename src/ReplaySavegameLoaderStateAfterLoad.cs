@@ -21,11 +21,11 @@ public class ReplaySavegameLoaderStateAfterLoad : InitializationBehaviour
             GetService(out replaySavegameLoader),
             GetService(out levelStateMachine));
 
-        // After level finish, a replay load goes to LevelFinishReplay; every other registered
-        // transition resets it to Replay.
+        // From level finish on, a replay load goes to LevelFinishReplay, the only replay state
+        // reachable from there; every other registered transition resets it to Replay.
         levelStateMachine.Add(new LevelStateMachineTransitionAction(
+            LevelState.Drive,
             LevelState.LevelFinish,
-            LevelState.LevelFinishReplay,
             SetLevelFinishReplay));
 
         levelStateMachine.Add(new LevelStateMachineTransitionAction(
@@ -43,10 +43,21 @@ public class ReplaySavegameLoaderStateAfterLoad : InitializationBehaviour
             LevelState.Replay,
             SetReplay));
 
-        // Entering Build from StartBuild also resets the after-load state to Replay.
+        // Entering Build from StartBuild, or leaving level finish for Build or Drive, also resets
+        // the after-load state to Replay.
         levelStateMachine.Add(new LevelStateMachineTransitionAction(
             LevelState.StartBuild, 
             LevelState.Build, 
+            SetReplay));
+
+        levelStateMachine.Add(new LevelStateMachineTransitionAction(
+            LevelState.LevelFinish,
+            LevelState.Build,
+            SetReplay));
+
+        levelStateMachine.Add(new LevelStateMachineTransitionAction(
+            LevelState.LevelFinish,
+            LevelState.Drive,
             SetReplay));
     }
 

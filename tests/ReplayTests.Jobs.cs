@@ -26,6 +26,14 @@ public partial class ReplayTests
 		return save;
 	}
 
+	/// <summary>Saves the replay shown under a name, from the replay controls.</summary>
+	static void SaveReplay(string name)
+	{
+		Play.Click(controls + "Save");
+		Play.At("LevelGUI/SaveReplay/Content/Name").GetComponent<InputField>().text = name;
+		Play.Click("LevelGUI/SaveReplay/Content/Save");
+	}
+
 	static GameObject ReplayCrate()
 	{
 		return GameObject.Find(TordeRelReplayPlayer.replayInstancesParentName).transform.GetChild(0).gameObject;
@@ -129,9 +137,7 @@ public partial class ReplayTests
 		string save = RecordARun();
 		Play.Click(hud + "Replay");
 		int score = Play.The<Scoring>().totalScore;
-		Play.Click(controls + "Save");
-		Play.At("LevelGUI/SaveReplay/Content/Name").GetComponent<InputField>().text = "Fall";
-		Play.Click("LevelGUI/SaveReplay/Content/Save");
+		SaveReplay("Fall");
 		Level level = Play.The<Levels>().selectedLevel;
 		Assert.Equal(score, level.replaySavegames.Single().score);
 
@@ -145,8 +151,33 @@ public partial class ReplayTests
 		Assert.InRange(player.duration, 1.8f, 2.2f);
 		Assert.False(GameObject.Find("GameRoot/Crate") != null);
 		Assert.True(ReplayCrate().activeInHierarchy);
+		SaveReplay("Again");
+		Assert.Equal(new[] { score, score }, Play.The<Levels>().selectedLevel.replaySavegames.Select(r => r.score));
 
 		Play.Click(controls + "Menu/Shown/Exit");
 		Assert.True(Play.The<LayerManager>().IsSet("Screens", "ReplaySavegameBrowser"));
+	}
+
+	[Fact]
+	public void AfterWatchingTheFinishedRunAndARetryASavedReplayPlaysFromTheLevelsReplayBrowser()
+	{
+		RecordARun();
+		DriveTests.Enter("GameRoot/Finish", DriveTests.Car());
+		Host.RunSeconds(4f);
+		Play.Click("LevelGUI/LevelFinishWindow/Content/Replay");
+		SaveReplay("Finished");
+		Play.Click(controls + "Finish");
+		Play.Click("LevelGUI/LevelFinishWindow/Content/Retry");
+
+		Play.Click(hud + "Replays");
+		Play.Click("LevelGUI/ReplaySavegameBrowser/Content/Levels/LevelItem 01/Grid/Savegame 01/Load");
+
+		Assert.Equal(LevelState.Replay, Play.The<LevelStateMachine>().state);
+		Assert.DoesNotContain(Play.log, message => message.Contains("Invalid"));
+		IReplayPlayer player = Play.The<TordeRelReplayPlayer>();
+		Assert.True(player.isPlaying);
+		Assert.NotSame(((IReplayRecorder)Play.The<TordeRelReplayRecorder>()).GetReplay(), player.GetReplay());
+		Assert.True(Play.The<LayerManager>().IsSet("Screens", "Hud"));
+		Assert.False(Play.Shows(controls + "Menu"));
 	}
 }
