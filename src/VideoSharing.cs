@@ -18,13 +18,8 @@ public class VideoSharing : InitializationBehaviour
 
 	protected override IEnumerable AwakeEx()
 	{
-		yield return WaitAll(
-			base.AwakeEx(),
-			GetService(out videoSharer),
-			GetService(out options),
-			GetService(out driveModeRun),
-			GetService(out stuntsTracker),
-			GetService(out levelBinding));
+		yield return WaitAll(base.AwakeEx(), GetService(out videoSharer), GetService(out options), GetService(out driveModeRun),
+			GetService(out stuntsTracker), GetService(out levelBinding));
 
 		// Both go with the level, so nothing unsubscribes.
 		driveModeRun.Started += StartRecording;
