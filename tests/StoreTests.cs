@@ -145,4 +145,23 @@ public class StoreTests
 
 		Assert.True(profile.isFreeVersionWithPremiumUpgrade);
 	}
+
+	[Fact]
+	public void ARememberedPremiumUpgradeIsKeptWhenTheStoreCantBeAsked()
+	{
+		string save = Play.Start();
+		OpenShop();
+		GoogleIAB.ApproveNextPurchase();
+		Play.Click(shop + "PremiumUpgrade/Shown/Buy");
+		Host.RunSeconds(GoogleIAB.purchaseDialogSeconds);
+
+		// The profile is lost, and at the next start the store can't be reached.
+		File.Delete(Path.Combine(save, "Profile.bytes"));
+		GoogleIAB.FailNextQuery();
+		Play.Restart(save);
+		OpenShop();
+
+		Assert.True(profile.isFreeVersionWithPremiumUpgrade);
+		Assert.True(Play.Shows(shop + "Premium"));
+	}
 }

@@ -1,5 +1,6 @@
 // Stand-in for the Prime31 Google Play billing plug-in and the Play store behind it: no store is reached.
 // It answers unpaid: every purchase is cancelled, unless a test's own call to ApproveNextPurchase lets one through.
+// Its inventory query fails only after a test's own call to FailNextQuery.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -25,6 +26,7 @@ public static class GoogleIAB
 	static readonly Dictionary<string, GoogleSkuInfo> listing = new Dictionary<string, GoogleSkuInfo>();
 	static readonly Dictionary<string, List<GooglePurchase>> accounts = new Dictionary<string, List<GooglePurchase>>();
 	static bool approveNextPurchase;
+	static bool failNextQuery;
 	static int orders;
 
 	static GoogleIAB()
@@ -48,6 +50,12 @@ public static class GoogleIAB
 	public static void ApproveNextPurchase()
 	{
 		approveNextPurchase = true;
+	}
+
+	/// <summary>Only tests call this: the store can't be reached for the next inventory query, which fails.</summary>
+	public static void FailNextQuery()
+	{
+		failNextQuery = true;
 	}
 
 	static List<GooglePurchase> account
@@ -74,6 +82,12 @@ public static class GoogleIAB
 
 	public static void queryInventory(string[] skus)
 	{
+		if (failNextQuery)
+		{
+			failNextQuery = false;
+			GoogleIABManager.Answer(0f, () => GoogleIABManager.queryInventoryFailedEvent?.Invoke("Service unavailable"));
+			return;
+		}
 		var purchases = account.ToList();
 		var skuInfos = skus.Where(listing.ContainsKey).Select(sku => listing[sku]).ToList();
 		GoogleIABManager.Answer(0f, () => GoogleIABManager.queryInventorySucceededEvent?.Invoke(purchases, skuInfos));

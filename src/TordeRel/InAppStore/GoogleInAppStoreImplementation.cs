@@ -415,15 +415,14 @@ namespace TordeRel.InAppStore
 
             if(!_productListAlreadyReceived)
             {
+                // When the first query fails, purchases remembered from earlier sessions are
+                // reported instead, before the failure that makes the game refuse purchases.
+                _ReportAllRememberedNoneConsumables();
+
                 if( InAppStore.OnProductInfoObtain_Failure != null)
                 {
                     InAppStore.OnProductInfoObtain_Failure(errorMsg);
                 }
-
-
-                // When the first query fails, purchases remembered from earlier sessions are
-                // reported instead.
-                _ReportAllRememberedNoneConsumables();
             }
             else
             {
