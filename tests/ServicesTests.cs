@@ -61,7 +61,7 @@ public class ServicesTests
 	[Fact]
 	public void OfferwallCoinsAreAddedToTheProfileAndShownInAWindowOnce()
 	{
-		Play.Start();
+		string save = Play.Start();
 		Profile profile = Play.The<Profile>();
 		int coins = profile.coins;
 		Play.Click(services + "Offerwall/Shown/Open");
@@ -84,6 +84,14 @@ public class ServicesTests
 		TordeRel.AdProvider.AdProvider.OnRewardPlayer(new PlayerReward("credits", 50, 150));
 		Host.RunSeconds(1f);
 		Assert.Equal(coins + 150, profile.coins);
+
+		// Credits earned in a later run add to the running total kept from this one.
+		Play.Restart(save);
+		Supersonic.Agent.AddOfferwallCredits(50);
+		Play.Click(services + "FirePendingOfferwallEvents");
+		Host.RunSeconds(1f);
+		Assert.Equal(coins + 200, Play.The<Profile>().coins);
+		Assert.Equal(200, Play.The<Profile>().totalOfferwallCoins);
 	}
 
 	[Fact]

@@ -1,7 +1,10 @@
 // Stand-in for the Supersonic ads and offer wall plug-in: no ad server is reached and nothing is shown. The agent
 // counts the interstitials and offer walls it is asked to show; offer-wall credits come only from AddOfferwallCredits,
-// which only a test calls (the offer network's server granting coins for a completed offer).
+// which only a test calls (the offer network's server granting coins for a completed offer). The player's running
+// total of credits is the server's, kept across runs in a file of the persistent data folder.
 using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
 
 public class Supersonic
 {
@@ -20,7 +23,12 @@ public class Supersonic
 	private int pendingCredits;
 	private int totalCredits;
 
-	/// <summary>A new session of the plug-in: nothing is initialized, shown or credited yet.</summary>
+	private static string totalCreditsPath
+	{
+		get { return Path.Combine(Application.persistentDataPath, "SupersonicTotalCredits.txt"); }
+	}
+
+	/// <summary>A new session of the plug-in: nothing is initialized, shown or credited yet in it; the player's total stays.</summary>
 	public void start()
 	{
 		isStarted = true;
@@ -28,7 +36,7 @@ public class Supersonic
 		interstitialsShown = 0;
 		offerwallsShown = 0;
 		pendingCredits = 0;
-		totalCredits = 0;
+		totalCredits = File.Exists(totalCreditsPath) ? int.Parse(File.ReadAllText(totalCreditsPath)) : 0;
 	}
 
 	public void onPause()
@@ -84,6 +92,7 @@ public class Supersonic
 			return;
 		}
 		totalCredits += pendingCredits;
+		File.WriteAllText(totalCreditsPath, totalCredits.ToString());
 		var credits = new Dictionary<string, object> { { "credits", pendingCredits }, { "totalCredits", totalCredits } };
 		pendingCredits = 0;
 		SupersonicEvents.onOfferwallAdCreditedEvent(credits);
