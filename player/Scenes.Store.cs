@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using Syvovio.Pay360.Standalone;
 using TordeRel.InAppStore;
 using UnityEngine;
 
@@ -6,37 +8,53 @@ using UnityEngine;
 public static partial class Scenes
 {
 	/// <summary>
-	/// The GameRoot's store, on Google Play billing as on Android, with one product per row of the coin package and
-	/// non-consumable sheets (its Google ID is the row's Id in lower case), and the purchaser. The products are
-	/// listed in the billing stand-in's store as the developer lists them in the Play console, priced in dollars.
+	/// The GameRoot's store on Android, on the payment provider that the environment variable PAYMENT_PROVIDER names
+	/// (Google, Amazon or Pay360; Google when unset), with one product per row of the coin package and non-consumable
+	/// sheets (its ID at each provider is the row's Id in lower case), and the purchaser. The products are listed in
+	/// the Google billing stand-in's store as the developer lists them in the Play console, priced in dollars, and
+	/// in the 360 payment controller at the same prices. An app on Pay360 is built with the 360 plug-in.
 	/// </summary>
 	private static void Store(GameObject root)
 	{
-		GameObject store = Make.Object("InAppStore", root.transform, typeof(StuntsInAppStore), typeof(GoogleInAppStoreImplementation), typeof(Purchaser));
+		var provider = (StuntsInAppStore.AndroidPaymentProvider)Enum.Parse(typeof(StuntsInAppStore.AndroidPaymentProvider),
+			Environment.GetEnvironmentVariable("PAYMENT_PROVIDER") ?? "Google");
+		if (provider == StuntsInAppStore.AndroidPaymentProvider.Pay360)
+		{
+			Pay360Plugin.Install();
+		}
+		GameObject store = Make.Object("InAppStore", root.transform, typeof(StuntsInAppStore), typeof(GoogleInAppStoreImplementation),
+			typeof(AmazonInAppStoreImplementation), typeof(Pay360InAppStoreImplementation), typeof(Purchaser));
 		var stuntsInAppStore = store.GetComponent<StuntsInAppStore>();
+		stuntsInAppStore.androidPaymentProvider = provider;
 		stuntsInAppStore.googleBillingKey_FREE = GoogleIAB.developerPublicKey;
 		stuntsInAppStore.googleBillingKey_FULL = GoogleIAB.developerPublicKey;
+		var pay360Products = store.GetComponent<Pay360Controller>().pay360ProductInfos = new List<Pay360Product>();
 
 		var products = new List<InAppStoreProduct>();
 		Configuration.ReadLines(Boot.Data("CoinPackages"), csv =>
 		{
 			var package = new CoinPackageConfiguration(csv);
-			products.Add(Product(package.id, true, package.coins + " Coins", package.cost.Value));
+			products.Add(Product(package.id, true, package.coins + " Coins", package.cost.Value, pay360Products));
 		});
 		Configuration.ReadLines(Boot.Data("NonConsumables"), csv =>
 		{
 			var nonConsumable = new NonConsumableConfiguration(csv);
-			products.Add(Product(nonConsumable.id, false, nonConsumable.id, nonConsumable.cost.Value));
+			products.Add(Product(nonConsumable.id, false, nonConsumable.id, nonConsumable.cost.Value, pay360Products));
 		});
 		stuntsInAppStore.products = products.ToArray();
 	}
 
-	private static InAppStoreProduct Product(string id, bool consumable, string title, double dollars)
+	private static InAppStoreProduct Product(string id, bool consumable, string title, double dollars, List<Pay360Product> pay360Products)
 	{
-		string googleID = id.ToLowerInvariant();
-		GoogleIAB.AddProduct(googleID, title, title, (long)System.Math.Round(dollars * 1000000), "$" + dollars.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture), "USD");
+		string storeID = id.ToLowerInvariant();
+		GoogleIAB.AddProduct(storeID, title, title, (long)Math.Round(dollars * 1000000), "$" + dollars.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture), "USD");
+		pay360Products.Add(new Pay360Product { productId = storeID, productName = title, moneyAmount = dollars });
 		var product = new InAppStoreProduct { productID = id, consumable = consumable };
-		product.implementationID.entries = new[] { new ImplementationIDContainer.Entry { implementationID = GoogleInAppStoreImplementation.GOOGLE_IMPLEMENTATION_ID, id = googleID } };
+		product.implementationID.entries = new[]
+		{
+			new ImplementationIDContainer.Entry { implementationID = GoogleInAppStoreImplementation.GOOGLE_IMPLEMENTATION_ID, id = storeID },
+			new ImplementationIDContainer.Entry { implementationID = Pay360InAppStoreImplementation.PAY360_IMPLEMENTATION_ID, id = storeID }
+		};
 		return product;
 	}
 

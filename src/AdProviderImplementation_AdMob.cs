@@ -1,5 +1,5 @@
 // Stand-in for the game's wrappers over the AdMob ads plug-in, which is not available here: an ad service is not
-// rebuilt, so the banner is only marked as shown or hidden at its placement, and there are no fullscreen ads.
+// rebuilt, so the banner is only marked as cached, shown or hidden, and there are no fullscreen ads.
 using TordeRel.AdProvider;
 
 /// <summary>

@@ -30,6 +30,7 @@ public class StuntsInAppStore : InAppStore
 	{
 		Google,
 		Amazon,
+		Pay360,
 	}
 
 	protected override void _CreateImplementation()
@@ -79,6 +80,11 @@ public class StuntsInAppStore : InAppStore
 		else if (androidPaymentProvider == AndroidPaymentProvider.Amazon)
 		{
 			_implementation = gameObject.GetComponent<AmazonInAppStoreImplementation>();
+			_implementation.Initialize(this);
+		}
+		else if (androidPaymentProvider == AndroidPaymentProvider.Pay360)
+		{
+			_implementation = gameObject.GetComponent<Pay360InAppStoreImplementation>();
 			_implementation.Initialize(this);
 		}
 	}

@@ -164,4 +164,34 @@ public class StoreTests
 		Assert.True(profile.isFreeVersionWithPremiumUpgrade);
 		Assert.True(Play.Shows(shop + "Premium"));
 	}
+
+	[Fact]
+	public void OnPay360APaidCoinPackageAddsItsCoinsAndACancelledOneNothing()
+	{
+		Environment.SetEnvironmentVariable("PAYMENT_PROVIDER", "Pay360");
+		try
+		{
+			Play.Start();
+			OpenShop();
+			int coins = profile.coins;
+
+			Play.Click(shop + "CoinPackage1/Buy");
+			Host.RunSeconds(Pay360Plugin.payDialogSeconds);
+			Assert.Equal(coins, profile.coins);
+			Assert.Contains(Play.log, line => line.EndsWith("failed: " + Pay360Plugin.cancelledMessage));
+			Play.Click("MainMenuGUI/PurchaseErrorWindow/Content/Ok");
+
+			Pay360Plugin.ApproveNextPayment();
+			Play.Click(shop + "CoinPackage2/Buy");
+			Assert.True(Play.At("MainMenuGUI/PurchaseInProgressWindow/Content") != null);
+			Host.RunSeconds(Pay360Plugin.payDialogSeconds);
+			Assert.Equal(coins + 3500, profile.coins);
+			Assert.False(Play.The<Purchaser>().isPurchasing);
+			Assert.True(Play.At("MainMenuGUI/CoinsPurchasedWindow/Content") != null);
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("PAYMENT_PROVIDER", null);
+		}
+	}
 }

@@ -1,3 +1,5 @@
+// Stand-in for the game's wrapper over Amazon's in-app purchasing plug-in, which is not available here: initializing
+// fails, so the game offers no purchases.
 using UnityEngine;
 
 namespace TordeRel.InAppStore

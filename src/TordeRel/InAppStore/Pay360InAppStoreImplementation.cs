@@ -101,7 +101,7 @@ namespace TordeRel.InAppStore
             InAppStoreProduct productFrom360Id = GetProductFrom360Id(purchase.productId);
             Logger.LogError("OnPurchaseFailed(inAppStoreProduct.productID: " + productFrom360Id.productID + ")");
 
-            InAppStore.FireProductPurchaseFailed(productFrom360Id, purchase.purchaseToken);
+            InAppStore.FireProductPurchaseFailed(productFrom360Id, purchase.error);
         }
 
 
@@ -121,9 +121,15 @@ namespace TordeRel.InAppStore
         }
 
 
+        /// <summary>
+        /// Nothing is checked here: a payment that the plug-in reports as made counts as valid.
+        /// </summary>
         void Validate(InAppStoreProduct product, string token)
         {
-            Debug.LogError("Purchase validation not yet implemented!");
+            InAppStorePurchaseInfo info = new InAppStorePurchaseInfo();
+            info.token = token;
+            info.restoredPurchase = false;
+            InAppStore.FireProductPurchaseValidationSucceeded(product, info);
         }
 
         #region Public API

@@ -160,6 +160,7 @@ namespace Syvovio.Pay360.Standalone
             bool sendLog = true;
 
             Pay360Purchase purchase = purchases[purchaseToken];
+            purchase.error = errorMessage;
             Log("purchase.productId: " + purchase.productId);
 
             switch (errorCode)
@@ -262,5 +263,6 @@ namespace Syvovio.Pay360.Standalone
     {
         public string productId;
         public string purchaseToken;
+        public string error;
     }
 }
