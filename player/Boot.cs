@@ -5,11 +5,13 @@ using UnityEngine;
 
 /// <summary>
 /// The host's part at start: loads the data files that ship with the game into text assets, registers a
-/// builder for each scene and builds the boot scene, whose first frame loads the main menu.
+/// builder for each scene (the main menu, the levels and the SMS billing demo) and builds the boot scene, whose
+/// first frame loads the main menu.
 /// </summary>
 public static class Boot
 {
 	public const string MainMenuScene = "MainMenu";
+	public const string PixtelDemoScene = "PixtelDemo";
 
 	private static readonly Dictionary<string, TextAsset> dataFiles = new Dictionary<string, TextAsset>();
 
@@ -17,6 +19,7 @@ public static class Boot
 	{
 		LoadDataFiles();
 		Host.RegisterScene(MainMenuScene, Scenes.MainMenu);
+		Host.RegisterScene(PixtelDemoScene, Scenes.PixtelDemo);
 		foreach (string scene in LevelScenes())
 		{
 			Host.RegisterScene(scene, () => Scenes.Level(scene));

@@ -2,7 +2,8 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// The start: boots the game as the engine would and runs its frames, printing the log.
+/// The start: boots the game as the engine would and runs its frames, printing the log. A second argument names
+/// the scene to open instead of the main menu.
 /// </summary>
 public static class Program
 {
@@ -11,6 +12,10 @@ public static class Program
 		int frames = args.Length > 0 ? int.Parse(args[0]) : 600;
 		Console.WriteLine("Persistent data: " + Application.persistentDataPath);
 		Boot.Start();
+		if (args.Length > 1)
+		{
+			Application.LoadLevel(args[1]);
+		}
 		Host.RunFrames(frames);
 		Host.Quit();
 		Console.WriteLine("Ran " + Time.frameCount + " frames in scene " + Application.loadedLevelName + ".");

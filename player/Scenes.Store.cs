@@ -97,4 +97,13 @@ public static partial class Scenes
 		LayerButton(Screen(gui, "CoinsPurchasedWindow", "Windows"), "Ok", "Windows", "");
 		LayerButton(Screen(gui, "PremiumUpgradePurchasedWindow", "Windows"), "Ok", "Windows", "");
 	}
+
+	/// <summary>The SMS billing plug-in's demo screen, with the unlock, ten arrows and the shield listed at Pixtel.</summary>
+	public static void PixtelDemo()
+	{
+		PXInapp.AddProduct(1, 1, "1,99 €");
+		PXInapp.AddProduct(2, 10, "0,99 €");
+		PXInapp.AddProduct(3, 1, "0,99 €");
+		Make.Object("PixtelDemo", null, typeof(PixtelDemoMain)).SetActive(true);
+	}
 }

@@ -194,4 +194,31 @@ public class StoreTests
 			Environment.SetEnvironmentVariable("PAYMENT_PROVIDER", null);
 		}
 	}
+
+	[Fact]
+	public void TheSmsBillingDemoShowsItsProductsAndGivesArrowsOnlyForAPaidSms()
+	{
+		Play.Start();
+		Application.LoadLevel(Boot.PixtelDemoScene);
+		Host.RunFrames(2);
+		const string arrows = "Acheter 10 flèches pour 0,99 €\n[EN:Purchase 10 arrows for 0,99 €]";
+		const string confirm = "CONFIRMER\n[EN:CONFIRM]";
+
+		GUI.Click(arrows);
+		Host.RunFrame();
+		GUI.Click(confirm);
+		Host.RunSeconds(PXInapp.smsSeconds + 0.1f);
+		Assert.Contains("[EN:The purchase of 10 arrows failed !]\n", GUI.shownTexts);
+		Assert.Equal(0, PlayerPrefs.GetInt("arrow"));
+
+		GUI.Click("MENU\n[EN:MENU]");
+		Host.RunFrame();
+		PXInapp.ApproveNextPayment();
+		GUI.Click(arrows);
+		Host.RunFrame();
+		GUI.Click(confirm);
+		Host.RunSeconds(PXInapp.smsSeconds + 0.1f);
+		Assert.Contains("[EN:Payment is accepted\nYou now have 10 additionnal arrows]\n", GUI.shownTexts);
+		Assert.Equal(10, PlayerPrefs.GetInt("arrow"));
+	}
 }

@@ -1,5 +1,8 @@
-// Stand-in for the Pixtel PXInapp SMS billing plug-in: no SMS is sent and no server is reached. It answers unpaid:
-// it knows no products, nothing is paid, no code is accepted and every payment fails to be sent.
+// Stand-in for the Pixtel PXInapp SMS billing plug-in: no SMS is sent and no server is reached. It knows the products that
+// the start lists (AddProduct), as the developer lists them at Pixtel, and each device's paid products. It answers unpaid:
+// each payment reaches the payment callback as not sent, unless a test's own call to ApproveNextPayment lets it be paid.
+using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 public static class PXInapp
@@ -10,15 +13,53 @@ public static class PXInapp
 		void onPayment(PXInappProduct product, int result);
 	}
 
-	/// <summary>Results of checkPayment and initiatePayment other than a paid product's id.</summary>
-	const int NotPaid = -2, SendImpossible = -3;
+	/// <summary>How long a payment's SMS takes to be answered.</summary>
+	public const float smsSeconds = 1f;
+
+	/// <summary>Results of checkPayment, initiatePayment and the payment callback other than a paid product's id.</summary>
+	const int InProgress = -1, NotPaid = -2, SendImpossible = -3;
+
+	static readonly Dictionary<int, PXInappProduct> products = new Dictionary<int, PXInappProduct>();
+	static readonly Dictionary<string, HashSet<int>> devices = new Dictionary<string, HashSet<int>>();
+	static readonly HashSet<int> inProgress = new HashSet<int>();
+	static MonoBehaviour owner;
+	static PaymentCallback paymentCallback;
+	static bool approveNextPayment;
+
+	/// <summary>Lists a product at Pixtel, as the developer does.</summary>
+	public static void AddProduct(int id, int amount, string priceString)
+	{
+		products[id] = new PXInappProduct { id = id, amount = amount, priceString = priceString };
+	}
+
+	/// <summary>Only tests call this: the next payment's SMS is sent and paid.</summary>
+	public static void ApproveNextPayment()
+	{
+		approveNextPayment = true;
+	}
+
+	/// <summary>The products that this device has paid for.</summary>
+	static HashSet<int> paid
+	{
+		get
+		{
+			HashSet<int> ids;
+			if (!devices.TryGetValue(Application.persistentDataPath, out ids))
+				devices[Application.persistentDataPath] = ids = new HashSet<int>();
+			return ids;
+		}
+	}
 
 	public static void create(MonoBehaviour owner, string appKey, bool testMode)
 	{
+		PXInapp.owner = owner;
+		approveNextPayment = false;
+		inProgress.Clear();
 	}
 
 	public static void setPaymentCallback(PaymentCallback paymentCallback)
 	{
+		PXInapp.paymentCallback = paymentCallback;
 	}
 
 	public static void resume()
@@ -29,8 +70,10 @@ public static class PXInapp
 	{
 	}
 
+	/// <summary>Test mode: forgets this device's payments.</summary>
 	public static void reset()
 	{
+		paid.Clear();
 	}
 
 	public static string getUrl(string page)
@@ -40,14 +83,16 @@ public static class PXInapp
 
 	public static PXInappProduct getInappProduct(int id)
 	{
-		return null;
+		PXInappProduct product;
+		return products.TryGetValue(id, out product) ? product : null;
 	}
 
 	public static int checkPayment(int id)
 	{
-		return NotPaid;
+		return paid.Contains(id) ? id : inProgress.Contains(id) ? InProgress : NotPaid;
 	}
 
+	/// <summary>No SMS with a code is ever sent, so no code is valid.</summary>
 	public static int checkPaymentCode(string code)
 	{
 		return NotPaid;
@@ -55,12 +100,28 @@ public static class PXInapp
 
 	public static int initiatePayment(int id)
 	{
-		return SendImpossible;
+		if (!products.ContainsKey(id))
+			return SendImpossible;
+		inProgress.Add(id);
+		bool approved = approveNextPayment;
+		approveNextPayment = false;
+		owner.StartCoroutine(Answer(id, approved));
+		return 0;
 	}
 
+	static IEnumerator Answer(int id, bool approved)
+	{
+		yield return new WaitForSeconds(smsSeconds);
+		inProgress.Remove(id);
+		if (approved)
+			paid.Add(id);
+		paymentCallback.onPayment(products[id], approved ? id : SendImpossible);
+	}
+
+	/// <summary>Consumes a paid product, so that it can be bought again.</summary>
 	public static int clearPayment(int id)
 	{
-		return NotPaid;
+		return paid.Remove(id) ? 0 : NotPaid;
 	}
 
 	public static int getPaymentAskforSmsCode()

@@ -6,13 +6,15 @@ namespace UnityEngine
 	/// <summary>
 	/// Controls draw nothing. A button or toggle reacts once, at its next call, to a click the host
 	/// queued with Click(label); text fields and sliders return their input unchanged; a window runs
-	/// its function at once.
+	/// its function at once. The host can read the texts of the latest frame's layout boxes.
 	/// </summary>
 	public class GUI
 	{
 		public delegate void WindowFunction(int id);
 
 		private static readonly HashSet<string> pendingClicks = new HashSet<string>();
+		private static readonly List<string> shown = new List<string>();
+		private static int shownFrame = -1;
 		private static GUISkin currentSkin;
 		private static GUISkin defaultSkin;
 		private static Matrix4x4 currentMatrix = Matrix4x4.identity;
@@ -33,11 +35,28 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Host.Reset: drops the queued clicks.
+		/// Host.Reset: drops the queued clicks and the shown texts.
 		/// </summary>
 		internal static void ClearClicks()
 		{
 			pendingClicks.Clear();
+			shown.Clear();
+		}
+
+		/// <summary>Host-only: the texts of the layout boxes drawn in the latest frame that drew any.</summary>
+		public static string[] shownTexts
+		{
+			get { return shown.ToArray(); }
+		}
+
+		internal static void Show(string text)
+		{
+			if (shownFrame != Time.frameCount)
+			{
+				shown.Clear();
+				shownFrame = Time.frameCount;
+			}
+			shown.Add(text);
 		}
 
 		/// <summary>

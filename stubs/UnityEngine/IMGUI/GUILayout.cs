@@ -61,6 +61,7 @@ namespace UnityEngine
 
 		public static void Box(string text, GUIStyle style, params GUILayoutOption[] options)
 		{
+			GUI.Show(text);
 		}
 
 		public static void Box(GUIContent content, GUIStyle style, params GUILayoutOption[] options)
