@@ -516,16 +516,16 @@ public class LegacyPlatformBuilder
     {
         Mesh tempMesh = new Mesh();
 
-        // With four corner offsets this allocates 8 vertices and 9 indices, and the triangle loop
+        // With four corner offsets this allocates 4 vertices and 6 indices, and the triangle loop
         // below runs once.
-        Vector3[] newVertices = new Vector3[points.Length * 2];
+        Vector3[] newVertices = new Vector3[points.Length];
 
         for (int i = 0; i < points.Length; i++)
         {
             newVertices[i * 1] = localSpaceTransform.MultiplyPoint(currentPoint + points[i]);
         }
 
-        int[] newTriangles = new int[(points.Length - 1) * 3];
+        int[] newTriangles = new int[(points.Length - 2) * 3];
 
         if (isStart == true)
         {

@@ -180,18 +180,24 @@ public class BridgeTests
 	}
 
 	[Fact]
-	public void APlatformBuildsItsTerrainMeshFromItsPoints()
+	public void TheAuthoringToolsMakeWhatTheEditorAsksFor()
 	{
-		Host.Reset();
-		GameObject terrain = new GameObject("Terrain", typeof(MeshFilter), typeof(MeshRenderer), typeof(PlatformBuilder));
-		var builder = terrain.GetComponent<PlatformBuilder>();
-		builder.AddPoint().transform.position = new Vector3(0f, 0f, 0f);
-		builder.AddPoint().transform.position = new Vector3(4f, 1f, 0f);
-		builder.AddPoint().transform.position = new Vector3(8f, 0f, 0f);
-		builder.BuildMesh();
+		var output = new System.IO.StringWriter();
+		AuthoringExample.Run(output);
+		string made = output.ToString();
 
-		Assert.Equal(3, builder.GetIndividualPoints().Count);
-		Assert.NotEmpty(terrain.GetComponent<MeshFilter>().sharedMesh.triangles);
+		Assert.Contains("Platform_0 with points Ground_0, Ground_1, Ground_2 and Bézier handles of point 0, 1", made);
+		// The end caps have no vertex at the platform's origin, so the mesh starts at its first point.
+		Assert.Contains("mesh of 192 vertices, 180 triangles, 6 sub-meshes, bounds (5.0, -5.0, -2.0) to (15.0, 4.9, 0.0)", made);
+		Assert.Contains("renderer materials Ground, Ground, Ground, Ground, Ground, Ground", made);
+		Assert.Contains("a vertex moved by its handle, bounds (5.0, -5.0, -2.0) to (15.0, 10.0, 0.0)", made);
+		Assert.Contains("points hidden, 3 kept in the component, 0 in the scene", made);
+		Assert.Contains("points shown, 3 in the scene", made);
+		Assert.Contains("VolumeVertexPainter: 71 top and 25 side vertices painted, 96 left in the default colours", made);
+		Assert.Contains("SceneRenderSettings: fog True, ambient light RGBA(0.500, 0.400, 0.300, 1.000)", made);
+		Assert.Contains("EvolvePrefab: internals hidden True, then False", made);
+		Assert.Contains("ExposedPropertyGroup: a new group expanded True, folded for its id True, unfolded again True", made);
+		Assert.Contains("GUIHelpers: touch at (100.0, 670.0) in the GUI, moved (5.0, 0.0) this frame", made);
 	}
 
 	[Fact]

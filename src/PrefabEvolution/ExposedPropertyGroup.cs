@@ -15,16 +15,15 @@ namespace PrefabEvolution {
         public bool Expanded {
             get {
                 if (!expandedLoaded) {
-                    // When the Id has no entry, TryGetValue sets expanded to false. The group then
-                    // reads as collapsed, replacing the true initializer.
-                    expandedDict.TryGetValue(Id, out expanded);
+                    // When the Id has no entry, the group keeps reading as expanded.
+                    expanded = !expandedDict.ContainsKey(Id) || expandedDict[Id];
                     expandedLoaded = true;
                 }
 
                 return expanded;
             }
             set {
-                if (value == expanded) return;
+                if (value == Expanded) return;
 
                 if (!expandedDict.ContainsKey(Id))
                     expandedDict.Add(Id, true);

@@ -8,8 +8,11 @@ namespace PrefabEvolution {
         public List<Object> Links = new List<Object>();
         public List<Object> Modifications = new List<Object>();
 
-        /// <summary>The editor hides the prefab's internal objects; nothing is drawn here.</summary>
+        /// <summary>Whether the editor hides the prefab's internal objects; nothing is drawn here.</summary>
+        public bool internalObjectsHidden { get; private set; }
+
         protected void SetHideInternalObjects(bool hide) {
+            internalObjectsHidden = hide;
         }
     }
 
