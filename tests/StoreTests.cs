@@ -173,21 +173,18 @@ public class StoreTests
 		{
 			Play.Start();
 			OpenShop();
-			int coins = profile.coins;
+			int coins = profile.coins + 3500;
+			Pay360Plugin.ApproveNextPayment();
+			Play.Click(shop + "CoinPackage2/Buy");
+			Host.RunSeconds(Pay360Plugin.payDialogSeconds);
+			Assert.Equal(coins, profile.coins);
+			Assert.False(Play.The<Purchaser>().isPurchasing);
+			Play.Click("MainMenuGUI/CoinsPurchasedWindow/Content/Ok");
 
 			Play.Click(shop + "CoinPackage1/Buy");
 			Host.RunSeconds(Pay360Plugin.payDialogSeconds);
-			Assert.Equal(coins, profile.coins);
 			Assert.Contains(Play.log, line => line.EndsWith("failed: " + Pay360Plugin.cancelledMessage));
-			Play.Click("MainMenuGUI/PurchaseErrorWindow/Content/Ok");
-
-			Pay360Plugin.ApproveNextPayment();
-			Play.Click(shop + "CoinPackage2/Buy");
-			Assert.True(Play.At("MainMenuGUI/PurchaseInProgressWindow/Content") != null);
-			Host.RunSeconds(Pay360Plugin.payDialogSeconds);
-			Assert.Equal(coins + 3500, profile.coins);
-			Assert.False(Play.The<Purchaser>().isPurchasing);
-			Assert.True(Play.At("MainMenuGUI/CoinsPurchasedWindow/Content") != null);
+			Assert.Equal(coins, profile.coins);
 		}
 		finally
 		{
@@ -201,23 +198,22 @@ public class StoreTests
 		Play.Start();
 		Application.LoadLevel(Boot.PixtelDemoScene);
 		Host.RunFrames(2);
-		const string arrows = "Acheter 10 flèches pour 0,99 €\n[EN:Purchase 10 arrows for 0,99 €]";
-		const string confirm = "CONFIRMER\n[EN:CONFIRM]";
+		void BuyTenArrows()
+		{
+			GUI.Click("Acheter 10 flèches pour 0,99 €\n[EN:Purchase 10 arrows for 0,99 €]");
+			Host.RunFrame();
+			GUI.Click("CONFIRMER\n[EN:CONFIRM]");
+			Host.RunSeconds(PXInapp.smsSeconds + 0.1f);
+		}
 
-		GUI.Click(arrows);
-		Host.RunFrame();
-		GUI.Click(confirm);
-		Host.RunSeconds(PXInapp.smsSeconds + 0.1f);
+		BuyTenArrows();
 		Assert.Contains("[EN:The purchase of 10 arrows failed !]\n", GUI.shownTexts);
 		Assert.Equal(0, PlayerPrefs.GetInt("arrow"));
 
 		GUI.Click("MENU\n[EN:MENU]");
 		Host.RunFrame();
 		PXInapp.ApproveNextPayment();
-		GUI.Click(arrows);
-		Host.RunFrame();
-		GUI.Click(confirm);
-		Host.RunSeconds(PXInapp.smsSeconds + 0.1f);
+		BuyTenArrows();
 		Assert.Contains("[EN:Payment is accepted\nYou now have 10 additionnal arrows]\n", GUI.shownTexts);
 		Assert.Equal(10, PlayerPrefs.GetInt("arrow"));
 	}

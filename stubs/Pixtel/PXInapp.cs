@@ -1,8 +1,11 @@
 // Stand-in for the Pixtel PXInapp SMS billing plug-in: no SMS is sent and no server is reached. It knows the products that
-// the start lists (AddProduct), as the developer lists them at Pixtel, and each device's paid products. It answers unpaid:
-// each payment reaches the payment callback as not sent, unless a test's own call to ApproveNextPayment lets it be paid.
+// the start lists (AddProduct), as the developer lists them at Pixtel, and keeps the device's paid products in a file of
+// the persistent data folder. It answers unpaid: each payment reaches the payment callback as not sent, unless a test's
+// own call to ApproveNextPayment lets it be paid.
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using UnityEngine;
 
 public static class PXInapp
@@ -20,7 +23,6 @@ public static class PXInapp
 	const int InProgress = -1, NotPaid = -2, SendImpossible = -3;
 
 	static readonly Dictionary<int, PXInappProduct> products = new Dictionary<int, PXInappProduct>();
-	static readonly Dictionary<string, HashSet<int>> devices = new Dictionary<string, HashSet<int>>();
 	static readonly HashSet<int> inProgress = new HashSet<int>();
 	static MonoBehaviour owner;
 	static PaymentCallback paymentCallback;
@@ -38,16 +40,24 @@ public static class PXInapp
 		approveNextPayment = true;
 	}
 
-	/// <summary>The products that this device has paid for.</summary>
-	static HashSet<int> paid
+	static string paidPath
 	{
-		get
-		{
-			HashSet<int> ids;
-			if (!devices.TryGetValue(Application.persistentDataPath, out ids))
-				devices[Application.persistentDataPath] = ids = new HashSet<int>();
-			return ids;
-		}
+		get { return Path.Combine(Application.persistentDataPath, "PXInappPayments.txt"); }
+	}
+
+	/// <summary>The products that this device has paid for.</summary>
+	static List<int> paid
+	{
+		get { return File.Exists(paidPath) ? File.ReadAllLines(paidPath).Select(int.Parse).ToList() : new List<int>(); }
+	}
+
+	static void SetPaid(int id, bool isPaid)
+	{
+		List<int> ids = paid;
+		ids.Remove(id);
+		if (isPaid)
+			ids.Add(id);
+		File.WriteAllLines(paidPath, ids.Select(i => i.ToString()));
 	}
 
 	public static void create(MonoBehaviour owner, string appKey, bool testMode)
@@ -73,7 +83,7 @@ public static class PXInapp
 	/// <summary>Test mode: forgets this device's payments.</summary>
 	public static void reset()
 	{
-		paid.Clear();
+		File.Delete(paidPath);
 	}
 
 	public static string getUrl(string page)
@@ -114,14 +124,17 @@ public static class PXInapp
 		yield return new WaitForSeconds(smsSeconds);
 		inProgress.Remove(id);
 		if (approved)
-			paid.Add(id);
+			SetPaid(id, true);
 		paymentCallback.onPayment(products[id], approved ? id : SendImpossible);
 	}
 
 	/// <summary>Consumes a paid product, so that it can be bought again.</summary>
 	public static int clearPayment(int id)
 	{
-		return paid.Remove(id) ? 0 : NotPaid;
+		if (!paid.Contains(id))
+			return NotPaid;
+		SetPaid(id, false);
+		return 0;
 	}
 
 	public static int getPaymentAskforSmsCode()
