@@ -5,7 +5,7 @@ using UnityEngine;
 
 /// <summary>
 /// The host's part at start: loads the data files that ship with the game into text assets, registers a
-/// builder for each scene and builds the boot scene, whose first frame loads the main menu.
+/// builder for each scene and builds the boot scene, which loads the main menu once its loading is done.
 /// </summary>
 public static class Boot
 {
@@ -22,7 +22,6 @@ public static class Boot
 			Host.RegisterScene(scene, () => Scenes.Level(scene));
 		}
 		Scenes.GameRoot();
-		Application.LoadLevel(MainMenuScene);
 	}
 
 	/// <summary>A data file by its name without extension, such as "Levels".</summary>

@@ -31,16 +31,19 @@ public static partial class Scenes
 			replayPrefabs.prefabIds.Add(new TordeRel.Replay.TordeRelReplay.PrefabIdPair { id = id, prefab = prefab });
 		});
 
-		var levels = new List<LevelConfiguration>();
-		Configuration.ReadLines(Boot.Data("Levels"), csv => levels.Add(new LevelConfiguration(csv)));
-		root.GetComponent<LevelController>().controlsVariant = levels.First(l => l.scene == scene).airControl
+		LevelConfiguration row = Row(scene);
+		root.GetComponent<LevelController>().controlsVariant = row.airControl
 			? ControlVariantSetting.ThrottleBrakeAirControlRotation : ControlVariantSetting.ThrottleBrake;
 		Make.Object("Controls", root.transform, typeof(ControlVariantSelector), typeof(NoControl), typeof(StartSpeed), typeof(ThrottleBrake),
 			typeof(ThrottleBrakeAirControlRotation), typeof(ThrottleBrakeAirControlTranslation), typeof(ThrottleBrakeAirControlAngularAcceleration),
 			typeof(VehicleControls));
 
 		CheckpointAt(root.transform, "Finish", finish, Checkpoint.Type.Final);
-		CheckpointAt(root.transform, "GreenStar", greenStar, Checkpoint.Type.Optional);
+		// As many green stars as the level requires, side by side; at least the layout's one.
+		for (int i = 0; i < Mathf.Max(1, row.requiredGreenStars); i++)
+		{
+			CheckpointAt(root.transform, i == 0 ? "GreenStar" : "GreenStar " + (i + 1), greenStar + new Vector2(i, 0f), Checkpoint.Type.Optional);
+		}
 		CheckpointAt(root.transform, "UnlockItem", unlockItem, Checkpoint.Type.UnlockItem);
 		GameObject obstacle = Trigger(root.transform, "Obstacle", obstacleAt, typeof(Rigidbody), typeof(DestructibleObstacle));
 		Make.Set<DestructibleObstacle>(obstacle, "id", "Crate");
@@ -97,6 +100,14 @@ public static partial class Scenes
 		{
 			((LevelObjectiveCheckMarkVisibility)Shown(content, objective.ToString(), typeof(LevelObjectiveCheckMarkVisibility))).objective = objective;
 		}
+	}
+
+	/// <summary>The level sheet's row of a level scene, read with the game's own sheet reader.</summary>
+	private static LevelConfiguration Row(string scene)
+	{
+		var levels = new List<LevelConfiguration>();
+		Configuration.ReadLines(Boot.Data("Levels"), csv => levels.Add(new LevelConfiguration(csv)));
+		return levels.First(l => l.scene == scene);
 	}
 
 	/// <summary>A checkpoint with the marks that show it reached by a vehicle and passed by all.</summary>

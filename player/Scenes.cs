@@ -30,7 +30,8 @@ public static partial class Scenes
 		Make.Set(configuration, "coinPackageConfigurationsFile", Boot.Data("CoinPackages"));
 		Make.Set(configuration, "nonConsumableConfigurationsFile", Boot.Data("NonConsumables"));
 		Make.Set(root.GetComponent<Localizer>(), "localizationFile", Boot.Data("Localization"));
-		root.GetComponent<BridgeConstructorApplication>().isFreeVersion = true;
+		// The edition is a start setting, read before the root wakes: FULL_EDITION=1 starts the full edition.
+		root.GetComponent<BridgeConstructorApplication>().isFreeVersion = Environment.GetEnvironmentVariable("FULL_EDITION") != "1";
 		Store(root);
 		Services(root);
 		root.SetActive(true);
@@ -64,10 +65,11 @@ public static partial class Scenes
 				typeof(SelectLevelPackageButton));
 			Shown(entry.transform, "Affordable", typeof(IsLevelPackageBuyableVisibility));
 			Shown(entry.transform, "PreviousFinished", typeof(IsPreviousPackageFinishedVisibility));
-			Transform buy = Make.Object("Buy", entry.transform, typeof(IsLevelPackageUnlockableWithCoinsVisibility)).transform;
+			Transform locked = Unless(entry.transform, "Locked", typeof(IsLevelPackageUnlockedVisibility));
+			Transform buy = Make.Object("Buy", locked, typeof(IsLevelPackageUnlockableWithCoinsVisibility)).transform;
 			Make.Object("Button", buy, typeof(UnityEngine.UI.Button), typeof(CanvasGroup), typeof(IsLevelPackageUnlockableWithCoinsInteractability),
 				typeof(BuyLevelPackageButton));
-			Transform unlock = Make.Object("Unlock", entry.transform, typeof(IsLevelPackageUnlockableWithoutCoinsVisibility)).transform;
+			Transform unlock = Make.Object("Unlock", locked, typeof(IsLevelPackageUnlockableWithoutCoinsVisibility)).transform;
 			Make.Object("Button", unlock, typeof(UnityEngine.UI.Button), typeof(UnlockLevelPackageButton));
 		}, typeof(LevelPackageRootBinding), typeof(UnityEngine.UI.Button), typeof(SelectLevelPackageButton));
 		Carousel(packages, "Packages", typeof(LevelPackageBrowser), "levelPackageEntryPrefab", packageEntry);
@@ -100,14 +102,17 @@ public static partial class Scenes
 			Component available = Shown(materials, material.ToString(), typeof(IsMaterialAvailableVisibility));
 			Make.Set(available.gameObject.AddComponent<MaterialBinding>(), "material", material);
 		}
-		Make.Object("Start", details, typeof(UnityEngine.UI.Button), typeof(StartLevelButton));
+		Make.Object("Start", Shown(details, "Unlocked", typeof(IsLevelUnlockedVisibility)).transform.GetChild(0), typeof(UnityEngine.UI.Button), typeof(StartLevelButton));
 		LayerButton(levels, "Back", "Screens", "LevelPackageSelection", typeof(Image), typeof(BackButton));
 
 		Transform replays = Screen(gui, "ReplaySavegameBrowser");
 		Make.Set(replays.gameObject.AddComponent<ReplaySavegameBrowser>(), "stateAfterBackButton", "Title");
 		replays.gameObject.AddComponent<MainMenuReplaySavegameLoader>();
+		replays.gameObject.AddComponent<LevelsBinding>();
+		replays.gameObject.AddComponent<AllLevelsBinding>();
+		replays.gameObject.AddComponent<HasReplaySavegamesBinding>();
 		Text(replays, "Header", typeof(SavegameBrowserHeaderText));
-		Text(replays, "NoFiles", typeof(SavegameBrowserNoSavegamesAvailableText));
+		Text(Unless(replays, "NoFiles", typeof(HasSavegamesVisibility)), "Text", typeof(SavegameBrowserNoSavegamesAvailableText));
 		Make.Object("Back", replays, typeof(UnityEngine.UI.Button), typeof(Image), typeof(SavegameBrowserBackButton), typeof(BackButton));
 		GameObject replayLevels = Make.Object("Levels", replays, typeof(LevelsBinding), typeof(LevelsWithReplaySavegamesBinding),
 			typeof(LevelGridItemPrefabProvider), typeof(LevelGrid), typeof(LevelGridItems));
@@ -143,8 +148,8 @@ public static partial class Scenes
 		browser.gameObject.AddComponent<AllLevelsBinding>();
 		browser.gameObject.AddComponent<HasBridgeSavegamesBinding>();
 		Text(browser, "Header", typeof(SavegameBrowserHeaderText));
-		Text(browser, "NoFiles", typeof(SavegameBrowserNoSavegamesAvailableText));
-		Make.Object("Back", browser, typeof(UnityEngine.UI.Button), typeof(SavegameBrowserBackButton));
+		Text(Unless(browser, "NoFiles", typeof(HasSavegamesVisibility)), "Text", typeof(SavegameBrowserNoSavegamesAvailableText));
+		Make.Object("Back", browser, typeof(UnityEngine.UI.Button), typeof(Image), typeof(SavegameBrowserBackButton), typeof(BackButton));
 		Transform list = Make.Object("Savegames", browser, typeof(HasSavegamesVisibility)).transform;
 		SavegameGrid(list, typeof(BridgeSavegameGridItems), "ConstructionBrowser", typeof(SavegameToBridgeSavegameBinding),
 			typeof(BridgeSavegameRenameDialog), typeof(BridgeSavegameDeleteDialog));
@@ -270,6 +275,11 @@ public static partial class Scenes
 		InFrontOfCamera(gui);
 		root.SetActive(true);
 		gui.gameObject.SetActive(true);
+		if (Row(scene).onlyDriving)
+		{
+			// A level only driven holds a ready-made road across the gap, as a scene file would hold its links.
+			root.GetComponent<BridgeController>().SetBridgeFromSaveData(Road(anchors[0], Vector2.zero, anchors[1]));
+		}
 	}
 
 	/// <summary>A GUI root named as the code looks it up, with its camera and a canvas drawn by that camera.</summary>
@@ -313,6 +323,12 @@ public static partial class Scenes
 		GameObject shown = Make.Object(name, parent, visibilityType);
 		Make.Object("Shown", shown.transform);
 		return shown.GetComponent(visibilityType);
+	}
+
+	/// <summary>An object whose visibility, inverted, shows its one child while the condition is false; returns that child.</summary>
+	private static Transform Unless(Transform parent, string name, Type visibilityType)
+	{
+		return Make.Set(Shown(parent, name, visibilityType), "invert", true).transform.GetChild(0);
 	}
 
 	/// <summary>A button that switches the level to a state, usable only in the given states when any are given.</summary>

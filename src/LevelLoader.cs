@@ -17,8 +17,9 @@ public class LevelLoadIntention
 }
 
 /// <summary>
-/// Switches between the main menu and the level scenes. It lives on the persistent root, so the
-/// intention and the main menu context survive the scene load.
+/// Switches between the main menu and the level scenes, and leaves the boot scene for the main
+/// menu once the shaders are warmed up. It lives on the persistent root, so the intention and the
+/// main menu context survive the scene load.
 /// </summary>
 public class LevelLoader : InitializationBehaviour
 {
@@ -36,12 +37,22 @@ public class LevelLoader : InitializationBehaviour
 	public bool hasLoadedLevel { get; private set; }
 
 	private MainMenuContext mainMenuContext;
+	private ShaderReferences shaderReferences;
 
 	protected override IEnumerable AwakeEx()
 	{
 		DontDestroyOnLoad(transform.root.gameObject);
 
-		return WaitAll(base.AwakeEx(), GetService(out mainMenuContext));
+		yield return WaitAll(base.AwakeEx(), GetService(out mainMenuContext), GetService(out shaderReferences));
+		shaderReferences.ProgressChanged += OnShaderReferencesProgressChanged;
+	}
+
+	private void OnShaderReferencesProgressChanged(float progress)
+	{
+		if (progress == 1f)
+		{
+			LoadMainMenu();
+		}
 	}
 
 	public void LoadLevel(Level level)

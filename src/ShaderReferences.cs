@@ -6,6 +6,7 @@ using UnityEngine;
 /// <summary>
 /// Holds references to the game's shaders so they ship with it, and warms them up at start, one a
 /// frame, by making a material of each. ProgressChanged reports the warmed-up share from 0 to 1.
+/// The warm-up begins after two frames have ended, when the loading screen listens.
 /// </summary>
 public class ShaderReferences : InitializationBehaviour
 {
@@ -16,6 +17,8 @@ public class ShaderReferences : InitializationBehaviour
 
 	private IEnumerator Start()
 	{
+		yield return new WaitForEndOfFrame();
+		yield return new WaitForEndOfFrame();
 		for (int i = 0; i < shaders.Length; i++)
 		{
 			yield return null;

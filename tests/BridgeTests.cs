@@ -219,7 +219,7 @@ public class BridgeTests
 		string[] built = Saved();
 
 		Play.Click("LevelGUI/Hud/Content/Exit");
-		Play.Click("MainMenuGUI/LevelSelection/Content/Details/Start");
+		Play.Click("MainMenuGUI/LevelSelection/Content/Details/Unlocked/Shown/Start");
 
 		Assert.Equal(built, Saved());
 		Assert.Contains("Track", string.Join(",", built));

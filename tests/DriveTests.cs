@@ -13,8 +13,7 @@ public class DriveTests
 	static void Level(string id = "Level01")
 	{
 		save = Play.Start();
-		// Progress of an earlier run: the second campaign is unlocked.
-		Play.The<Levels>().levelPackages[1].Unlock();
+		Play.Reached(id);
 		Play.StartLevel(id);
 	}
 

@@ -30,19 +30,24 @@ public class FrameworkTests
 			new[] { "Options", "Title" }, new[] { "ReplaySavegameBrowser", "Title" } })
 		{
 			Play.Open(way[0]);
-			Escape();
+			Press(KeyCode.Escape);
 			Assert.True(layers.IsSet("Screens", way[1]), way[0]);
 		}
 		Play.Click("MainMenuGUI/OpenShop");
-		Escape();
+		Press(KeyCode.Escape);
 		Assert.True(layers.IsSet("Screens", "Title"));
+
+		Play.StartSelectedLevel();
+		Play.Click("LevelGUI/Hud/Content/Constructions");
+		Press(KeyCode.Escape);
+		Assert.True(Play.The<LayerManager>().IsSet("Screens", "Hud"));
 	}
 
-	static void Escape()
+	static void Press(KeyCode key)
 	{
-		Input.SetKey(KeyCode.Escape, true);
+		Input.SetKey(key, true);
 		Host.RunFrames(2);
-		Input.SetKey(KeyCode.Escape, false);
+		Input.SetKey(key, false);
 		Host.RunSeconds(0.5f);
 	}
 
@@ -105,17 +110,28 @@ public class FrameworkTests
 	}
 
 	[Fact]
-	public void CheatGuiInvokesAMarkedMember()
+	public void F1TogglesTheCheatGuiThatInvokesMarkedMembersLoadsStoredBridgesAndTSpawnsCrates()
 	{
 		Play.Start();
 		Levels levels = Play.The<Levels>();
 		Assert.False(levels.levels[0].isPassed);
 
-		Cheat.Instance.isGuiVisible = true;
+		Press(KeyCode.F1);
 		GUI.Click("PassNextLevel");
 		Host.RunFrame();
-
 		Assert.True(levels.levels[0].isPassed);
+		Assert.False(levels.levels[1].isPassed);
+
+		Play.StartSelectedLevel();
+		GUI.Click("Default");
+		Host.RunFrame();
+		Assert.Single(Play.The<BridgeController>().GetStoredBridgeForSerialization().links);
+		Press(KeyCode.T);
+		Assert.Equal(1, Play.At("GameRoot/Crates").transform.childCount);
+
+		Press(KeyCode.F1);
+		GUI.Click("PassNextLevel");
+		Host.RunFrame();
 		Assert.False(levels.levels[1].isPassed);
 	}
 

@@ -128,7 +128,7 @@ public class ModelTests
 	}
 
 	[Fact]
-	public void FreeEditionUnlocksAPackageWithEnoughCoinsOnly()
+	public void FreeEditionUnlocksAPackageWithEnoughCoinsOnlyAndOffersNoUnlockForAnUnlockedOne()
 	{
 		Play.Start();
 		Levels levels = Play.The<Levels>();
@@ -138,30 +138,32 @@ public class ModelTests
 		}
 		Play.The<Profile>().coins = 100;
 		Play.Open("LevelPackageSelection");
-		Assert.False(Play.Shows(packages + "Campaign2/Unlock"));
+		Assert.Null(GameObject.Find(packages + "Campaign1/Locked/Shown/Buy/Button"));
+		Assert.Null(GameObject.Find(packages + "Campaign2/Locked/Shown/Unlock/Button"));
 		Assert.False(Play.Shows(packages + "Campaign2/Affordable"));
 
-		Play.Click(packages + "Campaign2/Buy/Button");
+		Play.Click(packages + "Campaign2/Locked/Shown/Buy/Button");
 		Assert.False(levels.levelPackages[1].isUnlocked);
 		Assert.Equal(100, Play.The<Profile>().coins);
 
 		Play.The<Profile>().coins = 600;
 		Host.RunFrame();
 		Assert.True(Play.Shows(packages + "Campaign2/Affordable"));
-		Play.Click(packages + "Campaign2/Buy/Button");
+		Play.Click(packages + "Campaign2/Locked/Shown/Buy/Button");
 		Assert.True(levels.levelPackages[1].isUnlocked);
 		Assert.Equal(100, Play.The<Profile>().coins);
+		Assert.Null(GameObject.Find(packages + "Campaign2/Locked/Shown/Buy/Button"));
+		Assert.NotNull(GameObject.Find(packages + "Campaign2/Unlocked/Shown/Open"));
 	}
 
 	[Fact]
 	public void FullEditionUnlocksAPackageWithoutCoinsOnceThePreviousIsFinished()
 	{
-		Play.Start();
-		Play.The<BridgeConstructorApplication>().isFreeVersion = false;
+		Play.Start(fullEdition: true);
 		Levels levels = Play.The<Levels>();
 		Play.Open("LevelPackageSelection");
-		Assert.False(Play.Shows(packages + "Campaign2/Unlock"));
-		Assert.False(Play.Shows(packages + "Campaign2/Buy"));
+		Assert.Null(GameObject.Find(packages + "Campaign2/Locked/Shown/Unlock/Button"));
+		Assert.Null(GameObject.Find(packages + "Campaign2/Locked/Shown/Buy/Button"));
 		Assert.False(Play.Shows(packages + "Campaign2/PreviousFinished"));
 
 		foreach (Level level in levels.levelPackages[0].levels)
@@ -171,10 +173,13 @@ public class ModelTests
 		Play.Open("LevelSelection");
 		Play.Open("LevelPackageSelection");
 		Assert.True(Play.Shows(packages + "Campaign2/PreviousFinished"));
-		Play.Click(packages + "Campaign2/Unlock/Button");
+		Assert.Null(GameObject.Find(packages + "Campaign2/Locked/Shown/Buy/Button"));
+		Play.Click(packages + "Campaign2/Locked/Shown/Unlock/Button");
 
 		Assert.True(levels.levelPackages[1].isUnlocked);
 		Assert.Equal(0, Play.The<Profile>().coins);
+		Assert.Null(GameObject.Find(packages + "Campaign2/Locked/Shown/Unlock/Button"));
+		Assert.Equal("market://details?id=game.full", Play.The<AppStoreLink>().reviewUrls.Single());
 	}
 
 	[Fact]
@@ -184,6 +189,7 @@ public class ModelTests
 		Play.StartSelectedLevel();
 
 		Assert.Equal("Level01", Application.loadedLevelName);
+		Assert.DoesNotContain(Play.log, line => line.Contains("No localized text"));
 		var machine = Play.The<LevelStateMachine>();
 		Assert.Equal(LevelState.Build, machine.state);
 		Assert.True(Play.Shows("LevelGUI/Hud/Content/BuildControls"));
@@ -208,16 +214,48 @@ public class ModelTests
 	}
 
 	[Fact]
-	public void ADrivingOnlyLevelStartsInDrive()
+	public void ALockedLevelCannotBeStartedAndAnUnlockedOneCan()
+	{
+		Play.Start();
+		Play.The<Levels>().levelPackages[1].Unlock();
+		Play.Open("LevelPackageSelection");
+		Play.Click(packages + "Campaign2/Unlocked/Shown/Open");
+		Play.Click("MainMenuGUI/LevelSelection/Content/Levels/Content/Level05");
+		Assert.Equal("Level05", Play.The<Levels>().selectedLevel.configuration.id);
+		Assert.Null(GameObject.Find(details + "Unlocked/Shown/Start"));
+
+		Play.Click("MainMenuGUI/LevelSelection/Content/Levels/Content/Level04");
+		Play.Click(details + "Unlocked/Shown/Start");
+		Assert.Equal("Level04", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void ADrivingOnlyLevelStartsInDriveOnItsReadyMadeRoad()
 	{
 		Play.Start();
 		Level level = Play.The<Levels>().levels.Single(l => l.configuration.onlyDriving);
-		level.levelPackage.Unlock();
+		Play.Reached(level.configuration.id);
 
 		Play.StartLevel(level.configuration.id);
+		Host.RunSeconds(3f);
 
 		Assert.Equal(level.configuration.scene, Application.loadedLevelName);
 		Assert.Equal(LevelState.Drive, Play.The<LevelStateMachine>().state);
+		Assert.True(Play.The<Vehicle>().hasGroundContact);
+	}
+
+	[Fact]
+	public void ALevelHoldsTheGreenStarsItRequiresAndTheTutorialStartsOnARoadLink()
+	{
+		Play.Start();
+		Play.Reached("Level05");
+		Play.StartLevel("Level05");
+		Assert.Equal(Play.The<Levels>().selectedLevel.configuration.requiredGreenStars, Play.The<Checkpoints>().GetCheckpoints().Count(c => c.isOptional));
+
+		Play.Click("LevelGUI/Hud/Content/Exit");
+		Play.Reached("Level02");
+		Play.StartLevel("Level02");
+		Assert.Equal(BuildTrackMode.Track, Play.The<BridgeController>().GetStoredBridgeForSerialization().links.Single().isTrack);
 	}
 
 	[Fact]
@@ -233,7 +271,7 @@ public class ModelTests
 
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 		Assert.True(Play.The<LayerManager>().IsSet("Screens", "LevelSelection"));
-		Play.Click(details + "Start");
+		Play.Click(details + "Unlocked/Shown/Start");
 		Assert.Equal(BridgeLinkType.Wood, Play.The<BridgeController>().GetStoredBridgeForSerialization().links.Single().linkType);
 	}
 
@@ -254,6 +292,7 @@ public class ModelTests
 		Play.Click(hud + "Constructions");
 		string item = browser + "Savegames/Grid/Savegame 01";
 		Assert.Equal("Arch", Play.TextAt(item + "/Name"));
+		Assert.False(Play.Shows(browser + "NoFiles"));
 		Play.Click(item);
 		Assert.True(Play.Shows(item + "/Selected"));
 		Play.Click(item + "/Load");
@@ -272,6 +311,7 @@ public class ModelTests
 		Play.Click(item + "/Delete/Delete");
 		Assert.Empty(level.bridgeSavegames);
 		Assert.Null(GameObject.Find(browser + "Savegames/Grid"));
+		Assert.Equal("No saved bridges yet.", Play.TextAt(browser + "NoFiles/Shown/Text"));
 	}
 
 	[Fact]
@@ -286,6 +326,7 @@ public class ModelTests
 		Play.Open("ReplaySavegameBrowser");
 		const string grid = "MainMenuGUI/ReplaySavegameBrowser/Content/Levels/LevelItem 01/Grid/";
 		Assert.Equal("700", Play.TextAt(grid + "Savegame 01/Score"));
+		Assert.False(Play.Shows("MainMenuGUI/ReplaySavegameBrowser/Content/NoFiles"));
 		Assert.True(Play.Shows(grid + "Savegame 01/Finished"));
 		Assert.False(Play.Shows(grid + "Savegame 02/Finished"));
 

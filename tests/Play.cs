@@ -19,17 +19,21 @@ public static class Play
 		Application.logMessageReceived += (message, stackTrace, type) => log.Add(type + ": " + message);
 	}
 
-	/// <summary>Starts the game with an empty persistent data folder and returns that folder; the platform is Android unless given.</summary>
-	public static string Start(RuntimePlatform? platform = null)
+	/// <summary>
+	/// Starts the game with an empty persistent data folder and returns that folder; the platform is Android unless given,
+	/// the edition the free one unless the full edition is asked for.
+	/// </summary>
+	public static string Start(RuntimePlatform? platform = null, bool fullEdition = false)
 	{
 		string save = Directory.CreateTempSubdirectory("game-").FullName;
-		Restart(save, platform);
+		Restart(save, platform, fullEdition);
 		return save;
 	}
 
 	/// <summary>Starts the game again on the given persistent data folder, as a new run of the program.</summary>
-	public static void Restart(string save, RuntimePlatform? platform = null)
+	public static void Restart(string save, RuntimePlatform? platform = null, bool fullEdition = false)
 	{
+		System.Environment.SetEnvironmentVariable("FULL_EDITION", fullEdition ? "1" : null);
 		Host.Reset();
 		Application.persistentDataPath = save;
 		if (platform.HasValue)
@@ -38,7 +42,11 @@ public static class Play
 		}
 		log.Clear();
 		Boot.Start();
-		Host.RunFrames(3);
+		for (int frame = 0; frame < 60 && Application.loadedLevelName != Boot.MainMenuScene; frame++)
+		{
+			Host.RunFrame();
+		}
+		Host.RunFrames(2);
 	}
 
 	public static T The<T>() where T : Object
@@ -109,7 +117,18 @@ public static class Play
 	public static void StartSelectedLevel()
 	{
 		Open("LevelSelection");
-		Click("MainMenuGUI/LevelSelection/Content/Details/Start");
+		Click("MainMenuGUI/LevelSelection/Content/Details/Unlocked/Shown/Start");
+	}
+
+	/// <summary>Progress of an earlier run that reached a level: its package unlocked and the levels before it in the package passed.</summary>
+	public static void Reached(string id)
+	{
+		Level level = The<Levels>().levels.First(l => l.configuration.id == id);
+		level.levelPackage.Unlock();
+		for (Level previous = level.previous; previous != null; previous = previous.previous)
+		{
+			previous.isPassed = true;
+		}
 	}
 
 	/// <summary>Starts a level of an unlocked package from the main menu: its package, its entry, then Start.</summary>
@@ -119,7 +138,7 @@ public static class Play
 		Open("LevelPackageSelection");
 		Click("MainMenuGUI/LevelPackageSelection/Content/Packages/Content/" + level.levelPackage.configuration.id + "/Unlocked/Shown/Open");
 		Click("MainMenuGUI/LevelSelection/Content/Levels/Content/" + id);
-		Click("MainMenuGUI/LevelSelection/Content/Details/Start");
+		Click("MainMenuGUI/LevelSelection/Content/Details/Unlocked/Shown/Start");
 	}
 
 	/// <summary>The screen point of a point of the construction plane.</summary>

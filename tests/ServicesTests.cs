@@ -40,8 +40,7 @@ public class ServicesTests
 	[Fact]
 	public void FullEditionAndPremiumUpgradeShowNoAds()
 	{
-		Play.Start();
-		Play.The<BridgeConstructorApplication>().isFreeVersion = false;
+		Play.Start(fullEdition: true);
 		int shown = Supersonic.Agent.interstitialsShown;
 		Play.StartSelectedLevel();
 		Play.Click(hud + "Drive");

@@ -13,7 +13,9 @@ public class UiTests
 
 	static void LoadLevel(int index)
 	{
-		Play.StartLevel(Play.The<Levels>().levels[index].configuration.id);
+		string id = Play.The<Levels>().levels[index].configuration.id;
+		Play.Reached(id);
+		Play.StartLevel(id);
 	}
 
 	static bool WindowIs(string state)
@@ -35,6 +37,7 @@ public class UiTests
 		LoadLevel(1);
 		Assert.True(WindowIs("TutorialOkWindow"));
 		Assert.Equal("Build a bridge so the truck reaches the finish.", Play.TextAt(gui + "TutorialOkWindow/Content/Message"));
+		Assert.DoesNotContain(Play.log, line => line.Contains("No localized text"));
 		Assert.False(Play.Shows(hud + "Hints"));
 		Assert.True(Play.Shows(hud + "BuildControls/Shown/Clear"));
 
@@ -149,12 +152,27 @@ public class UiTests
 	}
 
 	[Fact]
-	public void TheLoadingTextCountsTheShaderWarmUpToAHundredPercent()
+	public void TheBootSceneShowsEveryStepOfTheShaderWarmUpAndLeavesForTheMainMenuWhenItIsDone()
 	{
-		Play.Start();
-		Host.RunFrames(5);
+		Host.Reset();
+		Application.persistentDataPath = System.IO.Directory.CreateTempSubdirectory("game-").FullName;
+		Boot.Start();
+		var steps = new System.Collections.Generic.List<string>();
+		for (int frame = 0; frame < 60 && Application.loadedLevelName != Boot.MainMenuScene; frame++)
+		{
+			Host.RunFrame();
+			GameObject progress = GameObject.Find("LoadingScreen/Progress");
+			if (progress != null && !steps.Contains(progress.GetComponent<UnityEngine.UI.Text>().text))
+			{
+				steps.Add(progress.GetComponent<UnityEngine.UI.Text>().text);
+			}
+		}
+		Host.RunFrames(2);
 
-		Assert.Equal("Loading 100%", Play.TextAt("GameRoot/LoadingScreen"));
+		// Each warmed-up shader of four adds an eighth: the shader phase is the second half of the bar.
+		Assert.Equal(new[] { "", "Loading 62%", "Loading 75%", "Loading 88%" }, steps);
+		Assert.Null(GameObject.Find("LoadingScreen"));
+		Assert.True(Play.The<LayerManager>().IsSet("Screens", "Title"));
 	}
 
 	[Fact]

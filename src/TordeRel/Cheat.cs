@@ -9,6 +9,7 @@ namespace TordeRel
 	/// <summary>
 	/// Cheat GUI: while isGuiVisible, lists in an IMGUI column the members of the live behaviours
 	/// that are marked with CheatGuiInvokable, CheatGuiDisplayable or CheatGuiCustomContent.
+	/// The toggle key opens and closes it.
 	/// </summary>
 	public class Cheat : MonoBehaviour
 	{
@@ -16,6 +17,7 @@ namespace TordeRel
 		private const float top = 10f;
 		private const float width = 300f;
 		private const float rowHeight = 40f;
+		private const KeyCode toggleKey = KeyCode.F1;
 
 		private static Cheat instance;
 
@@ -55,6 +57,12 @@ namespace TordeRel
 		{
 			if (instance == this)
 				instance = null;
+		}
+
+		private void Update()
+		{
+			if (Input.GetKeyDown(toggleKey))
+				isGuiVisible = !isGuiVisible;
 		}
 
 		private void OnGUI()

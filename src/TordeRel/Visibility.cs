@@ -6,9 +6,13 @@ namespace TordeRel
     /// <summary>
     /// Shows or hides the direct children of its GameObject; the GameObject itself stays active.
     /// Registered VisibilityAnimators may keep the children active until a hide animation ends.
+    /// With invert set it shows them when its condition is false, as Interactability inverts.
     /// </summary>
     public class Visibility : InitializationBehaviour
     {
+        [SerializeField]
+        private bool invert;
+
         private readonly List<VisibilityAnimator> animators = new List<VisibilityAnimator>();
         private int runningAnimationCount;
         private bool isStartingAnimations;
@@ -37,6 +41,7 @@ namespace TordeRel
         /// </summary>
         protected void SetVisible(bool visible)
         {
+            visible ^= invert;
             if (isVisible == visible)
                 return;
 

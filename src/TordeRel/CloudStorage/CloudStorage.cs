@@ -1,10 +1,11 @@
+// Stand-in for the game's wrapper over a cloud storage service, which is not available here: no cloud is reached,
+// so no synchronization runs and the progress event is never raised.
 using System;
 
 namespace TordeRel.CloudStorage
 {
 	/// <summary>
-	/// Optional service for synchronizing with a cloud store at start. This build has no cloud
-	/// backend, so no synchronization runs and the progress event is never raised.
+	/// Optional service for synchronizing with a cloud store at start.
 	/// </summary>
 	public class CloudStorage : InitializationBehaviour
 	{
