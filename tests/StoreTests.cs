@@ -145,4 +145,76 @@ public class StoreTests
 
 		Assert.True(profile.isFreeVersionWithPremiumUpgrade);
 	}
+
+	[Fact]
+	public void ARememberedPremiumUpgradeIsKeptWhenTheStoreCantBeAsked()
+	{
+		string save = Play.Start();
+		OpenShop();
+		GoogleIAB.ApproveNextPurchase();
+		Play.Click(shop + "PremiumUpgrade/Shown/Buy");
+		Host.RunSeconds(GoogleIAB.purchaseDialogSeconds);
+
+		// The profile is lost, and at the next start the store can't be reached.
+		File.Delete(Path.Combine(save, "Profile.bytes"));
+		GoogleIAB.FailNextQuery();
+		Play.Restart(save);
+		OpenShop();
+
+		Assert.True(profile.isFreeVersionWithPremiumUpgrade);
+		Assert.True(Play.Shows(shop + "Premium"));
+	}
+
+	[Fact]
+	public void OnPay360APaidCoinPackageAddsItsCoinsAndACancelledOneNothing()
+	{
+		Environment.SetEnvironmentVariable("PAYMENT_PROVIDER", "Pay360");
+		try
+		{
+			Play.Start();
+			OpenShop();
+			int coins = profile.coins + 3500;
+			Pay360Plugin.ApproveNextPayment();
+			Play.Click(shop + "CoinPackage2/Buy");
+			Host.RunSeconds(Pay360Plugin.payDialogSeconds);
+			Assert.Equal(coins, profile.coins);
+			Assert.False(Play.The<Purchaser>().isPurchasing);
+			Play.Click("MainMenuGUI/CoinsPurchasedWindow/Content/Ok");
+
+			Play.Click(shop + "CoinPackage1/Buy");
+			Host.RunSeconds(Pay360Plugin.payDialogSeconds);
+			Assert.Contains(Play.log, line => line.EndsWith("failed: " + Pay360Plugin.cancelledMessage));
+			Assert.Equal(coins, profile.coins);
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("PAYMENT_PROVIDER", null);
+		}
+	}
+
+	[Fact]
+	public void TheSmsBillingDemoShowsItsProductsAndGivesArrowsOnlyForAPaidSms()
+	{
+		Play.Start();
+		Application.LoadLevel(Boot.PixtelDemoScene);
+		Host.RunFrames(2);
+		void BuyTenArrows()
+		{
+			GUI.Click("Acheter 10 flèches pour 0,99 €\n[EN:Purchase 10 arrows for 0,99 €]");
+			Host.RunFrame();
+			GUI.Click("CONFIRMER\n[EN:CONFIRM]");
+			Host.RunSeconds(PXInapp.smsSeconds + 0.1f);
+		}
+
+		BuyTenArrows();
+		Assert.Contains("[EN:The purchase of 10 arrows failed !]\n", GUI.shownTexts);
+		Assert.Equal(0, PlayerPrefs.GetInt("arrow"));
+
+		GUI.Click("MENU\n[EN:MENU]");
+		Host.RunFrame();
+		PXInapp.ApproveNextPayment();
+		BuyTenArrows();
+		Assert.Contains("[EN:Payment is accepted\nYou now have 10 additionnal arrows]\n", GUI.shownTexts);
+		Assert.Equal(10, PlayerPrefs.GetInt("arrow"));
+	}
 }
