@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// The start: boots the game as the engine would and runs its frames, printing the log. A second argument names
-/// the scene to open instead of the main menu.
+/// the scene to open instead of the main menu, once the boot scene has loaded it.
 /// </summary>
 public static class Program
 {
@@ -14,6 +14,10 @@ public static class Program
 		Boot.Start();
 		if (args.Length > 1)
 		{
+			while (Application.loadedLevelName != Boot.MainMenuScene)
+			{
+				Host.RunFrame();
+			}
 			Application.LoadLevel(args[1]);
 		}
 		Host.RunFrames(frames);
