@@ -8,7 +8,8 @@ public static partial class Scenes
 
 	/// <summary>
 	/// The level's bridge building: the bridge and its input services on the root, the construction
-	/// plane, the view camera, the banks' anchor joints, and the build controls of the HUD.
+	/// plane, the view camera, the banks' anchor joints, the build controls of the HUD (the level's
+	/// materials, its budget) and the build-limit window.
 	/// </summary>
 	public static void Bridge(GameObject root, Transform hud)
 	{
@@ -25,6 +26,7 @@ public static partial class Scenes
 		{
 			root.AddComponent(type);
 		}
+		root.GetComponent<CameraMovement>().keyboardScrollingSpeed = 10f;
 		var controller = root.GetComponent<BridgeController>();
 		GameObject jointPrefab = Make.Prefab("Joint", prefab => Joint(prefab), typeof(Rigidbody), typeof(BridgeJoint));
 		controller.jointPrefab = jointPrefab;
@@ -57,8 +59,11 @@ public static partial class Scenes
 		Transform controls = hud.Find("BuildControls/Shown");
 		foreach (BridgeLinkType material in new[] { BridgeLinkType.Wood, BridgeLinkType.Steel, BridgeLinkType.Cable })
 		{
-			GameObject button = Make.Object(material.ToString(), controls, typeof(UnityEngine.UI.Button), typeof(SelectMaterialButton));
-			Make.Set(button.AddComponent<MaterialBinding>(), "material", material);
+			Component available = Shown(controls, material.ToString(), typeof(IsMaterialAvailableVisibility));
+			Make.Set(available.gameObject.AddComponent<MaterialBinding>(), "material", material);
+			GameObject button = available.transform.GetChild(0).gameObject;
+			button.AddComponent<UnityEngine.UI.Button>();
+			button.AddComponent<SelectMaterialButton>();
 			Shown(button.transform, "Selected", typeof(IsMaterialSelectedVisibility));
 		}
 		Make.Object("Undo", controls, typeof(UnityEngine.UI.Button), typeof(UndoButton));
@@ -66,9 +71,11 @@ public static partial class Scenes
 		clear.AddComponent<UnityEngine.UI.Button>();
 		clear.AddComponent<ClearConstructionButton>();
 		Text(controls, "Spent", typeof(BridgeValueLabel));
+		Text(controls, "Budget", typeof(LevelBudgetLabel)).GetComponent<UnityEngine.UI.Text>().raycastTarget = false;
 		StateButton(hud, "Simulate", LevelState.Simulate, LevelState.Build);
 		StateButton(hud, "EndSimulation", LevelState.Build, LevelState.Simulate);
 		Make.Object("BuildLimit", hud, typeof(BuildLimitMessage));
+		LayerButton(Screen(hud.parent.parent, "BuildLimitMessage", "Windows"), "Ok", "Windows", "");
 	}
 
 	/// <summary>A joint: its handle is a child drawn with a blank material.</summary>

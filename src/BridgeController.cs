@@ -336,6 +336,10 @@ public class BridgeController : InitializationBehaviour
 		return !BridgeLinks.Any(l => l != ignore && l.DoesOverlap(from, to));
 	}
 
+	/// <summary>
+	/// A link that the track rules make a road becomes a road piece, which a tap can toggle; it keeps
+	/// its side when it is one already, else its arch is on the left.
+	/// </summary>
 	public BridgeLink AddLink(BridgeLinkType linkType, Vector2 from, Vector2 to, BuildTrackMode trackMode,
 		bool RebuildParticleEffects = true, bool stopIfLinkIsTooLong = true, bool RevertOnNonDrivable = true,
 		bool LowPriority = false, Vector2? overrideTriggeredByTap = null)
@@ -347,6 +351,8 @@ public class BridgeController : InitializationBehaviour
 		if (BridgeLinks.Any(l => l.DoesOverlap(from, to)))
 			return null;
 		BuildTrackMode resolved = ResolveTrackMode(linkType, from, to, trackMode);
+		if (resolved == BuildTrackMode.Track && linkType != BridgeLinkType.BridgeLeft && linkType != BridgeLinkType.BridgeRight)
+			linkType = BridgeLinkType.BridgeLeft;
 		BridgeLink link = CreateLink(linkType, GetOrCreateJoint(from, false), GetOrCreateJoint(to, false), resolved, false, false);
 		if (overrideTriggeredByTap.HasValue)
 			lastTap = overrideTriggeredByTap;
@@ -357,15 +363,14 @@ public class BridgeController : InitializationBehaviour
 
 	/// <summary>
 	/// Adds the link as a user edit: one undo step removes it again, and the bridge reports the
-	/// change. Tapping a drawbridge piece (forcedArchCenter) turns it to the other side.
+	/// change. A road link rebuilt on a tap (forcedArchCenter, the tap's screen position) gets its
+	/// arch on the half of the link that was tapped.
 	/// </summary>
 	public BridgeLink AddLinkWithChangeNotification(BridgeLinkType linkType, Vector2 from, Vector2 to, BuildTrackMode trackMode,
 		bool RebuildParticleEffects, bool stopIfLinkIsTooLong, bool RevertOnNonDrivable, bool LowPriority, Vector2? forcedArchCenter)
 	{
-		if (forcedArchCenter.HasValue && linkType == BridgeLinkType.BridgeLeft)
-			linkType = BridgeLinkType.BridgeRight;
-		else if (forcedArchCenter.HasValue && linkType == BridgeLinkType.BridgeRight)
-			linkType = BridgeLinkType.BridgeLeft;
+		if (forcedArchCenter.HasValue)
+			linkType = forcedArchCenter.Value.x < Camera.main.WorldToScreenPoint(CoordWorld((from + to) * 0.5f)).x ? BridgeLinkType.BridgeLeft : BridgeLinkType.BridgeRight;
 		BridgeLink link = AddLink(linkType, from, to, trackMode, RebuildParticleEffects, stopIfLinkIsTooLong, RevertOnNonDrivable, LowPriority, forcedArchCenter);
 		if (link != null)
 		{

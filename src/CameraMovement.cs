@@ -30,6 +30,7 @@ public class CameraMovement : InitializationBehaviour
 
     private Vector2 planeSpaceOffset = Vector2.zero;
     private Vector2 dragInputPanOffset = Vector2.zero;
+    private bool isPanning;
 
     public float keyboardZoomSpeed = 1f;  // Set in editor
 
@@ -214,14 +215,35 @@ public class CameraMovement : InitializationBehaviour
 
     protected override void OnEnableEx()
     {
+        FingerGestures.OnFingerDown += OnFingerDown;
+        FingerGestures.OnFingerUp += OnFingerUp;
         FingerGestures.OnTwoFingerDragMove += OnTwoFingerDragMoved;
         FingerGestures.OnPinchMove += OnPinchMoved;
     }
 
     protected override void OnDisableEx()
     {
+        FingerGestures.OnFingerDown -= OnFingerDown;
+        FingerGestures.OnFingerUp -= OnFingerUp;
         FingerGestures.OnTwoFingerDragMove -= OnTwoFingerDragMoved;
         FingerGestures.OnPinchMove -= OnPinchMoved;
+    }
+
+    private void OnFingerDown(int fingerIndex, Vector2 position)
+    {
+        OnPress();
+    }
+
+    /// <summary>
+    /// A pan ends when a finger lifts; the camera then coasts.
+    /// </summary>
+    private void OnFingerUp(int fingerIndex, Vector2 position, float timeHeldDown)
+    {
+        if (isPanning)
+        {
+            isPanning = false;
+            DragEnded();
+        }
     }
 
     /// <summary>
@@ -273,6 +295,11 @@ public class CameraMovement : InitializationBehaviour
             return;
         }
 
+        if (!isPanning)
+        {
+            isPanning = true;
+            DragBegan();
+        }
         PanCamera(delta);
     }
     

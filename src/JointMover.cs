@@ -517,7 +517,7 @@ public class JointMover : InitializationBehaviour
 
         foreach(var link in linksToAddCache)
         {
-            BuildTrackMode trackMode = link.isTrack ? BuildTrackMode.Track : BuildTrackMode.Road;
+            BuildTrackMode trackMode = link.isTrack ? BuildTrackMode.TrackOrBridge : BuildTrackMode.Road;
 
             BridgeLink newLink = bridgeController.AddLink(link.bridgeLinkType, link.from, link.to, trackMode);
 

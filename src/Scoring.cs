@@ -402,11 +402,11 @@ public class Scoring : InitializationBehaviour
     }
 
     /// <summary>
-    /// Links being placed and links already built share one limit, so reaching it exactly already
-    /// blocks building.
+    /// Links being placed and links already built share one limit; a link being placed may reach it,
+    /// only one beyond it blocks building.
     /// </summary>
     public bool IsMaximumLinkCountReached()
     {
-        return bridgeController.GetTotalLinkCountBuildingUI() + bridgeController.GetTotalLinkCount() >= bridgeController.MaximumAllowedLinks;
+        return bridgeController.GetTotalLinkCountBuildingUI() + bridgeController.GetTotalLinkCount() > bridgeController.MaximumAllowedLinks;
     }
 }

@@ -9,10 +9,19 @@ public class BridgeTests
 	const string controls = "LevelGUI/Hud/Content/BuildControls/Shown/";
 	static readonly Vector2 left = Scenes.anchors[0];
 
-	static BridgeController Level()
+	/// <summary>
+	/// Starts a level (the first unless given) in build mode, on the given platform; the levels before it were
+	/// passed in an earlier run.
+	/// </summary>
+	static BridgeController Level(int index = 0, RuntimePlatform? platform = null)
 	{
-		Play.Start();
-		Play.StartSelectedLevel();
+		Play.Start(platform);
+		Levels levels = Play.The<Levels>();
+		for (int i = 0; i < index; i++)
+		{
+			levels.levels[i].isPassed = true;
+		}
+		Play.StartLevel(levels.levels[index].configuration.id);
 		Assert.Equal(LevelState.Build, Play.The<LevelStateMachine>().state);
 		return Play.The<BridgeController>();
 	}
@@ -32,10 +41,10 @@ public class BridgeTests
 	[Fact]
 	public void DraggingFromAJointBuildsALinkOfTheSelectedMaterialWithinTheBudget()
 	{
-		BridgeController bridge = Level();
-		Play.Click(controls + "Steel");
-		Assert.True(Play.Shows(controls + "Steel/Selected"));
-		Assert.False(Play.Shows(controls + "Wood/Selected"));
+		BridgeController bridge = Level(2);
+		Play.Click(controls + "Steel/Shown");
+		Assert.True(Play.Shows(controls + "Steel/Shown/Selected"));
+		Assert.False(Play.Shows(controls + "Wood/Shown/Selected"));
 
 		Play.Drag(left, left + new Vector2(0.5f, 0.5f));
 		Play.Drag(left, left + new Vector2(3f, 0f));
@@ -45,39 +54,74 @@ public class BridgeTests
 		Assert.NotNull(bridge.GetJointAt(left + new Vector2(0.5f, 0.5f)));
 		Assert.Equal(bridge.GetBridgeValue(new BridgeLinkCounter()).ToString(), Play.TextAt(controls + "Spent"));
 		Assert.NotEqual("0", Play.TextAt(controls + "Spent"));
+		Assert.Equal("/ 10000", Play.TextAt(controls + "Budget"));
 	}
 
 	[Fact]
-	public void OverTheLinkCapNothingIsBuiltAndTheLimitMessageShows()
+	public void TheBuildControlsOfferOnlyTheMaterialsOfTheLevel()
 	{
-		BridgeController bridge = Level();
-		bridge.MaximumAllowedLinks = 1;
+		Level();
 
-		Play.Drag(left, left + new Vector2(0.5f, 0f));
-
-		Assert.Empty(Links());
-		Assert.True(Play.The<LayerManager>().IsSet("Windows", "BuildLimitMessage"));
+		Assert.True(Play.Shows(controls + "Wood"));
+		Assert.False(Play.Shows(controls + "Steel"));
+		Assert.False(Play.Shows(controls + "Cable"));
 	}
 
 	[Fact]
-	public void AFlatLinkFromTheRoadBecomesATrackASteepOneAndACableDoNot()
+	public void UpToTheLinkCapLinksAreBuiltThenTheLimitMessageShowsUntilOk()
 	{
 		BridgeController bridge = Level();
+		bridge.MaximumAllowedLinks = 2;
+
 		Play.Drag(left, left + new Vector2(0.5f, 0f));
 		Play.Drag(left, left + new Vector2(0f, 0.5f));
-		Play.Click(controls + "Cable");
+		Assert.Null(GameObject.Find("LevelGUI/BuildLimitMessage/Content"));
+		Play.Drag(left, left + new Vector2(0.5f, 0.5f));
+
+		Assert.Equal(2, Links().Length);
+		Play.Click("LevelGUI/BuildLimitMessage/Content/Ok");
+		Assert.True(Play.The<LayerManager>().IsSet("Windows", ""));
+		Assert.Null(GameObject.Find("LevelGUI/BuildLimitMessage/Content"));
+	}
+
+	[Fact]
+	public void AFlatLinkFromTheRoadBecomesARoadLinkASteepOneAndACableDoNot()
+	{
+		BridgeController bridge = Level(2);
+		Play.Drag(left, left + new Vector2(0.5f, 0f));
+		Play.Drag(left, left + new Vector2(0f, 0.5f));
+		Play.Click(controls + "Cable/Shown");
 		Play.Drag(Scenes.anchors[1], Scenes.anchors[1] - new Vector2(0.5f, 0f));
 
-		Assert.True(Links().Single(l => l.LinkType == BridgeLinkType.Wood && l.GetJointPosition(1).y == 0f).IsTrack);
-		Assert.False(Links().Single(l => l.GetJointPosition(1).y > 0f).IsTrack);
+		Assert.True(Links().Single(l => l.LinkType == BridgeLinkType.BridgeLeft).IsTrack);
+		Assert.False(Links().Single(l => l.LinkType == BridgeLinkType.Wood).IsTrack);
 		Assert.False(Links().Single(l => l.LinkType == BridgeLinkType.Cable).IsTrack);
+	}
+
+	[Fact]
+	public void AMovedRoadLinkStaysRoadOnlyWhereANewLinkWouldBeOne()
+	{
+		BridgeController bridge = Level();
+		Vector2 joint = left + new Vector2(0.5f, 0f);
+		Play.Drag(left, joint);
+
+		foreach (Vector2 moved in new[] { left + new Vector2(1f, 0f), left + new Vector2(1f, 1f) })
+		{
+			Vector2 from = Links().Single().GetJoint(1).GetOriginalPos();
+			FingerGestures.LongPress(Play.ScreenAt(from));
+			FingerGestures.DragTo(Play.ScreenAt(moved));
+			FingerGestures.Release(Play.ScreenAt(moved));
+			Host.RunFrames(2);
+			Assert.Equal(moved, Links().Single().GetJoint(1).GetOriginalPos());
+			Assert.Equal(moved.y == left.y, Links().Single().IsTrack);
+		}
 	}
 
 	[Fact]
 	public void TappingDeletesUndoRestoresAndClearRemovesAll()
 	{
 		BridgeController bridge = Level();
-		Vector2 end = left + new Vector2(0.5f, 0f);
+		Vector2 end = left + new Vector2(0f, 0.5f);
 		Play.Drag(left, end);
 		Play.Drag(end, end + new Vector2(0.5f, 0f));
 
@@ -120,14 +164,24 @@ public class BridgeTests
 	}
 
 	[Fact]
-	public void TappingADrawbridgePieceTurnsItToTheOtherSide()
+	public void TappingARoadLinkPutsItsArchOnTheTappedHalfAndUndoRestoresIt()
 	{
 		BridgeController bridge = Level();
-		bridge.AddLink(BridgeLinkType.BridgeLeft, left, left + new Vector2(0.5f, 0f), BuildTrackMode.None);
+		Play.Drag(left, left + new Vector2(1f, 0f));
+		Assert.Equal(BridgeLinkType.BridgeLeft, Links().Single().LinkType);
 
+		// The road's start is on the right of the screen, as the plane mirrors x.
 		FingerGestures.Tap(Play.ScreenAt(left + new Vector2(0.25f, 0f)));
-
 		Assert.Equal(BridgeLinkType.BridgeRight, Links().Single().LinkType);
+		FingerGestures.Tap(Play.ScreenAt(left + new Vector2(0.3f, 0f)));
+		Assert.Equal(BridgeLinkType.BridgeRight, Links().Single().LinkType);
+		Assert.True(Links().Single().IsTrack);
+
+		Play.Click(controls + "Undo");
+		Assert.Equal(BridgeLinkType.BridgeRight, Links().Single().LinkType);
+		Play.Click(controls + "Undo");
+		Assert.Equal(BridgeLinkType.BridgeLeft, Links().Single().LinkType);
+		Assert.True(Links().Single().IsTrack);
 	}
 
 	[Fact]
@@ -136,7 +190,7 @@ public class BridgeTests
 		BridgeController bridge = Level();
 		for (float x = -2f; x < 2f; x += 0.5f)
 		{
-			bridge.AddLink(BridgeLinkType.Wood, new Vector2(x, 0f), new Vector2(x + 0.5f, 0f), BuildTrackMode.TrackOrBridge);
+			bridge.AddLink(BridgeLinkType.Wood, new Vector2(x, 0f), new Vector2(x + 0.5f, 0f), BuildTrackMode.BridgeOnly);
 		}
 		int links = Links().Length;
 		Cheat.Instance.isGuiVisible = true;
@@ -180,6 +234,62 @@ public class BridgeTests
 	}
 
 	[Fact]
+	public void OnATouchScreenTwoFingersPinchTheBuildCameraOutAndIn()
+	{
+		Level(0, RuntimePlatform.Android);
+		ViewCamera view = Play.The<ViewCamera>();
+		float zoom = view.planeSpaceZoom;
+
+		FingerGestures.Pinch(new Vector2(540f, 360f), new Vector2(740f, 360f), -100f);
+		Host.RunFrames(2);
+		Assert.True(view.planeSpaceZoom > zoom, view.planeSpaceZoom + " " + zoom);
+		zoom = view.planeSpaceZoom;
+		FingerGestures.Pinch(new Vector2(540f, 360f), new Vector2(740f, 360f), 50f);
+		Host.RunFrames(2);
+		Assert.True(view.planeSpaceZoom < zoom, view.planeSpaceZoom + " " + zoom);
+	}
+
+	[Fact]
+	public void AfterATwoFingerPanTheBuildCameraCoastsUntilAFingerTouches()
+	{
+		Level();
+		ViewCamera view = Play.The<ViewCamera>();
+		Vector2 center = new Vector2(640f, 360f);
+
+		FingerGestures.Press(center);
+		for (int i = 0; i < 5; i++)
+		{
+			FingerGestures.TwoFingerDrag(center, new Vector2(-40f, 0f));
+			Host.RunFrames(1);
+		}
+		FingerGestures.Release(center);
+		Host.RunFrames(1);
+		Vector2 released = view.GetTargetOnPlaneInPlaneSpace();
+		Host.RunFrames(5);
+		Assert.NotEqual(released, view.GetTargetOnPlaneInPlaneSpace());
+
+		FingerGestures.Press(center);
+		Host.RunFrames(1);
+		Vector2 pressed = view.GetTargetOnPlaneInPlaneSpace();
+		Host.RunFrames(5);
+		Assert.Equal(pressed, view.GetTargetOnPlaneInPlaneSpace());
+	}
+
+	[Fact]
+	public void TheArrowKeysPanTheBuildCamera()
+	{
+		Level();
+		ViewCamera view = Play.The<ViewCamera>();
+		Vector2 target = view.GetTargetOnPlaneInPlaneSpace();
+
+		Input.SetAxis("Horizontal", 1f);
+		Host.RunFrames(10);
+		Input.SetAxis("Horizontal", 0f);
+
+		Assert.NotEqual(target.x, view.GetTargetOnPlaneInPlaneSpace().x);
+	}
+
+	[Fact]
 	public void APlatformBuildsItsTerrainMeshFromItsPoints()
 	{
 		Host.Reset();
@@ -211,10 +321,10 @@ public class BridgeTests
 	[Fact]
 	public void ABridgeLeftInALevelComesBackWithTheSameJointsAndLinks()
 	{
-		BridgeController bridge = Level();
+		BridgeController bridge = Level(2);
 		Vector2 end = left + new Vector2(0.5f, 0f);
 		Play.Drag(left, end);
-		Play.Click(controls + "Cable");
+		Play.Click(controls + "Cable/Shown");
 		Play.Drag(end, Scenes.anchors[2]);
 		string[] built = Saved();
 

@@ -98,7 +98,7 @@ public class UiTests
 		Play.Click(gui + "TutorialOkWindow/Content/Ok");
 		Assert.Equal("Select the cable.", Play.TextAt(gui + "TutorialOverlayWindow/Content/Message"));
 
-		Play.Click(hud + "BuildControls/Shown/Cable");
+		Play.Click(hud + "BuildControls/Shown/Cable/Shown");
 
 		Assert.Equal("Add a bridge element.", Play.TextAt(gui + "TutorialOverlayWindow/Content/Message"));
 	}

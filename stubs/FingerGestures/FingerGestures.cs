@@ -1,6 +1,6 @@
 // Stand-in for the FingerGestures input plug-in (its old API, wrapped in namespace OldFingerGestures).
 // Nothing reads a touch screen: the host (the start, the tests) performs the gestures with the
-// static Press/DragTo/Release/Tap/LongPress/TwoFingerDrag methods, which raise the plug-in's
+// static Press/DragTo/Release/Tap/LongPress/TwoFingerDrag/Pinch methods, which raise the plug-in's
 // events and those of the recognizer components.
 using System;
 using System.Collections.Generic;
@@ -85,6 +85,12 @@ namespace OldFingerGestures
 		public static void TwoFingerDrag(Vector2 screenPosition, Vector2 delta)
 		{
 			if (OnTwoFingerDragMove != null) OnTwoFingerDragMove(screenPosition, delta);
+		}
+
+		/// <summary>Two fingers move apart (a positive delta, in pixels) or together.</summary>
+		public static void Pinch(Vector2 finger0, Vector2 finger1, float delta)
+		{
+			if (OnPinchMove != null) OnPinchMove(finger0, finger1, delta);
 		}
 	}
 
