@@ -101,9 +101,8 @@ public class BridgeTests
 	[Fact]
 	public void AMovedRoadLinkStaysRoadOnlyWhereANewLinkWouldBeOne()
 	{
-		BridgeController bridge = Level();
-		Vector2 joint = left + new Vector2(0.5f, 0f);
-		Play.Drag(left, joint);
+		Level();
+		Play.Drag(left, left + new Vector2(0.5f, 0f));
 
 		foreach (Vector2 moved in new[] { left + new Vector2(1f, 0f), left + new Vector2(1f, 1f) })
 		{
