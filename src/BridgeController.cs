@@ -336,10 +336,6 @@ public class BridgeController : InitializationBehaviour
 		return !BridgeLinks.Any(l => l != ignore && l.DoesOverlap(from, to));
 	}
 
-	/// <summary>
-	/// A link that the track rules make a road becomes a road piece, which a tap can toggle; it keeps
-	/// its side when it is one already, else its arch is on the left.
-	/// </summary>
 	public BridgeLink AddLink(BridgeLinkType linkType, Vector2 from, Vector2 to, BuildTrackMode trackMode,
 		bool RebuildParticleEffects = true, bool stopIfLinkIsTooLong = true, bool RevertOnNonDrivable = true,
 		bool LowPriority = false, Vector2? overrideTriggeredByTap = null)
@@ -351,8 +347,6 @@ public class BridgeController : InitializationBehaviour
 		if (BridgeLinks.Any(l => l.DoesOverlap(from, to)))
 			return null;
 		BuildTrackMode resolved = ResolveTrackMode(linkType, from, to, trackMode);
-		if (resolved == BuildTrackMode.Track && linkType != BridgeLinkType.BridgeLeft && linkType != BridgeLinkType.BridgeRight)
-			linkType = BridgeLinkType.BridgeLeft;
 		BridgeLink link = CreateLink(linkType, GetOrCreateJoint(from, false), GetOrCreateJoint(to, false), resolved, false, false);
 		if (overrideTriggeredByTap.HasValue)
 			lastTap = overrideTriggeredByTap;

@@ -1,5 +1,5 @@
 /// <summary>
-/// The kind of a bridge link: a building material, a road piece (its arch left, right or up and down), or a link joining parts.
+/// The kind of a bridge link: a building material, an arched piece (its arch left, right or up and down), or a link joining parts.
 /// </summary>
 public enum BridgeLinkType
 {

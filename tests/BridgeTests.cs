@@ -1,3 +1,4 @@
+using ProtoBuf.UnityDataTypes;
 using System.Linq;
 using OldFingerGestures;
 using TordeRel;
@@ -85,7 +86,7 @@ public class BridgeTests
 	}
 
 	[Fact]
-	public void AFlatLinkFromTheRoadBecomesARoadLinkASteepOneAndACableDoNot()
+	public void AFlatLinkFromTheRoadBecomesATrackASteepOneAndACableDoNot()
 	{
 		BridgeController bridge = Level(2);
 		Play.Drag(left, left + new Vector2(0.5f, 0f));
@@ -93,8 +94,8 @@ public class BridgeTests
 		Play.Click(controls + "Cable/Shown");
 		Play.Drag(Scenes.anchors[1], Scenes.anchors[1] - new Vector2(0.5f, 0f));
 
-		Assert.True(Links().Single(l => l.LinkType == BridgeLinkType.BridgeLeft).IsTrack);
-		Assert.False(Links().Single(l => l.LinkType == BridgeLinkType.Wood).IsTrack);
+		Assert.True(Links().Single(l => l.LinkType == BridgeLinkType.Wood && l.GetJointPosition(1).y == 0f).IsTrack);
+		Assert.False(Links().Single(l => l.GetJointPosition(1).y > 0f).IsTrack);
 		Assert.False(Links().Single(l => l.LinkType == BridgeLinkType.Cable).IsTrack);
 	}
 
@@ -163,10 +164,21 @@ public class BridgeTests
 	}
 
 	[Fact]
-	public void TappingARoadLinkPutsItsArchOnTheTappedHalfAndUndoRestoresIt()
+	public void TappingAnArchedRoadPiecePutsItsArchOnTheTappedHalfAndUndoRestoresIt()
 	{
-		BridgeController bridge = Level();
-		Play.Drag(left, left + new Vector2(1f, 0f));
+		// A bridge saved in an earlier run holds an arched road piece.
+		Play.Start();
+		Level level = Play.The<Levels>().levels[0];
+		var saved = new BridgeSaveData();
+		saved.links.Add(new BridgeLinkSaveData { linkType = BridgeLinkType.BridgeLeft, posFrom = (float2)left, posTo = (float2)(left + new Vector2(1f, 0f)), isTrack = BuildTrackMode.Track });
+		byte[] bytes;
+		BridgeSerializer.SerializeBridge(out bytes, saved);
+		var storage = Play.The<BridgeSavegameStorage>();
+		storage.WriteSavegame(level.CreateBridgeSavegame("Arch"), bytes);
+		storage.WriteSavegameMetaData();
+		Play.StartLevel(level.configuration.id);
+		Play.Click("LevelGUI/Hud/Content/Constructions");
+		Play.Click("LevelGUI/ConstructionBrowser/Content/Savegames/Grid/Savegame 01/Load");
 		Assert.Equal(BridgeLinkType.BridgeLeft, Links().Single().LinkType);
 
 		// The road's start is on the right of the screen, as the plane mirrors x.
@@ -189,7 +201,7 @@ public class BridgeTests
 		BridgeController bridge = Level();
 		for (float x = -2f; x < 2f; x += 0.5f)
 		{
-			bridge.AddLink(BridgeLinkType.Wood, new Vector2(x, 0f), new Vector2(x + 0.5f, 0f), BuildTrackMode.BridgeOnly);
+			bridge.AddLink(BridgeLinkType.Wood, new Vector2(x, 0f), new Vector2(x + 0.5f, 0f), BuildTrackMode.TrackOrBridge);
 		}
 		int links = Links().Length;
 		Cheat.Instance.isGuiVisible = true;
