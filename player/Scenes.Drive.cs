@@ -10,7 +10,8 @@ public static partial class Scenes
 
 	/// <summary>
 	/// A level's driving: the vehicles of the vehicle sheet (blank placeholder art), the control variants, the
-	/// checkpoints (finish, green star, unlock item), the fail zone, an obstacle to smash, the drive buttons and the finish screen.
+	/// checkpoints (finish, green star, unlock item), the fail zone, obstacles to smash (a crate, and beside it a pickup and a red
+	/// explosive barrel, which the statistics count), the drive buttons and the finish screen.
 	/// </summary>
 	private static void Drive(GameObject root, Transform gui, string scene)
 	{
@@ -31,21 +32,32 @@ public static partial class Scenes
 			replayPrefabs.prefabIds.Add(new TordeRel.Replay.TordeRelReplay.PrefabIdPair { id = id, prefab = prefab });
 		});
 
-		var levels = new List<LevelConfiguration>();
-		Configuration.ReadLines(Boot.Data("Levels"), csv => levels.Add(new LevelConfiguration(csv)));
-		root.GetComponent<LevelController>().controlsVariant = levels.First(l => l.scene == scene).airControl
+		LevelConfiguration row = Row(scene);
+		root.GetComponent<LevelController>().controlsVariant = row.airControl
 			? ControlVariantSetting.ThrottleBrakeAirControlRotation : ControlVariantSetting.ThrottleBrake;
 		Make.Object("Controls", root.transform, typeof(ControlVariantSelector), typeof(NoControl), typeof(StartSpeed), typeof(ThrottleBrake),
 			typeof(ThrottleBrakeAirControlRotation), typeof(ThrottleBrakeAirControlTranslation), typeof(ThrottleBrakeAirControlAngularAcceleration),
 			typeof(VehicleControls));
 
 		CheckpointAt(root.transform, "Finish", finish, Checkpoint.Type.Final);
-		CheckpointAt(root.transform, "GreenStar", greenStar, Checkpoint.Type.Optional);
+		// As many green stars as the level requires, side by side; at least the layout's one.
+		for (int i = 0; i < Mathf.Max(1, row.requiredGreenStars); i++)
+		{
+			CheckpointAt(root.transform, i == 0 ? "GreenStar" : "GreenStar " + (i + 1), greenStar + new Vector2(i, 0f), Checkpoint.Type.Optional);
+		}
 		CheckpointAt(root.transform, "UnlockItem", unlockItem, Checkpoint.Type.UnlockItem);
 		GameObject obstacle = Trigger(root.transform, "Obstacle", obstacleAt, typeof(Rigidbody), typeof(DestructibleObstacle));
 		Make.Set<DestructibleObstacle>(obstacle, "id", "Crate");
 		Make.Set<DestructibleObstacle>(obstacle, "points", 500);
 		Make.Set<DestructibleObstacle>(obstacle, "breakingForceWhenUndamaged", 1f);
+		string[] counted = { StatisticsCounter.pickupId, StatisticsCounter.redExplosiveBarrelId };
+		for (int i = 0; i < counted.Length; i++)
+		{
+			GameObject placeholder = Trigger(root.transform, counted[i], obstacleAt + new Vector2(0.5f * (i + 1), 0f), typeof(Rigidbody), typeof(DestructibleObstacle));
+			Make.Set<DestructibleObstacle>(placeholder, "id", counted[i]);
+			Make.Set<DestructibleObstacle>(placeholder, "points", 500);
+			Make.Set<DestructibleObstacle>(placeholder, "breakingForceWhenUndamaged", 1f);
+		}
 		Trigger(root.transform, "FailZone", failZone, typeof(LevelFailTrigger)).GetComponent<BoxCollider>().size = new Vector3(100f, 1f, 10f);
 
 		Transform controls = gui.Find("Hud/Content/DriveControls/Shown");
@@ -77,17 +89,22 @@ public static partial class Scenes
 			Make.Prefab("DestructionPopup", popup => Make.Object("Points", popup.transform, typeof(UnityEngine.UI.Text)), typeof(UIInWorldPositioner));
 	}
 
-	/// <summary>The finish screen: the scores counted up, the result, a new highscore and the objectives reached; Retry returns to the HUD.</summary>
+	/// <summary>
+	/// The finish screen: the scores counted up, the result, a new highscore and the objectives reached (each score
+	/// text named apart from its objective's mark); Retry returns to the HUD, Replay shows the run's replay there.
+	/// </summary>
 	private static void Finish(Transform window)
 	{
 		window.gameObject.AddComponent<LevelFinishScoreDisplay>();
 		Transform content = window.Find("Content");
 		Make.Set(content.Find("Retry").gameObject.AddComponent<TordeRel.LayerButton>(), "layer", "Screens");
 		Make.Set(content.Find("Retry").GetComponent<TordeRel.LayerButton>(), "state", "Hud");
+		LayerButton(content, "Replay", "Screens", "Hud", typeof(ReplayModeButton), typeof(ReplayContextButton));
+		content.Find("Replay").GetComponent<ReplayContextButton>().context = ReplayContext.ReplayContexts.FinishScreen;
 		TokenText(content, "Total", typeof(TotalScoreText), "LC_LevelFinish_Score", "{score}");
-		Text(content, "Flips", typeof(TotalFlipsScoreText));
+		Text(content, "FlipsScore", typeof(TotalFlipsScoreText));
 		Text(content, "AirTime", typeof(TotalAirTimeScoreText));
-		Text(content, "GreenStars", typeof(TotalGreenStarsScoreText));
+		Text(content, "GreenStarsScore", typeof(TotalGreenStarsScoreText));
 		Text(content, "GreenStarsCount", typeof(TotalGreenStarsCountText));
 		Text(content, "Destruction", typeof(TotalDestructionScoreText));
 		Make.Set(Shown(content, "Solved", typeof(LevelResultVisibility)), "result", ScoringResult.LevelSolved);
@@ -97,6 +114,14 @@ public static partial class Scenes
 		{
 			((LevelObjectiveCheckMarkVisibility)Shown(content, objective.ToString(), typeof(LevelObjectiveCheckMarkVisibility))).objective = objective;
 		}
+	}
+
+	/// <summary>The level sheet's row of a level scene, read with the game's own sheet reader.</summary>
+	private static LevelConfiguration Row(string scene)
+	{
+		var levels = new List<LevelConfiguration>();
+		Configuration.ReadLines(Boot.Data("Levels"), csv => levels.Add(new LevelConfiguration(csv)));
+		return levels.First(l => l.scene == scene);
 	}
 
 	/// <summary>A checkpoint with the marks that show it reached by a vehicle and passed by all.</summary>

@@ -34,7 +34,8 @@ public static partial class Scenes
 		Make.Set(configuration, "coinPackageConfigurationsFile", Boot.Data("CoinPackages"));
 		Make.Set(configuration, "nonConsumableConfigurationsFile", Boot.Data("NonConsumables"));
 		Make.Set(root.GetComponent<Localizer>(), "localizationFile", Boot.Data("Localization"));
-		root.GetComponent<BridgeConstructorApplication>().isFreeVersion = true;
+		// The edition is a start setting, read before the root wakes: FULL_EDITION=1 starts the full edition.
+		root.GetComponent<BridgeConstructorApplication>().isFreeVersion = Environment.GetEnvironmentVariable("FULL_EDITION") != "1";
 		Store(root);
 		Services(root);
 		ButtonColors(root);
@@ -75,10 +76,11 @@ public static partial class Scenes
 				typeof(SelectLevelPackageButton));
 			Shown(entry.transform, "Affordable", typeof(IsLevelPackageBuyableVisibility));
 			Shown(entry.transform, "PreviousFinished", typeof(IsPreviousPackageFinishedVisibility));
-			Transform buy = Make.Object("Buy", entry.transform, typeof(IsLevelPackageUnlockableWithCoinsVisibility)).transform;
+			Transform locked = Unless(entry.transform, "Locked", typeof(IsLevelPackageUnlockedVisibility));
+			Transform buy = Make.Object("Buy", locked, typeof(IsLevelPackageUnlockableWithCoinsVisibility)).transform;
 			Make.Object("Button", buy, typeof(UnityEngine.UI.Button), typeof(CanvasGroup), typeof(IsLevelPackageUnlockableWithCoinsInteractability),
 				typeof(BuyLevelPackageButton));
-			Transform unlock = Make.Object("Unlock", entry.transform, typeof(IsLevelPackageUnlockableWithoutCoinsVisibility)).transform;
+			Transform unlock = Make.Object("Unlock", locked, typeof(IsLevelPackageUnlockableWithoutCoinsVisibility)).transform;
 			Make.Object("Button", unlock, typeof(UnityEngine.UI.Button), typeof(UnlockLevelPackageButton));
 		}, typeof(LevelPackageRootBinding), typeof(UnityEngine.UI.Button), typeof(SelectLevelPackageButton));
 		Carousel(packages, "Packages", typeof(LevelPackageBrowser), "levelPackageEntryPrefab", packageEntry);
@@ -112,23 +114,10 @@ public static partial class Scenes
 			Component available = Shown(materials, material.ToString(), typeof(IsMaterialAvailableVisibility));
 			Make.Set(available.gameObject.AddComponent<MaterialBinding>(), "material", material);
 		}
-		Make.Object("Start", details, typeof(UnityEngine.UI.Button), typeof(StartLevelButton));
+		Make.Object("Start", Shown(details, "Unlocked", typeof(IsLevelUnlockedVisibility)).transform.GetChild(0), typeof(UnityEngine.UI.Button), typeof(StartLevelButton));
 		LayerButton(levels, "Back", "Screens", "LevelPackageSelection", typeof(Image), typeof(BackButton));
 
-		Transform replays = Screen(gui, "ReplaySavegameBrowser");
-		Make.Set(replays.gameObject.AddComponent<ReplaySavegameBrowser>(), "stateAfterBackButton", "Title");
-		replays.gameObject.AddComponent<MainMenuReplaySavegameLoader>();
-		Text(replays, "Header", typeof(SavegameBrowserHeaderText));
-		Text(replays, "NoFiles", typeof(SavegameBrowserNoSavegamesAvailableText));
-		Make.Object("Back", replays, typeof(UnityEngine.UI.Button), typeof(Image), typeof(SavegameBrowserBackButton), typeof(BackButton));
-		GameObject replayLevels = Make.Object("Levels", replays, typeof(LevelsBinding), typeof(LevelsWithReplaySavegamesBinding),
-			typeof(LevelGridItemPrefabProvider), typeof(LevelGrid), typeof(LevelGridItems));
-		Make.Set(replayLevels.GetComponent<LevelGridItemPrefabProvider>(), "_prefab", Make.Prefab("LevelItem", item =>
-		{
-			Text(item.transform, "Name", typeof(LevelNameText));
-			SavegameGrid(item.transform, typeof(ReplaySavegameGridItems), "ReplaySavegameBrowser", typeof(SavegameToReplaySavegameBinding),
-				typeof(ReplaySavegameRenameDialog), typeof(ReplaySavegameDeleteDialog), true);
-		}, typeof(LevelRootBinding)));
+		ReplayBrowser(gui, "Title", string.Empty, ReplayContext.ReplayContexts.MainMenuReplayBrowser).gameObject.AddComponent<MainMenuReplaySavegameLoader>();
 
 		Transform options = Screen(gui, "Options");
 		GameObject music = Make.Object("MusicVolume", options, typeof(Slider), typeof(MusicVolumeSlider));
@@ -151,23 +140,53 @@ public static partial class Scenes
 		Transform browser = Screen(gui, "ConstructionBrowser");
 		Make.Set(browser.gameObject.AddComponent<BridgeSavegameBrowser>(), "stateAfterBackButton", "Hud");
 		Make.Set(browser.GetComponent<BridgeSavegameBrowser>(), "stateAfterLoadButton", "Hud");
+		// The loader sits beside its browser, so the level's replay browser finds the replay loader.
+		browser.gameObject.AddComponent<BridgeSavegameLoader>();
 		browser.gameObject.AddComponent<LevelsBinding>();
 		browser.gameObject.AddComponent<AllLevelsBinding>();
 		browser.gameObject.AddComponent<HasBridgeSavegamesBinding>();
 		Text(browser, "Header", typeof(SavegameBrowserHeaderText));
-		Text(browser, "NoFiles", typeof(SavegameBrowserNoSavegamesAvailableText));
-		Make.Object("Back", browser, typeof(UnityEngine.UI.Button), typeof(SavegameBrowserBackButton));
+		Text(Unless(browser, "NoFiles", typeof(HasSavegamesVisibility)), "Text", typeof(SavegameBrowserNoSavegamesAvailableText));
+		Make.Object("Back", browser, typeof(UnityEngine.UI.Button), typeof(Image), typeof(SavegameBrowserBackButton), typeof(BackButton));
 		Transform list = Make.Object("Savegames", browser, typeof(HasSavegamesVisibility)).transform;
 		SavegameGrid(list, typeof(BridgeSavegameGridItems), "ConstructionBrowser", typeof(SavegameToBridgeSavegameBinding),
 			typeof(BridgeSavegameRenameDialog), typeof(BridgeSavegameDeleteDialog));
 	}
 
 	/// <summary>
-	/// The grid of a level's stored bridges or replays: each item selects its savegame on a click, and loads,
-	/// renames or deletes it; the browser screen stays open after a rename or delete.
+	/// The stored replays, a grid for each level that has any: each replay is loaded (by the scene's replay loader, setting
+	/// the given replay context), renamed or deleted; Back and Load set the given screens.
 	/// </summary>
-	private static void SavegameGrid(Transform parent, Type itemsType, string browserScreen, Type bindingType, Type renameType, Type deleteType, bool isReplay = false)
+	private static Transform ReplayBrowser(Transform gui, string stateAfterBack, string stateAfterLoad, ReplayContext.ReplayContexts loadContext)
 	{
+		Transform replays = Screen(gui, "ReplaySavegameBrowser");
+		Make.Set(replays.gameObject.AddComponent<ReplaySavegameBrowser>(), "stateAfterBackButton", stateAfterBack);
+		Make.Set(replays.GetComponent<ReplaySavegameBrowser>(), "stateAfterLoadButton", stateAfterLoad);
+		replays.gameObject.AddComponent<LevelsBinding>();
+		replays.gameObject.AddComponent<AllLevelsBinding>();
+		replays.gameObject.AddComponent<HasReplaySavegamesBinding>();
+		Text(replays, "Header", typeof(SavegameBrowserHeaderText));
+		Text(Unless(replays, "NoFiles", typeof(HasSavegamesVisibility)), "Text", typeof(SavegameBrowserNoSavegamesAvailableText));
+		Make.Object("Back", replays, typeof(UnityEngine.UI.Button), typeof(Image), typeof(SavegameBrowserBackButton), typeof(BackButton));
+		GameObject replayLevels = Make.Object("Levels", replays, typeof(LevelsBinding), typeof(LevelsWithReplaySavegamesBinding),
+			typeof(LevelGridItemPrefabProvider), typeof(LevelGrid), typeof(LevelGridItems));
+		Make.Set(replayLevels.GetComponent<LevelGridItemPrefabProvider>(), "_prefab", Make.Prefab("LevelItem", item =>
+		{
+			Text(item.transform, "Name", typeof(LevelNameText));
+			SavegameGrid(item.transform, typeof(ReplaySavegameGridItems), "ReplaySavegameBrowser", typeof(SavegameToReplaySavegameBinding),
+				typeof(ReplaySavegameRenameDialog), typeof(ReplaySavegameDeleteDialog), loadContext);
+		}, typeof(LevelRootBinding)));
+		return replays;
+	}
+
+	/// <summary>
+	/// The grid of a level's stored bridges or replays: each item selects its savegame on a click, and loads,
+	/// renames or deletes it; the browser screen stays open after a rename or delete. A replay's load sets the replay context.
+	/// </summary>
+	private static void SavegameGrid(Transform parent, Type itemsType, string browserScreen, Type bindingType, Type renameType, Type deleteType,
+		ReplayContext.ReplayContexts? replayLoadContext = null)
+	{
+		bool isReplay = replayLoadContext.HasValue;
 		GameObject grid = Make.Object("Grid", parent, typeof(SavegameGridItemPrefabProvider), typeof(SavegameGrid), itemsType);
 		Make.Set(grid.GetComponent<SavegameGridItemPrefabProvider>(), "_prefab", Make.Prefab("Savegame", item =>
 		{
@@ -182,7 +201,7 @@ public static partial class Scenes
 			GameObject load = Make.Object("Load", item.transform, typeof(UnityEngine.UI.Button), typeof(SavegameBrowserLoadButton));
 			if (isReplay)
 			{
-				load.AddComponent<ReplayContextButton>().context = ReplayContext.ReplayContexts.MainMenuReplayBrowser;
+				load.AddComponent<ReplayContextButton>().context = replayLoadContext.Value;
 			}
 			GameObject rename = Make.Object("Rename", item.transform, renameType, typeof(SavegameRenameDialogNameBinding));
 			Make.Set(rename.GetComponent(renameType), "layer", "Screens");
@@ -252,7 +271,7 @@ public static partial class Scenes
 	{
 		GameObject root = Make.Object("GameRoot", null, typeof(HierarchyServicesProvider), typeof(LayerManager),
 			typeof(LevelStateMachine), typeof(LevelController), typeof(BridgeController), typeof(AutomaticBridgeSavegameSaver),
-			typeof(SelectedLevelBinding), typeof(BridgeSavegameLoader));
+			typeof(SelectedLevelBinding));
 		Make.Layers(root.GetComponent<LayerManager>(), "Screens", "Hud", "Windows", "");
 
 		Transform gui = Canvas("LevelGUI");
@@ -265,7 +284,9 @@ public static partial class Scenes
 		Bridge(root, hud);
 		LayerButton(hud, "Constructions", "Screens", "ConstructionBrowser");
 		LayerButton(hud, "Save", "Windows", "SaveConstruction");
+		LayerButton(hud, "Replays", "Screens", "ReplaySavegameBrowser");
 		ConstructionBrowser(gui);
+		ReplayBrowser(gui, "Hud", "Hud", ReplayContext.ReplayContexts.DriveMode);
 		Replay(root, gui, hud);
 
 		SaveDialog(gui, "SaveConstruction", typeof(BridgeSavegameSaveDialog));
@@ -283,12 +304,22 @@ public static partial class Scenes
 		InFrontOfCamera(gui);
 		root.SetActive(true);
 		gui.gameObject.SetActive(true);
+		if (Row(scene).onlyDriving)
+		{
+			// A level only driven holds a ready-made road across the gap, as a scene file would hold its links.
+			root.GetComponent<BridgeController>().SetBridgeFromSaveData(Road(anchors[0], Vector2.zero, anchors[1]));
+		}
 	}
 
-	/// <summary>A GUI root named as the code looks it up, with its camera and a canvas drawn by that camera.</summary>
+	/// <summary>
+	/// A GUI root named as the code looks it up, with its camera and a canvas drawn by that camera; the camera is
+	/// orthographic, a screen pixel to a unit, so a screen point maps back to the GUI at any depth.
+	/// </summary>
 	private static Transform Canvas(string name)
 	{
 		GameObject gui = Make.Object(name, null, typeof(Camera), typeof(Canvas), typeof(EventSystem));
+		gui.GetComponent<Camera>().orthographic = true;
+		gui.GetComponent<Camera>().orthographicSize = UnityEngine.Screen.height / 2f;
 		var canvas = gui.GetComponent<Canvas>();
 		canvas.renderMode = RenderMode.ScreenSpaceCamera;
 		canvas.worldCamera = gui.GetComponent<Camera>();
@@ -329,6 +360,12 @@ public static partial class Scenes
 		GameObject shown = Make.Object(name, parent, visibilityType);
 		Make.Object("Shown", shown.transform);
 		return shown.GetComponent(visibilityType);
+	}
+
+	/// <summary>An object whose visibility, inverted, shows its one child while the condition is false; returns that child.</summary>
+	private static Transform Unless(Transform parent, string name, Type visibilityType)
+	{
+		return Make.Set(Shown(parent, name, visibilityType), "invert", true).transform.GetChild(0);
 	}
 
 	/// <summary>A button that switches the level to a state, usable only in the given states when any are given.</summary>

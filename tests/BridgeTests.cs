@@ -1,3 +1,4 @@
+using ProtoBuf.UnityDataTypes;
 using System.Linq;
 using OldFingerGestures;
 using TordeRel;
@@ -9,10 +10,19 @@ public class BridgeTests
 	const string controls = "LevelGUI/Hud/Content/BuildControls/Shown/";
 	static readonly Vector2 left = Scenes.anchors[0];
 
-	static BridgeController Level()
+	/// <summary>
+	/// Starts a level (the first unless given) in build mode, on the given platform; the levels before it were
+	/// passed in an earlier run.
+	/// </summary>
+	static BridgeController Level(int index = 0, RuntimePlatform? platform = null)
 	{
-		Play.Start();
-		Play.StartSelectedLevel();
+		Play.Start(platform);
+		Levels levels = Play.The<Levels>();
+		for (int i = 0; i < index; i++)
+		{
+			levels.levels[i].isPassed = true;
+		}
+		Play.StartLevel(levels.levels[index].configuration.id);
 		Assert.Equal(LevelState.Build, Play.The<LevelStateMachine>().state);
 		return Play.The<BridgeController>();
 	}
@@ -32,10 +42,10 @@ public class BridgeTests
 	[Fact]
 	public void DraggingFromAJointBuildsALinkOfTheSelectedMaterialWithinTheBudget()
 	{
-		BridgeController bridge = Level();
-		Play.Click(controls + "Steel");
-		Assert.True(Play.Shows(controls + "Steel/Selected"));
-		Assert.False(Play.Shows(controls + "Wood/Selected"));
+		BridgeController bridge = Level(2);
+		Play.Click(controls + "Steel/Shown");
+		Assert.True(Play.Shows(controls + "Steel/Shown/Selected"));
+		Assert.False(Play.Shows(controls + "Wood/Shown/Selected"));
 
 		Play.Drag(left, left + new Vector2(0.5f, 0.5f));
 		Play.Drag(left, left + new Vector2(3f, 0f));
@@ -45,27 +55,43 @@ public class BridgeTests
 		Assert.NotNull(bridge.GetJointAt(left + new Vector2(0.5f, 0.5f)));
 		Assert.Equal(bridge.GetBridgeValue(new BridgeLinkCounter()).ToString(), Play.TextAt(controls + "Spent"));
 		Assert.NotEqual("0", Play.TextAt(controls + "Spent"));
+		Assert.Equal("/ 10000", Play.TextAt(controls + "Budget"));
 	}
 
 	[Fact]
-	public void OverTheLinkCapNothingIsBuiltAndTheLimitMessageShows()
+	public void TheBuildControlsOfferOnlyTheMaterialsOfTheLevel()
+	{
+		Level();
+
+		Assert.True(Play.Shows(controls + "Wood"));
+		Assert.False(Play.Shows(controls + "Steel"));
+		Assert.False(Play.Shows(controls + "Cable"));
+	}
+
+	[Fact]
+	public void UpToTheLinkCapLinksAreBuiltThenTheLimitMessageShowsUntilOk()
 	{
 		BridgeController bridge = Level();
-		bridge.MaximumAllowedLinks = 1;
+		bridge.MaximumAllowedLinks = 2;
 
 		Play.Drag(left, left + new Vector2(0.5f, 0f));
+		Play.Drag(left, left + new Vector2(0f, 0.5f));
+		Assert.Null(GameObject.Find("LevelGUI/BuildLimitMessage/Content"));
+		Play.Drag(left, left + new Vector2(0.5f, 0.5f));
 
-		Assert.Empty(Links());
-		Assert.True(Play.The<LayerManager>().IsSet("Windows", "BuildLimitMessage"));
+		Assert.Equal(2, Links().Length);
+		Play.Click("LevelGUI/BuildLimitMessage/Content/Ok");
+		Assert.True(Play.The<LayerManager>().IsSet("Windows", ""));
+		Assert.Null(GameObject.Find("LevelGUI/BuildLimitMessage/Content"));
 	}
 
 	[Fact]
 	public void AFlatLinkFromTheRoadBecomesATrackASteepOneAndACableDoNot()
 	{
-		BridgeController bridge = Level();
+		BridgeController bridge = Level(2);
 		Play.Drag(left, left + new Vector2(0.5f, 0f));
 		Play.Drag(left, left + new Vector2(0f, 0.5f));
-		Play.Click(controls + "Cable");
+		Play.Click(controls + "Cable/Shown");
 		Play.Drag(Scenes.anchors[1], Scenes.anchors[1] - new Vector2(0.5f, 0f));
 
 		Assert.True(Links().Single(l => l.LinkType == BridgeLinkType.Wood && l.GetJointPosition(1).y == 0f).IsTrack);
@@ -74,10 +100,28 @@ public class BridgeTests
 	}
 
 	[Fact]
+	public void AMovedRoadLinkStaysRoadOnlyWhereANewLinkWouldBeOne()
+	{
+		Level();
+		Play.Drag(left, left + new Vector2(0.5f, 0f));
+
+		foreach (Vector2 moved in new[] { left + new Vector2(1f, 0f), left + new Vector2(1f, 1f) })
+		{
+			Vector2 from = Links().Single().GetJoint(1).GetOriginalPos();
+			FingerGestures.LongPress(Play.ScreenAt(from));
+			FingerGestures.DragTo(Play.ScreenAt(moved));
+			FingerGestures.Release(Play.ScreenAt(moved));
+			Host.RunFrames(2);
+			Assert.Equal(moved, Links().Single().GetJoint(1).GetOriginalPos());
+			Assert.Equal(moved.y == left.y, Links().Single().IsTrack);
+		}
+	}
+
+	[Fact]
 	public void TappingDeletesUndoRestoresAndClearRemovesAll()
 	{
 		BridgeController bridge = Level();
-		Vector2 end = left + new Vector2(0.5f, 0f);
+		Vector2 end = left + new Vector2(0f, 0.5f);
 		Play.Drag(left, end);
 		Play.Drag(end, end + new Vector2(0.5f, 0f));
 
@@ -88,7 +132,7 @@ public class BridgeTests
 
 		// Clearing is armed by a first press and done by a second; the pointer on another control disarms it.
 		Play.Click(controls + "Clear/Shown");
-		Play.Click(controls + "Wood");
+		Play.Click(controls + "Wood/Shown");
 		Assert.False(Play.Shows(controls + "Clear/Shown/Confirm"));
 		Play.Click(controls + "Clear/Shown");
 		Assert.Equal(2, Links().Length);
@@ -127,14 +171,35 @@ public class BridgeTests
 	}
 
 	[Fact]
-	public void TappingADrawbridgePieceTurnsItToTheOtherSide()
+	public void TappingAnArchedRoadPiecePutsItsArchOnTheTappedHalfAndUndoRestoresIt()
 	{
-		BridgeController bridge = Level();
-		bridge.AddLink(BridgeLinkType.BridgeLeft, left, left + new Vector2(0.5f, 0f), BuildTrackMode.None);
+		// A bridge saved in an earlier run holds an arched road piece.
+		Play.Start();
+		Level level = Play.The<Levels>().levels[0];
+		var saved = new BridgeSaveData();
+		saved.links.Add(new BridgeLinkSaveData { linkType = BridgeLinkType.BridgeLeft, posFrom = (float2)left, posTo = (float2)(left + new Vector2(1f, 0f)), isTrack = BuildTrackMode.Track });
+		byte[] bytes;
+		BridgeSerializer.SerializeBridge(out bytes, saved);
+		var storage = Play.The<BridgeSavegameStorage>();
+		storage.WriteSavegame(level.CreateBridgeSavegame("Arch"), bytes);
+		storage.WriteSavegameMetaData();
+		Play.StartLevel(level.configuration.id);
+		Play.Click("LevelGUI/Hud/Content/Constructions");
+		Play.Click("LevelGUI/ConstructionBrowser/Content/Savegames/Grid/Savegame 01/Load");
+		Assert.Equal(BridgeLinkType.BridgeLeft, Links().Single().LinkType);
 
+		// The road's start is on the right of the screen, as the plane mirrors x.
 		FingerGestures.Tap(Play.ScreenAt(left + new Vector2(0.25f, 0f)));
-
 		Assert.Equal(BridgeLinkType.BridgeRight, Links().Single().LinkType);
+		FingerGestures.Tap(Play.ScreenAt(left + new Vector2(0.3f, 0f)));
+		Assert.Equal(BridgeLinkType.BridgeRight, Links().Single().LinkType);
+		Assert.True(Links().Single().IsTrack);
+
+		Play.Click(controls + "Undo");
+		Assert.Equal(BridgeLinkType.BridgeRight, Links().Single().LinkType);
+		Play.Click(controls + "Undo");
+		Assert.Equal(BridgeLinkType.BridgeLeft, Links().Single().LinkType);
+		Assert.True(Links().Single().IsTrack);
 	}
 
 	[Fact]
@@ -187,18 +252,80 @@ public class BridgeTests
 	}
 
 	[Fact]
-	public void APlatformBuildsItsTerrainMeshFromItsPoints()
+	public void OnATouchScreenTwoFingersPinchTheBuildCameraOutAndIn()
 	{
-		Host.Reset();
-		GameObject terrain = new GameObject("Terrain", typeof(MeshFilter), typeof(MeshRenderer), typeof(PlatformBuilder));
-		var builder = terrain.GetComponent<PlatformBuilder>();
-		builder.AddPoint().transform.position = new Vector3(0f, 0f, 0f);
-		builder.AddPoint().transform.position = new Vector3(4f, 1f, 0f);
-		builder.AddPoint().transform.position = new Vector3(8f, 0f, 0f);
-		builder.BuildMesh();
+		Level(0, RuntimePlatform.Android);
+		ViewCamera view = Play.The<ViewCamera>();
+		float zoom = view.planeSpaceZoom;
 
-		Assert.Equal(3, builder.GetIndividualPoints().Count);
-		Assert.NotEmpty(terrain.GetComponent<MeshFilter>().sharedMesh.triangles);
+		FingerGestures.Pinch(new Vector2(540f, 360f), new Vector2(740f, 360f), -100f);
+		Host.RunFrames(2);
+		Assert.True(view.planeSpaceZoom > zoom, view.planeSpaceZoom + " " + zoom);
+		zoom = view.planeSpaceZoom;
+		FingerGestures.Pinch(new Vector2(540f, 360f), new Vector2(740f, 360f), 50f);
+		Host.RunFrames(2);
+		Assert.True(view.planeSpaceZoom < zoom, view.planeSpaceZoom + " " + zoom);
+	}
+
+	[Fact]
+	public void AfterATwoFingerPanTheBuildCameraCoastsUntilAFingerTouches()
+	{
+		Level();
+		ViewCamera view = Play.The<ViewCamera>();
+		Vector2 center = new Vector2(640f, 360f);
+
+		FingerGestures.Press(center);
+		for (int i = 0; i < 5; i++)
+		{
+			FingerGestures.TwoFingerDrag(center, new Vector2(-40f, 0f));
+			Host.RunFrames(1);
+		}
+		FingerGestures.Release(center);
+		Host.RunFrames(1);
+		Vector2 released = view.GetTargetOnPlaneInPlaneSpace();
+		Host.RunFrames(5);
+		Assert.NotEqual(released, view.GetTargetOnPlaneInPlaneSpace());
+
+		FingerGestures.Press(center);
+		Host.RunFrames(1);
+		Vector2 pressed = view.GetTargetOnPlaneInPlaneSpace();
+		Host.RunFrames(5);
+		Assert.Equal(pressed, view.GetTargetOnPlaneInPlaneSpace());
+	}
+
+	[Fact]
+	public void TheArrowKeysPanTheBuildCamera()
+	{
+		Level();
+		ViewCamera view = Play.The<ViewCamera>();
+		Vector2 target = view.GetTargetOnPlaneInPlaneSpace();
+
+		Input.SetAxis("Horizontal", 1f);
+		Host.RunFrames(10);
+		Input.SetAxis("Horizontal", 0f);
+
+		Assert.NotEqual(target.x, view.GetTargetOnPlaneInPlaneSpace().x);
+	}
+
+	[Fact]
+	public void TheAuthoringToolsMakeWhatTheEditorAsksFor()
+	{
+		var output = new System.IO.StringWriter();
+		AuthoringExample.Run(output);
+		string made = output.ToString();
+
+		Assert.Contains("Platform_0 with points Ground_0, Ground_1, Ground_2 and Bézier handles of point 0, 1", made);
+		// The end caps have no vertex at the platform's origin, so the mesh starts at its first point.
+		Assert.Contains("mesh of 192 vertices, 180 triangles, 6 sub-meshes, bounds (5.0, -5.0, -2.0) to (15.0, 4.9, 0.0)", made);
+		Assert.Contains("renderer materials Ground, Ground, Ground, Ground, Ground, Ground", made);
+		Assert.Contains("a vertex moved by its handle, bounds (5.0, -5.0, -2.0) to (15.0, 10.0, 0.0)", made);
+		Assert.Contains("points hidden, 3 kept in the component, 0 in the scene", made);
+		Assert.Contains("points shown, 3 in the scene", made);
+		Assert.Contains("VolumeVertexPainter: 71 top and 25 side vertices painted, 96 left in the default colours", made);
+		Assert.Contains("SceneRenderSettings: fog True, ambient light RGBA(0.500, 0.400, 0.300, 1.000)", made);
+		Assert.Contains("EvolvePrefab: internals hidden True, then False", made);
+		Assert.Contains("ExposedPropertyGroup: a new group expanded True, folded for its id True, unfolded again True", made);
+		Assert.Contains("GUIHelpers: touch at (100.0, 670.0) in the GUI, moved (5.0, 0.0) this frame", made);
 	}
 
 	[Fact]
@@ -246,15 +373,15 @@ public class BridgeTests
 	[Fact]
 	public void ABridgeLeftInALevelComesBackWithTheSameJointsAndLinks()
 	{
-		BridgeController bridge = Level();
+		BridgeController bridge = Level(2);
 		Vector2 end = left + new Vector2(0.5f, 0f);
 		Play.Drag(left, end);
-		Play.Click(controls + "Cable");
+		Play.Click(controls + "Cable/Shown");
 		Play.Drag(end, Scenes.anchors[2]);
 		string[] built = Saved();
 
 		Play.Click("LevelGUI/Hud/Content/Exit");
-		Play.Click("MainMenuGUI/LevelSelection/Content/Details/Start");
+		Play.Click("MainMenuGUI/LevelSelection/Content/Details/Unlocked/Shown/Start");
 
 		Assert.Equal(built, Saved());
 		Assert.Contains("Track", string.Join(",", built));
