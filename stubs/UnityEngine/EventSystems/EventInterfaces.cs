@@ -10,29 +10,9 @@ namespace UnityEngine.EventSystems
 		void OnPointerEnter(PointerEventData eventData);
 	}
 
-	public interface IPointerExitHandler : IEventSystemHandler
-	{
-		void OnPointerExit(PointerEventData eventData);
-	}
-
 	public interface IPointerDownHandler : IEventSystemHandler
 	{
 		void OnPointerDown(PointerEventData eventData);
-	}
-
-	public interface IPointerUpHandler : IEventSystemHandler
-	{
-		void OnPointerUp(PointerEventData eventData);
-	}
-
-	public interface IPointerClickHandler : IEventSystemHandler
-	{
-		void OnPointerClick(PointerEventData eventData);
-	}
-
-	public interface IInitializePotentialDragHandler : IEventSystemHandler
-	{
-		void OnInitializePotentialDrag(PointerEventData eventData);
 	}
 
 	public interface IBeginDragHandler : IEventSystemHandler
@@ -50,21 +30,6 @@ namespace UnityEngine.EventSystems
 		void OnEndDrag(PointerEventData eventData);
 	}
 
-	public interface IDropHandler : IEventSystemHandler
-	{
-		void OnDrop(PointerEventData eventData);
-	}
-
-	public interface IScrollHandler : IEventSystemHandler
-	{
-		void OnScroll(PointerEventData eventData);
-	}
-
-	public interface IUpdateSelectedHandler : IEventSystemHandler
-	{
-		void OnUpdateSelected(BaseEventData eventData);
-	}
-
 	public interface ISelectHandler : IEventSystemHandler
 	{
 		void OnSelect(BaseEventData eventData);
@@ -73,15 +38,5 @@ namespace UnityEngine.EventSystems
 	public interface IDeselectHandler : IEventSystemHandler
 	{
 		void OnDeselect(BaseEventData eventData);
-	}
-
-	public interface ISubmitHandler : IEventSystemHandler
-	{
-		void OnSubmit(BaseEventData eventData);
-	}
-
-	public interface ICancelHandler : IEventSystemHandler
-	{
-		void OnCancel(BaseEventData eventData);
 	}
 }

@@ -8,13 +8,6 @@ namespace UnityEngine.EventSystems
 	{
 		private static readonly List<EventSystem> systems = new List<EventSystem>();
 
-		[SerializeField]
-		private GameObject m_FirstSelected;
-		[SerializeField]
-		private bool m_sendNavigationEvents = true;
-		[SerializeField]
-		private int m_DragThreshold = 5;
-
 		private GameObject currentSelected;
 		private bool selectionGuard;
 
@@ -34,34 +27,6 @@ namespace UnityEngine.EventSystems
 			}
 		}
 
-		public GameObject firstSelectedGameObject
-		{
-			get { return m_FirstSelected; }
-			set { m_FirstSelected = value; }
-		}
-
-		public bool sendNavigationEvents
-		{
-			get { return m_sendNavigationEvents; }
-			set { m_sendNavigationEvents = value; }
-		}
-
-		public int pixelDragThreshold
-		{
-			get { return m_DragThreshold; }
-			set { m_DragThreshold = value; }
-		}
-
-		public GameObject currentSelectedGameObject
-		{
-			get { return currentSelected; }
-		}
-
-		public bool alreadySelecting
-		{
-			get { return selectionGuard; }
-		}
-
 		protected override void OnEnable()
 		{
 			base.OnEnable();
@@ -72,15 +37,6 @@ namespace UnityEngine.EventSystems
 		{
 			systems.Remove(this);
 			base.OnDisable();
-		}
-
-		protected override void Start()
-		{
-			base.Start();
-			if (m_FirstSelected != null && currentSelected == null)
-			{
-				SetSelectedGameObject(m_FirstSelected);
-			}
 		}
 
 		/// <summary>
@@ -103,16 +59,10 @@ namespace UnityEngine.EventSystems
 			selectionGuard = false;
 		}
 
-		public void SetSelectedGameObject(GameObject selected)
-		{
-			SetSelectedGameObject(selected, new BaseEventData(this));
-		}
-
 		/// <summary>
 		/// The UI graphics under eventData.position, topmost first: every active raycast target under
-		/// enabled canvases and not under a group that lets raycasts through, whose screen quad holds the
-		/// point. Sorted by canvas sortingOrder, then drawing (hierarchy) order, both descending. There is
-		/// no raycaster component, so module stays null.
+		/// enabled canvases whose screen quad holds the point. Sorted by canvas sortingOrder, then drawing
+		/// (hierarchy) order, both descending.
 		/// </summary>
 		public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
 		{
@@ -135,30 +85,21 @@ namespace UnityEngine.EventSystems
 				}
 				RaycastResult result = new RaycastResult();
 				result.gameObject = graphic.gameObject;
-				result.distance = camera != null ? Vector3.Dot(graphic.transform.position - camera.transform.position, camera.transform.forward) : 0.0f;
 				result.depth = depth;
 				result.sortingOrder = canvas.sortingOrder;
-				result.screenPosition = eventData.position;
 				raycastResults.Add(result);
 			}
 			raycastResults.Sort((a, b) => a.sortingOrder != b.sortingOrder ? b.sortingOrder.CompareTo(a.sortingOrder) : b.depth.CompareTo(a.depth));
-			for (int i = 0; i < raycastResults.Count; i++)
-			{
-				RaycastResult result = raycastResults[i];
-				result.index = i;
-				raycastResults[i] = result;
-			}
 		}
 
 		/// <summary>
-		/// False when a canvas above is disabled or a canvas group above blocks no raycasts; canvas is
-		/// the root canvas, or the nearest one that overrides sorting.
+		/// False when a canvas above is disabled; canvas is the root canvas, or the nearest one that
+		/// overrides sorting.
 		/// </summary>
 		private static bool IsRaycastable(Transform transform, out Canvas canvas)
 		{
 			canvas = null;
 			bool sortingFound = false;
-			bool ignoreGroups = false;
 			for (Transform t = transform; t != null; t = t.parent)
 			{
 				Canvas c = t.GetComponent<Canvas>();
@@ -173,15 +114,6 @@ namespace UnityEngine.EventSystems
 						canvas = c;
 						sortingFound = c.overrideSorting;
 					}
-				}
-				CanvasGroup group = t.GetComponent<CanvasGroup>();
-				if (group != null && group.enabled && !ignoreGroups)
-				{
-					if (!group.blocksRaycasts)
-					{
-						return false;
-					}
-					ignoreGroups = group.ignoreParentGroups;
 				}
 			}
 			return canvas != null;

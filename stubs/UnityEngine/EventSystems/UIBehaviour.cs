@@ -6,23 +6,11 @@ namespace UnityEngine.EventSystems
 	/// </summary>
 	public abstract class UIBehaviour : MonoBehaviour
 	{
-		protected virtual void Awake()
-		{
-		}
-
 		protected virtual void OnEnable()
 		{
 		}
 
-		protected virtual void Start()
-		{
-		}
-
 		protected virtual void OnDisable()
-		{
-		}
-
-		protected virtual void OnDestroy()
 		{
 		}
 
@@ -33,31 +21,6 @@ namespace UnityEngine.EventSystems
 
 		protected virtual void OnRectTransformDimensionsChange()
 		{
-		}
-
-		protected virtual void OnBeforeTransformParentChanged()
-		{
-		}
-
-		protected virtual void OnTransformParentChanged()
-		{
-		}
-
-		protected virtual void OnDidApplyAnimationProperties()
-		{
-		}
-
-		protected virtual void OnCanvasGroupChanged()
-		{
-		}
-
-		protected virtual void OnCanvasHierarchyChanged()
-		{
-		}
-
-		public bool IsDestroyed()
-		{
-			return this == null;
 		}
 	}
 }

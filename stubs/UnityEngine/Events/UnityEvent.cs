@@ -6,9 +6,6 @@ namespace UnityEngine.Events
 {
 	public delegate void UnityAction();
 	public delegate void UnityAction<T0>(T0 arg0);
-	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-	public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
-	public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
 
 	/// <summary>
 	/// Holds runtime listeners, which are not serialized, so a copied object starts with none, and persistent calls.
@@ -50,11 +47,6 @@ namespace UnityEngine.Events
 		protected Delegate[] GetDelegates()
 		{
 			return Listeners.ToArray();
-		}
-
-		public void RemoveAllListeners()
-		{
-			Listeners.Clear();
 		}
 
 		/// <summary>
@@ -117,86 +109,12 @@ namespace UnityEngine.Events
 			AddDelegate(call);
 		}
 
-		public void RemoveListener(UnityAction<T0> call)
-		{
-			RemoveDelegate(call);
-		}
-
 		public void Invoke(T0 arg0)
 		{
 			InvokePersistent(arg0);
 			foreach (Delegate call in GetDelegates())
 			{
 				((UnityAction<T0>)call)(arg0);
-			}
-		}
-	}
-
-	[Serializable]
-	public class UnityEvent<T0, T1> : UnityEventBase
-	{
-		public void AddListener(UnityAction<T0, T1> call)
-		{
-			AddDelegate(call);
-		}
-
-		public void RemoveListener(UnityAction<T0, T1> call)
-		{
-			RemoveDelegate(call);
-		}
-
-		public void Invoke(T0 arg0, T1 arg1)
-		{
-			InvokePersistent(arg0, arg1);
-			foreach (Delegate call in GetDelegates())
-			{
-				((UnityAction<T0, T1>)call)(arg0, arg1);
-			}
-		}
-	}
-
-	[Serializable]
-	public class UnityEvent<T0, T1, T2> : UnityEventBase
-	{
-		public void AddListener(UnityAction<T0, T1, T2> call)
-		{
-			AddDelegate(call);
-		}
-
-		public void RemoveListener(UnityAction<T0, T1, T2> call)
-		{
-			RemoveDelegate(call);
-		}
-
-		public void Invoke(T0 arg0, T1 arg1, T2 arg2)
-		{
-			InvokePersistent(arg0, arg1, arg2);
-			foreach (Delegate call in GetDelegates())
-			{
-				((UnityAction<T0, T1, T2>)call)(arg0, arg1, arg2);
-			}
-		}
-	}
-
-	[Serializable]
-	public class UnityEvent<T0, T1, T2, T3> : UnityEventBase
-	{
-		public void AddListener(UnityAction<T0, T1, T2, T3> call)
-		{
-			AddDelegate(call);
-		}
-
-		public void RemoveListener(UnityAction<T0, T1, T2, T3> call)
-		{
-			RemoveDelegate(call);
-		}
-
-		public void Invoke(T0 arg0, T1 arg1, T2 arg2, T3 arg3)
-		{
-			InvokePersistent(arg0, arg1, arg2, arg3);
-			foreach (Delegate call in GetDelegates())
-			{
-				((UnityAction<T0, T1, T2, T3>)call)(arg0, arg1, arg2, arg3);
 			}
 		}
 	}

@@ -6,9 +6,9 @@ using UnityEngine.EventSystems;
 namespace UnityEngine.UI
 {
 	/// <summary>
-	/// A host clicks it with onClick.Invoke() or, honouring interactability, OnPointerClick.
+	/// A host clicks it with onClick.Invoke() or, honouring interactability (CanvasGroup), OnPointerClick.
 	/// </summary>
-	public class Button : Selectable, IPointerClickHandler, ISubmitHandler
+	public class Button : Selectable
 	{
 		[Serializable]
 		public class ButtonClickedEvent : UnityEvent
@@ -34,15 +34,6 @@ namespace UnityEngine.UI
 		}
 
 		public virtual void OnPointerClick(PointerEventData eventData)
-		{
-			if (eventData.button != PointerEventData.InputButton.Left)
-			{
-				return;
-			}
-			Press();
-		}
-
-		public virtual void OnSubmit(BaseEventData eventData)
 		{
 			Press();
 		}

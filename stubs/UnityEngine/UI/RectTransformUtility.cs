@@ -51,11 +51,5 @@ namespace UnityEngine
 			localPoint = new Vector2(local.x, local.y);
 			return true;
 		}
-
-		public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam)
-		{
-			Vector2 localPoint;
-			return ScreenPointToLocalPointInRectangle(rect, screenPoint, cam, out localPoint) && rect.rect.Contains(localPoint);
-		}
 	}
 }

@@ -1,49 +1,20 @@
 // Stand-in for the Unity engine: UI scroll view (moves its content; no elastic spring-back).
-using System;
-using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
 	/// <summary>
 	/// Positions are worked out in the view's local space from the content's and the view's rects,
-	/// as in Unity. The content is expected to be a child of the view. After a drag, inertia keeps
-	/// the content moving by velocity, slowed by decelerationRate.
+	/// as in Unity. The content is expected to be a child of the view, whose canvas draws in screen
+	/// space (a pointer event names no camera). After a drag, inertia keeps the content moving by
+	/// velocity, slowed by the deceleration rate.
 	/// </summary>
-	public class ScrollRect : UIBehaviour, IInitializePotentialDragHandler, IBeginDragHandler, IDragHandler, IEndDragHandler, IScrollHandler
+	public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
 	{
-		public enum MovementType
-		{
-			Unrestricted = 0,
-			Elastic = 1,
-			Clamped = 2
-		}
-
-		[Serializable]
-		public class ScrollRectEvent : UnityEvent<Vector2>
-		{
-		}
-
 		[SerializeField]
 		private RectTransform m_Content;
 		[SerializeField]
-		private bool m_Horizontal = true;
-		[SerializeField]
-		private bool m_Vertical = true;
-		[SerializeField]
-		private MovementType m_MovementType = MovementType.Elastic;
-		[SerializeField]
-		private float m_Elasticity = 0.1f;
-		[SerializeField]
-		private bool m_Inertia = true;
-		[SerializeField]
 		private float m_DecelerationRate = 0.135f;
-		[SerializeField]
-		private float m_ScrollSensitivity = 1.0f;
-		[SerializeField]
-		private RectTransform m_Viewport;
-		[SerializeField]
-		private ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
 
 		private Vector2 m_Velocity;
 		private bool m_Dragging;
@@ -57,60 +28,6 @@ namespace UnityEngine.UI
 			set { m_Content = value; }
 		}
 
-		public bool horizontal
-		{
-			get { return m_Horizontal; }
-			set { m_Horizontal = value; }
-		}
-
-		public bool vertical
-		{
-			get { return m_Vertical; }
-			set { m_Vertical = value; }
-		}
-
-		public MovementType movementType
-		{
-			get { return m_MovementType; }
-			set { m_MovementType = value; }
-		}
-
-		public float elasticity
-		{
-			get { return m_Elasticity; }
-			set { m_Elasticity = value; }
-		}
-
-		public bool inertia
-		{
-			get { return m_Inertia; }
-			set { m_Inertia = value; }
-		}
-
-		public float decelerationRate
-		{
-			get { return m_DecelerationRate; }
-			set { m_DecelerationRate = value; }
-		}
-
-		public float scrollSensitivity
-		{
-			get { return m_ScrollSensitivity; }
-			set { m_ScrollSensitivity = value; }
-		}
-
-		public RectTransform viewport
-		{
-			get { return m_Viewport; }
-			set { m_Viewport = value; }
-		}
-
-		public ScrollRectEvent onValueChanged
-		{
-			get { return m_OnValueChanged; }
-			set { m_OnValueChanged = value; }
-		}
-
 		public Vector2 velocity
 		{
 			get { return m_Velocity; }
@@ -119,17 +36,7 @@ namespace UnityEngine.UI
 
 		protected RectTransform viewRect
 		{
-			get { return m_Viewport != null ? m_Viewport : transform as RectTransform; }
-		}
-
-		public Vector2 normalizedPosition
-		{
-			get { return new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition); }
-			set
-			{
-				SetNormalizedPosition(value.x, 0);
-				SetNormalizedPosition(value.y, 1);
-			}
+			get { return transform as RectTransform; }
 		}
 
 		public float horizontalNormalizedPosition
@@ -179,16 +86,7 @@ namespace UnityEngine.UI
 
 		private void SetContentPosition(Vector2 position)
 		{
-			Vector3 localPosition = m_Content.localPosition;
-			if (m_Horizontal)
-			{
-				localPosition.x = position.x;
-			}
-			if (m_Vertical)
-			{
-				localPosition.y = position.y;
-			}
-			m_Content.localPosition = localPosition;
+			m_Content.localPosition = new Vector3(position.x, position.y, m_Content.localPosition.z);
 		}
 
 		/// <summary>
@@ -274,7 +172,7 @@ namespace UnityEngine.UI
 		}
 
 		/// <summary>
-		/// Inertia after a drag, velocity while dragging, and onValueChanged when the content moved.
+		/// Inertia after a drag and velocity while dragging.
 		/// </summary>
 		protected virtual void LateUpdate()
 		{
@@ -285,67 +183,45 @@ namespace UnityEngine.UI
 			float deltaTime = Time.unscaledDeltaTime;
 			if (!m_Dragging && m_Velocity != Vector2.zero)
 			{
-				Vector2 position = ContentPosition();
-				if (m_Inertia)
+				m_Velocity *= Mathf.Pow(m_DecelerationRate, deltaTime);
+				if (Mathf.Abs(m_Velocity.x) < 1.0f)
 				{
-					m_Velocity *= Mathf.Pow(m_DecelerationRate, deltaTime);
-					if (Mathf.Abs(m_Velocity.x) < 1.0f)
-					{
-						m_Velocity.x = 0.0f;
-					}
-					if (Mathf.Abs(m_Velocity.y) < 1.0f)
-					{
-						m_Velocity.y = 0.0f;
-					}
-					position += m_Velocity * deltaTime;
+					m_Velocity.x = 0.0f;
 				}
-				else
+				if (Mathf.Abs(m_Velocity.y) < 1.0f)
 				{
-					m_Velocity = Vector2.zero;
+					m_Velocity.y = 0.0f;
 				}
-				SetContentPosition(position);
+				SetContentPosition(ContentPosition() + m_Velocity * deltaTime);
 			}
-			if (m_Dragging && m_Inertia && deltaTime > 0.0f)
+			if (m_Dragging && deltaTime > 0.0f)
 			{
 				Vector2 newVelocity = (ContentPosition() - m_PrevPosition) / deltaTime;
 				m_Velocity = Vector2.Lerp(m_Velocity, newVelocity, deltaTime * 10.0f);
 			}
-			if (ContentPosition() != m_PrevPosition)
-			{
-				m_OnValueChanged.Invoke(normalizedPosition);
-				m_PrevPosition = ContentPosition();
-			}
-		}
-
-		public virtual void OnInitializePotentialDrag(PointerEventData eventData)
-		{
-			if (eventData.button != PointerEventData.InputButton.Left)
-			{
-				return;
-			}
-			m_Velocity = Vector2.zero;
+			m_PrevPosition = ContentPosition();
 		}
 
 		public virtual void OnBeginDrag(PointerEventData eventData)
 		{
-			if (eventData.button != PointerEventData.InputButton.Left || !IsActive() || m_Content == null)
+			if (!IsActive() || m_Content == null)
 			{
 				return;
 			}
 			m_PointerStartLocalCursor = Vector2.zero;
-			RectTransformUtility.ScreenPointToLocalPointInRectangle(viewRect, eventData.position, eventData.pressEventCamera, out m_PointerStartLocalCursor);
+			RectTransformUtility.ScreenPointToLocalPointInRectangle(viewRect, eventData.position, null, out m_PointerStartLocalCursor);
 			m_ContentStartPosition = ContentPosition();
 			m_Dragging = true;
 		}
 
 		public virtual void OnDrag(PointerEventData eventData)
 		{
-			if (eventData.button != PointerEventData.InputButton.Left || !IsActive() || m_Content == null)
+			if (!IsActive() || m_Content == null)
 			{
 				return;
 			}
 			Vector2 localCursor;
-			if (!RectTransformUtility.ScreenPointToLocalPointInRectangle(viewRect, eventData.position, eventData.pressEventCamera, out localCursor))
+			if (!RectTransformUtility.ScreenPointToLocalPointInRectangle(viewRect, eventData.position, null, out localCursor))
 			{
 				return;
 			}
@@ -354,41 +230,7 @@ namespace UnityEngine.UI
 
 		public virtual void OnEndDrag(PointerEventData eventData)
 		{
-			if (eventData.button != PointerEventData.InputButton.Left)
-			{
-				return;
-			}
 			m_Dragging = false;
-		}
-
-		/// <summary>
-		/// Scrolls by the wheel delta (y up), on the vertical axis unless only horizontal is on.
-		/// </summary>
-		public virtual void OnScroll(PointerEventData data)
-		{
-			if (!IsActive() || m_Content == null)
-			{
-				return;
-			}
-			Vector2 delta = data.scrollDelta;
-			delta.y *= -1.0f;
-			if (m_Vertical && !m_Horizontal)
-			{
-				if (Mathf.Abs(delta.x) > Mathf.Abs(delta.y))
-				{
-					delta.y = delta.x;
-				}
-				delta.x = 0.0f;
-			}
-			if (m_Horizontal && !m_Vertical)
-			{
-				if (Mathf.Abs(delta.y) > Mathf.Abs(delta.x))
-				{
-					delta.x = delta.y;
-				}
-				delta.y = 0.0f;
-			}
-			SetContentPosition(ContentPosition() + delta * m_ScrollSensitivity);
 		}
 	}
 }

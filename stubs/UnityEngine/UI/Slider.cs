@@ -6,115 +6,28 @@ namespace UnityEngine.UI
 {
 	public class Slider : Selectable
 	{
-		public enum Direction
-		{
-			LeftToRight = 0,
-			RightToLeft = 1,
-			BottomToTop = 2,
-			TopToBottom = 3
-		}
-
 		[Serializable]
 		public class SliderEvent : UnityEvent<float>
 		{
 		}
 
 		[SerializeField]
-		private RectTransform m_FillRect;
-		[SerializeField]
-		private RectTransform m_HandleRect;
-		[SerializeField]
-		private Direction m_Direction = Direction.LeftToRight;
-		[SerializeField]
-		private float m_MinValue;
-		[SerializeField]
-		private float m_MaxValue = 1.0f;
-		[SerializeField]
-		private bool m_WholeNumbers;
-		[SerializeField]
 		private float m_Value;
 		[SerializeField]
 		private SliderEvent m_OnValueChanged = new SliderEvent();
 
-		public RectTransform fillRect
-		{
-			get { return m_FillRect; }
-			set { m_FillRect = value; }
-		}
-
-		public RectTransform handleRect
-		{
-			get { return m_HandleRect; }
-			set { m_HandleRect = value; }
-		}
-
-		public Direction direction
-		{
-			get { return m_Direction; }
-			set { m_Direction = value; }
-		}
-
 		/// <summary>
-		/// Changing a limit clamps the value again (and reports the change).
-		/// </summary>
-		public float minValue
-		{
-			get { return m_MinValue; }
-			set
-			{
-				m_MinValue = value;
-				Set(m_Value);
-			}
-		}
-
-		public float maxValue
-		{
-			get { return m_MaxValue; }
-			set
-			{
-				m_MaxValue = value;
-				Set(m_Value);
-			}
-		}
-
-		public bool wholeNumbers
-		{
-			get { return m_WholeNumbers; }
-			set
-			{
-				m_WholeNumbers = value;
-				Set(m_Value);
-			}
-		}
-
-		/// <summary>
-		/// Clamped to minValue..maxValue (rounded with wholeNumbers); a change invokes onValueChanged.
+		/// Clamped to 0..1; a change invokes onValueChanged.
 		/// </summary>
 		public virtual float value
 		{
 			get
 			{
-				return m_WholeNumbers ? Mathf.Round(m_Value) : m_Value;
+				return m_Value;
 			}
 			set
 			{
 				Set(value);
-			}
-		}
-
-		public float normalizedValue
-		{
-			get
-			{
-				if (Mathf.Approximately(m_MinValue, m_MaxValue))
-				{
-					return 0.0f;
-				}
-				return Mathf.InverseLerp(m_MinValue, m_MaxValue, value);
-			}
-			set
-			{
-				this.value = Mathf.Lerp(m_MinValue, m_MaxValue, value);
 			}
 		}
 
@@ -124,19 +37,9 @@ namespace UnityEngine.UI
 			set { m_OnValueChanged = value; }
 		}
 
-		private float ClampValue(float input)
-		{
-			float newValue = Mathf.Clamp(input, m_MinValue, m_MaxValue);
-			if (m_WholeNumbers)
-			{
-				newValue = Mathf.Round(newValue);
-			}
-			return newValue;
-		}
-
 		private void Set(float input)
 		{
-			float newValue = ClampValue(input);
+			float newValue = Mathf.Clamp01(input);
 			if (m_Value == newValue)
 			{
 				return;

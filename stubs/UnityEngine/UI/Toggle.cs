@@ -5,21 +5,13 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-	public class Toggle : Selectable, IPointerClickHandler, ISubmitHandler
+	public class Toggle : Selectable
 	{
-		public enum ToggleTransition
-		{
-			None = 0,
-			Fade = 1
-		}
-
 		[Serializable]
 		public class ToggleEvent : UnityEvent<bool>
 		{
 		}
 
-		public ToggleTransition toggleTransition = ToggleTransition.Fade;
-		public Graphic graphic;
 		public ToggleEvent onValueChanged = new ToggleEvent();
 
 		[SerializeField]
@@ -57,15 +49,6 @@ namespace UnityEngine.UI
 		}
 
 		public virtual void OnPointerClick(PointerEventData eventData)
-		{
-			if (eventData.button != PointerEventData.InputButton.Left)
-			{
-				return;
-			}
-			InternalToggle();
-		}
-
-		public virtual void OnSubmit(BaseEventData eventData)
 		{
 			InternalToggle();
 		}
