@@ -8,9 +8,6 @@ namespace UnityEngine
 	{
 		Default = 0,
 		Once = 1,
-		Clamp = 1,
-		Loop = 2,
-		PingPong = 4,
 		ClampForever = 8
 	}
 
@@ -30,7 +27,6 @@ namespace UnityEngine
 
 		public string name;
 		public AnimationClip clip;
-		public float speed = 1f;
 		public float weight = 1f;
 		public int layer;
 		public WrapMode wrapMode;
@@ -77,32 +73,16 @@ namespace UnityEngine
 
 	/// <summary>
 	/// States by name. Play starts a state from time 0 (unless it already plays) and stops the
-	/// others on its layer. While enabled, playing states follow the frame clock (Time.time *
-	/// speed, caught up whenever state is read) and those that do not repeat stop at their end.
-	/// playAutomatically plays the default clip on Start where the frame loop sends it.
+	/// others on its layer. While enabled, playing states follow the frame clock (Time.time, caught up
+	/// whenever state is read) and those that do not repeat stop at their end.
 	/// </summary>
 	public class Animation : Behaviour, IEnumerable
 	{
 		readonly List<AnimationState> states = new List<AnimationState>();
-		WrapMode _wrapMode;
 		float lastClock;
 
 		public AnimationClip clip;
 		public bool playAutomatically = true;
-
-		/// <summary>Default wrap mode; setting it also sets every state's.</summary>
-		public WrapMode wrapMode
-		{
-			get { return _wrapMode; }
-			set
-			{
-				_wrapMode = value;
-				foreach (AnimationState state in states)
-				{
-					state.wrapMode = value;
-				}
-			}
-		}
 
 		public AnimationState this[string name]
 		{
@@ -110,15 +90,6 @@ namespace UnityEngine
 			{
 				CatchUp();
 				return states.Find(s => s.name == name);
-			}
-		}
-
-		public bool isPlaying
-		{
-			get
-			{
-				CatchUp();
-				return states.Exists(s => s.enabledValue);
 			}
 		}
 
@@ -134,7 +105,7 @@ namespace UnityEngine
 			state.owner = this;
 			state.name = newName;
 			state.clip = clip;
-			state.wrapMode = clip.wrapMode != WrapMode.Default ? clip.wrapMode : _wrapMode;
+			state.wrapMode = clip.wrapMode;
 			states.Add(state);
 		}
 
@@ -152,11 +123,6 @@ namespace UnityEngine
 		{
 			AnimationState state = this[name];
 			return state != null ? state.clip : null;
-		}
-
-		public int GetClipCount()
-		{
-			return states.Count;
 		}
 
 		/// <summary>Plays the default clip (added as a state if missing).</summary>
@@ -197,18 +163,6 @@ namespace UnityEngine
 			return true;
 		}
 
-		/// <summary>No blending: the same as Play.</summary>
-		public void CrossFade(string animation, float fadeLength = 0.3f)
-		{
-			Play(animation);
-		}
-
-		public bool IsPlaying(string name)
-		{
-			AnimationState state = this[name];
-			return state != null && state.enabledValue;
-		}
-
 		public void Stop()
 		{
 			CatchUp();
@@ -219,36 +173,9 @@ namespace UnityEngine
 			}
 		}
 
-		public void Stop(string name)
-		{
-			AnimationState state = this[name];
-			if (state != null)
-			{
-				state.enabledValue = false;
-				state.timeValue = 0f;
-			}
-		}
-
-		public void Rewind()
-		{
-			CatchUp();
-			foreach (AnimationState state in states)
-			{
-				state.timeValue = 0f;
-			}
-		}
-
 		/// <summary>Would apply the enabled states' curves at their times; clips carry none here.</summary>
 		public void Sample()
 		{
-		}
-
-		void Start()
-		{
-			if (playAutomatically && clip != null)
-			{
-				Play();
-			}
 		}
 
 		/// <summary>Advances the playing states by the clock time since the last call, while enabled.</summary>
@@ -267,9 +194,8 @@ namespace UnityEngine
 				{
 					continue;
 				}
-				state.timeValue += step * state.speed;
-				WrapMode mode = state.wrapMode != WrapMode.Default ? state.wrapMode : _wrapMode;
-				if ((mode == WrapMode.Once || mode == WrapMode.Default) && state.timeValue >= state.length)
+				state.timeValue += step;
+				if ((state.wrapMode == WrapMode.Once || state.wrapMode == WrapMode.Default) && state.timeValue >= state.length)
 				{
 					state.enabledValue = false;
 					state.timeValue = 0f;
@@ -278,26 +204,13 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Holds the speed and the float parameters; no state machine runs.</summary>
+	/// <summary>Holds the speed; no state machine runs.</summary>
 	public class Animator : Behaviour
 	{
-		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-
 		public float speed = 1f;
 
 		public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
 		{
-		}
-
-		public void SetFloat(string name, float value)
-		{
-			floats[name] = value;
-		}
-
-		public float GetFloat(string name)
-		{
-			float value;
-			return floats.TryGetValue(name, out value) ? value : 0f;
 		}
 	}
 }

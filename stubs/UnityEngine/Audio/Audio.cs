@@ -24,118 +24,26 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>
-	/// Plays by the unscaled frame clock: whenever its state is read, time has moved on by the
-	/// clock's advance * pitch (while enabled and the listener is not paused), and a clip that is
-	/// not looped has stopped at its end. playOnAwake starts the clip on OnEnable where the frame
-	/// loop sends it.
-	/// </summary>
+	/// <summary>Holds its clip and settings; playing and stopping change nothing that is heard or read.</summary>
 	public class AudioSource : Behaviour
 	{
-		bool playing;
-		bool paused;
-		float position;
-		float _pitch = 1f;
-		float lastClock;
-
 		public AudioClip clip;
 		public float volume = 1f;
 		public bool loop;
 		public bool playOnAwake = true;
-		public float maxDistance = 500f;
-
-		public float pitch
-		{
-			get { return _pitch; }
-			set
-			{
-				CatchUp();
-				_pitch = value;
-			}
-		}
-
-		/// <summary>Playback position in seconds.</summary>
-		public float time
-		{
-			get
-			{
-				CatchUp();
-				return position;
-			}
-			set
-			{
-				CatchUp();
-				position = value;
-			}
-		}
-
-		public bool isPlaying
-		{
-			get
-			{
-				CatchUp();
-				return playing && !paused;
-			}
-		}
+		public float pitch = 1f;
 
 		public void Play()
 		{
-			CatchUp();
-			position = 0f;
-			playing = clip != null;
-			paused = false;
 		}
 
 		public void Stop()
 		{
-			playing = false;
-			paused = false;
-			position = 0f;
-		}
-
-		public void Pause()
-		{
-			CatchUp();
-			paused = playing;
-		}
-
-		void OnEnable()
-		{
-			if (playOnAwake && clip != null)
-			{
-				Play();
-			}
-		}
-
-		/// <summary>Moves playback on by the clock time since the last call.</summary>
-		void CatchUp()
-		{
-			float now = Time.unscaledTime;
-			float step = now - lastClock;
-			lastClock = now;
-			if (!playing || paused || AudioListener.pause || !isActiveAndEnabled || step <= 0f)
-			{
-				return;
-			}
-			position += step * _pitch;
-			float length = clip != null ? clip.length : 0f;
-			if (position >= length)
-			{
-				if (loop && length > 0f)
-				{
-					position %= length;
-				}
-				else
-				{
-					Stop();
-				}
-			}
 		}
 	}
 
 	public class AudioListener : Behaviour
 	{
-		public static float volume = 1f;
 		public static bool pause;
 	}
 }

@@ -34,10 +34,6 @@ namespace UnityEngine
 			return default(ReturnType);
 		}
 
-		public void CallStatic(string methodName, params object[] args)
-		{
-		}
-
 		public ReturnType CallStatic<ReturnType>(string methodName, params object[] args)
 		{
 			Type javaClass;

@@ -6,10 +6,6 @@ namespace UnityEngine
 {
 	public enum RuntimePlatform
 	{
-		OSXEditor = 0,
-		OSXPlayer = 1,
-		WindowsPlayer = 2,
-		WindowsEditor = 7,
 		IPhonePlayer = 8,
 		Android = 11,
 		LinuxPlayer = 13
@@ -17,25 +13,12 @@ namespace UnityEngine
 
 	public enum SystemLanguage
 	{
-		Chinese = 6,
-		Dutch = 9,
-		English = 10,
-		French = 14,
-		German = 15,
-		Italian = 21,
-		Japanese = 22,
-		Korean = 23,
-		Portuguese = 28,
-		Russian = 30,
-		Spanish = 34,
-		Unknown = 40
+		English = 10
 	}
 
 	public enum NetworkReachability
 	{
-		NotReachable = 0,
-		ReachableViaCarrierDataNetwork = 1,
-		ReachableViaLocalAreaNetwork = 2
+		NotReachable = 0
 	}
 
 	public static class Application
@@ -96,17 +79,6 @@ namespace UnityEngine
 		/// <summary>Loads the scene registered with Host.RegisterScene at the end of the current frame.</summary>
 		public static void LoadLevel(string name)
 		{
-			Host.RequestScene(name);
-		}
-
-		public static void LoadLevel(int index)
-		{
-			string name = Host.SceneName(index);
-			if (name == null)
-			{
-				Debug.LogError("Level index " + index + " couldn't be loaded because it has not been added to the build settings.");
-				return;
-			}
 			Host.RequestScene(name);
 		}
 

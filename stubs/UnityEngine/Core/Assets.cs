@@ -30,11 +30,6 @@ namespace UnityEngine
 		{
 		}
 
-		public TextAsset(string text)
-		{
-			data = Encoding.UTF8.GetBytes(text ?? "");
-		}
-
 		public TextAsset(byte[] bytes)
 		{
 			data = bytes ?? new byte[0];

@@ -36,12 +36,6 @@ namespace UnityEngine
 			}
 		}
 
-		public string tag
-		{
-			get { return gameObjectRef.tag; }
-			set { gameObjectRef.tag = value; }
-		}
-
 		public bool CompareTag(string tag)
 		{
 			return gameObjectRef.CompareTag(tag);
@@ -52,19 +46,9 @@ namespace UnityEngine
 			return gameObjectRef.GetComponent<T>();
 		}
 
-		public Component GetComponent(Type type)
-		{
-			return gameObjectRef.GetComponent(type);
-		}
-
 		public T[] GetComponents<T>()
 		{
 			return gameObjectRef.GetComponents<T>();
-		}
-
-		public Component[] GetComponents(Type type)
-		{
-			return gameObjectRef.GetComponents(type);
 		}
 
 		public T GetComponentInChildren<T>()
@@ -72,29 +56,9 @@ namespace UnityEngine
 			return gameObjectRef.GetComponentInChildren<T>(false);
 		}
 
-		public T GetComponentInChildren<T>(bool includeInactive)
-		{
-			return gameObjectRef.GetComponentInChildren<T>(includeInactive);
-		}
-
-		public Component GetComponentInChildren(Type type)
-		{
-			return gameObjectRef.GetComponentInChildren(type, false);
-		}
-
-		public Component GetComponentInChildren(Type type, bool includeInactive)
-		{
-			return gameObjectRef.GetComponentInChildren(type, includeInactive);
-		}
-
 		public T[] GetComponentsInChildren<T>()
 		{
 			return gameObjectRef.GetComponentsInChildren<T>(false);
-		}
-
-		public T[] GetComponentsInChildren<T>(bool includeInactive)
-		{
-			return gameObjectRef.GetComponentsInChildren<T>(includeInactive);
 		}
 
 		public Component[] GetComponentsInChildren(Type type)
@@ -102,39 +66,14 @@ namespace UnityEngine
 			return gameObjectRef.GetComponentsInChildren(type, false);
 		}
 
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive)
-		{
-			return gameObjectRef.GetComponentsInChildren(type, includeInactive);
-		}
-
 		public T GetComponentInParent<T>()
 		{
 			return gameObjectRef.GetComponentInParent<T>();
 		}
 
-		public Component GetComponentInParent(Type type)
-		{
-			return gameObjectRef.GetComponentInParent(type);
-		}
-
-		public void SendMessage(string methodName)
-		{
-			gameObjectRef.SendMessage(methodName);
-		}
-
 		public void SendMessage(string methodName, object value)
 		{
 			gameObjectRef.SendMessage(methodName, value);
-		}
-
-		public void SendMessage(string methodName, SendMessageOptions options)
-		{
-			gameObjectRef.SendMessage(methodName, options);
-		}
-
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
-		{
-			gameObjectRef.SendMessage(methodName, value, options);
 		}
 
 		// Unity 4 shortcut properties
@@ -154,19 +93,9 @@ namespace UnityEngine
 			get { return GetComponent<Collider>(); }
 		}
 
-		public Camera camera
-		{
-			get { return GetComponent<Camera>(); }
-		}
-
 		public Animation animation
 		{
 			get { return GetComponent<Animation>(); }
-		}
-
-		public ParticleSystem particleSystem
-		{
-			get { return GetComponent<ParticleSystem>(); }
 		}
 	}
 
@@ -229,11 +158,6 @@ namespace UnityEngine
 			{
 				Coroutines.Stop(routine);
 			}
-		}
-
-		public void StopCoroutine(IEnumerator routine)
-		{
-			Coroutines.Stop(this, routine);
 		}
 
 		public void StopAllCoroutines()

@@ -179,17 +179,6 @@ namespace UnityEngine
 			ResumeWaiters(c);
 		}
 
-		internal static void Stop(MonoBehaviour owner, IEnumerator routine)
-		{
-			foreach (Coroutine c in running.ToArray())
-			{
-				if (c.owner == owner && c.stack.Count > 0 && c.stack.ToArray()[c.stack.Count - 1] == routine)
-				{
-					Stop(c);
-				}
-			}
-		}
-
 		internal static void StopAll(MonoBehaviour owner)
 		{
 			var stopped = new List<Coroutine>();

@@ -54,11 +54,6 @@ namespace UnityEngine
 			Lifecycle.roots.Add(t);
 		}
 
-		public GameObject gameObject
-		{
-			get { return this; }
-		}
-
 		public Transform transform
 		{
 			get { return transformRef; }
@@ -175,12 +170,9 @@ namespace UnityEngine
 			}
 			foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
 			{
-				foreach (Type needed in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+				if (req.m_Type0 != null && GetComponent(req.m_Type0) == null)
 				{
-					if (needed != null && GetComponent(needed) == null)
-					{
-						AddComponent(needed);
-					}
+					AddComponent(req.m_Type0);
 				}
 			}
 			Component c = Lifecycle.CreateComponent(this, componentType);
@@ -228,19 +220,6 @@ namespace UnityEngine
 			return result.ToArray();
 		}
 
-		public Component[] GetComponents(Type type)
-		{
-			var result = new List<Component>();
-			foreach (Component c in components)
-			{
-				if (type.IsInstanceOfType(c))
-				{
-					result.Add(c);
-				}
-			}
-			return result.ToArray();
-		}
-
 		public T GetComponentInChildren<T>()
 		{
 			return GetComponentInChildren<T>(false);
@@ -251,17 +230,6 @@ namespace UnityEngine
 		{
 			T[] found = GetComponentsInChildren<T>(includeInactive);
 			return found.Length > 0 ? found[0] : default(T);
-		}
-
-		public Component GetComponentInChildren(Type type)
-		{
-			return GetComponentInChildren(type, false);
-		}
-
-		public Component GetComponentInChildren(Type type, bool includeInactive)
-		{
-			Component[] found = GetComponentsInChildren(type, includeInactive);
-			return found.Length > 0 ? found[0] : null;
 		}
 
 		public T[] GetComponentsInChildren<T>()
@@ -280,11 +248,6 @@ namespace UnityEngine
 				}
 			}
 			return result.ToArray();
-		}
-
-		public Component[] GetComponentsInChildren(Type type)
-		{
-			return GetComponentsInChildren(type, false);
 		}
 
 		public Component[] GetComponentsInChildren(Type type, bool includeInactive)
@@ -317,22 +280,6 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public Component GetComponentInParent(Type type)
-		{
-			for (Transform t = transformRef; !ReferenceEquals(t, null); t = t.parentRef)
-			{
-				if (t.gameObjectRef.activeInHierarchy)
-				{
-					Component c = t.gameObjectRef.GetComponent(type);
-					if (c != null)
-					{
-						return c;
-					}
-				}
-			}
-			return null;
-		}
-
 		// Messages
 
 		public void SendMessage(string methodName)
@@ -343,17 +290,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value)
 		{
 			Lifecycle.SendMessage(this, methodName, value, true, SendMessageOptions.RequireReceiver);
-		}
-
-		public void SendMessage(string methodName, SendMessageOptions options)
-		{
-			Lifecycle.SendMessage(this, methodName, null, false, options);
-		}
-
-		/// <summary>Calls the named method on every MonoBehaviour of this object that declares it (base classes included).</summary>
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
-		{
-			Lifecycle.SendMessage(this, methodName, value, true, options);
 		}
 
 		// Unity 4 shortcut properties
@@ -368,24 +304,9 @@ namespace UnityEngine
 			get { return GetComponent<Renderer>(); }
 		}
 
-		public Collider collider
-		{
-			get { return GetComponent<Collider>(); }
-		}
-
 		public Camera camera
 		{
 			get { return GetComponent<Camera>(); }
-		}
-
-		public Animation animation
-		{
-			get { return GetComponent<Animation>(); }
-		}
-
-		public ParticleSystem particleSystem
-		{
-			get { return GetComponent<ParticleSystem>(); }
 		}
 	}
 }

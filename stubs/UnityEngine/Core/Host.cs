@@ -146,11 +146,6 @@ namespace UnityEngine
 			return -1;
 		}
 
-		internal static string SceneName(int index)
-		{
-			return index >= 0 && index < scenes.Count ? scenes[index].Key : null;
-		}
-
 		internal static void RequestScene(string name)
 		{
 			pendingScene = name;
@@ -202,7 +197,7 @@ namespace UnityEngine
 			root.activeSelfValue = true;
 		}
 
-		/// <summary>Names a layer for LayerMask.NameToLayer and LayerToName.</summary>
+		/// <summary>Names a layer for LayerMask.NameToLayer.</summary>
 		public static void DefineLayer(int layer, string name)
 		{
 			LayerMask.layerNames[layer] = name;

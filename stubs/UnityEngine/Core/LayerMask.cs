@@ -1,7 +1,7 @@
-// Stand-in for the Unity engine: layer names and masks.
+// Stand-in for the Unity engine: layer names.
 namespace UnityEngine
 {
-	/// <summary>A bit mask of layers. Layer names are Unity's built-in ones plus those the host defines (Host.DefineLayer).</summary>
+	/// <summary>Layer names: Unity's built-in ones plus those the host defines (Host.DefineLayer).</summary>
 	public struct LayerMask
 	{
 		internal static readonly string[] layerNames = new string[32];
@@ -9,26 +9,6 @@ namespace UnityEngine
 		static LayerMask()
 		{
 			Reset();
-		}
-
-		int mask;
-
-		public int value
-		{
-			get { return mask; }
-			set { mask = value; }
-		}
-
-		public static implicit operator int(LayerMask mask)
-		{
-			return mask.mask;
-		}
-
-		public static implicit operator LayerMask(int intVal)
-		{
-			LayerMask result;
-			result.mask = intVal;
-			return result;
 		}
 
 		public static int NameToLayer(string layerName)
@@ -41,25 +21,6 @@ namespace UnityEngine
 				}
 			}
 			return -1;
-		}
-
-		public static string LayerToName(int layer)
-		{
-			return layer >= 0 && layer < layerNames.Length ? layerNames[layer] ?? "" : "";
-		}
-
-		public static int GetMask(params string[] layerNames)
-		{
-			int result = 0;
-			foreach (string name in layerNames)
-			{
-				int layer = NameToLayer(name);
-				if (layer >= 0)
-				{
-					result |= 1 << layer;
-				}
-			}
-			return result;
 		}
 
 		internal static void Reset()

@@ -37,11 +37,6 @@ namespace UnityEngine
 			set { objectName = value; }
 		}
 
-		public int GetInstanceID()
-		{
-			return instanceId;
-		}
-
 		public override string ToString()
 		{
 			if (isDestroyed)
@@ -94,16 +89,6 @@ namespace UnityEngine
 
 		// Instantiation
 
-		public static Object Instantiate(Object original)
-		{
-			return Cloner.Instantiate(original, null, null);
-		}
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			return Cloner.Instantiate(original, position, rotation);
-		}
-
 		public static T Instantiate<T>(T original) where T : Object
 		{
 			return (T)Cloner.Instantiate(original, null, null);
@@ -133,11 +118,6 @@ namespace UnityEngine
 		}
 
 		public static void DestroyImmediate(Object obj)
-		{
-			Lifecycle.DestroyNow(obj);
-		}
-
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
 		{
 			Lifecycle.DestroyNow(obj);
 		}

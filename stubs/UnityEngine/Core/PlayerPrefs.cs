@@ -128,37 +128,14 @@ namespace UnityEngine
 			return Get(key, defaultValue);
 		}
 
-		public static float GetFloat(string key)
-		{
-			return Get(key, 0f);
-		}
-
 		public static float GetFloat(string key, float defaultValue)
 		{
 			return Get(key, defaultValue);
 		}
 
-		public static string GetString(string key)
-		{
-			return Get(key, "");
-		}
-
 		public static string GetString(string key, string defaultValue)
 		{
 			return Get(key, defaultValue);
-		}
-
-		public static bool HasKey(string key)
-		{
-			EnsureLoaded();
-			return values.ContainsKey(key);
-		}
-
-		public static void DeleteKey(string key)
-		{
-			EnsureLoaded();
-			values.Remove(key);
-			Save();
 		}
 
 		public static void DeleteAll()

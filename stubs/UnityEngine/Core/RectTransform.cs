@@ -85,28 +85,6 @@ namespace UnityEngine
 			set { pivotValue = value; }
 		}
 
-		public Vector2 offsetMin
-		{
-			get { return anchoredPositionValue - Vector2.Scale(sizeDeltaValue, pivotValue); }
-			set
-			{
-				Vector2 offset = value - offsetMin;
-				anchoredPositionValue += Vector2.Scale(offset, Vector2.one - pivotValue);
-				SetDimensions(sizeDeltaValue - offset, anchorMinValue, anchorMaxValue);
-			}
-		}
-
-		public Vector2 offsetMax
-		{
-			get { return anchoredPositionValue + Vector2.Scale(sizeDeltaValue, Vector2.one - pivotValue); }
-			set
-			{
-				Vector2 offset = value - offsetMax;
-				anchoredPositionValue += Vector2.Scale(offset, pivotValue);
-				SetDimensions(sizeDeltaValue + offset, anchorMinValue, anchorMaxValue);
-			}
-		}
-
 		/// <summary>The rectangle in local space, relative to the pivot.</summary>
 		public Rect rect
 		{

@@ -3,14 +3,7 @@ namespace UnityEngine
 {
 	public enum TouchScreenKeyboardType
 	{
-		Default = 0,
-		ASCIICapable = 1,
-		NumbersAndPunctuation = 2,
-		URL = 3,
-		NumberPad = 4,
-		PhonePad = 5,
-		NamePhonePad = 6,
-		EmailAddress = 7
+		NumberPad = 4
 	}
 
 	/// <summary>An open keyboard. Nobody types here, so it stays open with the text it was opened with.</summary>

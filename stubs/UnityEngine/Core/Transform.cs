@@ -86,11 +86,6 @@ namespace UnityEngine
 			get { return rotation * Vector3.right; }
 		}
 
-		public Vector3 up
-		{
-			get { return rotation * Vector3.up; }
-		}
-
 		public Matrix4x4 localToWorldMatrix
 		{
 			get
@@ -274,11 +269,6 @@ namespace UnityEngine
 		public Transform FindChild(string name)
 		{
 			return Find(name);
-		}
-
-		public int GetSiblingIndex()
-		{
-			return Siblings.IndexOf(this);
 		}
 
 		public void SetSiblingIndex(int index)

@@ -11,22 +11,6 @@ namespace UnityEngine
 		public float value;
 		public float inTangent;
 		public float outTangent;
-
-		public Keyframe(float time, float value)
-		{
-			this.time = time;
-			this.value = value;
-			inTangent = 0f;
-			outTangent = 0f;
-		}
-
-		public Keyframe(float time, float value, float inTangent, float outTangent)
-		{
-			this.time = time;
-			this.value = value;
-			this.inTangent = inTangent;
-			this.outTangent = outTangent;
-		}
 	}
 
 	/// <summary>A curve through keys sorted by time; outside the keys it holds the end values.</summary>
@@ -34,11 +18,6 @@ namespace UnityEngine
 	public class AnimationCurve
 	{
 		private List<Keyframe> m_Keys = new List<Keyframe>();
-
-		public AnimationCurve(params Keyframe[] keys)
-		{
-			this.keys = keys;
-		}
 
 		public AnimationCurve()
 		{
@@ -53,31 +32,6 @@ namespace UnityEngine
 				m_Keys = new List<Keyframe>(value ?? new Keyframe[0]);
 				m_Keys.Sort((a, b) => a.time.CompareTo(b.time));
 			}
-		}
-
-		public int length { get { return m_Keys.Count; } }
-
-		public Keyframe this[int index] { get { return m_Keys[index]; } }
-
-		/// <summary>Inserts the key in time order and returns its index, or -1 when a key already has that time.</summary>
-		public int AddKey(Keyframe key)
-		{
-			int index = 0;
-			while (index < m_Keys.Count && m_Keys[index].time < key.time)
-			{
-				index++;
-			}
-			if (index < m_Keys.Count && m_Keys[index].time == key.time)
-			{
-				return -1;
-			}
-			m_Keys.Insert(index, key);
-			return index;
-		}
-
-		public int AddKey(float time, float value)
-		{
-			return AddKey(new Keyframe(time, value));
 		}
 
 		public float Evaluate(float time)

@@ -26,41 +26,7 @@ namespace UnityEngine
 			this.w = w;
 		}
 
-		public float this[int index]
-		{
-			get
-			{
-				switch (index)
-				{
-					case 0: return x;
-					case 1: return y;
-					case 2: return z;
-					case 3: return w;
-					default: throw new IndexOutOfRangeException("Invalid Quaternion index!");
-				}
-			}
-			set
-			{
-				switch (index)
-				{
-					case 0: x = value; break;
-					case 1: y = value; break;
-					case 2: z = value; break;
-					case 3: w = value; break;
-					default: throw new IndexOutOfRangeException("Invalid Quaternion index!");
-				}
-			}
-		}
-
 		public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
-
-		public void Set(float newX, float newY, float newZ, float newW)
-		{
-			x = newX;
-			y = newY;
-			z = newZ;
-			w = newW;
-		}
 
 		public Vector3 eulerAngles
 		{
@@ -69,11 +35,6 @@ namespace UnityEngine
 		}
 
 		public Quaternion normalized { get { return Normalize(this); } }
-
-		public void Normalize()
-		{
-			this = Normalize(this);
-		}
 
 		public static Quaternion Normalize(Quaternion q)
 		{
@@ -166,85 +127,6 @@ namespace UnityEngine
 			return new Quaternion(n.x * s, n.y * s, n.z * s, (float)Math.Cos(half));
 		}
 
-		public void ToAngleAxis(out float angle, out Vector3 axis)
-		{
-			Quaternion q = Normalize(this);
-			if (q.w < 0f)
-			{
-				q = new Quaternion(-q.x, -q.y, -q.z, -q.w);
-			}
-			angle = 2f * (float)Math.Acos(Math.Min(1.0, q.w)) * Mathf.Rad2Deg;
-			float s = (float)Math.Sqrt(Math.Max(0.0, 1.0 - q.w * q.w));
-			axis = s > 1e-4f ? new Vector3(q.x / s, q.y / s, q.z / s) : new Vector3(1f, 0f, 0f);
-		}
-
-		/// <summary>Rotation whose forward (z) points along forward and whose up (y) is as close to upwards as possible.</summary>
-		public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
-		{
-			Vector3 f = forward.normalized;
-			if (f.sqrMagnitude < Mathf.Epsilon)
-			{
-				return identity;
-			}
-			Vector3 r = Vector3.Cross(upwards, f);
-			if (r.sqrMagnitude < 1e-12f)
-			{
-				// Up is parallel to forward: rotate from z to forward along the shortest arc.
-				return FromToRotation(Vector3.forward, f);
-			}
-			r.Normalize();
-			Vector3 u = Vector3.Cross(f, r);
-			return FromBasis(r, u, f);
-		}
-
-		public static Quaternion LookRotation(Vector3 forward)
-		{
-			return LookRotation(forward, Vector3.up);
-		}
-
-		/// <summary>Quaternion of the rotation matrix whose columns are the orthonormal axes r, u, f.</summary>
-		private static Quaternion FromBasis(Vector3 r, Vector3 u, Vector3 f)
-		{
-			double m00 = r.x, m01 = u.x, m02 = f.x;
-			double m10 = r.y, m11 = u.y, m12 = f.y;
-			double m20 = r.z, m21 = u.z, m22 = f.z;
-			double trace = m00 + m11 + m22;
-			double qx, qy, qz, qw;
-			if (trace > 0.0)
-			{
-				double s = Math.Sqrt(trace + 1.0) * 2.0;
-				qw = 0.25 * s;
-				qx = (m21 - m12) / s;
-				qy = (m02 - m20) / s;
-				qz = (m10 - m01) / s;
-			}
-			else if (m00 > m11 && m00 > m22)
-			{
-				double s = Math.Sqrt(1.0 + m00 - m11 - m22) * 2.0;
-				qw = (m21 - m12) / s;
-				qx = 0.25 * s;
-				qy = (m01 + m10) / s;
-				qz = (m02 + m20) / s;
-			}
-			else if (m11 > m22)
-			{
-				double s = Math.Sqrt(1.0 + m11 - m00 - m22) * 2.0;
-				qw = (m02 - m20) / s;
-				qx = (m01 + m10) / s;
-				qy = 0.25 * s;
-				qz = (m12 + m21) / s;
-			}
-			else
-			{
-				double s = Math.Sqrt(1.0 + m22 - m00 - m11) * 2.0;
-				qw = (m10 - m01) / s;
-				qx = (m02 + m20) / s;
-				qy = (m12 + m21) / s;
-				qz = 0.25 * s;
-			}
-			return Normalize(new Quaternion((float)qx, (float)qy, (float)qz, (float)qw));
-		}
-
 		/// <summary>Shortest-arc rotation that turns fromDirection into toDirection.</summary>
 		public static Quaternion FromToRotation(Vector3 fromDirection, Vector3 toDirection)
 		{
@@ -326,32 +208,6 @@ namespace UnityEngine
 				(float)(wa * a.w + wb * b.w)));
 		}
 
-		public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
-		{
-			return LerpUnclamped(a, b, Mathf.Clamp01(t));
-		}
-
-		public static Quaternion LerpUnclamped(Quaternion a, Quaternion b, float t)
-		{
-			float sign = Dot(a, b) < 0f ? -1f : 1f;
-			float u = 1f - t;
-			return Normalize(new Quaternion(
-				u * a.x + sign * t * b.x,
-				u * a.y + sign * t * b.y,
-				u * a.z + sign * t * b.z,
-				u * a.w + sign * t * b.w));
-		}
-
-		public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
-		{
-			float angle = Angle(from, to);
-			if (angle == 0f)
-			{
-				return to;
-			}
-			return SlerpUnclamped(from, to, Math.Min(1f, maxDegreesDelta / angle));
-		}
-
 		public static Quaternion operator *(Quaternion lhs, Quaternion rhs)
 		{
 			return new Quaternion(
@@ -372,17 +228,6 @@ namespace UnityEngine
 				point.x + rotation.w * tx + (rotation.y * tz - rotation.z * ty),
 				point.y + rotation.w * ty + (rotation.z * tx - rotation.x * tz),
 				point.z + rotation.w * tz + (rotation.x * ty - rotation.y * tx));
-		}
-
-		/// <summary>Equal when both describe (almost) the same rotation, as in Unity.</summary>
-		public static bool operator ==(Quaternion a, Quaternion b)
-		{
-			return Dot(a, b) > 1f - kEpsilon;
-		}
-
-		public static bool operator !=(Quaternion a, Quaternion b)
-		{
-			return !(a == b);
 		}
 
 		public bool Equals(Quaternion other)

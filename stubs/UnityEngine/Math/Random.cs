@@ -5,24 +5,7 @@ namespace UnityEngine
 {
 	public static class Random
 	{
-		private static int s_Seed = Environment.TickCount;
-		private static System.Random s_Random = new System.Random(s_Seed);
-
-		/// <summary>Setting the seed restarts the sequence, so runs can be repeated.</summary>
-		public static int seed
-		{
-			get { return s_Seed; }
-			set
-			{
-				s_Seed = value;
-				s_Random = new System.Random(value);
-			}
-		}
-
-		public static void InitState(int seed)
-		{
-			Random.seed = seed;
-		}
+		private static readonly System.Random s_Random = new System.Random(Environment.TickCount);
 
 		/// <summary>Random float in [0, 1], both ends included.</summary>
 		public static float value
@@ -63,27 +46,6 @@ namespace UnityEngine
 				float angle = Range(0f, 2f * Mathf.PI);
 				float r = (float)Math.Sqrt(Math.Max(0f, 1f - z * z));
 				return new Vector3(r * (float)Math.Cos(angle), r * (float)Math.Sin(angle), z);
-			}
-		}
-
-		public static Vector2 insideUnitCircle
-		{
-			get
-			{
-				float angle = Range(0f, 2f * Mathf.PI);
-				float r = (float)Math.Sqrt(value);
-				return new Vector2(r * (float)Math.Cos(angle), r * (float)Math.Sin(angle));
-			}
-		}
-
-		public static Quaternion rotation
-		{
-			get
-			{
-				// Uniformly distributed rotation: a random point on the 4D unit sphere.
-				float u1 = value, u2 = Range(0f, 2f * Mathf.PI), u3 = Range(0f, 2f * Mathf.PI);
-				float a = (float)Math.Sqrt(1f - u1), b = (float)Math.Sqrt(u1);
-				return new Quaternion(a * (float)Math.Sin(u2), a * (float)Math.Cos(u2), b * (float)Math.Sin(u3), b * (float)Math.Cos(u3));
 			}
 		}
 	}

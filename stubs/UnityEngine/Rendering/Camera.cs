@@ -16,7 +16,6 @@ namespace UnityEngine
 		public float nearClipPlane = 0.3f;
 		/// <summary>Normalized viewport rectangle on the screen.</summary>
 		public Rect rect = new Rect(0f, 0f, 1f, 1f);
-		public float depth;
 		public int cullingMask = -1;
 
 		/// <summary>The first enabled camera tagged MainCamera.</summary>
@@ -74,10 +73,6 @@ namespace UnityEngine
 				_aspect = value;
 				hasAspect = true;
 			}
-		}
-
-		public void Render()
-		{
 		}
 
 		/// <summary>Half width and half height of the view at a distance along forward.</summary>

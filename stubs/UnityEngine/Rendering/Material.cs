@@ -5,16 +5,11 @@ namespace UnityEngine
 {
 	public enum FilterMode
 	{
-		Point = 0,
-		Bilinear = 1,
-		Trilinear = 2
+		Bilinear = 1
 	}
 
 	public enum RenderTextureFormat
 	{
-		ARGB32 = 0,
-		Depth = 1,
-		ARGBHalf = 2,
 		Default = 7
 	}
 
@@ -22,11 +17,6 @@ namespace UnityEngine
 	{
 		static readonly Dictionary<string, Shader> shaders = new Dictionary<string, Shader>();
 		static readonly HashSet<string> keywords = new HashSet<string>();
-
-		public bool isSupported
-		{
-			get { return true; }
-		}
 
 		/// <summary>The one shader of that name; every name is known.</summary>
 		public static Shader Find(string name)
@@ -78,12 +68,6 @@ namespace UnityEngine
 			vectors = new Dictionary<string, Vector4>(source.vectors);
 			textureOffsets = new Dictionary<string, Vector2>(source.textureOffsets);
 			textureScales = new Dictionary<string, Vector2>(source.textureScales);
-		}
-
-		public Color color
-		{
-			get { return GetColor("_Color"); }
-			set { SetColor("_Color", value); }
 		}
 
 		public Vector2 mainTextureOffset
@@ -151,26 +135,15 @@ namespace UnityEngine
 		public virtual int height { get; set; }
 	}
 
-	public class Texture2D : Texture
-	{
-		public Texture2D(int width, int height)
-		{
-			this.width = width;
-			this.height = height;
-		}
-	}
-
 	/// <summary>Render targets hold their size and format; nothing is drawn into them.</summary>
 	public class RenderTexture : Texture
 	{
-		public int depth;
 		public RenderTextureFormat format;
 
 		public RenderTexture(int width, int height, int depth, RenderTextureFormat format = RenderTextureFormat.Default)
 		{
 			this.width = width;
 			this.height = height;
-			this.depth = depth;
 			this.format = format;
 		}
 
@@ -186,17 +159,5 @@ namespace UnityEngine
 
 	public class Sprite : Object
 	{
-		public Texture2D texture { get; private set; }
-		public Rect rect { get; private set; }
-		public Vector2 pivot { get; private set; }
-
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
-		{
-			Sprite sprite = new Sprite();
-			sprite.texture = texture;
-			sprite.rect = rect;
-			sprite.pivot = pivot;
-			return sprite;
-		}
 	}
 }

@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine: meshes hold their data; bounds and normals are computed from it.
-using System;
+// Stand-in for the Unity engine: meshes hold their data; bounds are computed from it.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -7,7 +6,6 @@ namespace UnityEngine
 	public struct CombineInstance
 	{
 		public Mesh mesh;
-		public int subMeshIndex;
 		public Matrix4x4 transform;
 	}
 
@@ -15,7 +13,6 @@ namespace UnityEngine
 	public class Mesh : Object
 	{
 		Vector3[] _vertices = new Vector3[0];
-		Vector3[] _normals = new Vector3[0];
 		Vector2[] _uv = new Vector2[0];
 		Color[] _colors = new Color[0];
 		List<int[]> subMeshes = new List<int[]> { new int[0] };
@@ -29,12 +26,6 @@ namespace UnityEngine
 				_vertices = value != null ? (Vector3[])value.Clone() : new Vector3[0];
 				RecalculateBounds();
 			}
-		}
-
-		public Vector3[] normals
-		{
-			get { return (Vector3[])_normals.Clone(); }
-			set { _normals = value != null ? (Vector3[])value.Clone() : new Vector3[0]; }
 		}
 
 		public Vector2[] uv
@@ -94,16 +85,6 @@ namespace UnityEngine
 			return (int[])subMeshes[submesh].Clone();
 		}
 
-		public void Clear()
-		{
-			_vertices = new Vector3[0];
-			_normals = new Vector3[0];
-			_uv = new Vector2[0];
-			_colors = new Color[0];
-			subMeshes = new List<int[]> { new int[0] };
-			_bounds = new Bounds();
-		}
-
 		public void RecalculateBounds()
 		{
 			if (_vertices.Length == 0)
@@ -122,26 +103,9 @@ namespace UnityEngine
 			_bounds.SetMinMax(min, max);
 		}
 
-		/// <summary>Area-weighted face normals summed per vertex.</summary>
+		/// <summary>Normals are not kept: nothing here reads them.</summary>
 		public void RecalculateNormals()
 		{
-			Vector3[] result = new Vector3[_vertices.Length];
-			int[] indices = triangles;
-			for (int i = 0; i + 2 < indices.Length; i += 3)
-			{
-				int a = indices[i];
-				int b = indices[i + 1];
-				int c = indices[i + 2];
-				Vector3 face = Vector3.Cross(_vertices[b] - _vertices[a], _vertices[c] - _vertices[a]);
-				result[a] += face;
-				result[b] += face;
-				result[c] += face;
-			}
-			for (int i = 0; i < result.Length; i++)
-			{
-				result[i] = result[i].normalized;
-			}
-			_normals = result;
 		}
 
 		public void Optimize()
@@ -150,12 +114,11 @@ namespace UnityEngine
 
 		/// <summary>
 		/// Appends the instances' data; one sub-mesh per instance unless merged. With matrices,
-		/// points and normals are transformed.
+		/// points are transformed.
 		/// </summary>
 		public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes = true, bool useMatrices = true)
 		{
 			List<Vector3> vertexList = new List<Vector3>();
-			List<Vector3> normalList = new List<Vector3>();
 			List<Vector2> uvList = new List<Vector2>();
 			List<Color> colorList = new List<Color>();
 			List<int[]> subMeshList = new List<int[]>();
@@ -172,13 +135,9 @@ namespace UnityEngine
 				{
 					vertexList.Add(useMatrices ? instance.transform.MultiplyPoint3x4(v) : v);
 				}
-				foreach (Vector3 n in mesh._normals)
-				{
-					normalList.Add(useMatrices ? instance.transform.MultiplyVector(n).normalized : n);
-				}
 				uvList.AddRange(mesh._uv);
 				colorList.AddRange(mesh._colors);
-				int[] source = mesh.subMeshes[Math.Min(instance.subMeshIndex, mesh.subMeshes.Count - 1)];
+				int[] source = mesh.subMeshes[0];
 				int[] shifted = new int[source.Length];
 				for (int i = 0; i < source.Length; i++)
 				{
@@ -194,7 +153,6 @@ namespace UnityEngine
 				}
 			}
 			_vertices = vertexList.ToArray();
-			_normals = normalList.Count == vertexList.Count ? normalList.ToArray() : new Vector3[0];
 			_uv = uvList.Count == vertexList.Count ? uvList.ToArray() : new Vector2[0];
 			_colors = colorList.Count == vertexList.Count ? colorList.ToArray() : new Color[0];
 			subMeshes = mergeSubMeshes || subMeshList.Count == 0 ? new List<int[]> { merged.ToArray() } : subMeshList;
@@ -207,7 +165,6 @@ namespace UnityEngine
 			Mesh copy = new Mesh();
 			copy.name = name + " Instance";
 			copy._vertices = (Vector3[])_vertices.Clone();
-			copy._normals = (Vector3[])_normals.Clone();
 			copy._uv = (Vector2[])_uv.Clone();
 			copy._colors = (Color[])_colors.Clone();
 			copy.subMeshes = subMeshes.ConvertAll(indices => (int[])indices.Clone());

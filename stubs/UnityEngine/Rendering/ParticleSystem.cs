@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: particle systems hold play state and a particle list; nothing simulates them.
+// Stand-in for the Unity engine: particle systems hold a particle list; nothing simulates them.
 using System;
 using System.Collections.Generic;
 
@@ -24,42 +24,6 @@ namespace UnityEngine
 
 		public float emissionRate = 10f;
 		public int maxParticles = 1000;
-
-		public bool isPlaying { get; private set; }
-		public bool isPaused { get; private set; }
-
-		public bool isStopped
-		{
-			get { return !isPlaying && !isPaused; }
-		}
-
-		public int particleCount
-		{
-			get { return particles.Count; }
-		}
-
-		public void Play()
-		{
-			isPlaying = true;
-			isPaused = false;
-		}
-
-		public void Stop()
-		{
-			isPlaying = false;
-			isPaused = false;
-		}
-
-		public void Pause()
-		{
-			isPlaying = false;
-			isPaused = true;
-		}
-
-		public void Clear()
-		{
-			particles.Clear();
-		}
 
 		/// <summary>Copies up to the array's length of the live particles and returns how many.</summary>
 		public int GetParticles(Particle[] result)

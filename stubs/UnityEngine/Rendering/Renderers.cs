@@ -66,12 +66,6 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Enabled on an active object (there is no culling).</summary>
-		public bool isVisible
-		{
-			get { return enabled && gameObject.activeInHierarchy; }
-		}
-
 		/// <summary>World bounds of the rendered mesh, or a point at the object without one.</summary>
 		public virtual Bounds bounds
 		{
@@ -138,17 +132,10 @@ namespace UnityEngine
 	{
 	}
 
-	/// <summary>Holds its points (two at first); bounds enclose them.</summary>
+	/// <summary>Holds its points in world space (two at first); bounds enclose them.</summary>
 	public class LineRenderer : Renderer
 	{
 		Vector3[] positions = new Vector3[2];
-
-		public bool useWorldSpace = true;
-
-		public void SetVertexCount(int count)
-		{
-			System.Array.Resize(ref positions, count);
-		}
 
 		public void SetPosition(int index, Vector3 position)
 		{
@@ -159,18 +146,13 @@ namespace UnityEngine
 		{
 			get
 			{
-				Bounds result = new Bounds(WorldPoint(positions.Length > 0 ? positions[0] : Vector3.zero), Vector3.zero);
+				Bounds result = new Bounds(positions.Length > 0 ? positions[0] : Vector3.zero, Vector3.zero);
 				foreach (Vector3 p in positions)
 				{
-					result.Encapsulate(WorldPoint(p));
+					result.Encapsulate(p);
 				}
 				return result;
 			}
-		}
-
-		Vector3 WorldPoint(Vector3 p)
-		{
-			return useWorldSpace ? p : transform.TransformPoint(p);
 		}
 	}
 

@@ -1,11 +1,8 @@
-// Stand-in for the Unity engine: the UnityEngine.Rendering namespace (imported by src; no type of it is used yet).
+// Stand-in for the Unity engine: the UnityEngine.Rendering namespace, which src imports without using a type of it;
+// this one type, empty, makes the namespace exist.
 namespace UnityEngine.Rendering
 {
 	public enum ShadowCastingMode
 	{
-		Off = 0,
-		On = 1,
-		TwoSided = 2,
-		ShadowsOnly = 3
 	}
 }
