@@ -4,8 +4,6 @@ namespace WPresage
 	public interface IADHandler
 	{
 		void OnAdNotFound();
-		void OnAdFound();
-		void OnAdClosed();
 	}
 
 	public class WPresage

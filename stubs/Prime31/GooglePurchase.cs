@@ -4,9 +4,7 @@ public class GooglePurchase
 {
 	public enum GooglePurchaseState
 	{
-		Purchased,
-		Canceled,
-		Refunded
+		Purchased
 	}
 
 	public string productId;

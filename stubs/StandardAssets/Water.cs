@@ -5,7 +5,6 @@ using UnityEngine;
 public enum WaterQuality
 {
 	None,
-	Low,
 	Medium,
 	High
 }

@@ -117,10 +117,4 @@ public class SupersonicConfig
 /// <summary>Why the plug-in failed; the stand-in never fails, so it raises none.</summary>
 public class SupersonicError
 {
-	public string description;
-
-	public override string ToString()
-	{
-		return description;
-	}
 }
