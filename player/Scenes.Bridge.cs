@@ -44,6 +44,7 @@ public static partial class Scenes
 
 		GameObject plane = Make.Object("ConstructionPlane", root.transform, typeof(BoxCollider), typeof(MeshRenderer), typeof(ConstructionPlane));
 		plane.GetComponent<BoxCollider>().size = new Vector3(100f, 100f, 0.01f);
+		plane.GetComponent<BoxCollider>().isTrigger = true;
 		Make.Set(plane.GetComponent<ConstructionPlane>(), "grid4x4", Blank());
 		Make.Set(plane.GetComponent<ConstructionPlane>(), "grid8x8", Blank());
 

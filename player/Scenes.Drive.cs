@@ -5,12 +5,16 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-	/// <summary>Plane positions of the level's finish, its green star, its unlock item and the fail zone below the gap.</summary>
-	public static readonly Vector2 finish = new Vector2(4f, 0.5f), greenStar = new Vector2(0f, 2f), unlockItem = new Vector2(3f, 0.5f), obstacleAt = new Vector2(1f, 0.5f), failZone = new Vector2(0f, -6f);
+	/// <summary>
+	/// Plane positions of the level's finish (at the far end of the road), its unlock item and obstacle (on the road), its green
+	/// star (in the gorge below the start) and the fail zone on the gorge's floor.
+	/// </summary>
+	public static readonly Vector2 finish = new Vector2(2.5f, 0.5f), greenStar = new Vector2(-2f, -3f), unlockItem = new Vector2(1.5f, 0.5f), obstacleAt = new Vector2(1f, 0.5f), failZone = new Vector2(0f, -60f);
 
 	/// <summary>
 	/// A level's driving: the vehicles of the vehicle sheet (blank placeholder art), the control variants, the
-	/// checkpoints (finish, green star, unlock item), the fail zone, an obstacle to smash, the drive buttons and the finish screen.
+	/// checkpoints (finish, green star, unlock item), the fail zone, an obstacle to smash, the ground (the far bank and the
+	/// gorge's floor), the drive buttons and the finish screen.
 	/// </summary>
 	private static void Drive(GameObject root, Transform gui, string scene)
 	{
@@ -47,6 +51,8 @@ public static partial class Scenes
 		Make.Set<DestructibleObstacle>(obstacle, "points", 500);
 		Make.Set<DestructibleObstacle>(obstacle, "breakingForceWhenUndamaged", 1f);
 		Trigger(root.transform, "FailZone", failZone, typeof(LevelFailTrigger)).GetComponent<BoxCollider>().size = new Vector3(100f, 1f, 10f);
+		Ground(root.transform, "FarBank", new Vector2(anchors[1].x + 5f, -5f), new Vector2(10f, 10f));
+		Ground(root.transform, "GorgeFloor", failZone - new Vector2(0f, 1f), new Vector2(100f, 2f));
 
 		Transform controls = gui.Find("Hud/Content/DriveControls/Shown");
 		DriveButton(controls, "Throttle", typeof(ThrottleButton), new Vector2(300f, -200f));
@@ -109,32 +115,54 @@ public static partial class Scenes
 	}
 
 	/// <summary>
-	/// A vehicle prefab: a body that is its own wheel (one rigidbody, as the stand-in solves no joints), followed by the
-	/// cameras, that explodes on a hard impact and is recorded for replays.
+	/// A vehicle prefab, followed by the cameras and recorded for replays: a body with the chassis, and one wheel at its middle,
+	/// a body of its own joined to it. A hard impact of the chassis explodes it, blasting the bridge where the body is; its fuse
+	/// is short, as nothing here stops a crashed vehicle where it crashed.
 	/// </summary>
 	private static GameObject Vehicle(string id)
 	{
 		return Make.Prefab(id, prefab =>
 		{
-			GameObject body = Make.Object("Body", prefab.transform, typeof(Rigidbody), typeof(CapsuleCollider), typeof(Vehicle), typeof(VehicleWheel),
+			GameObject body = Make.Object("Body", prefab.transform, typeof(Rigidbody), typeof(CapsuleCollider), typeof(Vehicle),
 				typeof(AirStuntDetector), typeof(GreenStarCollectionDetector), typeof(UnlockItemCollectionDetector), typeof(TordeRel.DetectCollision),
-				typeof(VehicleCollisionEffectsMaterialColor), typeof(VehicleCollisionEffects));
+				typeof(VehicleCollisionEffectsMaterialColor), typeof(VehicleCollisionEffects), typeof(ExplodeBridge));
+			prefab.GetComponent<TordeRel.Explosion>().delay = 0.5f;
 			var explode = prefab.AddComponent<ExplodeCar>();
 			explode.vehicle = body.GetComponent<Vehicle>();
 			explode.prefab = Make.Prefab("Explosion", null);
 			explode.initiatedExplosionEffect = Make.Prefab("Fuse", null);
 			body.layer = LayerMask.NameToLayer("Vehicle");
-			body.tag = "VehicleWheel";
-			body.GetComponent<CapsuleCollider>().radius = 0.5f;
+			var chassisShape = body.GetComponent<CapsuleCollider>();
+			chassisShape.direction = 0;
+			chassisShape.radius = 0.25f;
+			chassisShape.height = 1.6f;
+			chassisShape.center = new Vector3(0f, 0.75f, 0f);
 			body.GetComponent<VehicleCollisionEffects>().connectedBreakableParts = new Rigidbody[0];
 			body.transform.localPosition = new Vector3(0f, 0.5f, 0f);
 			Make.Object("VisualCenter", body.transform, typeof(VisualCenter));
 			GameObject chassis = Make.Object("Chassis", body.transform, typeof(MeshFilter), typeof(MeshRenderer));
 			chassis.GetComponent<MeshRenderer>().sharedMaterial = Blank();
 			body.GetComponent<VehicleCollisionEffectsMaterialColor>()._mesh = chassis.transform;
-			Make.Object("Wheel", body.transform, typeof(Animator), typeof(AnimateWheel), typeof(ParticleSystem), typeof(WheelEffect));
+
+			GameObject wheel = Make.Object("Wheel", prefab.transform, typeof(Rigidbody), typeof(CapsuleCollider), typeof(VehicleWheel), typeof(ConfigurableJoint));
+			wheel.layer = LayerMask.NameToLayer("VehicleWheel");
+			wheel.tag = "VehicleWheel";
+			var tyre = wheel.GetComponent<CapsuleCollider>();
+			tyre.direction = 2;
+			tyre.height = 1f;
+			wheel.transform.localPosition = body.transform.localPosition;
+			wheel.GetComponent<ConfigurableJoint>().connectedBody = body.GetComponent<Rigidbody>();
+			Make.Object("Tyre", wheel.transform, typeof(Animator), typeof(AnimateWheel), typeof(ParticleSystem), typeof(WheelEffect));
 			prefab.GetComponent<StuntsReplayRecordable>().prefabId = id;
 		}, typeof(VehicleBridgePhysics), typeof(TordeRel.Explosion), typeof(StuntsReplayRecordable));
+	}
+
+	/// <summary>Static ground: a box of a plane size around a plane position.</summary>
+	private static void Ground(Transform parent, string name, Vector2 position, Vector2 size)
+	{
+		GameObject ground = Make.Object(name, parent, typeof(BoxCollider));
+		ground.GetComponent<BoxCollider>().size = new Vector3(2f * size.x, 2f * size.y, 10f);
+		ground.transform.position = BridgeController.CoordWorld(position);
 	}
 
 	/// <summary>A trigger box at a plane position.</summary>

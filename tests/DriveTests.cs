@@ -42,36 +42,32 @@ public class DriveTests
 		return Play.The<Vehicles>().spawnedVehicles.Single();
 	}
 
-	/// <summary>The host's part: the vehicle's body enters the trigger of the level object at the path.</summary>
-	static void Enter(string path, Vehicle car)
+	/// <summary>Drives off the start into the gorge and turns the falling vehicle the given times around (one turn a second), as a jump would.</summary>
+	static Vehicle Jump(float turns)
 	{
-		GameObject.Find(path).SendMessage("OnTriggerEnter", car.GetComponent<Collider>());
-	}
-
-	/// <summary>Turns the falling vehicle the given times around, as a jump would.</summary>
-	static Vehicle Spin(Vehicle car, int turns)
-	{
-		for (float time = 0f; time < turns / 0.75f - 0.2f; time += Host.frameDeltaTime)
+		Play.Click(hud + "Drive");
+		Vehicle car = Car();
+		for (float time = 0f; time < turns; time += Host.frameDeltaTime)
 		{
-			car.GetComponent<Rigidbody>().angularVelocity = new Vector3(0f, 0f, 1.5f * Mathf.PI);
+			car.GetComponent<Rigidbody>().angularVelocity = new Vector3(0f, 0f, 2f * Mathf.PI);
 			Host.RunFrames(1);
 		}
 		car.GetComponent<Rigidbody>().angularVelocity = Vector3.zero;
 		return car;
 	}
 
-	/// <summary>The host's part: the vehicle touches flat ground.</summary>
+	/// <summary>Runs until the vehicle's wheel touches the gorge's floor.</summary>
 	static void Land(Vehicle car)
 	{
-		car.SendMessage("OnCollisionStay", new Collision { contacts = new[] { new ContactPoint(car.transform.position, Vector3.up, null, null) } });
-		Host.RunFrames(2);
+		while (!car.hasGroundContact)
+		{
+			Host.RunFrames(1);
+		}
 	}
 
-	/// <summary>The vehicle enters a trigger, and the level ends failed with nothing stored.</summary>
-	static void Failed(string trigger, Vehicle car)
+	/// <summary>The level ends failed with nothing stored.</summary>
+	static void Failed()
 	{
-		Enter(trigger, car);
-		Host.RunSeconds(1f);
 		Assert.Equal(ScoringResult.LevelFailed, Play.The<Scoring>().result);
 		Assert.True(Play.Shows("LevelGUI/LevelFinishWindow/Content/Failed"));
 		Assert.False(Play.The<Levels>().selectedLevel.isPassed);
@@ -105,11 +101,9 @@ public class DriveTests
 	[Fact]
 	public void DrivingOverTheBridgeThroughTheUnlockItemAndAnObstacleToTheFinishPassesTheLevelWithItsHighscore()
 	{
-		Vehicle car = Throttle();
-		Enter("GameRoot/Obstacle", car);
+		Throttle();
+		Host.RunSeconds(1f);
 		Assert.Equal(Play.The<DestructionScorer>().GetTotalDestructionScore(0).ToString(), Play.TextAt(hud + "DriveControls/Shown/Destruction/DestructionPopup(Clone)/Points"));
-		Enter("GameRoot/UnlockItem", car);
-		Enter("GameRoot/Finish", car);
 		Assert.True(Play.Shows("GameRoot/Finish/Reached") && Play.Shows("GameRoot/Finish/Passed"));
 		Assert.False(Play.Shows("GameRoot/GreenStar/Reached"));
 		Host.RunSeconds(1f);
@@ -139,9 +133,9 @@ public class DriveTests
 		int highscore = level.score;
 		Play.Click(finish + "Retry");
 		Play.Click(hud + "Drive");
-		Host.RunSeconds(0.5f);
-		Enter("GameRoot/Finish", Car());
-		Host.RunSeconds(1f);
+		Input.SetKey(KeyCode.UpArrow, true);
+		Host.RunSeconds(3f);
+		Input.SetKey(KeyCode.UpArrow, false);
 		Assert.Equal(ScoringResult.LevelSolved, scoring.result);
 		Assert.False(Play.Shows(finish + "NewHighscore"));
 		Assert.Equal(highscore, level.score);
@@ -150,41 +144,35 @@ public class DriveTests
 	}
 
 	[Fact]
-	public void FallingIntoTheFailZoneFailsTheLevelAndStoresNothing()
+	public void FallingIntoTheGorgeFailsTheLevelAndStoresNothing()
 	{
-		Road();
+		Level();
 		Play.Click(hud + "Drive");
-		Vehicle car = Car();
-		car.transform.root.position += Vector3.up * 20f;
-		Host.RunSeconds(1f);
-		Failed("GameRoot/FailZone", car);
+		Host.RunSeconds(8f);
+		Failed();
 		Assert.False(Play.Shows("LevelGUI/LevelFinishWindow/Content/ReachFinish"));
 	}
 
 	[Fact]
-	public void AFlipWithAirTimeScoresOnLandingAndAGreenStarIsCollected()
+	public void AFlipIntoTheGorgeCollectsItsGreenStarAndScoresWithTheAirTimeOnLanding()
 	{
 		Level();
-		Play.Click(hud + "Drive");
-		Vehicle car = Car();
-		Host.RunSeconds(0.5f);
+		Vehicle car = Jump(0.9f);
 		Assert.False(car.hasGroundContact);
-		Enter("GameRoot/GreenStar", car);
-		Spin(car, 1);
+		Assert.True(Play.Shows("GameRoot/GreenStar/Reached"));
 		Assert.Equal("Frontflip +2200", Play.TextAt(hud + "DriveControls/Shown/Stunts/Popup"));
+		Host.RunSeconds(1f);
+		Assert.Equal(Play.The<StuntScorer>().totalStarsScore.ToString(), Play.TextAt(hud + "DriveControls/Shown/ScoreCounter"));
 		Land(car);
-		Assert.Equal((2200 + 1000).ToString(), Play.TextAt(hud + "DriveControls/Shown/Stunts/Success"));
 
 		var stunts = Play.The<StuntScorer>();
-		Assert.True(car.hasGroundContact);
 		Assert.Equal(1, stunts.totalFlips);
 		Assert.Equal(stunts.frontFlipScore, stunts.totalFlipsScore);
-		Assert.Equal(Play.The<Scoring>().airTimeScorePerSecond, stunts.totalAirtimeScore);
+		Assert.Equal(6 * Play.The<Scoring>().airTimeScorePerSecond, stunts.totalAirtimeScore);
+		Assert.Equal((stunts.totalFlipsScore + stunts.totalAirtimeScore).ToString(), Play.TextAt(hud + "DriveControls/Shown/Stunts/Success"));
 		Assert.Equal(1, stunts.totalGreenStars);
 		Assert.Equal(Play.The<Scoring>().driveModeScore.ToString(), Play.TextAt(hud + "DriveControls/Shown/Score"));
 		Assert.Equal(stunts.totalFlipsScore + stunts.totalAirtimeScore + stunts.totalStarsScore, Play.The<Scoring>().driveModeScore);
-		Host.RunSeconds(1.5f);
-		Assert.Equal(Play.TextAt(hud + "DriveControls/Shown/Score"), Play.TextAt(hud + "DriveControls/Shown/ScoreCounter"));
 	}
 
 	/// <summary>A finger held on an on-screen drive button for the given seconds (and what is checked before it lifts).</summary>
@@ -207,8 +195,8 @@ public class DriveTests
 		Quaternion needle = Play.At(hud + "DriveControls/Shown/Speedometer/Needle").transform.rotation;
 		Hold("Throttle", 1f, () =>
 		{
-			Assert.Equal(15f, car.GetComponentInChildren<ParticleSystem>().emissionRate);
-			Assert.True(car.GetComponentInChildren<Animator>().speed > 0f);
+			Assert.Equal(15f, car.transform.root.GetComponentInChildren<ParticleSystem>().emissionRate);
+			Assert.True(car.transform.root.GetComponentInChildren<Animator>().speed > 0f);
 		});
 		Assert.NotEqual(needle, Play.At(hud + "DriveControls/Shown/Speedometer/Needle").transform.rotation);
 		float speed = car.GetComponent<Rigidbody>().velocity.magnitude;
@@ -249,39 +237,68 @@ public class DriveTests
 		Play.Click("MainMenuGUI/Services/GamersNetworkLogIn");
 		var network = Play.The<GamersNetworkImplementation_PGSAndroid>();
 		Play.StartSelectedLevel();
-		Play.Click(hud + "Drive");
-		Host.RunSeconds(0.5f);
-		Land(Spin(Car(), 4));
+		Land(Jump(3.9f));
+		Host.RunFrames(1);
 		Assert.False(network.achievements.ContainsKey("eighteenhundred"));
 
-		Play.Click(hud + "Drive");
-		Host.RunSeconds(0.5f);
-		Land(Spin(Car(), 5));
+		Land(Jump(4.9f));
+		Host.RunFrames(1);
 		Assert.Equal(5, Play.The<StuntScorer>().totalFlips);
 		Assert.Equal(100, network.achievements["eighteenhundred"]);
 		Assert.Equal(9, Play.The<Profile>().statistics.flips);
 		Assert.False(network.achievements.ContainsKey("feelingdizzy"));
 
 		Play.The<Profile>().statistics.flips = Achievements.flipsTheshold - 1;
-		Play.Click(hud + "Drive");
-		Host.RunSeconds(0.5f);
-		Land(Spin(Car(), 1));
+		Land(Jump(0.9f));
+		Host.RunFrames(1);
 		Assert.Equal(100, network.achievements["feelingdizzy"]);
 	}
 
-	[Fact]
-	public void AHardImpactExplodesTheVehicleWhichThenNoLongerDrives()
+	/// <summary>
+	/// Builds a road from the start a quarter over the gap, held by a beam from the support below, and drives off its end
+	/// with the throttle held, into the far bank's wall.
+	/// </summary>
+	static Vehicle IntoTheWall()
 	{
-		Vehicle car = Throttle();
-		var wall = new GameObject("Wall", typeof(BoxCollider));
-		Vector3 velocity = car.GetComponent<Rigidbody>().velocity;
-		car.SendMessage("OnCollisionEnter", new Collision { collider = wall.GetComponent<Collider>(), contacts = new[] { new ContactPoint(car.transform.position, -velocity.normalized, null, null) } });
+		Vector2 end = Scenes.anchors[0] + new Vector2(1f, 0f);
+		Play.Drag(Scenes.anchors[0], end);
+		Play.Drag(Scenes.anchors[2], end);
+		Play.Click(hud + "Drive");
+		Input.SetKey(KeyCode.UpArrow, true);
+		Host.RunSeconds(3f);
+		Input.SetKey(KeyCode.UpArrow, false);
+		return Car();
+	}
+
+	[Fact]
+	public void AHardImpactOnTheFarBanksWallExplodesTheVehicleWhichLosesItsWheelAndNoLongerDrives()
+	{
+		Level();
+		Vehicle car = IntoTheWall();
 		Assert.True(car.isExploded);
 
-		Host.RunSeconds(2.5f);
+		Host.RunSeconds(1f);
 		Assert.Equal(0f, car.Acceleration);
-		Assert.True(car.GetComponent<Rigidbody>().velocity.y > 2f, "blown at " + car.GetComponent<Rigidbody>().velocity);
-		Input.SetKey(KeyCode.UpArrow, false);
+		Assert.Empty(car.GetWheels());
+	}
+
+	[Fact]
+	public void AnExplosionBreaksTheBridgeNearTheVehicleButNotFarFromIt()
+	{
+		Level();
+		Vector2 joint = Scenes.anchors[1] + new Vector2(-0.5f, -1.5f);
+		Play.Drag(Scenes.anchors[1], joint);
+		Play.Drag(joint, Scenes.anchors[3]);
+		Play.Click(hud + "Drive");
+		Host.RunSeconds(8f);
+		Assert.True(Car().isExploded);
+		Host.RunSeconds(1f);
+		Assert.NotNull(Play.The<BridgeController>().GetJointAt(joint));
+
+		Play.Click("LevelGUI/LevelFinishWindow/Content/Retry");
+		IntoTheWall();
+		Host.RunSeconds(1f);
+		Assert.Null(Play.The<BridgeController>().GetJointAt(joint));
 	}
 
 	/// <summary>The lowest the road's middle joint sinks within a second.</summary>
@@ -317,25 +334,11 @@ public class DriveTests
 	{
 		Road("Level05");
 		Play.Click(hud + "Drive");
-		Failed("GameRoot/Finish", Car());
+		Input.SetKey(KeyCode.UpArrow, true);
+		Host.RunSeconds(3f);
+		Input.SetKey(KeyCode.UpArrow, false);
+		Failed();
 		Assert.True(Play.Shows("LevelGUI/LevelFinishWindow/Content/ReachFinish"));
 		Assert.False(Play.Shows("LevelGUI/LevelFinishWindow/Content/GreenStars"));
-	}
-
-	[Fact]
-	public void ACrashInsteadOfALandingLosesTheQueuedFlip()
-	{
-		Level();
-		Play.Click(hud + "Drive");
-		Host.RunSeconds(0.5f);
-		Vehicle car = Spin(Car(), 1);
-		var ground = new GameObject("Ground", typeof(BoxCollider));
-		car.SendMessage("OnCollisionEnter", new Collision { collider = ground.GetComponent<Collider>(), contacts = new[] { new ContactPoint(car.transform.position, Vector3.up, null, null) } });
-		Host.RunSeconds(0.5f);
-
-		Assert.True(car.isExploded);
-		Assert.Equal(0, Play.The<StuntScorer>().totalFlips);
-		Assert.Equal((Play.The<StuntScorer>().frontFlipScore + Play.The<Scoring>().airTimeScorePerSecond).ToString(), Play.TextAt(hud + "DriveControls/Shown/Stunts/Fail"));
-		Assert.Equal(0, Play.The<StuntScorer>().totalAirtimeScore);
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: colliders with their world-space shapes for the physics queries.
+// Stand-in for the Unity engine: colliders with their world-space shapes for the physics queries and contacts.
 namespace UnityEngine
 {
 	/// <summary>
@@ -57,9 +57,30 @@ namespace UnityEngine
 			return false;
 		}
 
+		/// <summary>The point of the shape nearest to a world point (the point itself inside the shape).</summary>
+		internal virtual Vector3 ClosestPoint(Vector3 point)
+		{
+			return bounds.ClosestPoint(point);
+		}
+
+		/// <summary>The outward normal of the surface nearest to a point inside the shape.</summary>
+		internal virtual Vector3 InsideNormal(Vector3 point)
+		{
+			Vector3 offset = point - bounds.center;
+			return offset.sqrMagnitude > 0f ? offset.normalized : Vector3.up;
+		}
+
+		/// <summary>The inner segment (a point for a sphere) and radius of a round shape; boxes and meshes have none.</summary>
+		internal virtual bool GetCore(out Vector3 start, out Vector3 end, out float radius)
+		{
+			start = end = Vector3.zero;
+			radius = 0f;
+			return false;
+		}
+
 		internal virtual bool OverlapsSphere(Vector3 center, float radius)
 		{
-			return (bounds.ClosestPoint(center) - center).magnitude <= radius;
+			return (ClosestPoint(center) - center).sqrMagnitude <= radius * radius;
 		}
 
 		/// <summary>Size of the shape along the object's axes, in world units (for the inertia).</summary>
@@ -93,13 +114,31 @@ namespace UnityEngine
 			return hit;
 		}
 
-		internal override bool OverlapsSphere(Vector3 sphereCenter, float radius)
+		internal override Vector3 ClosestPoint(Vector3 point)
 		{
-			Vector3 local = transform.InverseTransformPoint(sphereCenter);
+			Vector3 local = transform.InverseTransformPoint(point);
 			Vector3 min = center - size * 0.5f;
 			Vector3 max = center + size * 0.5f;
-			Vector3 clamped = new Vector3(Mathf.Clamp(local.x, min.x, max.x), Mathf.Clamp(local.y, min.y, max.y), Mathf.Clamp(local.z, min.z, max.z));
-			return (transform.TransformPoint(clamped) - sphereCenter).sqrMagnitude <= radius * radius;
+			return transform.TransformPoint(new Vector3(Mathf.Clamp(local.x, min.x, max.x), Mathf.Clamp(local.y, min.y, max.y), Mathf.Clamp(local.z, min.z, max.z)));
+		}
+
+		/// <summary>The normal of the face nearest to the point.</summary>
+		internal override Vector3 InsideNormal(Vector3 point)
+		{
+			Vector3 local = transform.InverseTransformPoint(point) - center;
+			Vector3 normal = Vector3.zero;
+			float nearest = float.PositiveInfinity;
+			for (int axis = 0; axis < 3; axis++)
+			{
+				float depth = size[axis] * 0.5f - Mathf.Abs(local[axis]);
+				if (depth < nearest)
+				{
+					nearest = depth;
+					normal = Vector3.zero;
+					normal[axis] = local[axis] < 0f ? -1f : 1f;
+				}
+			}
+			return transform.TransformDirection(normal).normalized;
 		}
 
 		internal override Vector3 GetScaledSize()
@@ -138,10 +177,17 @@ namespace UnityEngine
 			return PhysicsShapes.IntersectSphere(WorldCenter, WorldRadius, origin, direction, out distance, out normal);
 		}
 
-		internal override bool OverlapsSphere(Vector3 sphereCenter, float sphereRadius)
+		internal override Vector3 ClosestPoint(Vector3 point)
 		{
-			float reach = WorldRadius + sphereRadius;
-			return (WorldCenter - sphereCenter).sqrMagnitude <= reach * reach;
+			Vector3 offset = point - WorldCenter;
+			return offset.magnitude <= WorldRadius ? point : WorldCenter + offset.normalized * WorldRadius;
+		}
+
+		internal override bool GetCore(out Vector3 start, out Vector3 end, out float radius)
+		{
+			start = end = WorldCenter;
+			radius = WorldRadius;
+			return true;
 		}
 
 		internal override Vector3 GetScaledSize()
@@ -195,14 +241,20 @@ namespace UnityEngine
 			return PhysicsShapes.IntersectCapsule(start, end, r, origin, rayDirection, out distance, out normal);
 		}
 
-		internal override bool OverlapsSphere(Vector3 sphereCenter, float sphereRadius)
+		internal override Vector3 ClosestPoint(Vector3 point)
 		{
 			Vector3 start, end;
 			float r;
 			GetWorldSegment(out start, out end, out r);
-			Vector3 closest = PhysicsShapes.ClosestPointOnSegment(start, end, sphereCenter);
-			float reach = r + sphereRadius;
-			return (closest - sphereCenter).sqrMagnitude <= reach * reach;
+			Vector3 axis = PhysicsShapes.ClosestPointOnSegment(start, end, point);
+			Vector3 offset = point - axis;
+			return offset.magnitude <= r ? point : axis + offset.normalized * r;
+		}
+
+		internal override bool GetCore(out Vector3 start, out Vector3 end, out float radius)
+		{
+			GetWorldSegment(out start, out end, out radius);
+			return true;
 		}
 
 		internal override Vector3 GetScaledSize()

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: query hits and collision reports (the host fills the reports).
+// Stand-in for the Unity engine: query hits and collision reports (filled by the contact step of Physics).
 namespace UnityEngine
 {
 	public struct RaycastHit
@@ -41,8 +41,8 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// What a collision message carries. The host sets collider, relativeVelocity and contacts;
-	/// rigidbody, gameObject and transform follow from the collider.
+	/// What a collision message carries: the other collider, its velocity relative to the receiver's and the contact
+	/// (its normal points toward the receiver); rigidbody, gameObject and transform follow from the collider.
 	/// </summary>
 	public class Collision
 	{

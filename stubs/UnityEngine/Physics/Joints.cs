@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: joints hold their settings; nothing solves them.
+// Stand-in for the Unity engine: joints hold their settings; one with a connected body holds the two bodies together.
 namespace UnityEngine
 {
 	public struct JointMotor
@@ -12,11 +12,49 @@ namespace UnityEngine
 		public float positionSpring;
 	}
 
+	/// <summary>
+	/// A joint with a connected body keeps its anchor where it was on that body at the first step (a rigid link, drives
+	/// and limits left out): the two bodies share their momentum and close the gap in proportion to the other's mass.
+	/// Past breakForce the joint breaks: it is destroyed and its object hears OnJointBreak.
+	/// </summary>
 	public class Joint : Component
 	{
 		public Vector3 anchor;
 		public Vector3 axis = Vector3.right;
 		public float breakForce = float.PositiveInfinity;
+		public Rigidbody connectedBody;
+
+		Vector3 connectedAnchor;
+		bool anchored;
+
+		internal void Solve(float deltaTime)
+		{
+			Rigidbody body = GetComponent<Rigidbody>();
+			if (body == null || connectedBody == null || !connectedBody.gameObject.activeInHierarchy)
+			{
+				return;
+			}
+			if (!anchored)
+			{
+				connectedAnchor = connectedBody.transform.InverseTransformPoint(transform.TransformPoint(anchor));
+				anchored = true;
+			}
+			float mass = body.mass + connectedBody.mass;
+			Vector3 velocity = (body.velocity * body.mass + connectedBody.velocity * connectedBody.mass) / mass;
+			float force = (velocity - body.velocity).magnitude * body.mass / deltaTime;
+			if (force > breakForce)
+			{
+				connectedBody = null;
+				Destroy(this);
+				gameObject.SendMessage("OnJointBreak", force, SendMessageOptions.DontRequireReceiver);
+				return;
+			}
+			Vector3 gap = connectedBody.transform.TransformPoint(connectedAnchor) - transform.TransformPoint(anchor);
+			body.transform.position += gap * (connectedBody.mass / mass);
+			connectedBody.transform.position -= gap * (body.mass / mass);
+			body.velocity = velocity;
+			connectedBody.velocity = velocity;
+		}
 	}
 
 	public class HingeJoint : Joint
