@@ -216,16 +216,21 @@ public class DriveTests
 		Vehicle car = Car();
 		Assert.Equal("DumpTruckArticulated", car.transform.root.name.Replace("(Clone)", ""));
 		Host.RunSeconds(0.5f);
-		Quaternion before = car.transform.rotation;
-		Hold("FrontRotation", 0.5f);
-		float turned = Quaternion.Angle(before, car.transform.rotation);
-		Assert.True(turned > 10f, "turned " + turned);
+		float turned = 0f;
+		Hold("FrontRotation", 0.5f, () =>
+		{
+			Quaternion start = car.transform.rotation;
+			Host.RunSeconds(0.5f);
+			turned = Quaternion.Angle(start, car.transform.rotation);
+		});
+		// At full input the vehicle's air control speed, 45 degrees a second, turns it once.
+		Assert.InRange(turned, 20f, 25f);
 
 		Level("Level01");
 		Play.Click(hud + "Drive");
 		car = Car();
 		Host.RunSeconds(0.5f);
-		before = car.transform.rotation;
+		Quaternion before = car.transform.rotation;
 		Hold("FrontRotation", 0.5f);
 		Assert.Equal(0f, Quaternion.Angle(before, car.transform.rotation), 1);
 	}
