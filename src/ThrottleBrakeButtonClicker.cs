@@ -37,8 +37,10 @@ public class ThrottleBrakeButtonClicker : InitializationBehaviour
 	{
 		OldFingerGestures.FingerGestures.OnFingerDown -= OnFingerDown;
 		OldFingerGestures.FingerGestures.OnFingerUp -= OnFingerUp;
-		// Clearing state on disable lets the next press start fresh. The down/up buttons are not
-		// told about the release here.
+		// A finger still down releases the buttons here, since they hear no lift while hidden.
+		if (this.fingerOverButton >= 0) {
+			ReleaseButtons ();
+		}
 		ResetValues ();
 	}
 
@@ -84,13 +86,16 @@ public class ThrottleBrakeButtonClicker : InitializationBehaviour
 		// lifted outside the button.
 		if (this.fingerOverButton == fingerIndex) {
 			this.button.OnPointerClick (this.clickStartEvent);
-
-			for (var i = 0; i < this.downUpButtons.Length; ++i)
-			{
-				this.downUpButtons[i].OnUp ();
-			}
-
+			ReleaseButtons ();
 			ResetValues ();
+		}
+	}
+
+	void ReleaseButtons ()
+	{
+		for (var i = 0; i < this.downUpButtons.Length; ++i)
+		{
+			this.downUpButtons[i].OnUp ();
 		}
 	}
 

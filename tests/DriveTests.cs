@@ -209,6 +209,17 @@ public class DriveTests
 	}
 
 	[Fact]
+	public void ThrottleHeldWhileGoingBackToBuildIsReleasedForTheNextDrive()
+	{
+		Road();
+		Play.Click(hud + "Drive");
+		Hold("Throttle", 0.5f, () => Play.Click(hud + "Build"));
+		Play.Click(hud + "Drive");
+		Host.RunSeconds(1f);
+		Assert.False(Play.The<ThrottleBrakeInput>().isUserAccelerating);
+	}
+
+	[Fact]
 	public void InALevelWithAirControlTheRotationButtonsTurnTheVehicleInTheAirOnly()
 	{
 		Level("Level05");
