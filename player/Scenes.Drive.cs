@@ -13,7 +13,7 @@ public static partial class Scenes
 
 	/// <summary>
 	/// A level's driving: the vehicles of the vehicle sheet (blank placeholder art), the control variants, the
-	/// checkpoints (finish, green star, unlock item), the fail zone, an obstacle to smash, the ground (the far bank and the
+	/// checkpoints (finish, green star, unlock item), the fail zone, an obstacle to smash (whole again on each drive), the ground (the far bank and the
 	/// gorge's floor), the drive buttons and the finish screen.
 	/// </summary>
 	private static void Drive(GameObject root, Transform gui, string scene)
@@ -25,6 +25,7 @@ public static partial class Scenes
 		root.AddComponent<StatisticsBinding>();
 		root.AddComponent<StatisticsCounter>();
 		root.AddComponent<Achievements>();
+		root.AddComponent<DynamicObjectResetter>();
 		var vehicles = root.GetComponent<Vehicles>();
 		var replayPrefabs = root.GetComponentInChildren<TordeRel.Replay.TordeRelReplay.TordeRelReplayPlayer>(true).replayPrefabs;
 		Configuration.ReadLines(Boot.Data("Vehicles"), csv =>
@@ -50,6 +51,7 @@ public static partial class Scenes
 		Make.Set<DestructibleObstacle>(obstacle, "id", "Crate");
 		Make.Set<DestructibleObstacle>(obstacle, "points", 500);
 		Make.Set<DestructibleObstacle>(obstacle, "breakingForceWhenUndamaged", 1f);
+		obstacle.AddComponent<DynamicObject>();
 		Trigger(root.transform, "FailZone", failZone, typeof(LevelFailTrigger)).GetComponent<BoxCollider>().size = new Vector3(100f, 1f, 10f);
 		Ground(root.transform, "FarBank", new Vector2(anchors[1].x + 5f, -5f), new Vector2(10f, 10f));
 		Ground(root.transform, "GorgeFloor", failZone - new Vector2(0f, 1f), new Vector2(100f, 2f));

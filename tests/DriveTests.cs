@@ -130,12 +130,13 @@ public class DriveTests
 		Assert.True(Play.Shows(finish + "ReachFinish"));
 		Assert.True(Play.Shows(finish + "Score"));
 
-		int highscore = level.score;
+		int highscore = level.score, destruction = Play.The<DestructionScorer>().GetTotalDestructionScore(0);
 		Play.Click(finish + "Retry");
 		Play.Click(hud + "Drive");
 		Input.SetKey(KeyCode.UpArrow, true);
 		Host.RunSeconds(3f);
 		Input.SetKey(KeyCode.UpArrow, false);
+		Assert.Equal(destruction, Play.The<DestructionScorer>().GetTotalDestructionScore(0));
 		Assert.Equal(ScoringResult.LevelSolved, scoring.result);
 		Assert.False(Play.Shows(finish + "NewHighscore"));
 		Assert.Equal(highscore, level.score);
