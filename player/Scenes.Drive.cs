@@ -26,6 +26,9 @@ public static partial class Scenes
 		root.AddComponent<StatisticsCounter>();
 		root.AddComponent<Achievements>();
 		root.AddComponent<DynamicObjectResetter>();
+		// The cameras keep to the region the level spans, from the start to the finish, not narrowed by offsets.
+		Make.Set(root.GetComponent<CameraMovement>(), "leftRegionOffset", 0f);
+		Make.Set(root.GetComponent<CameraMovement>(), "rightRegionOffset", 0f);
 		var vehicles = root.GetComponent<Vehicles>();
 		var replayPrefabs = root.GetComponentInChildren<TordeRel.Replay.TordeRelReplay.TordeRelReplayPlayer>(true).replayPrefabs;
 		Configuration.ReadLines(Boot.Data("Vehicles"), csv =>

@@ -318,6 +318,31 @@ public class DriveTests
 		Assert.Null(Play.The<BridgeController>().GetJointAt(joint));
 	}
 
+	[Fact]
+	public void TheDriveAndReplayCamerasFollowTheVehicleOverTheBridge()
+	{
+		Road();
+		Play.Click(hud + "Drive");
+		var camera = Play.The<ViewCamera>();
+		Input.SetKey(KeyCode.UpArrow, true);
+		for (int step = 0; step < 2; step++)
+		{
+			Host.RunSeconds(0.5f);
+			float gap = camera.GetTargetOnPlaneInPlaneSpace().x - At(Car()).x;
+			Assert.InRange(gap, 0f, Play.The<DriveCameraMover>().lookAhead);
+		}
+		Input.SetKey(KeyCode.UpArrow, false);
+		Play.Click(hud + "Build");
+
+		Play.Click(hud + "Replay");
+		Transform copy = Object.FindObjectOfType<VisualCenter>().transform;
+		for (int step = 0; step < 2; step++)
+		{
+			Host.RunSeconds(0.5f);
+			Assert.Equal(BridgeController.CoordPlane(copy.position).x, camera.GetTargetOnPlaneInPlaneSpace().x, 1);
+		}
+	}
+
 	/// <summary>The lowest the road's middle joint sinks within a second.</summary>
 	static float Sag()
 	{
