@@ -11,6 +11,9 @@ public static partial class Scenes
 	/// </summary>
 	public static readonly Vector2 finish = new Vector2(2.5f, 0.5f), greenStar = new Vector2(-2f, -3f), unlockItem = new Vector2(1.5f, 0.5f), obstacleAt = new Vector2(1f, 0.5f), failZone = new Vector2(0f, -60f);
 
+	/// <summary>Each vehicle's mass on the bridge: a weak wooden road holds the pickup truck but not the dump truck.</summary>
+	static readonly Dictionary<string, float> bridgeMass = new Dictionary<string, float> { { "PickupTruck", 2f }, { "DumpTruckArticulated", 12f } };
+
 	/// <summary>
 	/// A level's driving: the vehicles of the vehicle sheet (blank placeholder art), the control variants, the
 	/// checkpoints (finish, green star, unlock item), the fail zone, an obstacle to smash (whole again on each drive), the ground (the far bank and the
@@ -132,6 +135,7 @@ public static partial class Scenes
 				typeof(AirStuntDetector), typeof(GreenStarCollectionDetector), typeof(UnlockItemCollectionDetector), typeof(TordeRel.DetectCollision),
 				typeof(VehicleCollisionEffectsMaterialColor), typeof(VehicleCollisionEffects), typeof(ExplodeBridge));
 			prefab.GetComponent<TordeRel.Explosion>().delay = 0.5f;
+			prefab.GetComponent<VehicleBridgePhysics>().mass = bridgeMass[id];
 			var explode = prefab.AddComponent<ExplodeCar>();
 			explode.vehicle = body.GetComponent<Vehicle>();
 			explode.prefab = Make.Prefab("Explosion", null);

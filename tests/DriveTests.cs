@@ -18,10 +18,11 @@ public class DriveTests
 		Play.StartLevel(id);
 	}
 
-	/// <summary>Starts the first level and builds a road from bank to bank.</summary>
-	static void Road(string id = "Level01")
+	/// <summary>Starts the first level and builds a road from bank to bank, of wood unless given.</summary>
+	static void Road(string id = "Level01", BridgeLinkType material = BridgeLinkType.Wood)
 	{
 		Level(id);
+		Play.Click(hud + "BuildControls/Shown/" + material);
 		Play.Drag(Scenes.anchors[0], Scenes.anchors[0] + new Vector2(2f, 0f));
 		Play.Drag(Scenes.anchors[0] + new Vector2(2f, 0f), Scenes.anchors[1]);
 	}
@@ -343,38 +344,36 @@ public class DriveTests
 		}
 	}
 
-	/// <summary>The lowest the road's middle joint sinks within a second.</summary>
-	static float Sag()
+	static int BrokenLinks()
 	{
-		Transform middle = Play.The<BridgeController>().GetJointAt(Vector2.zero).transform;
-		float lowest = 0f;
-		for (int frame = 0; frame < 60; frame++)
-		{
-			Host.RunFrames(1);
-			lowest = Mathf.Min(lowest, middle.position.y);
-		}
-		return lowest;
+		return Object.FindObjectsOfType<BridgeLink>().Count(link => link.IsBroken());
 	}
 
 	[Fact]
-	public void TheVehicleOnTheRoadLoadsTheBridge()
+	public void AWeakWoodenRoadThatHoldsEmptyBreaksUnderTheDumpTruckAndHoldsThePickupTruck()
 	{
-		Road();
+		Road("Level04");
 		Play.Click(hud + "Simulate");
-		float empty = Sag();
+		Host.RunSeconds(1f);
+		Assert.Equal(0, BrokenLinks());
 		Play.Click(hud + "EndSimulation");
 		Play.Click(hud + "Drive");
 		Input.SetKey(KeyCode.UpArrow, true);
-		Host.RunSeconds(0.4f);
+		Host.RunSeconds(2f);
 		Input.SetKey(KeyCode.UpArrow, false);
-		float loaded = Sag();
-		Assert.True(loaded < empty - 0.005f, loaded + " " + empty + " " + At(Car()));
+		Assert.Equal("DumpTruckArticulated", Car().transform.root.name.Replace("(Clone)", ""));
+		Assert.NotEqual(0, BrokenLinks());
+
+		Throttle();
+		Host.RunSeconds(1f);
+		Input.SetKey(KeyCode.UpArrow, false);
+		Assert.Equal(0, BrokenLinks());
 	}
 
 	[Fact]
 	public void ReachingTheFinishWithoutTheRequiredGreenStarsFailsTheLevel()
 	{
-		Road("Level05");
+		Road("Level05", BridgeLinkType.Steel);
 		Play.Click(hud + "Drive");
 		Input.SetKey(KeyCode.UpArrow, true);
 		Host.RunSeconds(3f);
