@@ -14,10 +14,19 @@ public static partial class Scenes
 	/// <summary>Each vehicle's mass on the bridge: a weak wooden road holds the pickup truck but not the dump truck.</summary>
 	static readonly Dictionary<string, float> bridgeMass = new Dictionary<string, float> { { "PickupTruck", 2f }, { "DumpTruckArticulated", 12f } };
 
+	/// <summary>Each level scene's control variant.</summary>
+	static readonly Dictionary<string, ControlVariantSetting> controlVariants = new Dictionary<string, ControlVariantSetting>
+	{
+		{ "Level01", ControlVariantSetting.ThrottleBrake }, { "Level02", ControlVariantSetting.NoControl },
+		{ "Level03", ControlVariantSetting.StartSpeed }, { "Level04", ControlVariantSetting.ThrottleBrakeAirControlTranslation },
+		{ "Level05", ControlVariantSetting.ThrottleBrakeAirControlRotation }, { "Level06", ControlVariantSetting.ThrottleBrakeAirControlAngularAcceleration },
+	};
+
 	/// <summary>
-	/// A level's driving: the vehicles of the vehicle sheet (blank placeholder art), the control variants, the
-	/// checkpoints (finish, green star, unlock item), the fail zone, an obstacle to smash (whole again on each drive), the ground (the far bank and the
-	/// gorge's floor), the drive buttons and the finish screen.
+	/// A level's driving: the vehicles of the vehicle sheet (blank placeholder art), the control variants (with the
+	/// start-speed control in a level that drives at a start speed), the checkpoints (finish, green star, unlock item), the
+	/// fail zone, an obstacle to smash (whole again on each drive), the ground (the far bank and the gorge's floor), the
+	/// drive buttons and the finish screen.
 	/// </summary>
 	private static void Drive(GameObject root, Transform gui, string scene)
 	{
@@ -42,10 +51,7 @@ public static partial class Scenes
 			replayPrefabs.prefabIds.Add(new TordeRel.Replay.TordeRelReplay.PrefabIdPair { id = id, prefab = prefab });
 		});
 
-		var levels = new List<LevelConfiguration>();
-		Configuration.ReadLines(Boot.Data("Levels"), csv => levels.Add(new LevelConfiguration(csv)));
-		root.GetComponent<LevelController>().controlsVariant = levels.First(l => l.scene == scene).airControl
-			? ControlVariantSetting.ThrottleBrakeAirControlRotation : ControlVariantSetting.ThrottleBrake;
+		root.GetComponent<LevelController>().controlsVariant = controlVariants[scene];
 		Make.Object("Controls", root.transform, typeof(ControlVariantSelector), typeof(NoControl), typeof(StartSpeed), typeof(ThrottleBrake),
 			typeof(ThrottleBrakeAirControlRotation), typeof(ThrottleBrakeAirControlTranslation), typeof(ThrottleBrakeAirControlAngularAcceleration),
 			typeof(VehicleControls));
@@ -62,6 +68,10 @@ public static partial class Scenes
 		Ground(root.transform, "FarBank", new Vector2(anchors[1].x + 5f, -5f), new Vector2(10f, 10f));
 		Ground(root.transform, "GorgeFloor", failZone - new Vector2(0f, 1f), new Vector2(100f, 2f));
 
+		if (controlVariants[scene] == ControlVariantSetting.StartSpeed)
+		{
+			Make.Object("StartSpeed", gui.Find("Hud/Content"), typeof(UnityEngine.UI.Slider), typeof(StartSpeedInput));
+		}
 		Transform controls = gui.Find("Hud/Content/DriveControls/Shown");
 		DriveButton(controls, "Throttle", typeof(ThrottleButton), new Vector2(300f, -200f));
 		DriveButton(controls, "Brake", typeof(BrakeButton), new Vector2(-300f, -200f));

@@ -249,6 +249,37 @@ public class DriveTests
 	}
 
 	[Fact]
+	public void EachControlVariantIsTheOneOfSomeLevel()
+	{
+		Level();
+		var variants = Play.The<Levels>().levels.Select(level =>
+		{
+			Play.Click(hud + "Exit");
+			Play.StartLevel(level.configuration.id);
+			return Play.At("GameRoot/Controls").GetComponents<MonoBehaviour>().Single(c => c is IControlVariant && c.enabled).GetType().Name;
+		}).ToList();
+		Assert.Equal(System.Enum.GetNames(typeof(ControlVariantSetting)).OrderBy(n => n), variants.OrderBy(n => n));
+	}
+
+	[Fact]
+	public void InALevelWithStartSpeedTheVehicleDrivesAtTheSpeedOfTheHudControlNotOfTheKeys()
+	{
+		Road("Level03");
+		Play.Click(hud + "Drive");
+		Input.SetKey(KeyCode.UpArrow, true);
+		Host.RunSeconds(1f);
+		Input.SetKey(KeyCode.UpArrow, false);
+		float withKey = Car().GetComponent<Rigidbody>().velocity.magnitude;
+
+		Play.Click(hud + "Build");
+		Play.At(hud + "StartSpeed").GetComponent<UnityEngine.UI.Slider>().value = 1f;
+		Play.Click(hud + "Drive");
+		Host.RunSeconds(1f);
+		Assert.Equal(1f, StartSpeedInput.Instance.throttleValue);
+		Assert.True(Car().GetComponent<Rigidbody>().velocity.magnitude > withKey + 1f, withKey + " " + Car().GetComponent<Rigidbody>().velocity);
+	}
+
+	[Fact]
 	public void FiveFlipsInOneJumpWithThePickupTruckAndFlipsCountedOverAllRunsReportAchievementsToTheSignedInNetwork()
 	{
 		Play.Start();
