@@ -211,7 +211,9 @@ public class BridgeTests
 			bridge.AddLink(BridgeLinkType.Wood, new Vector2(x, 0f), new Vector2(x + 0.5f, 0f), BuildTrackMode.TrackOrBridge);
 		}
 		int links = Links().Length;
-		Cheat.Instance.isGuiVisible = true;
+		Input.SetKey(KeyCode.F1, true);
+		Host.RunFrames(1);
+		Input.SetKey(KeyCode.F1, false);
 		GUI.Click("Pin Joints");
 		Host.RunFrames(1);
 		Play.Click("LevelGUI/Hud/Content/Simulate");

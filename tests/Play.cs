@@ -20,7 +20,7 @@ public static class Play
 	}
 
 	/// <summary>
-	/// Starts the game with an empty persistent data folder and returns that folder; the platform is Android unless given,
+	/// Starts the game with an empty persistent data folder and returns that folder; the platform is the engine stand-in's own (a Linux player) unless given,
 	/// the edition the free one unless the full edition is asked for.
 	/// </summary>
 	public static string Start(RuntimePlatform? platform = null, bool fullEdition = false)
