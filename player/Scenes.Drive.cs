@@ -6,10 +6,10 @@ using UnityEngine;
 public static partial class Scenes
 {
 	/// <summary>
-	/// Plane positions of the level's finish (at the far end of the road), its unlock item and obstacle (on the road), its green
+	/// Plane positions of the level's finish (at the far end of the road), its unlock item and obstacles (on the road), its green
 	/// star (in the gorge below the start) and the fail zone on the gorge's floor.
 	/// </summary>
-	public static readonly Vector2 finish = new Vector2(2.5f, 0.5f), greenStar = new Vector2(-2f, -3f), unlockItem = new Vector2(1.5f, 0.5f), obstacleAt = new Vector2(1f, 0.5f), failZone = new Vector2(0f, -60f);
+	public static readonly Vector2 finish = new Vector2(2.5f, 0.5f), greenStar = new Vector2(-2f, -3f), unlockItem = new Vector2(1.5f, 0.5f), obstacleAt = new Vector2(-0.5f, 0.5f), failZone = new Vector2(0f, -60f);
 
 	/// <summary>Each vehicle's mass on the bridge: a weak wooden road holds the pickup truck but not the dump truck.</summary>
 	static readonly Dictionary<string, float> bridgeMass = new Dictionary<string, float> { { "PickupTruck", 2f }, { "DumpTruckArticulated", 12f } };
@@ -25,8 +25,8 @@ public static partial class Scenes
 	/// <summary>
 	/// A level's driving: the vehicles of the vehicle sheet (blank placeholder art), the control variants (with the
 	/// start-speed control in a level that drives at a start speed), the checkpoints (finish, green star, unlock item), the
-	/// fail zone, an obstacle to smash (whole again on each drive), the ground (the far bank and the gorge's floor), the
-	/// drive buttons and the finish screen.
+	/// fail zone, obstacles to smash (a crate, and beside it a pickup and a red explosive barrel, which the statistics count;
+	/// each whole again on each drive), the ground (the far bank and the gorge's floor), the drive buttons and the finish screen.
 	/// </summary>
 	private static void Drive(GameObject root, Transform gui, string scene)
 	{
@@ -51,19 +51,33 @@ public static partial class Scenes
 			replayPrefabs.prefabIds.Add(new TordeRel.Replay.TordeRelReplay.PrefabIdPair { id = id, prefab = prefab });
 		});
 
+		LevelConfiguration row = Row(scene);
 		root.GetComponent<LevelController>().controlsVariant = controlVariants[scene];
 		Make.Object("Controls", root.transform, typeof(ControlVariantSelector), typeof(NoControl), typeof(StartSpeed), typeof(ThrottleBrake),
 			typeof(ThrottleBrakeAirControlRotation), typeof(ThrottleBrakeAirControlTranslation), typeof(ThrottleBrakeAirControlAngularAcceleration),
 			typeof(VehicleControls));
 
 		CheckpointAt(root.transform, "Finish", finish, Checkpoint.Type.Final);
-		CheckpointAt(root.transform, "GreenStar", greenStar, Checkpoint.Type.Optional);
+		// As many green stars as the level requires, side by side; at least the layout's one.
+		for (int i = 0; i < Mathf.Max(1, row.requiredGreenStars); i++)
+		{
+			CheckpointAt(root.transform, i == 0 ? "GreenStar" : "GreenStar " + (i + 1), greenStar + new Vector2(i, 0f), Checkpoint.Type.Optional);
+		}
 		CheckpointAt(root.transform, "UnlockItem", unlockItem, Checkpoint.Type.UnlockItem);
 		GameObject obstacle = Trigger(root.transform, "Obstacle", obstacleAt, typeof(Rigidbody), typeof(DestructibleObstacle));
 		Make.Set<DestructibleObstacle>(obstacle, "id", "Crate");
 		Make.Set<DestructibleObstacle>(obstacle, "points", 500);
 		Make.Set<DestructibleObstacle>(obstacle, "breakingForceWhenUndamaged", 1f);
 		obstacle.AddComponent<DynamicObject>();
+		string[] counted = { StatisticsCounter.pickupId, StatisticsCounter.redExplosiveBarrelId };
+		for (int i = 0; i < counted.Length; i++)
+		{
+			GameObject placeholder = Trigger(root.transform, counted[i], obstacleAt + new Vector2(0.5f * (i + 1), 0f), typeof(Rigidbody), typeof(DestructibleObstacle));
+			Make.Set<DestructibleObstacle>(placeholder, "id", counted[i]);
+			Make.Set<DestructibleObstacle>(placeholder, "points", 500);
+			Make.Set<DestructibleObstacle>(placeholder, "breakingForceWhenUndamaged", 1f);
+			placeholder.AddComponent<DynamicObject>();
+		}
 		Trigger(root.transform, "FailZone", failZone, typeof(LevelFailTrigger)).GetComponent<BoxCollider>().size = new Vector3(100f, 1f, 10f);
 		Ground(root.transform, "FarBank", new Vector2(anchors[1].x + 5f, -5f), new Vector2(10f, 10f));
 		Ground(root.transform, "GorgeFloor", failZone - new Vector2(0f, 1f), new Vector2(100f, 2f));
@@ -101,17 +115,22 @@ public static partial class Scenes
 			Make.Prefab("DestructionPopup", popup => Make.Object("Points", popup.transform, typeof(UnityEngine.UI.Text)), typeof(UIInWorldPositioner));
 	}
 
-	/// <summary>The finish screen: the scores counted up, the result, a new highscore and the objectives reached; Retry returns to the HUD.</summary>
+	/// <summary>
+	/// The finish screen: the scores counted up, the result, a new highscore and the objectives reached (each score
+	/// text named apart from its objective's mark); Retry returns to the HUD, Replay shows the run's replay there.
+	/// </summary>
 	private static void Finish(Transform window)
 	{
 		window.gameObject.AddComponent<LevelFinishScoreDisplay>();
 		Transform content = window.Find("Content");
 		Make.Set(content.Find("Retry").gameObject.AddComponent<TordeRel.LayerButton>(), "layer", "Screens");
 		Make.Set(content.Find("Retry").GetComponent<TordeRel.LayerButton>(), "state", "Hud");
+		LayerButton(content, "Replay", "Screens", "Hud", typeof(ReplayModeButton), typeof(ReplayContextButton));
+		content.Find("Replay").GetComponent<ReplayContextButton>().context = ReplayContext.ReplayContexts.FinishScreen;
 		TokenText(content, "Total", typeof(TotalScoreText), "LC_LevelFinish_Score", "{score}");
-		Text(content, "Flips", typeof(TotalFlipsScoreText));
+		Text(content, "FlipsScore", typeof(TotalFlipsScoreText));
 		Text(content, "AirTime", typeof(TotalAirTimeScoreText));
-		Text(content, "GreenStars", typeof(TotalGreenStarsScoreText));
+		Text(content, "GreenStarsScore", typeof(TotalGreenStarsScoreText));
 		Text(content, "GreenStarsCount", typeof(TotalGreenStarsCountText));
 		Text(content, "Destruction", typeof(TotalDestructionScoreText));
 		Make.Set(Shown(content, "Solved", typeof(LevelResultVisibility)), "result", ScoringResult.LevelSolved);
@@ -121,6 +140,14 @@ public static partial class Scenes
 		{
 			((LevelObjectiveCheckMarkVisibility)Shown(content, objective.ToString(), typeof(LevelObjectiveCheckMarkVisibility))).objective = objective;
 		}
+	}
+
+	/// <summary>The level sheet's row of a level scene, read with the game's own sheet reader.</summary>
+	private static LevelConfiguration Row(string scene)
+	{
+		var levels = new List<LevelConfiguration>();
+		Configuration.ReadLines(Boot.Data("Levels"), csv => levels.Add(new LevelConfiguration(csv)));
+		return levels.First(l => l.scene == scene);
 	}
 
 	/// <summary>A checkpoint with the marks that show it reached by a vehicle and passed by all.</summary>
@@ -158,6 +185,11 @@ public static partial class Scenes
 			chassisShape.center = new Vector3(0f, 0.75f, 0f);
 			body.GetComponent<VehicleCollisionEffects>().connectedBreakableParts = new Rigidbody[0];
 			body.transform.localPosition = new Vector3(0f, 0.5f, 0f);
+			var sounds = body.AddComponent<VehicleSounds>();
+			sounds.startingSound = "EngineStart";
+			sounds.runningSound = "EngineRunning";
+			sounds.reachedGoalSound = "VehicleGoal";
+			sounds.explodedSound = "VehicleExploded";
 			Make.Object("VisualCenter", body.transform, typeof(VisualCenter));
 			GameObject chassis = Make.Object("Chassis", body.transform, typeof(MeshFilter), typeof(MeshRenderer));
 			chassis.GetComponent<MeshRenderer>().sharedMaterial = Blank();

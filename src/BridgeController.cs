@@ -357,15 +357,14 @@ public class BridgeController : InitializationBehaviour
 
 	/// <summary>
 	/// Adds the link as a user edit: one undo step removes it again, and the bridge reports the
-	/// change. Tapping a drawbridge piece (forcedArchCenter) turns it to the other side.
+	/// change. A road link rebuilt on a tap (forcedArchCenter, the tap's screen position) gets its
+	/// arch on the half of the link that was tapped.
 	/// </summary>
 	public BridgeLink AddLinkWithChangeNotification(BridgeLinkType linkType, Vector2 from, Vector2 to, BuildTrackMode trackMode,
 		bool RebuildParticleEffects, bool stopIfLinkIsTooLong, bool RevertOnNonDrivable, bool LowPriority, Vector2? forcedArchCenter)
 	{
-		if (forcedArchCenter.HasValue && linkType == BridgeLinkType.BridgeLeft)
-			linkType = BridgeLinkType.BridgeRight;
-		else if (forcedArchCenter.HasValue && linkType == BridgeLinkType.BridgeRight)
-			linkType = BridgeLinkType.BridgeLeft;
+		if (forcedArchCenter.HasValue)
+			linkType = forcedArchCenter.Value.x < Camera.main.WorldToScreenPoint(CoordWorld((from + to) * 0.5f)).x ? BridgeLinkType.BridgeLeft : BridgeLinkType.BridgeRight;
 		BridgeLink link = AddLink(linkType, from, to, trackMode, RebuildParticleEffects, stopIfLinkIsTooLong, RevertOnNonDrivable, LowPriority, forcedArchCenter);
 		if (link != null)
 		{

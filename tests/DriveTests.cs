@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using OldFingerGestures;
 using TordeRel;
 using UnityEngine;
@@ -13,8 +14,7 @@ public class DriveTests
 	static void Level(string id = "Level01")
 	{
 		save = Play.Start();
-		// Progress of an earlier run: the second campaign is unlocked.
-		Play.The<Levels>().levelPackages[1].Unlock();
+		Play.Reached(id);
 		Play.StartLevel(id);
 	}
 
@@ -22,9 +22,33 @@ public class DriveTests
 	static void Road(string id = "Level01", BridgeLinkType material = BridgeLinkType.Wood)
 	{
 		Level(id);
-		Play.Click(hud + "BuildControls/Shown/" + material);
+		BuildRoad(material);
+	}
+
+	/// <summary>Builds a road from bank to bank in two pieces.</summary>
+	internal static void BuildRoad(BridgeLinkType material = BridgeLinkType.Wood)
+	{
+		Play.Click(hud + "BuildControls/Shown/" + material + "/Shown");
 		Play.Drag(Scenes.anchors[0], Scenes.anchors[0] + new Vector2(2f, 0f));
 		Play.Drag(Scenes.anchors[0] + new Vector2(2f, 0f), Scenes.anchors[1]);
+	}
+
+	/// <summary>Drives on the road built from the start over the bridge to the finish, with the throttle held, until the level ends.</summary>
+	internal static void ToTheFinish()
+	{
+		Input.SetKey(KeyCode.UpArrow, true);
+		Host.RunSeconds(2.5f);
+		Input.SetKey(KeyCode.UpArrow, false);
+		Host.RunSeconds(1f);
+	}
+
+	/// <summary>Runs frames until the condition holds, for twenty seconds at most.</summary>
+	internal static void RunUntil(System.Func<bool> condition)
+	{
+		for (int frame = 0; frame < 1200 && !condition(); frame++)
+		{
+			Host.RunFrames(1);
+		}
 	}
 
 
@@ -38,7 +62,7 @@ public class DriveTests
 		return Car();
 	}
 
-	static Vehicle Car()
+	internal static Vehicle Car()
 	{
 		return Play.The<Vehicles>().spawnedVehicles.Single();
 	}
@@ -60,10 +84,7 @@ public class DriveTests
 	/// <summary>Runs until the vehicle's wheel touches the gorge's floor.</summary>
 	static void Land(Vehicle car)
 	{
-		while (!car.hasGroundContact)
-		{
-			Host.RunFrames(1);
-		}
+		RunUntil(() => car.hasGroundContact);
 	}
 
 	/// <summary>The level ends failed with nothing stored.</summary>
@@ -102,9 +123,17 @@ public class DriveTests
 	[Fact]
 	public void DrivingOverTheBridgeThroughTheUnlockItemAndAnObstacleToTheFinishPassesTheLevelWithItsHighscore()
 	{
-		Throttle();
+		Road();
+		Play.Click(hud + "Drive");
+		Input.SetKey(KeyCode.UpArrow, true);
+		const string popup = hud + "DriveControls/Shown/Destruction/DestructionPopup(Clone)";
+		RunUntil(() => GameObject.Find(popup) != null);
+		Assert.Equal(Play.The<DestructionScorer>().GetTotalDestructionScore(0).ToString(), Play.TextAt(popup + "/Points"));
+		Host.RunFrames(1);
+		Vector2 shownAt = Play.At("LevelGUI").GetComponent<Camera>().WorldToScreenPoint(Play.At(popup).transform.position);
+		// It places itself in Update, a frame behind the drive camera that follows the vehicle.
+		Assert.True(Vector2.Distance(Play.ScreenAt(Scenes.obstacleAt), shownAt) < 5f, "pops up at " + shownAt);
 		Host.RunSeconds(1f);
-		Assert.Equal(Play.The<DestructionScorer>().GetTotalDestructionScore(0).ToString(), Play.TextAt(hud + "DriveControls/Shown/Destruction/DestructionPopup(Clone)/Points"));
 		Assert.True(Play.Shows("GameRoot/Finish/Reached") && Play.Shows("GameRoot/Finish/Passed"));
 		Assert.False(Play.Shows("GameRoot/GreenStar/Reached"));
 		Host.RunSeconds(1f);
@@ -130,19 +159,60 @@ public class DriveTests
 		Assert.True(Play.Shows(finish + "NewHighscore"));
 		Assert.True(Play.Shows(finish + "ReachFinish"));
 		Assert.True(Play.Shows(finish + "Score"));
+		Assert.True(Play.Shows(finish + "GreenStars") && Play.Shows(finish + "Flips"));
 
 		int highscore = level.score, destruction = Play.The<DestructionScorer>().GetTotalDestructionScore(0);
 		Play.Click(finish + "Retry");
 		Play.Click(hud + "Drive");
-		Input.SetKey(KeyCode.UpArrow, true);
-		Host.RunSeconds(3f);
-		Input.SetKey(KeyCode.UpArrow, false);
+		ToTheFinish();
 		Assert.Equal(destruction, Play.The<DestructionScorer>().GetTotalDestructionScore(0));
 		Assert.Equal(ScoringResult.LevelSolved, scoring.result);
 		Assert.False(Play.Shows(finish + "NewHighscore"));
 		Assert.Equal(highscore, level.score);
 		Play.Restart(save);
 		Assert.Equal(highscore, Play.The<Levels>().levels.First(l => l.configuration.id == "Level01").score);
+	}
+
+	[Fact]
+	public void TheFinishScreensReplayShowsTheFinishedRunAndItsFinishButtonReturnsWithoutCountingAgain()
+	{
+		Road();
+		Play.Click(hud + "Drive");
+		ToTheFinish();
+		Host.RunSeconds(4f);
+		const string finish = "LevelGUI/LevelFinishWindow/Content/";
+		string total = Play.TextAt(finish + "Total");
+		Assert.NotEqual("Score: 0", total);
+
+		Play.Click(finish + "Replay");
+		Assert.Equal(LevelState.LevelFinishReplay, Play.The<LevelStateMachine>().state);
+		Assert.True(((TordeRel.Replay.IReplayPlayer)Play.The<TordeRel.Replay.TordeRelReplay.TordeRelReplayPlayer>()).isPlaying);
+		Assert.True(Play.Shows(hud + "ReplayControls"));
+
+		Play.Click(hud + "ReplayControls/Shown/Finish");
+		Assert.True(Play.The<LayerManager>().IsSet("Screens", "LevelFinishWindow"));
+		Assert.Equal(total, Play.TextAt(finish + "Total"));
+	}
+
+	[Fact]
+	public void SmashedPickupsAndRedExplosiveBarrelsCountTowardsTheirAchievements()
+	{
+		Play.Start();
+		Play.Click("MainMenuGUI/Services/GamersNetworkLogIn");
+		var network = Play.The<GamersNetworkImplementation_PGSAndroid>();
+		Statistics statistics = Play.The<Profile>().statistics;
+		statistics.pickupDestructions = Achievements.pickupDestructionsThreshold - 1;
+		statistics.redExplosiveBarrelsDestroyed = Achievements.redExplosiveBarrelsDestroyedThreshold - 1;
+		Play.StartSelectedLevel();
+		BuildRoad();
+		Play.Click(hud + "Drive");
+		Input.SetKey(KeyCode.UpArrow, true);
+		Host.RunSeconds(2f);
+		Input.SetKey(KeyCode.UpArrow, false);
+
+		Assert.Equal(Achievements.pickupDestructionsThreshold, statistics.pickupDestructions);
+		Assert.Equal(100, network.achievements["insurancenightmare"]);
+		Assert.Equal(100, network.achievements["explosivesexpert"]);
 	}
 
 	[Fact]
@@ -255,6 +325,7 @@ public class DriveTests
 		var variants = Play.The<Levels>().levels.Select(level =>
 		{
 			Play.Click(hud + "Exit");
+			Play.Reached(level.configuration.id);
 			Play.StartLevel(level.configuration.id);
 			return Play.At("GameRoot/Controls").GetComponents<MonoBehaviour>().Single(c => c is IControlVariant && c.enabled).GetType().Name;
 		}).ToList();
@@ -332,6 +403,43 @@ public class DriveTests
 	}
 
 	[Fact]
+	public void TheThrottleStartsTheEngineWhoseSoundFollowsTheSmoothedThrottleUntilTheVehicleIsRemoved()
+	{
+		Level();
+		Play.Click(hud + "Drive");
+		Assert.False(AudioController.IsPlaying("EngineRunning"));
+		Input.SetKey(KeyCode.UpArrow, true);
+		Host.RunSeconds(2f);
+		Assert.True(AudioController.IsPlaying("EngineRunning"));
+		var sounds = Car().GetComponent<VehicleSounds>();
+		var engine = (AudioObject)typeof(VehicleSounds).GetField("vehicleRunningSound", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(sounds);
+
+		// Let go, the throttle is soon down to nothing, while the engine quietens more slowly.
+		Input.SetKey(KeyCode.UpArrow, false);
+		Host.RunSeconds(1.5f);
+		Assert.Equal(0f, Play.The<ThrottleBrakeInput>().throttleBrakeValue);
+		Assert.True(engine.volume > sounds.runningSoundMinVolume + 0.005f, "volume " + engine.volume);
+
+		Play.Click(hud + "Build");
+		Assert.False(AudioController.IsPlaying("EngineRunning"));
+	}
+
+	[Fact]
+	public void AFallIntoTheWaterSplashesAtItsSurfaceWithASoundThatEndsSoTheNextFallIsHeardToo()
+	{
+		Level();
+		Play.Click(hud + "Drive");
+		RunUntil(() => AudioController.IsPlaying("WaterSplash"));
+		Assert.Equal(BridgeController.CoordWorld(Scenes.water).y, GameObject.Find("Splash(Clone)").transform.position.y);
+
+		Host.RunSeconds(1.1f);
+		Assert.False(AudioController.IsPlaying("WaterSplash"));
+		Play.Click(hud + "Drive");
+		RunUntil(() => AudioController.IsPlaying("WaterSplash"));
+		Assert.True(AudioController.IsPlaying("WaterSplash"));
+	}
+
+	[Fact]
 	public void AnExplosionBreaksTheBridgeNearTheVehicleButNotFarFromIt()
 	{
 		Level();
@@ -406,9 +514,7 @@ public class DriveTests
 	{
 		Road("Level05", BridgeLinkType.Steel);
 		Play.Click(hud + "Drive");
-		Input.SetKey(KeyCode.UpArrow, true);
-		Host.RunSeconds(3f);
-		Input.SetKey(KeyCode.UpArrow, false);
+		ToTheFinish();
 		Failed();
 		Assert.True(Play.Shows("LevelGUI/LevelFinishWindow/Content/ReachFinish"));
 		Assert.False(Play.Shows("LevelGUI/LevelFinishWindow/Content/GreenStars"));

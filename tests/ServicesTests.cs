@@ -40,8 +40,7 @@ public class ServicesTests
 	[Fact]
 	public void FullEditionAndPremiumUpgradeShowNoAds()
 	{
-		Play.Start();
-		Play.The<BridgeConstructorApplication>().isFreeVersion = false;
+		Play.Start(fullEdition: true);
 		int shown = Supersonic.Agent.interstitialsShown;
 		Play.StartSelectedLevel();
 		Play.Click(hud + "Drive");
@@ -61,7 +60,7 @@ public class ServicesTests
 	[Fact]
 	public void OfferwallCoinsAreAddedToTheProfileAndShownInAWindowOnce()
 	{
-		Play.Start();
+		string save = Play.Start();
 		Profile profile = Play.The<Profile>();
 		int coins = profile.coins;
 		Play.Click(services + "Offerwall/Shown/Open");
@@ -84,6 +83,14 @@ public class ServicesTests
 		TordeRel.AdProvider.AdProvider.OnRewardPlayer(new PlayerReward("credits", 50, 150));
 		Host.RunSeconds(1f);
 		Assert.Equal(coins + 150, profile.coins);
+
+		// Credits earned in a later run add to the running total kept from this one.
+		Play.Restart(save);
+		Supersonic.Agent.AddOfferwallCredits(50);
+		Play.Click(services + "FirePendingOfferwallEvents");
+		Host.RunSeconds(1f);
+		Assert.Equal(coins + 200, Play.The<Profile>().coins);
+		Assert.Equal(200, Play.The<Profile>().totalOfferwallCoins);
 	}
 
 	[Fact]
@@ -146,6 +153,14 @@ public class ServicesTests
 			GA_Queue.items.Clear();
 			Play.StartSelectedLevel();
 			Assert.Empty(TrackedEvents());
+
+			// A new run of the program starts with tracking on, until the stored flag is applied.
+			TordeRel.Tracker.Tracker.isTracking = true;
+			Play.Restart(save);
+			Assert.Empty(TrackedEvents());
+			Play.The<CheatingObserver>().IsCheater = false;
+			Play.StartSelectedLevel();
+			Assert.Contains(TrackedEvents(), e => e.StartsWith("LevelEntered"));
 		}
 		finally
 		{
@@ -173,14 +188,45 @@ public class ServicesTests
 		Host.RunFrame();
 		Assert.Equal(!wasOn, Play.The<Options>().isAutomaticVideoRecordingEnabled.value);
 		Assert.Equal(!wasOn, Play.Shows("MainMenuGUI/Options/Content/Recording"));
+	}
 
+	[Fact]
+	public void WithAutomaticRecordingOnADriveIsRecordedPausedWithTheGameStoppedAtTheFinishAndShared()
+	{
+		Play.Start(RuntimePlatform.Android);
 		Play.StartSelectedLevel();
 		IVideoSharer sharer = Play.The<VideoSharer>();
+		Play.Click(hud + "Drive");
+		Host.RunFrames(2);
+		Assert.True(sharer.isStopped);
+		Play.Click("LevelGUI/Hud/Content/Exit");
+		// The option as set in an earlier run.
+		Play.The<Options>().isAutomaticVideoRecordingEnabled.value = true;
+		Play.StartSelectedLevel();
+		DriveTests.BuildRoad();
+		sharer = Play.The<VideoSharer>();
 		Assert.True(sharer.isSupportedPlatform);
-		sharer.StartRecording();
+		IVideoSharer everyplay = Play.The<EveryplayVideoSharer>();
+		Assert.False(everyplay.isSupportedPlatform);
+
+		Play.Click(hud + "Drive");
+		Input.SetKey(KeyCode.UpArrow, true);
+		Host.RunFrames(2);
+		Input.SetKey(KeyCode.UpArrow, false);
 		Assert.True(sharer.isRecording);
-		sharer.StopRecording();
-		Assert.True(sharer.hasRecording && sharer.isStopped);
+		Play.Click(hud + "Constructions");
+		Assert.True(sharer.isPaused);
+		Play.Click("LevelGUI/ConstructionBrowser/Content/Back");
+		Assert.True(sharer.isRecording);
+		DriveTests.ToTheFinish();
+		Host.RunSeconds(4f);
+		Assert.True(sharer.isStopped && sharer.hasRecording);
+
+		GA_Queue.items.Clear();
+		Play.Click("LevelGUI/LevelFinishWindow/Content/Video/Shown/Share");
+		GUI.Click("Share");
+		Host.RunFrames(1);
+		Assert.Equal(new[] { "ShareButtonClicked", "VideoUploadCompleted" }, TrackedEvents().Select(e => e.Split(':')[0]).Distinct());
 	}
 
 	[Fact]

@@ -4,6 +4,8 @@ using OldFingerGestures;
 using TordeRel;
 using TordeRel.Replay;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 
 public class UiTests
@@ -13,7 +15,9 @@ public class UiTests
 
 	static void LoadLevel(int index)
 	{
-		Play.StartLevel(Play.The<Levels>().levels[index].configuration.id);
+		string id = Play.The<Levels>().levels[index].configuration.id;
+		Play.Reached(id);
+		Play.StartLevel(id);
 	}
 
 	static bool WindowIs(string state)
@@ -35,6 +39,7 @@ public class UiTests
 		LoadLevel(1);
 		Assert.True(WindowIs("TutorialOkWindow"));
 		Assert.Equal("Build a bridge so the truck reaches the finish.", Play.TextAt(gui + "TutorialOkWindow/Content/Message"));
+		Assert.DoesNotContain(Play.log, line => line.Contains("No localized text"));
 		Assert.False(Play.Shows(hud + "Hints"));
 		Assert.True(Play.Shows(hud + "BuildControls/Shown/Clear"));
 
@@ -98,7 +103,7 @@ public class UiTests
 		Play.Click(gui + "TutorialOkWindow/Content/Ok");
 		Assert.Equal("Select the cable.", Play.TextAt(gui + "TutorialOverlayWindow/Content/Message"));
 
-		Play.Click(hud + "BuildControls/Shown/Cable");
+		Play.Click(hud + "BuildControls/Shown/Cable/Shown");
 
 		Assert.Equal("Add a bridge element.", Play.TextAt(gui + "TutorialOverlayWindow/Content/Message"));
 	}
@@ -149,12 +154,70 @@ public class UiTests
 	}
 
 	[Fact]
-	public void TheLoadingTextCountsTheShaderWarmUpToAHundredPercent()
+	public void TheMenusButtonsTakeTheColourTheme()
 	{
 		Play.Start();
-		Host.RunFrames(5);
 
-		Assert.Equal("Loading 100%", Play.TextAt("GameRoot/LoadingScreen"));
+		Assert.Equal(Play.The<ButtonColorsProvider>().GetColors("default").colors, Play.At("MainMenuGUI/Title/Content/Play").GetComponent<UnityEngine.UI.Button>().colors);
+	}
+
+	[Fact]
+	public void TheSelectedLevelsThumbnailIsShownWithItsDetails()
+	{
+		const string thumbnail = "MainMenuGUI/LevelSelection/Content/Details/Thumbnail";
+		Play.Start();
+		Play.Open("LevelSelection");
+		Assert.Equal("Level01(Clone)", Play.At(thumbnail).transform.GetChild(0).name);
+
+		Play.Click("MainMenuGUI/LevelSelection/Content/Levels/Content/Level02");
+		Assert.Equal("Level02(Clone)", Play.At(thumbnail).transform.GetChild(0).name);
+		Assert.Equal(1, Play.At(thumbnail).transform.childCount);
+	}
+
+	[Fact]
+	public void ADraggedCarouselSettlesOnItsNearestEntry()
+	{
+		Play.Start();
+		Play.Open("LevelSelection");
+		GameObject list = Play.At("MainMenuGUI/LevelSelection/Content/Levels");
+		var scroll = list.GetComponent<ScrollRect>();
+		float start = scroll.horizontalNormalizedPosition;
+
+		var pointer = new PointerEventData(EventSystem.current) { position = new Vector2(640f, 360f) };
+		ExecuteEvents.Execute<IBeginDragHandler>(list, pointer, (handler, data) => handler.OnBeginDrag(pointer));
+		pointer.position -= new Vector2(200f, 0f);
+		ExecuteEvents.Execute<IDragHandler>(list, pointer, (handler, data) => handler.OnDrag(pointer));
+		ExecuteEvents.Execute<IEndDragHandler>(list, pointer, (handler, data) => handler.OnEndDrag(pointer));
+		Assert.NotEqual(start, scroll.horizontalNormalizedPosition);
+		Host.RunSeconds(2f);
+
+		// Five entries with the paddings: their positions are a quarter apart.
+		float position = scroll.horizontalNormalizedPosition;
+		Assert.Equal(Mathf.Round(position * 4f) / 4f, position, 3);
+	}
+
+	[Fact]
+	public void TheBootSceneShowsEveryStepOfTheShaderWarmUpAndLeavesForTheMainMenuWhenItIsDone()
+	{
+		Host.Reset();
+		Application.persistentDataPath = System.IO.Directory.CreateTempSubdirectory("game-").FullName;
+		Boot.Start();
+		var steps = new System.Collections.Generic.List<string>();
+		for (int frame = 0; frame < 60 && Application.loadedLevelName != Boot.MainMenuScene; frame++)
+		{
+			Host.RunFrame();
+			GameObject progress = GameObject.Find("LoadingScreen/Progress");
+			if (progress != null && !steps.Contains(progress.GetComponent<UnityEngine.UI.Text>().text))
+			{
+				steps.Add(progress.GetComponent<UnityEngine.UI.Text>().text);
+			}
+		}
+		Host.RunFrames(2);
+
+		// Each warmed-up shader of four adds an eighth: the shader phase is the second half of the bar.
+		Assert.Equal(new[] { "", "Loading 62%", "Loading 75%", "Loading 88%" }, steps);
+		Assert.Null(GameObject.Find("LoadingScreen"));
+		Assert.True(Play.The<LayerManager>().IsSet("Screens", "Title"));
 	}
 
 	[Fact]
