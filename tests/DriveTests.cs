@@ -18,7 +18,7 @@ public class DriveTests
 		Play.StartLevel(id);
 	}
 
-	/// <summary>Starts the first level and builds a road from bank to bank, of wood unless given.</summary>
+	/// <summary>Starts a level (the first unless given) and builds a road from bank to bank, of wood unless given.</summary>
 	static void Road(string id = "Level01", BridgeLinkType material = BridgeLinkType.Wood)
 	{
 		Level(id);
@@ -43,7 +43,7 @@ public class DriveTests
 	}
 
 	/// <summary>Runs frames until the condition holds, for twenty seconds at most.</summary>
-	internal static void RunUntil(System.Func<bool> condition)
+	static void RunUntil(System.Func<bool> condition)
 	{
 		for (int frame = 0; frame < 1200 && !condition(); frame++)
 		{
@@ -62,7 +62,7 @@ public class DriveTests
 		return Car();
 	}
 
-	internal static Vehicle Car()
+	static Vehicle Car()
 	{
 		return Play.The<Vehicles>().spawnedVehicles.Single();
 	}
