@@ -5,13 +5,28 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-	/// <summary>Plane positions of the level's finish, its green star, its unlock item and the fail zone below the gap.</summary>
-	public static readonly Vector2 finish = new Vector2(4f, 0.5f), greenStar = new Vector2(0f, 2f), unlockItem = new Vector2(3f, 0.5f), obstacleAt = new Vector2(1f, 0.5f), failZone = new Vector2(0f, -6f);
+	/// <summary>
+	/// Plane positions of the level's finish (at the far end of the road), its unlock item and obstacles (on the road), its green
+	/// star (in the gorge below the start) and the fail zone on the gorge's floor.
+	/// </summary>
+	public static readonly Vector2 finish = new Vector2(2.5f, 0.5f), greenStar = new Vector2(-2f, -3f), unlockItem = new Vector2(1.5f, 0.5f), obstacleAt = new Vector2(-0.5f, 0.5f), failZone = new Vector2(0f, -60f);
+
+	/// <summary>Each vehicle's mass on the bridge: a weak wooden road holds the pickup truck but not the dump truck.</summary>
+	static readonly Dictionary<string, float> bridgeMass = new Dictionary<string, float> { { "PickupTruck", 2f }, { "DumpTruckArticulated", 12f } };
+
+	/// <summary>Each level scene's control variant.</summary>
+	static readonly Dictionary<string, ControlVariantSetting> controlVariants = new Dictionary<string, ControlVariantSetting>
+	{
+		{ "Level01", ControlVariantSetting.ThrottleBrake }, { "Level02", ControlVariantSetting.NoControl },
+		{ "Level03", ControlVariantSetting.StartSpeed }, { "Level04", ControlVariantSetting.ThrottleBrakeAirControlTranslation },
+		{ "Level05", ControlVariantSetting.ThrottleBrakeAirControlRotation }, { "Level06", ControlVariantSetting.ThrottleBrakeAirControlAngularAcceleration },
+	};
 
 	/// <summary>
-	/// A level's driving: the vehicles of the vehicle sheet (blank placeholder art), the control variants, the
-	/// checkpoints (finish, green star, unlock item), the fail zone, obstacles to smash (a crate, and beside it a pickup and a red
-	/// explosive barrel, which the statistics count), the drive buttons and the finish screen.
+	/// A level's driving: the vehicles of the vehicle sheet (blank placeholder art), the control variants (with the
+	/// start-speed control in a level that drives at a start speed), the checkpoints (finish, green star, unlock item), the
+	/// fail zone, obstacles to smash (a crate, and beside it a pickup and a red explosive barrel, which the statistics count;
+	/// each whole again on each drive), the ground (the far bank and the gorge's floor), the drive buttons and the finish screen.
 	/// </summary>
 	private static void Drive(GameObject root, Transform gui, string scene)
 	{
@@ -22,6 +37,10 @@ public static partial class Scenes
 		root.AddComponent<StatisticsBinding>();
 		root.AddComponent<StatisticsCounter>();
 		root.AddComponent<Achievements>();
+		root.AddComponent<DynamicObjectResetter>();
+		// The cameras keep to the region the level spans, from the start to the finish, not narrowed by offsets.
+		Make.Set(root.GetComponent<CameraMovement>(), "leftRegionOffset", 0f);
+		Make.Set(root.GetComponent<CameraMovement>(), "rightRegionOffset", 0f);
 		var vehicles = root.GetComponent<Vehicles>();
 		var replayPrefabs = root.GetComponentInChildren<TordeRel.Replay.TordeRelReplay.TordeRelReplayPlayer>(true).replayPrefabs;
 		Configuration.ReadLines(Boot.Data("Vehicles"), csv =>
@@ -33,8 +52,7 @@ public static partial class Scenes
 		});
 
 		LevelConfiguration row = Row(scene);
-		root.GetComponent<LevelController>().controlsVariant = row.airControl
-			? ControlVariantSetting.ThrottleBrakeAirControlRotation : ControlVariantSetting.ThrottleBrake;
+		root.GetComponent<LevelController>().controlsVariant = controlVariants[scene];
 		Make.Object("Controls", root.transform, typeof(ControlVariantSelector), typeof(NoControl), typeof(StartSpeed), typeof(ThrottleBrake),
 			typeof(ThrottleBrakeAirControlRotation), typeof(ThrottleBrakeAirControlTranslation), typeof(ThrottleBrakeAirControlAngularAcceleration),
 			typeof(VehicleControls));
@@ -50,6 +68,7 @@ public static partial class Scenes
 		Make.Set<DestructibleObstacle>(obstacle, "id", "Crate");
 		Make.Set<DestructibleObstacle>(obstacle, "points", 500);
 		Make.Set<DestructibleObstacle>(obstacle, "breakingForceWhenUndamaged", 1f);
+		obstacle.AddComponent<DynamicObject>();
 		string[] counted = { StatisticsCounter.pickupId, StatisticsCounter.redExplosiveBarrelId };
 		for (int i = 0; i < counted.Length; i++)
 		{
@@ -57,9 +76,16 @@ public static partial class Scenes
 			Make.Set<DestructibleObstacle>(placeholder, "id", counted[i]);
 			Make.Set<DestructibleObstacle>(placeholder, "points", 500);
 			Make.Set<DestructibleObstacle>(placeholder, "breakingForceWhenUndamaged", 1f);
+			placeholder.AddComponent<DynamicObject>();
 		}
 		Trigger(root.transform, "FailZone", failZone, typeof(LevelFailTrigger)).GetComponent<BoxCollider>().size = new Vector3(100f, 1f, 10f);
+		Ground(root.transform, "FarBank", new Vector2(anchors[1].x + 5f, -5f), new Vector2(10f, 10f));
+		Ground(root.transform, "GorgeFloor", failZone - new Vector2(0f, 1f), new Vector2(100f, 2f));
 
+		if (controlVariants[scene] == ControlVariantSetting.StartSpeed)
+		{
+			Make.Object("StartSpeed", gui.Find("Hud/Content"), typeof(UnityEngine.UI.Slider), typeof(StartSpeedInput));
+		}
 		Transform controls = gui.Find("Hud/Content/DriveControls/Shown");
 		DriveButton(controls, "Throttle", typeof(ThrottleButton), new Vector2(300f, -200f));
 		DriveButton(controls, "Brake", typeof(BrakeButton), new Vector2(-300f, -200f));
@@ -134,23 +160,29 @@ public static partial class Scenes
 	}
 
 	/// <summary>
-	/// A vehicle prefab: a body that is its own wheel (one rigidbody, as the stand-in solves no joints), followed by the
-	/// cameras, that explodes on a hard impact and is recorded for replays.
+	/// A vehicle prefab, followed by the cameras and recorded for replays: a body with the chassis, and one wheel at its middle,
+	/// a body of its own joined to it. A hard impact of the chassis explodes it, blasting the bridge where the body is; its fuse
+	/// is short, as nothing here stops a crashed vehicle where it crashed.
 	/// </summary>
 	private static GameObject Vehicle(string id)
 	{
 		return Make.Prefab(id, prefab =>
 		{
-			GameObject body = Make.Object("Body", prefab.transform, typeof(Rigidbody), typeof(CapsuleCollider), typeof(Vehicle), typeof(VehicleWheel),
+			GameObject body = Make.Object("Body", prefab.transform, typeof(Rigidbody), typeof(CapsuleCollider), typeof(Vehicle),
 				typeof(AirStuntDetector), typeof(GreenStarCollectionDetector), typeof(UnlockItemCollectionDetector), typeof(TordeRel.DetectCollision),
-				typeof(VehicleCollisionEffectsMaterialColor), typeof(VehicleCollisionEffects));
+				typeof(VehicleCollisionEffectsMaterialColor), typeof(VehicleCollisionEffects), typeof(ExplodeBridge));
+			prefab.GetComponent<TordeRel.Explosion>().delay = 0.5f;
+			prefab.GetComponent<VehicleBridgePhysics>().mass = bridgeMass[id];
 			var explode = prefab.AddComponent<ExplodeCar>();
 			explode.vehicle = body.GetComponent<Vehicle>();
 			explode.prefab = Make.Prefab("Explosion", null);
 			explode.initiatedExplosionEffect = Make.Prefab("Fuse", null);
 			body.layer = LayerMask.NameToLayer("Vehicle");
-			body.tag = "VehicleWheel";
-			body.GetComponent<CapsuleCollider>().radius = 0.5f;
+			var chassisShape = body.GetComponent<CapsuleCollider>();
+			chassisShape.direction = 0;
+			chassisShape.radius = 0.25f;
+			chassisShape.height = 1.6f;
+			chassisShape.center = new Vector3(0f, 0.75f, 0f);
 			body.GetComponent<VehicleCollisionEffects>().connectedBreakableParts = new Rigidbody[0];
 			body.transform.localPosition = new Vector3(0f, 0.5f, 0f);
 			var sounds = body.AddComponent<VehicleSounds>();
@@ -162,9 +194,26 @@ public static partial class Scenes
 			GameObject chassis = Make.Object("Chassis", body.transform, typeof(MeshFilter), typeof(MeshRenderer));
 			chassis.GetComponent<MeshRenderer>().sharedMaterial = Blank();
 			body.GetComponent<VehicleCollisionEffectsMaterialColor>()._mesh = chassis.transform;
-			Make.Object("Wheel", body.transform, typeof(Animator), typeof(AnimateWheel), typeof(ParticleSystem), typeof(WheelEffect));
+
+			GameObject wheel = Make.Object("Wheel", prefab.transform, typeof(Rigidbody), typeof(CapsuleCollider), typeof(VehicleWheel), typeof(ConfigurableJoint));
+			wheel.layer = LayerMask.NameToLayer("VehicleWheel");
+			wheel.tag = "VehicleWheel";
+			var tyre = wheel.GetComponent<CapsuleCollider>();
+			tyre.direction = 2;
+			tyre.height = 1f;
+			wheel.transform.localPosition = body.transform.localPosition;
+			wheel.GetComponent<ConfigurableJoint>().connectedBody = body.GetComponent<Rigidbody>();
+			Make.Object("Tyre", wheel.transform, typeof(Animator), typeof(AnimateWheel), typeof(ParticleSystem), typeof(WheelEffect));
 			prefab.GetComponent<StuntsReplayRecordable>().prefabId = id;
 		}, typeof(VehicleBridgePhysics), typeof(TordeRel.Explosion), typeof(StuntsReplayRecordable));
+	}
+
+	/// <summary>Static ground: a box of a plane size around a plane position.</summary>
+	private static void Ground(Transform parent, string name, Vector2 position, Vector2 size)
+	{
+		GameObject ground = Make.Object(name, parent, typeof(BoxCollider));
+		ground.GetComponent<BoxCollider>().size = new Vector3(2f * size.x, 2f * size.y, 10f);
+		ground.transform.position = BridgeController.CoordWorld(position);
 	}
 
 	/// <summary>A trigger box at a plane position.</summary>

@@ -5,8 +5,8 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
-	/// <summary>Plane position of the water's surface in the gap, above the fail zone.</summary>
-	public static readonly Vector2 water = new Vector2(0f, -4f);
+	/// <summary>Plane position of the water's surface at the bottom of the gorge, above the fail zone on its floor.</summary>
+	public static readonly Vector2 water = new Vector2(0f, -55f);
 
 	/// <summary>The buttons' colour theme on the persistent root, which each layer button takes.</summary>
 	private static void ButtonColors(GameObject root)

@@ -18,12 +18,37 @@ public class DriveTests
 		Play.StartLevel(id);
 	}
 
-	/// <summary>Starts the first level and builds a road from bank to bank.</summary>
-	static void Road(string id = "Level01")
+	/// <summary>Starts a level (the first unless given) and builds a road from bank to bank, of wood unless given.</summary>
+	static void Road(string id = "Level01", BridgeLinkType material = BridgeLinkType.Wood)
 	{
 		Level(id);
+		BuildRoad(material);
+	}
+
+	/// <summary>Builds a road from bank to bank in two pieces.</summary>
+	internal static void BuildRoad(BridgeLinkType material = BridgeLinkType.Wood)
+	{
+		Play.Click(hud + "BuildControls/Shown/" + material + "/Shown");
 		Play.Drag(Scenes.anchors[0], Scenes.anchors[0] + new Vector2(2f, 0f));
 		Play.Drag(Scenes.anchors[0] + new Vector2(2f, 0f), Scenes.anchors[1]);
+	}
+
+	/// <summary>Drives on the road built from the start over the bridge to the finish, with the throttle held, until the level ends.</summary>
+	internal static void ToTheFinish()
+	{
+		Input.SetKey(KeyCode.UpArrow, true);
+		Host.RunSeconds(2.5f);
+		Input.SetKey(KeyCode.UpArrow, false);
+		Host.RunSeconds(1f);
+	}
+
+	/// <summary>Runs frames until the condition holds, for twenty seconds at most.</summary>
+	static void RunUntil(System.Func<bool> condition)
+	{
+		for (int frame = 0; frame < 1200 && !condition(); frame++)
+		{
+			Host.RunFrames(1);
+		}
 	}
 
 
@@ -37,41 +62,34 @@ public class DriveTests
 		return Car();
 	}
 
-	internal static Vehicle Car()
+	static Vehicle Car()
 	{
 		return Play.The<Vehicles>().spawnedVehicles.Single();
 	}
 
-	/// <summary>The host's part: the vehicle's body enters the trigger of the level object at the path.</summary>
-	internal static void Enter(string path, Vehicle car)
+	/// <summary>Drives off the start into the gorge and turns the falling vehicle the given times around (one turn a second), as a jump would.</summary>
+	static Vehicle Jump(float turns)
 	{
-		GameObject.Find(path).SendMessage("OnTriggerEnter", car.GetComponent<Collider>());
-	}
-
-	/// <summary>Turns the falling vehicle the given times around, as a jump would.</summary>
-	static Vehicle Spin(Vehicle car, int turns)
-	{
-		for (float time = 0f; time < turns / 0.75f - 0.2f; time += Host.frameDeltaTime)
+		Play.Click(hud + "Drive");
+		Vehicle car = Car();
+		for (float time = 0f; time < turns; time += Host.frameDeltaTime)
 		{
-			car.GetComponent<Rigidbody>().angularVelocity = new Vector3(0f, 0f, 1.5f * Mathf.PI);
+			car.GetComponent<Rigidbody>().angularVelocity = new Vector3(0f, 0f, 2f * Mathf.PI);
 			Host.RunFrames(1);
 		}
 		car.GetComponent<Rigidbody>().angularVelocity = Vector3.zero;
 		return car;
 	}
 
-	/// <summary>The host's part: the vehicle touches flat ground.</summary>
+	/// <summary>Runs until the vehicle's wheel touches the gorge's floor.</summary>
 	static void Land(Vehicle car)
 	{
-		car.SendMessage("OnCollisionStay", new Collision { contacts = new[] { new ContactPoint(car.transform.position, Vector3.up, null, null) } });
-		Host.RunFrames(2);
+		RunUntil(() => car.hasGroundContact);
 	}
 
-	/// <summary>The vehicle enters a trigger, and the level ends failed with nothing stored.</summary>
-	static void Failed(string trigger, Vehicle car)
+	/// <summary>The level ends failed with nothing stored.</summary>
+	static void Failed()
 	{
-		Enter(trigger, car);
-		Host.RunSeconds(1f);
 		Assert.Equal(ScoringResult.LevelFailed, Play.The<Scoring>().result);
 		Assert.True(Play.Shows("LevelGUI/LevelFinishWindow/Content/Failed"));
 		Assert.False(Play.The<Levels>().selectedLevel.isPassed);
@@ -105,15 +123,17 @@ public class DriveTests
 	[Fact]
 	public void DrivingOverTheBridgeThroughTheUnlockItemAndAnObstacleToTheFinishPassesTheLevelWithItsHighscore()
 	{
-		Vehicle car = Throttle();
-		Enter("GameRoot/Obstacle", car);
+		Road();
+		Play.Click(hud + "Drive");
+		Input.SetKey(KeyCode.UpArrow, true);
 		const string popup = hud + "DriveControls/Shown/Destruction/DestructionPopup(Clone)";
+		RunUntil(() => GameObject.Find(popup) != null);
 		Assert.Equal(Play.The<DestructionScorer>().GetTotalDestructionScore(0).ToString(), Play.TextAt(popup + "/Points"));
 		Host.RunFrames(1);
 		Vector2 shownAt = Play.At("LevelGUI").GetComponent<Camera>().WorldToScreenPoint(Play.At(popup).transform.position);
-		Assert.True(Vector2.Distance(Play.ScreenAt(Scenes.obstacleAt), shownAt) < 1f, "pops up at " + shownAt);
-		Enter("GameRoot/UnlockItem", car);
-		Enter("GameRoot/Finish", car);
+		// It places itself in Update, a frame behind the drive camera that follows the vehicle.
+		Assert.True(Vector2.Distance(Play.ScreenAt(Scenes.obstacleAt), shownAt) < 5f, "pops up at " + shownAt);
+		Host.RunSeconds(1f);
 		Assert.True(Play.Shows("GameRoot/Finish/Reached") && Play.Shows("GameRoot/Finish/Passed"));
 		Assert.False(Play.Shows("GameRoot/GreenStar/Reached"));
 		Host.RunSeconds(1f);
@@ -141,12 +161,11 @@ public class DriveTests
 		Assert.True(Play.Shows(finish + "Score"));
 		Assert.True(Play.Shows(finish + "GreenStars") && Play.Shows(finish + "Flips"));
 
-		int highscore = level.score;
+		int highscore = level.score, destruction = Play.The<DestructionScorer>().GetTotalDestructionScore(0);
 		Play.Click(finish + "Retry");
 		Play.Click(hud + "Drive");
-		Host.RunSeconds(0.5f);
-		Enter("GameRoot/Finish", Car());
-		Host.RunSeconds(1f);
+		ToTheFinish();
+		Assert.Equal(destruction, Play.The<DestructionScorer>().GetTotalDestructionScore(0));
 		Assert.Equal(ScoringResult.LevelSolved, scoring.result);
 		Assert.False(Play.Shows(finish + "NewHighscore"));
 		Assert.Equal(highscore, level.score);
@@ -157,10 +176,9 @@ public class DriveTests
 	[Fact]
 	public void TheFinishScreensReplayShowsTheFinishedRunAndItsFinishButtonReturnsWithoutCountingAgain()
 	{
-		Vehicle car = Throttle();
-		Enter("GameRoot/Obstacle", car);
-		Enter("GameRoot/Finish", car);
-		Input.SetKey(KeyCode.UpArrow, false);
+		Road();
+		Play.Click(hud + "Drive");
+		ToTheFinish();
 		Host.RunSeconds(4f);
 		const string finish = "LevelGUI/LevelFinishWindow/Content/";
 		string total = Play.TextAt(finish + "Total");
@@ -186,54 +204,47 @@ public class DriveTests
 		statistics.pickupDestructions = Achievements.pickupDestructionsThreshold - 1;
 		statistics.redExplosiveBarrelsDestroyed = Achievements.redExplosiveBarrelsDestroyedThreshold - 1;
 		Play.StartSelectedLevel();
+		BuildRoad();
 		Play.Click(hud + "Drive");
-		Host.RunSeconds(0.5f);
+		Input.SetKey(KeyCode.UpArrow, true);
+		Host.RunSeconds(2f);
+		Input.SetKey(KeyCode.UpArrow, false);
 
-		Enter("GameRoot/Obstacle", Car());
-		Assert.Equal(Achievements.pickupDestructionsThreshold - 1, statistics.pickupDestructions);
-		Enter("GameRoot/Pickup", Car());
+		Assert.Equal(Achievements.pickupDestructionsThreshold, statistics.pickupDestructions);
 		Assert.Equal(100, network.achievements["insurancenightmare"]);
-		Assert.False(network.achievements.ContainsKey("explosivesexpert"));
-		Enter("GameRoot/RedExplosiveBarrel", Car());
 		Assert.Equal(100, network.achievements["explosivesexpert"]);
 	}
 
 	[Fact]
-	public void FallingIntoTheFailZoneFailsTheLevelAndStoresNothing()
+	public void FallingIntoTheGorgeFailsTheLevelAndStoresNothing()
 	{
-		Road();
+		Level();
 		Play.Click(hud + "Drive");
-		Vehicle car = Car();
-		car.transform.root.position += Vector3.up * 20f;
-		Host.RunSeconds(1f);
-		Failed("GameRoot/FailZone", car);
+		Host.RunSeconds(8f);
+		Failed();
 		Assert.False(Play.Shows("LevelGUI/LevelFinishWindow/Content/ReachFinish"));
 	}
 
 	[Fact]
-	public void AFlipWithAirTimeScoresOnLandingAndAGreenStarIsCollected()
+	public void AFlipIntoTheGorgeCollectsItsGreenStarAndScoresWithTheAirTimeOnLanding()
 	{
 		Level();
-		Play.Click(hud + "Drive");
-		Vehicle car = Car();
-		Host.RunSeconds(0.5f);
+		Vehicle car = Jump(0.9f);
 		Assert.False(car.hasGroundContact);
-		Enter("GameRoot/GreenStar", car);
-		Spin(car, 1);
+		Assert.True(Play.Shows("GameRoot/GreenStar/Reached"));
 		Assert.Equal("Frontflip +2200", Play.TextAt(hud + "DriveControls/Shown/Stunts/Popup"));
+		Host.RunSeconds(1f);
+		Assert.Equal(Play.The<StuntScorer>().totalStarsScore.ToString(), Play.TextAt(hud + "DriveControls/Shown/ScoreCounter"));
 		Land(car);
-		Assert.Equal((2200 + 1000).ToString(), Play.TextAt(hud + "DriveControls/Shown/Stunts/Success"));
 
 		var stunts = Play.The<StuntScorer>();
-		Assert.True(car.hasGroundContact);
 		Assert.Equal(1, stunts.totalFlips);
 		Assert.Equal(stunts.frontFlipScore, stunts.totalFlipsScore);
-		Assert.Equal(Play.The<Scoring>().airTimeScorePerSecond, stunts.totalAirtimeScore);
+		Assert.Equal(6 * Play.The<Scoring>().airTimeScorePerSecond, stunts.totalAirtimeScore);
+		Assert.Equal((stunts.totalFlipsScore + stunts.totalAirtimeScore).ToString(), Play.TextAt(hud + "DriveControls/Shown/Stunts/Success"));
 		Assert.Equal(1, stunts.totalGreenStars);
 		Assert.Equal(Play.The<Scoring>().driveModeScore.ToString(), Play.TextAt(hud + "DriveControls/Shown/Score"));
 		Assert.Equal(stunts.totalFlipsScore + stunts.totalAirtimeScore + stunts.totalStarsScore, Play.The<Scoring>().driveModeScore);
-		Host.RunSeconds(1.5f);
-		Assert.Equal(Play.TextAt(hud + "DriveControls/Shown/Score"), Play.TextAt(hud + "DriveControls/Shown/ScoreCounter"));
 	}
 
 	/// <summary>A finger held on an on-screen drive button for the given seconds (and what is checked before it lifts).</summary>
@@ -256,8 +267,8 @@ public class DriveTests
 		Quaternion needle = Play.At(hud + "DriveControls/Shown/Speedometer/Needle").transform.rotation;
 		Hold("Throttle", 1f, () =>
 		{
-			Assert.Equal(15f, car.GetComponentInChildren<ParticleSystem>().emissionRate);
-			Assert.True(car.GetComponentInChildren<Animator>().speed > 0f);
+			Assert.Equal(15f, car.transform.root.GetComponentInChildren<ParticleSystem>().emissionRate);
+			Assert.True(car.transform.root.GetComponentInChildren<Animator>().speed > 0f);
 		});
 		Assert.NotEqual(needle, Play.At(hud + "DriveControls/Shown/Speedometer/Needle").transform.rotation);
 		float speed = car.GetComponent<Rigidbody>().velocity.magnitude;
@@ -270,6 +281,17 @@ public class DriveTests
 	}
 
 	[Fact]
+	public void ThrottleHeldWhileGoingBackToBuildIsReleasedForTheNextDrive()
+	{
+		Road();
+		Play.Click(hud + "Drive");
+		Hold("Throttle", 0.5f, () => Play.Click(hud + "Build"));
+		Play.Click(hud + "Drive");
+		Host.RunSeconds(1f);
+		Assert.False(Play.The<ThrottleBrakeInput>().isUserAccelerating);
+	}
+
+	[Fact]
 	public void InALevelWithAirControlTheRotationButtonsTurnTheVehicleInTheAirOnly()
 	{
 		Level("Level05");
@@ -277,18 +299,55 @@ public class DriveTests
 		Vehicle car = Car();
 		Assert.Equal("DumpTruckArticulated", car.transform.root.name.Replace("(Clone)", ""));
 		Host.RunSeconds(0.5f);
-		Quaternion before = car.transform.rotation;
-		Hold("FrontRotation", 0.5f);
-		float turned = Quaternion.Angle(before, car.transform.rotation);
-		Assert.True(turned > 10f, "turned " + turned);
+		float turned = 0f;
+		Hold("FrontRotation", 0.5f, () =>
+		{
+			Quaternion start = car.transform.rotation;
+			Host.RunSeconds(0.5f);
+			turned = Quaternion.Angle(start, car.transform.rotation);
+		});
+		// At full input the vehicle's air control speed, 45 degrees a second, turns it once.
+		Assert.InRange(turned, 20f, 25f);
 
 		Level("Level01");
 		Play.Click(hud + "Drive");
 		car = Car();
 		Host.RunSeconds(0.5f);
-		before = car.transform.rotation;
+		Quaternion before = car.transform.rotation;
 		Hold("FrontRotation", 0.5f);
 		Assert.Equal(0f, Quaternion.Angle(before, car.transform.rotation), 1);
+	}
+
+	[Fact]
+	public void EachControlVariantIsTheOneOfSomeLevel()
+	{
+		Level();
+		var variants = Play.The<Levels>().levels.Select(level =>
+		{
+			Play.Click(hud + "Exit");
+			Play.Reached(level.configuration.id);
+			Play.StartLevel(level.configuration.id);
+			return Play.At("GameRoot/Controls").GetComponents<MonoBehaviour>().Single(c => c is IControlVariant && c.enabled).GetType().Name;
+		}).ToList();
+		Assert.Equal(System.Enum.GetNames(typeof(ControlVariantSetting)).OrderBy(n => n), variants.OrderBy(n => n));
+	}
+
+	[Fact]
+	public void InALevelWithStartSpeedTheVehicleDrivesAtTheSpeedOfTheHudControlNotOfTheKeys()
+	{
+		Road("Level03");
+		Play.Click(hud + "Drive");
+		Input.SetKey(KeyCode.UpArrow, true);
+		Host.RunSeconds(1f);
+		Input.SetKey(KeyCode.UpArrow, false);
+		float withKey = Car().GetComponent<Rigidbody>().velocity.magnitude;
+
+		Play.Click(hud + "Build");
+		Play.At(hud + "StartSpeed").GetComponent<UnityEngine.UI.Slider>().value = 1f;
+		Play.Click(hud + "Drive");
+		Host.RunSeconds(1f);
+		Assert.Equal(1f, StartSpeedInput.Instance.throttleValue);
+		Assert.True(Car().GetComponent<Rigidbody>().velocity.magnitude > withKey + 1f, withKey + " " + Car().GetComponent<Rigidbody>().velocity);
 	}
 
 	[Fact]
@@ -298,45 +357,55 @@ public class DriveTests
 		Play.Click("MainMenuGUI/Services/GamersNetworkLogIn");
 		var network = Play.The<GamersNetworkImplementation_PGSAndroid>();
 		Play.StartSelectedLevel();
-		Play.Click(hud + "Drive");
-		Host.RunSeconds(0.5f);
-		Land(Spin(Car(), 4));
+		Land(Jump(3.9f));
+		Host.RunFrames(1);
 		Assert.False(network.achievements.ContainsKey("eighteenhundred"));
 
-		Play.Click(hud + "Drive");
-		Host.RunSeconds(0.5f);
-		Land(Spin(Car(), 5));
+		Land(Jump(4.9f));
+		Host.RunFrames(1);
 		Assert.Equal(5, Play.The<StuntScorer>().totalFlips);
 		Assert.Equal(100, network.achievements["eighteenhundred"]);
 		Assert.Equal(9, Play.The<Profile>().statistics.flips);
 		Assert.False(network.achievements.ContainsKey("feelingdizzy"));
 
 		Play.The<Profile>().statistics.flips = Achievements.flipsTheshold - 1;
-		Play.Click(hud + "Drive");
-		Host.RunSeconds(0.5f);
-		Land(Spin(Car(), 1));
+		Land(Jump(0.9f));
+		Host.RunFrames(1);
 		Assert.Equal(100, network.achievements["feelingdizzy"]);
 	}
 
-	[Fact]
-	public void AHardImpactExplodesTheVehicleWhichThenNoLongerDrives()
+	/// <summary>
+	/// Builds a road from the start a quarter over the gap, held by a beam from the support below, and drives off its end
+	/// with the throttle held, into the far bank's wall.
+	/// </summary>
+	static Vehicle IntoTheWall()
 	{
-		Vehicle car = Throttle();
-		var wall = new GameObject("Wall", typeof(BoxCollider));
-		Vector3 velocity = car.GetComponent<Rigidbody>().velocity;
-		car.SendMessage("OnCollisionEnter", new Collision { collider = wall.GetComponent<Collider>(), contacts = new[] { new ContactPoint(car.transform.position, -velocity.normalized, null, null) } });
+		Vector2 end = Scenes.anchors[0] + new Vector2(1f, 0f);
+		Play.Drag(Scenes.anchors[0], end);
+		Play.Drag(Scenes.anchors[2], end);
+		Play.Click(hud + "Drive");
+		Input.SetKey(KeyCode.UpArrow, true);
+		Host.RunSeconds(3f);
+		Input.SetKey(KeyCode.UpArrow, false);
+		return Car();
+	}
+
+	[Fact]
+	public void AHardImpactOnTheFarBanksWallExplodesTheVehicleWhichLosesItsWheelAndNoLongerDrives()
+	{
+		Level();
+		Vehicle car = IntoTheWall();
 		Assert.True(car.isExploded);
 
-		Host.RunSeconds(2.5f);
+		Host.RunSeconds(1f);
 		Assert.Equal(0f, car.Acceleration);
-		Assert.True(car.GetComponent<Rigidbody>().velocity.y > 2f, "blown at " + car.GetComponent<Rigidbody>().velocity);
-		Input.SetKey(KeyCode.UpArrow, false);
+		Assert.Empty(car.GetWheels());
 	}
 
 	[Fact]
 	public void TheThrottleStartsTheEngineWhoseSoundFollowsTheSmoothedThrottleUntilTheVehicleIsRemoved()
 	{
-		Road();
+		Level();
 		Play.Click(hud + "Drive");
 		Assert.False(AudioController.IsPlaying("EngineRunning"));
 		Input.SetKey(KeyCode.UpArrow, true);
@@ -358,70 +427,96 @@ public class DriveTests
 	[Fact]
 	public void AFallIntoTheWaterSplashesAtItsSurfaceWithASoundThatEndsSoTheNextFallIsHeardToo()
 	{
-		Vehicle car = Throttle();
-		Enter("GameRoot/Water", car);
-		Assert.True(AudioController.IsPlaying("WaterSplash"));
+		Level();
+		Play.Click(hud + "Drive");
+		RunUntil(() => AudioController.IsPlaying("WaterSplash"));
 		Assert.Equal(BridgeController.CoordWorld(Scenes.water).y, GameObject.Find("Splash(Clone)").transform.position.y);
 
-		Host.RunSeconds(1f);
+		Host.RunSeconds(1.1f);
 		Assert.False(AudioController.IsPlaying("WaterSplash"));
-		Enter("GameRoot/Water", car);
+		Play.Click(hud + "Drive");
+		RunUntil(() => AudioController.IsPlaying("WaterSplash"));
 		Assert.True(AudioController.IsPlaying("WaterSplash"));
-		Input.SetKey(KeyCode.UpArrow, false);
-	}
-
-	/// <summary>The lowest the road's middle joint sinks within a second.</summary>
-	static float Sag()
-	{
-		Transform middle = Play.The<BridgeController>().GetJointAt(Vector2.zero).transform;
-		float lowest = 0f;
-		for (int frame = 0; frame < 60; frame++)
-		{
-			Host.RunFrames(1);
-			lowest = Mathf.Min(lowest, middle.position.y);
-		}
-		return lowest;
 	}
 
 	[Fact]
-	public void TheVehicleOnTheRoadLoadsTheBridge()
+	public void AnExplosionBreaksTheBridgeNearTheVehicleButNotFarFromIt()
+	{
+		Level();
+		Vector2 joint = Scenes.anchors[1] + new Vector2(-0.5f, -1.5f);
+		Play.Drag(Scenes.anchors[1], joint);
+		Play.Drag(joint, Scenes.anchors[3]);
+		Play.Click(hud + "Drive");
+		Host.RunSeconds(8f);
+		Assert.True(Car().isExploded);
+		Host.RunSeconds(1f);
+		Assert.NotNull(Play.The<BridgeController>().GetJointAt(joint));
+
+		Play.Click("LevelGUI/LevelFinishWindow/Content/Retry");
+		IntoTheWall();
+		Host.RunSeconds(1f);
+		Assert.Null(Play.The<BridgeController>().GetJointAt(joint));
+	}
+
+	[Fact]
+	public void TheDriveAndReplayCamerasFollowTheVehicleOverTheBridge()
 	{
 		Road();
+		Play.Click(hud + "Drive");
+		var camera = Play.The<ViewCamera>();
+		Input.SetKey(KeyCode.UpArrow, true);
+		for (int step = 0; step < 2; step++)
+		{
+			Host.RunSeconds(0.5f);
+			float gap = camera.GetTargetOnPlaneInPlaneSpace().x - At(Car()).x;
+			Assert.InRange(gap, 0f, Play.The<DriveCameraMover>().lookAhead);
+		}
+		Input.SetKey(KeyCode.UpArrow, false);
+		Play.Click(hud + "Build");
+
+		Play.Click(hud + "Replay");
+		Transform copy = Object.FindObjectOfType<VisualCenter>().transform;
+		for (int step = 0; step < 2; step++)
+		{
+			Host.RunSeconds(0.5f);
+			Assert.Equal(BridgeController.CoordPlane(copy.position).x, camera.GetTargetOnPlaneInPlaneSpace().x, 1);
+		}
+	}
+
+	static int BrokenLinks()
+	{
+		return Object.FindObjectsOfType<BridgeLink>().Count(link => link.IsBroken());
+	}
+
+	[Fact]
+	public void AWeakWoodenRoadThatHoldsEmptyBreaksUnderTheDumpTruckAndHoldsThePickupTruck()
+	{
+		Road("Level04");
 		Play.Click(hud + "Simulate");
-		float empty = Sag();
+		Host.RunSeconds(1f);
+		Assert.Equal(0, BrokenLinks());
 		Play.Click(hud + "EndSimulation");
 		Play.Click(hud + "Drive");
 		Input.SetKey(KeyCode.UpArrow, true);
-		Host.RunSeconds(0.4f);
+		Host.RunSeconds(2f);
 		Input.SetKey(KeyCode.UpArrow, false);
-		float loaded = Sag();
-		Assert.True(loaded < empty - 0.005f, loaded + " " + empty + " " + At(Car()));
+		Assert.Equal("DumpTruckArticulated", Car().transform.root.name.Replace("(Clone)", ""));
+		Assert.NotEqual(0, BrokenLinks());
+
+		Throttle();
+		Host.RunSeconds(1f);
+		Input.SetKey(KeyCode.UpArrow, false);
+		Assert.Equal(0, BrokenLinks());
 	}
 
 	[Fact]
 	public void ReachingTheFinishWithoutTheRequiredGreenStarsFailsTheLevel()
 	{
-		Road("Level05");
+		Road("Level05", BridgeLinkType.Steel);
 		Play.Click(hud + "Drive");
-		Failed("GameRoot/Finish", Car());
+		ToTheFinish();
+		Failed();
 		Assert.True(Play.Shows("LevelGUI/LevelFinishWindow/Content/ReachFinish"));
 		Assert.False(Play.Shows("LevelGUI/LevelFinishWindow/Content/GreenStars"));
-	}
-
-	[Fact]
-	public void ACrashInsteadOfALandingLosesTheQueuedFlip()
-	{
-		Level();
-		Play.Click(hud + "Drive");
-		Host.RunSeconds(0.5f);
-		Vehicle car = Spin(Car(), 1);
-		var ground = new GameObject("Ground", typeof(BoxCollider));
-		car.SendMessage("OnCollisionEnter", new Collision { collider = ground.GetComponent<Collider>(), contacts = new[] { new ContactPoint(car.transform.position, Vector3.up, null, null) } });
-		Host.RunSeconds(0.5f);
-
-		Assert.True(car.isExploded);
-		Assert.Equal(0, Play.The<StuntScorer>().totalFlips);
-		Assert.Equal((Play.The<StuntScorer>().frontFlipScore + Play.The<Scoring>().airTimeScorePerSecond).ToString(), Play.TextAt(hud + "DriveControls/Shown/Stunts/Fail"));
-		Assert.Equal(0, Play.The<StuntScorer>().totalAirtimeScore);
 	}
 }

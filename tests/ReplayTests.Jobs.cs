@@ -161,8 +161,11 @@ public partial class ReplayTests
 	[Fact]
 	public void AfterWatchingTheFinishedRunAndARetryASavedReplayPlaysFromTheLevelsReplayBrowser()
 	{
-		RecordARun();
-		DriveTests.Enter("GameRoot/Finish", DriveTests.Car());
+		Play.Start();
+		Play.StartSelectedLevel();
+		DriveTests.BuildRoad();
+		Play.Click(hud + "Drive");
+		DriveTests.ToTheFinish();
 		Host.RunSeconds(4f);
 		Play.Click("LevelGUI/LevelFinishWindow/Content/Replay");
 		SaveReplay("Finished");

@@ -203,6 +203,7 @@ public class ServicesTests
 		// The option as set in an earlier run.
 		Play.The<Options>().isAutomaticVideoRecordingEnabled.value = true;
 		Play.StartSelectedLevel();
+		DriveTests.BuildRoad();
 		sharer = Play.The<VideoSharer>();
 		Assert.True(sharer.isSupportedPlatform);
 		IVideoSharer everyplay = Play.The<EveryplayVideoSharer>();
@@ -217,7 +218,7 @@ public class ServicesTests
 		Assert.True(sharer.isPaused);
 		Play.Click("LevelGUI/ConstructionBrowser/Content/Back");
 		Assert.True(sharer.isRecording);
-		DriveTests.Enter("GameRoot/Finish", DriveTests.Car());
+		DriveTests.ToTheFinish();
 		Host.RunSeconds(4f);
 		Assert.True(sharer.isStopped && sharer.hasRecording);
 

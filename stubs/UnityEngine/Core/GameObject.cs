@@ -292,6 +292,12 @@ namespace UnityEngine
 			Lifecycle.SendMessage(this, methodName, value, true, SendMessageOptions.RequireReceiver);
 		}
 
+		/// <summary>Calls the named method on every MonoBehaviour of this object that declares it (base classes included).</summary>
+		public void SendMessage(string methodName, object value, SendMessageOptions options)
+		{
+			Lifecycle.SendMessage(this, methodName, value, true, options);
+		}
+
 		// Unity 4 shortcut properties
 
 		public Rigidbody rigidbody

@@ -40,6 +40,15 @@ namespace UnityEngine
 			return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
 		}
 
+		public bool Intersects(Bounds bounds)
+		{
+			Vector3 lo = min;
+			Vector3 hi = max;
+			Vector3 otherLo = bounds.min;
+			Vector3 otherHi = bounds.max;
+			return lo.x <= otherHi.x && hi.x >= otherLo.x && lo.y <= otherHi.y && hi.y >= otherLo.y && lo.z <= otherHi.z && hi.z >= otherLo.z;
+		}
+
 		/// <summary>The point of the box nearest to the given point.</summary>
 		public Vector3 ClosestPoint(Vector3 point)
 		{
