@@ -71,11 +71,6 @@ namespace UnityEngine
 			return gameObjectRef.GetComponentInParent<T>();
 		}
 
-		public void SendMessage(string methodName, object value)
-		{
-			gameObjectRef.SendMessage(methodName, value);
-		}
-
 		// Unity 4 shortcut properties
 
 		public Rigidbody rigidbody

@@ -37,23 +37,19 @@ namespace UnityEngine
 			hitInfo = new RaycastHit();
 			Vector3 direction = ray.direction.normalized;
 			float distance;
-			Vector3 normal;
-			if (!IntersectRay(ray.origin, direction, out distance, out normal) || distance > maxDistance)
+			if (!IntersectRay(ray.origin, direction, out distance) || distance > maxDistance)
 			{
 				return false;
 			}
 			hitInfo.point = ray.origin + direction * distance;
-			hitInfo.normal = normal;
 			hitInfo.distance = distance;
-			hitInfo.collider = this;
 			return true;
 		}
 
-		/// <summary>Entry distance along a normalized world ray, and the surface normal there.</summary>
-		internal virtual bool IntersectRay(Vector3 origin, Vector3 direction, out float distance, out Vector3 normal)
+		/// <summary>Entry distance along a normalized world ray.</summary>
+		internal virtual bool IntersectRay(Vector3 origin, Vector3 direction, out float distance)
 		{
 			distance = 0f;
-			normal = Vector3.zero;
 			return false;
 		}
 
@@ -106,12 +102,9 @@ namespace UnityEngine
 			get { return PhysicsShapes.TransformedBounds(transform, center - size * 0.5f, center + size * 0.5f); }
 		}
 
-		internal override bool IntersectRay(Vector3 origin, Vector3 direction, out float distance, out Vector3 normal)
+		internal override bool IntersectRay(Vector3 origin, Vector3 direction, out float distance)
 		{
-			Vector3 localNormal;
-			bool hit = PhysicsShapes.IntersectLocalBox(transform, center - size * 0.5f, center + size * 0.5f, origin, direction, out distance, out localNormal);
-			normal = hit ? transform.TransformDirection(localNormal).normalized : Vector3.zero;
-			return hit;
+			return PhysicsShapes.IntersectLocalBox(transform, center - size * 0.5f, center + size * 0.5f, origin, direction, out distance);
 		}
 
 		internal override Vector3 ClosestPoint(Vector3 point)
@@ -172,9 +165,9 @@ namespace UnityEngine
 			get { return new Bounds(WorldCenter, Vector3.one * (2f * WorldRadius)); }
 		}
 
-		internal override bool IntersectRay(Vector3 origin, Vector3 direction, out float distance, out Vector3 normal)
+		internal override bool IntersectRay(Vector3 origin, Vector3 direction, out float distance)
 		{
-			return PhysicsShapes.IntersectSphere(WorldCenter, WorldRadius, origin, direction, out distance, out normal);
+			return PhysicsShapes.IntersectSphere(WorldCenter, WorldRadius, origin, direction, out distance);
 		}
 
 		internal override Vector3 ClosestPoint(Vector3 point)
@@ -233,12 +226,12 @@ namespace UnityEngine
 			}
 		}
 
-		internal override bool IntersectRay(Vector3 origin, Vector3 rayDirection, out float distance, out Vector3 normal)
+		internal override bool IntersectRay(Vector3 origin, Vector3 rayDirection, out float distance)
 		{
 			Vector3 start, end;
 			float r;
 			GetWorldSegment(out start, out end, out r);
-			return PhysicsShapes.IntersectCapsule(start, end, r, origin, rayDirection, out distance, out normal);
+			return PhysicsShapes.IntersectCapsule(start, end, r, origin, rayDirection, out distance);
 		}
 
 		internal override Vector3 ClosestPoint(Vector3 point)
@@ -273,7 +266,6 @@ namespace UnityEngine
 	public class MeshCollider : Collider
 	{
 		public Mesh sharedMesh;
-		public bool convex;
 
 		Mesh ActiveMesh
 		{
@@ -302,10 +294,9 @@ namespace UnityEngine
 			}
 		}
 
-		internal override bool IntersectRay(Vector3 origin, Vector3 direction, out float distance, out Vector3 normal)
+		internal override bool IntersectRay(Vector3 origin, Vector3 direction, out float distance)
 		{
 			distance = float.PositiveInfinity;
-			normal = Vector3.zero;
 			Mesh mesh = ActiveMesh;
 			if (mesh == null)
 			{
@@ -319,11 +310,9 @@ namespace UnityEngine
 				Vector3 b = transform.TransformPoint(vertices[triangles[i + 1]]);
 				Vector3 c = transform.TransformPoint(vertices[triangles[i + 2]]);
 				float t;
-				Vector3 n;
-				if (PhysicsShapes.IntersectTriangle(a, b, c, origin, direction, out t, out n) && t < distance)
+				if (PhysicsShapes.IntersectTriangle(a, b, c, origin, direction, out t) && t < distance)
 				{
 					distance = t;
-					normal = n;
 				}
 			}
 			return distance < float.PositiveInfinity;
@@ -339,12 +328,11 @@ namespace UnityEngine
 	/// <summary>Holds its settings; queries do not hit wheel colliders.</summary>
 	public class WheelCollider : Collider
 	{
-		public Vector3 center;
 		public float radius = 0.5f;
 
 		public override Bounds bounds
 		{
-			get { return new Bounds(transform.TransformPoint(center), Vector3.one * (2f * radius)); }
+			get { return new Bounds(transform.position, Vector3.one * (2f * radius)); }
 		}
 
 		internal override bool OverlapsSphere(Vector3 sphereCenter, float sphereRadius)

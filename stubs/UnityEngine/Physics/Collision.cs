@@ -4,40 +4,19 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Vector3 point;
-		public Vector3 normal;
 		public float distance;
-		public Collider collider;
-
-		public Rigidbody rigidbody
-		{
-			get { return collider != null ? collider.attachedRigidbody : null; }
-		}
-
-		/// <summary>The rigidbody's transform if there is one, else the collider's.</summary>
-		public Transform transform
-		{
-			get
-			{
-				Rigidbody body = rigidbody;
-				return body != null ? body.transform : collider != null ? collider.transform : null;
-			}
-		}
 	}
 
 	public struct ContactPoint
 	{
-		public ContactPoint(Vector3 point, Vector3 normal, Collider thisCollider, Collider otherCollider)
+		public ContactPoint(Vector3 point, Vector3 normal)
 		{
 			this.point = point;
 			this.normal = normal;
-			this.thisCollider = thisCollider;
-			this.otherCollider = otherCollider;
 		}
 
 		public Vector3 point;
 		public Vector3 normal;
-		public Collider thisCollider;
-		public Collider otherCollider;
 	}
 
 	/// <summary>
@@ -48,7 +27,6 @@ namespace UnityEngine
 	{
 		public Collider collider;
 		public Vector3 relativeVelocity;
-		public Vector3 impulse;
 		public ContactPoint[] contacts = new ContactPoint[0];
 
 		public Rigidbody rigidbody

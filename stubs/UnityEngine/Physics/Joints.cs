@@ -4,7 +4,6 @@ namespace UnityEngine
 	public struct JointMotor
 	{
 		public float targetVelocity;
-		public float force;
 	}
 
 	public struct JointDrive
@@ -13,14 +12,13 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// A joint with a connected body keeps its anchor where it was on that body at the first step (a rigid link, drives
-	/// and limits left out): the two bodies share their momentum and close the gap in proportion to the other's mass.
+	/// A joint with a connected body keeps its anchor, its object's origin, where it was on that body at the first step (a
+	/// rigid link, drives and limits left out): the two bodies share their momentum and close the gap in proportion to the
+	/// other's mass.
 	/// Past breakForce the joint breaks: it is destroyed and its object hears OnJointBreak.
 	/// </summary>
 	public class Joint : Component
 	{
-		public Vector3 anchor;
-		public Vector3 axis = Vector3.right;
 		public float breakForce = float.PositiveInfinity;
 		public Rigidbody connectedBody;
 
@@ -36,7 +34,7 @@ namespace UnityEngine
 			}
 			if (!anchored)
 			{
-				connectedAnchor = connectedBody.transform.InverseTransformPoint(transform.TransformPoint(anchor));
+				connectedAnchor = connectedBody.transform.InverseTransformPoint(transform.position);
 				anchored = true;
 			}
 			float mass = body.mass + connectedBody.mass;
@@ -49,7 +47,7 @@ namespace UnityEngine
 				gameObject.SendMessage("OnJointBreak", force, SendMessageOptions.DontRequireReceiver);
 				return;
 			}
-			Vector3 gap = connectedBody.transform.TransformPoint(connectedAnchor) - transform.TransformPoint(anchor);
+			Vector3 gap = connectedBody.transform.TransformPoint(connectedAnchor) - transform.position;
 			body.transform.position += gap * (connectedBody.mass / mass);
 			connectedBody.transform.position -= gap * (body.mass / mass);
 			body.velocity = velocity;

@@ -139,7 +139,7 @@ namespace UnityEngine
 				{
 					collider = other,
 					relativeVelocity = PointVelocity(other, point) - PointVelocity(self, point),
-					contacts = phase == "Exit" ? new ContactPoint[0] : new[] { new ContactPoint(point, normal, self, other) }
+					contacts = phase == "Exit" ? new ContactPoint[0] : new[] { new ContactPoint(point, normal) }
 				};
 			}
 			string name = (trigger ? "OnTrigger" : "OnCollision") + phase;
@@ -157,12 +157,6 @@ namespace UnityEngine
 			return body != null ? body.GetPointVelocity(point) : Vector3.zero;
 		}
 
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-		{
-			RaycastHit hit;
-			return Raycast(origin, direction, out hit, maxDistance, layerMask);
-		}
-
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
 		{
 			hitInfo = new RaycastHit();
@@ -176,16 +170,6 @@ namespace UnityEngine
 				}
 			}
 			return found;
-		}
-
-		public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-		{
-			return Raycast(ray.origin, ray.direction, maxDistance, layerMask);
-		}
-
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-		{
-			return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
 		}
 
 		/// <summary>Every hit along the ray, in no particular order (as Unity).</summary>
@@ -206,11 +190,6 @@ namespace UnityEngine
 				}
 			}
 			return hits.ToArray();
-		}
-
-		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-		{
-			return RaycastAll(ray.origin, ray.direction, maxDistance, layerMask);
 		}
 
 		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers)

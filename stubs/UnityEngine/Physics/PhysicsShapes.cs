@@ -22,12 +22,11 @@ namespace UnityEngine
 
 		/// <summary>
 		/// Slab test of a world ray against a box in the transform's local space; distances stay
-		/// in world units. The normal is local. A ray starting inside misses.
+		/// in world units. A ray starting inside misses.
 		/// </summary>
-		public static bool IntersectLocalBox(Transform transform, Vector3 min, Vector3 max, Vector3 origin, Vector3 direction, out float distance, out Vector3 localNormal)
+		public static bool IntersectLocalBox(Transform transform, Vector3 min, Vector3 max, Vector3 origin, Vector3 direction, out float distance)
 		{
 			distance = 0f;
-			localNormal = Vector3.zero;
 			Vector3 o = transform.InverseTransformPoint(origin);
 			Vector3 d = transform.InverseTransformPoint(origin + direction) - o;
 			float enter = float.NegativeInfinity;
@@ -63,14 +62,12 @@ namespace UnityEngine
 				return false;
 			}
 			distance = enter;
-			localNormal[enterAxis] = d[enterAxis] > 0f ? -1f : 1f;
 			return true;
 		}
 
-		public static bool IntersectSphere(Vector3 center, float radius, Vector3 origin, Vector3 direction, out float distance, out Vector3 normal)
+		public static bool IntersectSphere(Vector3 center, float radius, Vector3 origin, Vector3 direction, out float distance)
 		{
 			distance = 0f;
-			normal = Vector3.zero;
 			Vector3 m = origin - center;
 			float c = m.sqrMagnitude - radius * radius;
 			if (c <= 0f)
@@ -84,7 +81,6 @@ namespace UnityEngine
 				return false;
 			}
 			distance = -b - Mathf.Sqrt(discriminant);
-			normal = (origin + direction * distance - center).normalized;
 			return true;
 		}
 
@@ -101,10 +97,9 @@ namespace UnityEngine
 		}
 
 		/// <summary>Nearest hit of the cylinder side and the two end spheres.</summary>
-		public static bool IntersectCapsule(Vector3 start, Vector3 end, float radius, Vector3 origin, Vector3 direction, out float distance, out Vector3 normal)
+		public static bool IntersectCapsule(Vector3 start, Vector3 end, float radius, Vector3 origin, Vector3 direction, out float distance)
 		{
 			distance = float.PositiveInfinity;
-			normal = Vector3.zero;
 			if ((ClosestPointOnSegment(start, end, origin) - origin).sqrMagnitude <= radius * radius)
 			{
 				return false;
@@ -128,33 +123,28 @@ namespace UnityEngine
 					if (t >= 0f && s >= 0f && s <= length)
 					{
 						distance = t;
-						normal = (origin + direction * t - (start + axis * s)).normalized;
 					}
 				}
 			}
 			float sphereDistance;
-			Vector3 sphereNormal;
-			if (IntersectSphere(start, radius, origin, direction, out sphereDistance, out sphereNormal) && sphereDistance < distance)
+			if (IntersectSphere(start, radius, origin, direction, out sphereDistance) && sphereDistance < distance)
 			{
 				distance = sphereDistance;
-				normal = sphereNormal;
 			}
-			if (IntersectSphere(end, radius, origin, direction, out sphereDistance, out sphereNormal) && sphereDistance < distance)
+			if (IntersectSphere(end, radius, origin, direction, out sphereDistance) && sphereDistance < distance)
 			{
 				distance = sphereDistance;
-				normal = sphereNormal;
 			}
 			return distance < float.PositiveInfinity;
 		}
 
 		/// <summary>Möller–Trumbore against the front face (clockwise winding, as Unity).</summary>
-		public static bool IntersectTriangle(Vector3 a, Vector3 b, Vector3 c, Vector3 origin, Vector3 direction, out float distance, out Vector3 normal)
+		public static bool IntersectTriangle(Vector3 a, Vector3 b, Vector3 c, Vector3 origin, Vector3 direction, out float distance)
 		{
 			distance = 0f;
 			Vector3 edge1 = b - a;
 			Vector3 edge2 = c - a;
-			normal = Vector3.Cross(edge1, edge2).normalized;
-			if (Vector3.Dot(normal, direction) >= 0f)
+			if (Vector3.Dot(Vector3.Cross(edge1, edge2), direction) >= 0f)
 			{
 				return false;
 			}

@@ -20,10 +20,7 @@ namespace UnityEngine
 		FreezePositionZ = 8,
 		FreezeRotationX = 16,
 		FreezeRotationY = 32,
-		FreezeRotationZ = 64,
-		FreezePosition = 14,
-		FreezeRotation = 112,
-		FreezeAll = 126
+		FreezeRotationZ = 64
 	}
 
 	/// <summary>
@@ -129,16 +126,6 @@ namespace UnityEngine
 			sleeping = false;
 		}
 
-		public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force)
-		{
-			AddForce(new Vector3(x, y, z), mode);
-		}
-
-		public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force)
-		{
-			AddForce(transform.TransformDirection(force), mode);
-		}
-
 		public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
 		{
 			switch (mode)
@@ -154,11 +141,6 @@ namespace UnityEngine
 		public void AddTorque(float x, float y, float z, ForceMode mode = ForceMode.Force)
 		{
 			AddTorque(new Vector3(x, y, z), mode);
-		}
-
-		public void AddRelativeTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
-		{
-			AddTorque(transform.TransformDirection(torque), mode);
 		}
 
 		public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode = ForceMode.Force)
@@ -190,11 +172,6 @@ namespace UnityEngine
 			return _velocity + Vector3.Cross(_angularVelocity, worldPoint - worldCenterOfMass);
 		}
 
-		public Vector3 GetRelativePointVelocity(Vector3 relativePoint)
-		{
-			return GetPointVelocity(transform.TransformPoint(relativePoint));
-		}
-
 		public void Sleep()
 		{
 			sleeping = true;
@@ -205,11 +182,6 @@ namespace UnityEngine
 		public void WakeUp()
 		{
 			sleeping = false;
-		}
-
-		public bool IsSleeping()
-		{
-			return sleeping;
 		}
 
 		/// <summary>World-space torque to angular acceleration through the body's inertia.</summary>
