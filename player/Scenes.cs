@@ -137,20 +137,31 @@ public static partial class Scenes
 	/// <summary>The level's stored bridges: select, load, rename and delete each.</summary>
 	private static void ConstructionBrowser(Transform gui)
 	{
-		Transform browser = Screen(gui, "ConstructionBrowser");
-		Make.Set(browser.gameObject.AddComponent<BridgeSavegameBrowser>(), "stateAfterBackButton", "Hud");
-		Make.Set(browser.GetComponent<BridgeSavegameBrowser>(), "stateAfterLoadButton", "Hud");
+		Transform browser = SavegameBrowser(gui, "ConstructionBrowser", typeof(BridgeSavegameBrowser), typeof(HasBridgeSavegamesBinding), "Hud", "Hud");
 		// The loader sits beside its browser, so the level's replay browser finds the replay loader.
 		browser.gameObject.AddComponent<BridgeSavegameLoader>();
-		browser.gameObject.AddComponent<LevelsBinding>();
-		browser.gameObject.AddComponent<AllLevelsBinding>();
-		browser.gameObject.AddComponent<HasBridgeSavegamesBinding>();
-		Text(browser, "Header", typeof(SavegameBrowserHeaderText));
-		Text(Unless(browser, "NoFiles", typeof(HasSavegamesVisibility)), "Text", typeof(SavegameBrowserNoSavegamesAvailableText));
-		Make.Object("Back", browser, typeof(UnityEngine.UI.Button), typeof(Image), typeof(SavegameBrowserBackButton), typeof(BackButton));
 		Transform list = Make.Object("Savegames", browser, typeof(HasSavegamesVisibility)).transform;
 		SavegameGrid(list, typeof(BridgeSavegameGridItems), "ConstructionBrowser", typeof(SavegameToBridgeSavegameBinding),
 			typeof(BridgeSavegameRenameDialog), typeof(BridgeSavegameDeleteDialog));
+	}
+
+	/// <summary>
+	/// A savegame browser's screen: the browser with the screens that its Back and Load set, the levels and whether
+	/// any has savegames, its header, the text shown when there are none, and Back.
+	/// </summary>
+	private static Transform SavegameBrowser(Transform gui, string name, Type browserType, Type hasSavegamesBindingType, string stateAfterBack, string stateAfterLoad)
+	{
+		Transform browser = Screen(gui, name);
+		Component component = browser.gameObject.AddComponent(browserType);
+		Make.Set(component, "stateAfterBackButton", stateAfterBack);
+		Make.Set(component, "stateAfterLoadButton", stateAfterLoad);
+		browser.gameObject.AddComponent<LevelsBinding>();
+		browser.gameObject.AddComponent<AllLevelsBinding>();
+		browser.gameObject.AddComponent(hasSavegamesBindingType);
+		Text(browser, "Header", typeof(SavegameBrowserHeaderText));
+		Text(Unless(browser, "NoFiles", typeof(HasSavegamesVisibility)), "Text", typeof(SavegameBrowserNoSavegamesAvailableText));
+		Make.Object("Back", browser, typeof(UnityEngine.UI.Button), typeof(Image), typeof(SavegameBrowserBackButton), typeof(BackButton));
+		return browser;
 	}
 
 	/// <summary>
@@ -159,15 +170,7 @@ public static partial class Scenes
 	/// </summary>
 	private static Transform ReplayBrowser(Transform gui, string stateAfterBack, string stateAfterLoad, ReplayContext.ReplayContexts loadContext)
 	{
-		Transform replays = Screen(gui, "ReplaySavegameBrowser");
-		Make.Set(replays.gameObject.AddComponent<ReplaySavegameBrowser>(), "stateAfterBackButton", stateAfterBack);
-		Make.Set(replays.GetComponent<ReplaySavegameBrowser>(), "stateAfterLoadButton", stateAfterLoad);
-		replays.gameObject.AddComponent<LevelsBinding>();
-		replays.gameObject.AddComponent<AllLevelsBinding>();
-		replays.gameObject.AddComponent<HasReplaySavegamesBinding>();
-		Text(replays, "Header", typeof(SavegameBrowserHeaderText));
-		Text(Unless(replays, "NoFiles", typeof(HasSavegamesVisibility)), "Text", typeof(SavegameBrowserNoSavegamesAvailableText));
-		Make.Object("Back", replays, typeof(UnityEngine.UI.Button), typeof(Image), typeof(SavegameBrowserBackButton), typeof(BackButton));
+		Transform replays = SavegameBrowser(gui, "ReplaySavegameBrowser", typeof(ReplaySavegameBrowser), typeof(HasReplaySavegamesBinding), stateAfterBack, stateAfterLoad);
 		GameObject replayLevels = Make.Object("Levels", replays, typeof(LevelsBinding), typeof(LevelsWithReplaySavegamesBinding),
 			typeof(LevelGridItemPrefabProvider), typeof(LevelGrid), typeof(LevelGridItems));
 		Make.Set(replayLevels.GetComponent<LevelGridItemPrefabProvider>(), "_prefab", Make.Prefab("LevelItem", item =>
