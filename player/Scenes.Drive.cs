@@ -64,19 +64,14 @@ public static partial class Scenes
 			CheckpointAt(root.transform, i == 0 ? "GreenStar" : "GreenStar " + (i + 1), greenStar + new Vector2(i, 0f), Checkpoint.Type.Optional);
 		}
 		CheckpointAt(root.transform, "UnlockItem", unlockItem, Checkpoint.Type.UnlockItem);
-		GameObject obstacle = Trigger(root.transform, "Obstacle", obstacleAt, typeof(Rigidbody), typeof(DestructibleObstacle));
-		Make.Set<DestructibleObstacle>(obstacle, "id", "Crate");
-		Make.Set<DestructibleObstacle>(obstacle, "points", 500);
-		Make.Set<DestructibleObstacle>(obstacle, "breakingForceWhenUndamaged", 1f);
-		obstacle.AddComponent<DynamicObject>();
-		string[] counted = { StatisticsCounter.pickupId, StatisticsCounter.redExplosiveBarrelId };
-		for (int i = 0; i < counted.Length; i++)
+		// The crate, and beside it the obstacles that the statistics count.
+		string[] obstacles = { "Crate", StatisticsCounter.pickupId, StatisticsCounter.redExplosiveBarrelId };
+		for (int i = 0; i < obstacles.Length; i++)
 		{
-			GameObject placeholder = Trigger(root.transform, counted[i], obstacleAt + new Vector2(0.5f * (i + 1), 0f), typeof(Rigidbody), typeof(DestructibleObstacle));
-			Make.Set<DestructibleObstacle>(placeholder, "id", counted[i]);
-			Make.Set<DestructibleObstacle>(placeholder, "points", 500);
-			Make.Set<DestructibleObstacle>(placeholder, "breakingForceWhenUndamaged", 1f);
-			placeholder.AddComponent<DynamicObject>();
+			GameObject obstacle = Trigger(root.transform, i == 0 ? "Obstacle" : obstacles[i], obstacleAt + new Vector2(0.5f * i, 0f), typeof(Rigidbody), typeof(DestructibleObstacle), typeof(DynamicObject));
+			Make.Set<DestructibleObstacle>(obstacle, "id", obstacles[i]);
+			Make.Set<DestructibleObstacle>(obstacle, "points", 500);
+			Make.Set<DestructibleObstacle>(obstacle, "breakingForceWhenUndamaged", 1f);
 		}
 		Trigger(root.transform, "FailZone", failZone, typeof(LevelFailTrigger)).GetComponent<BoxCollider>().size = new Vector3(100f, 1f, 10f);
 		Ground(root.transform, "FarBank", new Vector2(anchors[1].x + 5f, -5f), new Vector2(10f, 10f));

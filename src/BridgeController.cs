@@ -357,7 +357,7 @@ public class BridgeController : InitializationBehaviour
 
 	/// <summary>
 	/// Adds the link as a user edit: one undo step removes it again, and the bridge reports the
-	/// change. A road link rebuilt on a tap (forcedArchCenter, the tap's screen position) gets its
+	/// change. An arched piece rebuilt on a tap (forcedArchCenter, the tap's screen position) gets its
 	/// arch on the half of the link that was tapped.
 	/// </summary>
 	public BridgeLink AddLinkWithChangeNotification(BridgeLinkType linkType, Vector2 from, Vector2 to, BuildTrackMode trackMode,
