@@ -157,21 +157,19 @@ public static partial class Scenes
 	/// <summary>
 	/// A vehicle prefab, followed by the cameras and recorded for replays: a body with the chassis, and one wheel at its middle,
 	/// a body of its own joined to it. A hard impact of the chassis explodes it, blasting the bridge where the body is; its fuse
-	/// is short, as nothing here stops a crashed vehicle where it crashed.
+	/// is short, as nothing here stops a crashed vehicle where it crashed. The articulated dump truck's body and wheel are its
+	/// tractor, coupled to the trailer behind by a hinge, and explode as a juggernaut.
 	/// </summary>
 	private static GameObject Vehicle(string id)
 	{
 		return Make.Prefab(id, prefab =>
 		{
-			GameObject body = Make.Object("Body", prefab.transform, typeof(Rigidbody), typeof(CapsuleCollider), typeof(Vehicle),
+			Transform tractor = id == "DumpTruckArticulated" ? Make.Object("Tractor", prefab.transform).transform : prefab.transform;
+			GameObject body = Make.Object("Body", tractor, typeof(Rigidbody), typeof(CapsuleCollider), typeof(Vehicle),
 				typeof(AirStuntDetector), typeof(GreenStarCollectionDetector), typeof(UnlockItemCollectionDetector), typeof(TordeRel.DetectCollision),
 				typeof(VehicleCollisionEffectsMaterialColor), typeof(VehicleCollisionEffects), typeof(ExplodeBridge));
-			prefab.GetComponent<TordeRel.Explosion>().delay = 0.5f;
 			prefab.GetComponent<VehicleBridgePhysics>().mass = bridgeMass[id];
-			var explode = prefab.AddComponent<ExplodeCar>();
-			explode.vehicle = body.GetComponent<Vehicle>();
-			explode.prefab = Make.Prefab("Explosion", null);
-			explode.initiatedExplosionEffect = Make.Prefab("Fuse", null);
+			Explode(prefab, tractor, body);
 			body.layer = LayerMask.NameToLayer("Vehicle");
 			var chassisShape = body.GetComponent<CapsuleCollider>();
 			chassisShape.direction = 0;
@@ -190,7 +188,7 @@ public static partial class Scenes
 			chassis.GetComponent<MeshRenderer>().sharedMaterial = Blank();
 			body.GetComponent<VehicleCollisionEffectsMaterialColor>()._mesh = chassis.transform;
 
-			GameObject wheel = Make.Object("Wheel", prefab.transform, typeof(Rigidbody), typeof(CapsuleCollider), typeof(VehicleWheel), typeof(ConfigurableJoint));
+			GameObject wheel = Make.Object("Wheel", tractor, typeof(Rigidbody), typeof(CapsuleCollider), typeof(VehicleWheel), typeof(ConfigurableJoint));
 			wheel.layer = LayerMask.NameToLayer("VehicleWheel");
 			wheel.tag = "VehicleWheel";
 			var tyre = wheel.GetComponent<CapsuleCollider>();
@@ -200,7 +198,35 @@ public static partial class Scenes
 			wheel.GetComponent<ConfigurableJoint>().connectedBody = body.GetComponent<Rigidbody>();
 			Make.Object("Tyre", wheel.transform, typeof(Animator), typeof(AnimateWheel), typeof(ParticleSystem), typeof(WheelEffect));
 			prefab.GetComponent<StuntsReplayRecordable>().prefabId = id;
-		}, typeof(VehicleBridgePhysics), typeof(TordeRel.Explosion), typeof(StuntsReplayRecordable));
+		}, typeof(VehicleBridgePhysics), typeof(StuntsReplayRecordable));
+	}
+
+	/// <summary>
+	/// A vehicle's explosion with its fuse and blast: a car's on its root; a juggernaut's on its body, two levels below the root
+	/// that holds its coupled parts, with the trailer hinged behind the body, whose material it changes when it blows up.
+	/// </summary>
+	private static void Explode(GameObject prefab, Transform tractor, GameObject body)
+	{
+		GameObject holder = tractor == prefab.transform ? prefab : body;
+		holder.AddComponent<TordeRel.Explosion>().delay = 0.5f;
+		if (holder == prefab)
+		{
+			var car = prefab.AddComponent<ExplodeCar>();
+			car.vehicle = body.GetComponent<Vehicle>();
+			car.prefab = Make.Prefab("Explosion", null);
+			car.initiatedExplosionEffect = Make.Prefab("Fuse", null);
+			return;
+		}
+		var juggernaut = body.AddComponent<ExplodeJuggernaut>();
+		juggernaut.vehicle = body.GetComponent<Vehicle>();
+		juggernaut.prefab = Make.Prefab("Explosion", null);
+		juggernaut.initiatedExplosionEffect = Make.Prefab("Fuse", null);
+		juggernaut.exploded = Blank();
+		GameObject trailer = Make.Object("Trailer", prefab.transform, typeof(Rigidbody), typeof(BoxCollider), typeof(HingeJoint), typeof(MeshFilter), typeof(MeshRenderer));
+		trailer.transform.localPosition = new Vector3(1.8f, 1.25f, 0f);
+		trailer.GetComponent<BoxCollider>().size = new Vector3(1.6f, 0.5f, 1f);
+		trailer.GetComponent<HingeJoint>().connectedBody = body.GetComponent<Rigidbody>();
+		trailer.GetComponent<MeshRenderer>().sharedMaterial = Blank();
 	}
 
 	/// <summary>Static ground: a box of a plane size around a plane position.</summary>

@@ -303,6 +303,7 @@ public static partial class Scenes
 		Ui(root, gui);
 		Drive(root, gui, scene);
 		Presentation(root);
+		World(root, scene);
 
 		InFrontOfCamera(gui);
 		root.SetActive(true);
