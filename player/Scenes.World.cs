@@ -3,7 +3,7 @@ using UnityEngine;
 public static partial class Scenes
 {
 	/// <summary>Plane positions of Level06's smasher over the road, and of Level01's sign at the far bank's wall.</summary>
-	public static readonly Vector2 smasherAt = new Vector2(0.9f, 1.3f), signAt = new Vector2(2.2f, -1f);
+	public static readonly Vector2 smasherAt = new Vector2(0.9f, 0.75f), signAt = new Vector2(2.6f, -8.4f);
 
 	/// <summary>
 	/// The level's world beside the road (blank placeholder art). In each level: the sky, drawn from its prefab and following
@@ -40,7 +40,7 @@ public static partial class Scenes
 				sink.GetComponent<BoxCollider>().size = new Vector3(100f, 8.6f, 10f);
 				var slowDown = sink.GetComponent<DumbSlowDownVolume>();
 				slowDown.fallOff = new AnimationCurve { keys = new[] { new Keyframe { time = 1f }, new Keyframe { time = 10f, value = 1f } } };
-				slowDown.additionalSlowDownFactor = 5f;
+				slowDown.additionalSlowDownFactor = 40f;
 				break;
 			case "Level05":
 				GameObject building = Make.Object("Building", root.transform, typeof(SphereCollider), typeof(Animator), typeof(ExplosionAnimationTrigger), typeof(MeshFilter), typeof(MeshRenderer));
@@ -56,6 +56,7 @@ public static partial class Scenes
 				smasher.GetComponent<Rigidbody>().mass = 100f;
 				smasher.GetComponent<ConfigurableJoint>().yDrive = new JointDrive { positionSpring = 10f };
 				smasher.GetComponent<Smasher>().positionOffset = 1f;
+				smasher.GetComponent<Smasher>().pauseTime = 3f;
 				break;
 		}
 	}

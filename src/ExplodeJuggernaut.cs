@@ -28,11 +28,13 @@ public class ExplodeJuggernaut : InitializationBehaviour
     protected override void OnEnableEx()
     {
         explosion.Exploded += OnExploded;
+        explosion.ExplosionInitiated += OnExplosionInitiated;
     }
 
     protected override void OnDisableEx()
     {
         explosion.Exploded -= OnExploded;
+        explosion.ExplosionInitiated -= OnExplosionInitiated;
     }
 
     void OnExploded()
@@ -40,9 +42,6 @@ public class ExplodeJuggernaut : InitializationBehaviour
         StartCoroutine(AsyncExplode());
     }
 
-    /// <summary>
-    /// This handler is never subscribed here, so the initiation effect never runs from this class.
-    /// </summary>
     void OnExplosionInitiated()
     {
         StartCoroutine(AsyncInitiateExplosion());

@@ -391,7 +391,7 @@ public class DriveTests
 	}
 
 	[Fact]
-	public void AHardImpactOnTheFarBanksWallExplodesTheVehicleWhichLosesItsWheelAndNoLongerDrives()
+	public void AHardImpactOnTheFarBanksWallExplodesTheVehicleWhichLosesItsWheelAndNoLongerDrivesAndBlastsTheSignThereOffUntilTheNextDrive()
 	{
 		Level();
 		Vehicle car = IntoTheWall();
@@ -400,6 +400,70 @@ public class DriveTests
 		Host.RunSeconds(1f);
 		Assert.Equal(0f, car.Acceleration);
 		Assert.Empty(car.GetWheels());
+		var sign = Play.The<DestroyOnJointBreak>();
+		Assert.False(sign.renderer.enabled || sign.collider.enabled);
+		Assert.NotNull(GameObject.Find("Puff(Clone)"));
+
+		Play.Click(hud + "Build");
+		Assert.Null(GameObject.Find("Puff(Clone)"));
+		Play.Click(hud + "Drive");
+		Assert.True(Play.The<DestroyOnJointBreak>().renderer.enabled);
+	}
+
+	[Fact]
+	public void TheDumpTrucksHardImpactLightsItsFuseThenItBlowsUpUncoupledFromItsTrailer()
+	{
+		Level("Level05");
+		Play.Click(hud + "BuildControls/Shown/Steel/Shown");
+		Vehicle truck = IntoTheWall();
+		Host.RunSeconds(1f);
+		Assert.NotNull(truck.transform.Find("Fuse(Clone)"));
+		Assert.NotNull(GameObject.Find("Explosion(Clone)"));
+		Assert.Null(truck.transform.root.GetComponentInChildren<HingeJoint>());
+		Assert.Equal(0f, truck.Acceleration);
+		Material exploded = truck.GetComponent<ExplodeJuggernaut>().exploded;
+		Assert.All(truck.transform.root.GetComponentsInChildren<Renderer>(), renderer => Assert.Same(exploded, renderer.sharedMaterial));
+	}
+
+	/// <summary>Waits until Level06's smasher starts to come down (-1) or go up (1).</summary>
+	static void WhenTheSmasherTurns(float direction)
+	{
+		var joint = Play.At("GameRoot/Smasher").GetComponent<ConfigurableJoint>();
+		RunUntil(() => joint.targetPosition.y * direction < 0f);
+		RunUntil(() => joint.targetPosition.y * direction > 0f);
+	}
+
+	[Fact]
+	public void ASmasherComingDownAsTheVehicleArrivesExplodesItAndGoingUpLetsItPass()
+	{
+		Level("Level06");
+		WhenTheSmasherTurns(-1f);
+		Play.Click(hud + "Drive");
+		Input.SetKey(KeyCode.UpArrow, true);
+		Host.RunSeconds(1.5f);
+		Input.SetKey(KeyCode.UpArrow, false);
+		Assert.True(Car().isExploded);
+
+		Play.Click(hud + "Build");
+		WhenTheSmasherTurns(1f);
+		Play.Click(hud + "Drive");
+		Input.SetKey(KeyCode.UpArrow, true);
+		Host.RunSeconds(2f);
+		Input.SetKey(KeyCode.UpArrow, false);
+		Assert.False(Car().isExploded);
+		Assert.True(At(Car()).x > Scenes.smasherAt.x, "stopped at " + At(Car()));
+	}
+
+	[Fact]
+	public void TheDumpTruckFallingIntoTheWaterSinksSlowlyInIt()
+	{
+		Level("Level04");
+		Play.Click(hud + "Drive");
+		Rigidbody truck = Car().GetComponent<Rigidbody>();
+		RunUntil(() => truck.position.y < BridgeController.CoordWorld(Scenes.water).y);
+		float falling = -truck.velocity.y;
+		Host.RunSeconds(0.5f);
+		Assert.True(-truck.velocity.y < falling / 4f, "sinks at " + truck.velocity);
 	}
 
 	[Fact]
