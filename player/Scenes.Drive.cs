@@ -207,9 +207,9 @@ public static partial class Scenes
 	/// </summary>
 	private static void Explode(GameObject prefab, Transform tractor, GameObject body)
 	{
-		GameObject holder = tractor == prefab.transform ? prefab : body;
-		holder.AddComponent<TordeRel.Explosion>().delay = 0.5f;
-		if (holder == prefab)
+		bool juggernaut = tractor != prefab.transform;
+		(juggernaut ? body : prefab).AddComponent<TordeRel.Explosion>().delay = 0.5f;
+		if (!juggernaut)
 		{
 			var car = prefab.AddComponent<ExplodeCar>();
 			car.vehicle = body.GetComponent<Vehicle>();
@@ -217,11 +217,11 @@ public static partial class Scenes
 			car.initiatedExplosionEffect = Make.Prefab("Fuse", null);
 			return;
 		}
-		var juggernaut = body.AddComponent<ExplodeJuggernaut>();
-		juggernaut.vehicle = body.GetComponent<Vehicle>();
-		juggernaut.prefab = Make.Prefab("Explosion", null);
-		juggernaut.initiatedExplosionEffect = Make.Prefab("Fuse", null);
-		juggernaut.exploded = Blank();
+		var truck = body.AddComponent<ExplodeJuggernaut>();
+		truck.vehicle = body.GetComponent<Vehicle>();
+		truck.prefab = Make.Prefab("Explosion", null);
+		truck.initiatedExplosionEffect = Make.Prefab("Fuse", null);
+		truck.exploded = Blank();
 		GameObject trailer = Make.Object("Trailer", prefab.transform, typeof(Rigidbody), typeof(BoxCollider), typeof(HingeJoint), typeof(MeshFilter), typeof(MeshRenderer));
 		trailer.transform.localPosition = new Vector3(1.8f, 1.25f, 0f);
 		trailer.GetComponent<BoxCollider>().size = new Vector3(1.6f, 0.5f, 1f);
