@@ -135,6 +135,7 @@ public static partial class Scenes
 		{
 			((LevelObjectiveCheckMarkVisibility)Shown(content, objective.ToString(), typeof(LevelObjectiveCheckMarkVisibility))).objective = objective;
 		}
+		FinishObjectives(content);
 	}
 
 	/// <summary>The level sheet's row of a level scene, read with the game's own sheet reader.</summary>

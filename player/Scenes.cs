@@ -64,6 +64,8 @@ public static partial class Scenes
 		LayerButton(title, "Play", "Screens", "LevelPackageSelection");
 		LayerButton(title, "Options", "Screens", "Options");
 		LayerButton(title, "Replays", "Screens", "ReplaySavegameBrowser");
+		Make.Object("Exit", title, typeof(UnityEngine.UI.Button), typeof(ExitButton));
+		Shown(title, "FreeEdition", typeof(IsFreeVersionVisibility));
 
 		Transform packages = Screen(gui, "LevelPackageSelection");
 		GameObject packageEntry = Make.Prefab("LevelPackageEntry", entry =>
@@ -72,6 +74,7 @@ public static partial class Scenes
 			Text(entry.transform, "UnlockItems", typeof(LevelPackageUnlockItemsText));
 			Text(entry.transform, "UnlockConditions", typeof(LevelPackageUnlockConditionsText));
 			TokenText(entry.transform, "Cost", typeof(LevelPackageCostTokenText), "LC_LevelPackage_Cost", "{cost}");
+			Make.Object("Sprite", entry.transform, typeof(Image), typeof(LevelPackageSprite));
 			LayerButton(Shown(entry.transform, "Unlocked", typeof(IsLevelPackageUnlockedVisibility)).transform.GetChild(0), "Open", "Screens", "LevelSelection",
 				typeof(SelectLevelPackageButton));
 			Shown(entry.transform, "Affordable", typeof(IsLevelPackageBuyableVisibility));
@@ -96,11 +99,12 @@ public static partial class Scenes
 			Shown(entry.transform, "Unlocked", typeof(IsLevelUnlockedVisibility));
 			Shown(entry.transform, "Passed", typeof(IsLevelPassedVisibility));
 			Shown(entry.transform, "Selected", typeof(IsLevelSelectedVisibility));
+			Shown(entry.transform, "UnlockItem", typeof(IsUnlockItemCollectedVisibility));
 		}, typeof(LevelRootBinding), typeof(UnityEngine.UI.Button), typeof(SelectLevelButton));
 		GameObject browser = Carousel(levels, "Levels", typeof(LevelBrowser), "levelEntryPrefab", levelEntry);
 		Make.Set(browser.GetComponent<LevelBrowser>(), "startPaddingEntryPrefab", Make.Prefab("Padding", null));
 
-		Transform details = Make.Object("Details", levels, typeof(SelectedLevelBinding)).transform;
+		Transform details = Make.Object("Details", levels, typeof(SelectedLevelBinding), typeof(IsAnyLevelSelectedVisibility)).transform;
 		Text(details, "Name", typeof(LevelNameText));
 		Text(details, "Index", typeof(LevelIndexText));
 		Text(details, "HighScore", typeof(SelectedLevelHighScoreText));
@@ -108,6 +112,7 @@ public static partial class Scenes
 		Text(details, "Budget", typeof(LevelBudgetLabel));
 		Text(details, "Objectives", typeof(LevelObjectivesText));
 		Thumbnail(details);
+		LevelDetails(details);
 		Transform materials = Make.Object("Materials", details).transform;
 		foreach (BridgeLinkType material in new[] { BridgeLinkType.Wood, BridgeLinkType.Steel, BridgeLinkType.Cable })
 		{
@@ -126,6 +131,7 @@ public static partial class Scenes
 		effects.GetComponent<Slider>().onValueChanged.AddListener(value => effects.GetComponent<EffectVolumeSlider>().OnSliderValueChanged());
 		LayerButton(options, "Back", "Screens", "Title", typeof(Image), typeof(BackButton));
 		Shop(gui);
+		PackageSprites(root);
 		MainMenuServices(root, gui);
 		MainMenuAudio(root);
 
@@ -137,7 +143,8 @@ public static partial class Scenes
 	/// <summary>The level's stored bridges: select, load, rename and delete each.</summary>
 	private static void ConstructionBrowser(Transform gui)
 	{
-		Transform browser = SavegameBrowser(gui, "ConstructionBrowser", typeof(BridgeSavegameBrowser), typeof(HasBridgeSavegamesBinding), "Hud", "Hud");
+		// Only the level's own bridges are listed, so whether there are any asks the level alone.
+		Transform browser = SavegameBrowser(gui, "ConstructionBrowser", typeof(BridgeSavegameBrowser), typeof(EnumerableSelectedLevelBinding), typeof(HasBridgeSavegamesBinding), "Hud", "Hud");
 		// The loader sits beside its browser, so the level's replay browser finds the replay loader.
 		browser.gameObject.AddComponent<BridgeSavegameLoader>();
 		Transform list = Make.Object("Savegames", browser, typeof(HasSavegamesVisibility)).transform;
@@ -146,17 +153,17 @@ public static partial class Scenes
 	}
 
 	/// <summary>
-	/// A savegame browser's screen: the browser with the screens that its Back and Load set, the levels and whether
+	/// A savegame browser's screen: the browser with the screens that its Back and Load set, the levels it lists and whether
 	/// any has savegames, its header, the text shown when there are none, and Back.
 	/// </summary>
-	private static Transform SavegameBrowser(Transform gui, string name, Type browserType, Type hasSavegamesBindingType, string stateAfterBack, string stateAfterLoad)
+	private static Transform SavegameBrowser(Transform gui, string name, Type browserType, Type levelsBindingType, Type hasSavegamesBindingType, string stateAfterBack, string stateAfterLoad)
 	{
 		Transform browser = Screen(gui, name);
 		Component component = browser.gameObject.AddComponent(browserType);
 		Make.Set(component, "stateAfterBackButton", stateAfterBack);
 		Make.Set(component, "stateAfterLoadButton", stateAfterLoad);
 		browser.gameObject.AddComponent<LevelsBinding>();
-		browser.gameObject.AddComponent<AllLevelsBinding>();
+		browser.gameObject.AddComponent(levelsBindingType);
 		browser.gameObject.AddComponent(hasSavegamesBindingType);
 		Text(browser, "Header", typeof(SavegameBrowserHeaderText));
 		Text(Unless(browser, "NoFiles", typeof(HasSavegamesVisibility)), "Text", typeof(SavegameBrowserNoSavegamesAvailableText));
@@ -170,7 +177,7 @@ public static partial class Scenes
 	/// </summary>
 	private static Transform ReplayBrowser(Transform gui, string stateAfterBack, string stateAfterLoad, ReplayContext.ReplayContexts loadContext)
 	{
-		Transform replays = SavegameBrowser(gui, "ReplaySavegameBrowser", typeof(ReplaySavegameBrowser), typeof(HasReplaySavegamesBinding), stateAfterBack, stateAfterLoad);
+		Transform replays = SavegameBrowser(gui, "ReplaySavegameBrowser", typeof(ReplaySavegameBrowser), typeof(AllLevelsBinding), typeof(HasReplaySavegamesBinding), stateAfterBack, stateAfterLoad);
 		GameObject replayLevels = Make.Object("Levels", replays, typeof(LevelsBinding), typeof(LevelsWithReplaySavegamesBinding),
 			typeof(LevelGridItemPrefabProvider), typeof(LevelGrid), typeof(LevelGridItems));
 		Make.Set(replayLevels.GetComponent<LevelGridItemPrefabProvider>(), "_prefab", Make.Prefab("LevelItem", item =>
@@ -195,11 +202,11 @@ public static partial class Scenes
 		{
 			Text(item.transform, "Name", typeof(SavegameNameText));
 			Text(item.transform, "LastWrite", typeof(SavegameLastWriteTimeText));
-			if (isReplay)
-			{
-				Text(item.transform, "Score", typeof(ReplaySavegameScoreText));
-				Shown(item.transform, "Finished", typeof(IsReplayLevelFinishedVisibility));
-			}
+			// Saved hidden, so that its texts wake only in a replay browser, which has replays to show.
+			Transform replay = Shown(item.transform, "Replay", typeof(IsReplaySavegameBrowserVisibility)).transform.GetChild(0);
+			replay.gameObject.SetActive(false);
+			Text(replay, "Score", typeof(ReplaySavegameScoreText));
+			Shown(replay, "Finished", typeof(IsReplayLevelFinishedVisibility));
 			Shown(item.transform, "Selected", typeof(IsSavegameSelectedVisibility));
 			GameObject load = Make.Object("Load", item.transform, typeof(UnityEngine.UI.Button), typeof(SavegameBrowserLoadButton));
 			if (isReplay)

@@ -315,6 +315,29 @@ public class ModelTests
 	}
 
 	[Fact]
+	public void ALevelsConstructionBrowserListsOnlyItsOwnBridgesWithoutTheReplaysParts()
+	{
+		const string browser = "LevelGUI/ConstructionBrowser/Content/";
+		Play.Start();
+		Levels levels = Play.The<Levels>();
+		var storage = Play.The<BridgeSavegameStorage>();
+		storage.WriteSavegame(levels.levels[0].CreateBridgeSavegame("Arch"), new byte[] { 1 });
+		storage.WriteSavegameMetaData();
+
+		Play.StartLevel("Level01");
+		Play.Click("LevelGUI/Hud/Content/Constructions");
+		Assert.False(Play.Shows(browser + "NoFiles"));
+		Assert.False(Play.Shows(browser + "Savegames/Grid/Savegame 01/Replay"));
+
+		Play.Click(browser + "Back");
+		Play.Click("LevelGUI/Hud/Content/Exit");
+		Play.Reached("Level02");
+		Play.StartLevel("Level02");
+		Play.Click("LevelGUI/Hud/Content/Constructions");
+		Assert.True(Play.Shows(browser + "NoFiles"));
+	}
+
+	[Fact]
 	public void AReplayIsListedUnderItsLevelWithItsScoreThenRenamedAndDeleted()
 	{
 		Play.Start();
@@ -325,10 +348,10 @@ public class ModelTests
 		storage.WriteSavegameMetaData();
 		Play.Open("ReplaySavegameBrowser");
 		const string grid = "MainMenuGUI/ReplaySavegameBrowser/Content/Levels/LevelItem 01/Grid/";
-		Assert.Equal("700", Play.TextAt(grid + "Savegame 01/Score"));
+		Assert.Equal("700", Play.TextAt(grid + "Savegame 01/Replay/Shown/Score"));
 		Assert.False(Play.Shows("MainMenuGUI/ReplaySavegameBrowser/Content/NoFiles"));
-		Assert.True(Play.Shows(grid + "Savegame 01/Finished"));
-		Assert.False(Play.Shows(grid + "Savegame 02/Finished"));
+		Assert.True(Play.Shows(grid + "Savegame 01/Replay/Shown/Finished"));
+		Assert.False(Play.Shows(grid + "Savegame 02/Replay/Shown/Finished"));
 
 		Play.At(grid + "Savegame 01/Rename/Name").GetComponent<InputField>().text = "best";
 		Play.Click(grid + "Savegame 01/Rename/Rename");

@@ -120,7 +120,6 @@ public class UiTests
 		Assert.True(Play.Shows(finish + "Solved"));
 		Assert.False(Play.Shows(finish + "Failed"));
 		Assert.True(Play.Shows(finish + "NewHighscore"));
-		Assert.True(Play.Shows(finish + "Score"));
 		Assert.False(Play.Shows(finish + "ReachFinish"));
 		Assert.Equal("x0", Play.TextAt(finish + "GreenStarsCount"));
 		Assert.True(AudioController.IsPlaying("LevelSuccess"));
@@ -133,6 +132,97 @@ public class UiTests
 		Assert.True(Play.Shows(finish + "Failed"));
 		Assert.False(Play.Shows(finish + "Solved"));
 		Assert.True(AudioController.IsPlaying("LevelFail"));
+	}
+
+	static string[] Texts(string path)
+	{
+		return Play.At(path).GetComponentsInChildren<Text>().Select(text => text.text).ToArray();
+	}
+
+	[Fact]
+	public void TheFinishScreenListsTheObjectivesTheLevelAsksForEachWithItsCheckMark()
+	{
+		const string finish = gui + "LevelFinishWindow/Content/";
+		Play.Start();
+		LoadLevel(0);
+		Play.Click(hud + "Drive");
+		Succeed();
+		Assert.Equal("Reach the finish.", Play.TextAt(finish + "ReachFinish"));
+		Assert.Null(GameObject.Find(finish + "Score"));
+
+		Play.Click(finish + "Exit");
+		LoadLevel(3);
+		Play.Click(hud + "Drive");
+		Succeed();
+		Assert.Equal("Score at least 2000 points.", Play.TextAt(finish + "Score"));
+		Assert.False(Play.Shows(finish + "Score"));
+		Assert.Null(GameObject.Find(finish + "GreenStars"));
+		Assert.Null(GameObject.Find(finish + "Flips"));
+		Assert.NotNull(GameObject.Find(finish + "ReachFinish"));
+	}
+
+	[Fact]
+	public void OnlyALevelOnlyDrivenIsDrivenAgainFromItsFinishScreenInsteadOfRebuilt()
+	{
+		const string finish = gui + "LevelFinishWindow/Content/";
+		Play.Start();
+		LoadLevel(0);
+		Play.Click(hud + "Drive");
+		Succeed();
+		Assert.False(Play.At(finish + "Drive").GetComponent<CanvasGroup>().interactable);
+		Assert.True(Play.At(finish + "Retry").GetComponent<CanvasGroup>().interactable);
+
+		Play.Click(finish + "Exit");
+		LoadLevel(5);
+		Succeed();
+		Play.Click(finish + "Retry");
+		Assert.Equal(LevelState.LevelFinish, Play.The<LevelStateMachine>().state);
+		Play.Click(finish + "Drive");
+		Assert.Equal(LevelState.Drive, Play.The<LevelStateMachine>().state);
+	}
+
+	[Fact]
+	public void TheLevelDetailsShowTheSelectedLevelsVehicleUnlockItemAndObjectives()
+	{
+		const string levels = "MainMenuGUI/LevelSelection/Content/";
+		const string details = levels + "Details/";
+		Play.Start();
+		Play.Reached("Level06");
+		Play.The<Levels>().levels[0].collectedUnlockItems = 1;
+		Play.Open("LevelSelection");
+		Assert.True(Play.Shows(details + "VehicleDisplay/PickupTruck"));
+		Assert.False(Play.Shows(details + "VehicleDisplay/DumpTruckArticulated"));
+		Assert.True(Play.Shows(details + "UnlockItem/Shown/Collected"));
+		Assert.True(Play.Shows(levels + "Levels/Content/Level01/UnlockItem"));
+		Assert.False(Play.Shows(levels + "Levels/Content/Level02/UnlockItem"));
+		Assert.Equal(new[] { "Reach the finish." }, Texts(details + "ObjectivesGrid"));
+
+		Play.Click(levels + "Levels/Content/Level02");
+		Assert.False(Play.Shows(details + "UnlockItem/Shown/Collected"));
+
+		Play.Open("LevelPackageSelection");
+		Assert.Equal(new[] { "Campaign1", "Campaign2" }, Play.At("MainMenuGUI/LevelPackageSelection/Content/Packages/Content").GetComponentsInChildren<LevelPackageSprite>()
+			.Select(sprite => sprite.GetComponent<Image>().sprite.name));
+		Play.Click("MainMenuGUI/LevelPackageSelection/Content/Packages/Content/Campaign2/Unlocked/Shown/Open");
+		Assert.True(Play.Shows(details + "VehicleDisplay/DumpTruckArticulated"));
+		Assert.Equal(new[] { "Score at least 2000 points.", "Reach the finish." }, Texts(details + "ObjectivesGrid"));
+
+		Play.Click(levels + "Levels/Content/Level06");
+		Assert.False(Play.Shows(details + "UnlockItem"));
+		Assert.Equal(new[] { "Do 2 flips.", "Reach the finish." }, Texts(details + "ObjectivesGrid"));
+	}
+
+	[Fact]
+	public void TheTitleMarksTheFreeEditionAndItsExitQuits()
+	{
+		Play.Start();
+		Assert.True(Play.Shows("MainMenuGUI/Title/Content/FreeEdition"));
+
+		Play.Click("MainMenuGUI/Title/Content/Exit");
+		Assert.True(Host.quitRequested);
+
+		Play.Start(fullEdition: true);
+		Assert.False(Play.Shows("MainMenuGUI/Title/Content/FreeEdition"));
 	}
 
 	[Fact]
