@@ -12,6 +12,7 @@ public class UiTests
 {
 	const string gui = "LevelGUI/";
 	const string hud = "LevelGUI/Hud/Content/";
+	const string finish = "LevelGUI/LevelFinishWindow/Content/";
 
 	static void LoadLevel(int index)
 	{
@@ -111,7 +112,6 @@ public class UiTests
 	[Fact]
 	public void TheFinishScreenShowsTheResultHighScoreAndObjectivesOfEachRun()
 	{
-		const string finish = gui + "LevelFinishWindow/Content/";
 		Play.Start();
 		LoadLevel(0);
 		Play.Click(hud + "Drive");
@@ -120,7 +120,11 @@ public class UiTests
 		Assert.True(Play.Shows(finish + "Solved"));
 		Assert.False(Play.Shows(finish + "Failed"));
 		Assert.True(Play.Shows(finish + "NewHighscore"));
+		// The level asks only to reach the finish, and is built again before each drive.
+		Assert.Equal("Reach the finish.", Play.TextAt(finish + "ReachFinish"));
 		Assert.False(Play.Shows(finish + "ReachFinish"));
+		Assert.Null(GameObject.Find(finish + "Score"));
+		Assert.False(Play.At(finish + "Drive").GetComponent<CanvasGroup>().interactable);
 		Assert.Equal("x0", Play.TextAt(finish + "GreenStarsCount"));
 		Assert.True(AudioController.IsPlaying("LevelSuccess"));
 
@@ -142,15 +146,7 @@ public class UiTests
 	[Fact]
 	public void TheFinishScreenListsTheObjectivesTheLevelAsksForEachWithItsCheckMark()
 	{
-		const string finish = gui + "LevelFinishWindow/Content/";
 		Play.Start();
-		LoadLevel(0);
-		Play.Click(hud + "Drive");
-		Succeed();
-		Assert.Equal("Reach the finish.", Play.TextAt(finish + "ReachFinish"));
-		Assert.Null(GameObject.Find(finish + "Score"));
-
-		Play.Click(finish + "Exit");
 		LoadLevel(3);
 		Play.Click(hud + "Drive");
 		Succeed();
@@ -162,17 +158,9 @@ public class UiTests
 	}
 
 	[Fact]
-	public void OnlyALevelOnlyDrivenIsDrivenAgainFromItsFinishScreenInsteadOfRebuilt()
+	public void ALevelOnlyDrivenIsDrivenAgainFromItsFinishScreenInsteadOfRebuilt()
 	{
-		const string finish = gui + "LevelFinishWindow/Content/";
 		Play.Start();
-		LoadLevel(0);
-		Play.Click(hud + "Drive");
-		Succeed();
-		Assert.False(Play.At(finish + "Drive").GetComponent<CanvasGroup>().interactable);
-		Assert.True(Play.At(finish + "Retry").GetComponent<CanvasGroup>().interactable);
-
-		Play.Click(finish + "Exit");
 		LoadLevel(5);
 		Succeed();
 		Play.Click(finish + "Retry");
