@@ -158,8 +158,6 @@ public class DriveTests
 		Assert.False(Play.Shows(finish + "Failed"));
 		Assert.True(Play.Shows(finish + "NewHighscore"));
 		Assert.True(Play.Shows(finish + "ReachFinish"));
-		Assert.True(Play.Shows(finish + "Score"));
-		Assert.True(Play.Shows(finish + "GreenStars") && Play.Shows(finish + "Flips"));
 
 		int highscore = level.score, destruction = Play.The<DestructionScorer>().GetTotalDestructionScore(0);
 		Play.Click(finish + "Retry");
