@@ -5,13 +5,16 @@ using UnityEngine;
 
 /// <summary>
 /// The host's part at start: loads the data files that ship with the game into text assets, registers a
-/// builder for each scene (the main menu, the levels and the SMS billing demo) and builds the boot scene, which
-/// loads the main menu once its loading is done.
+/// builder for each scene (the main menu, the levels, the SMS billing demo and the debug screens) and builds the
+/// boot scene, which loads the main menu once its loading is done.
 /// </summary>
 public static class Boot
 {
 	public const string MainMenuScene = "MainMenu";
 	public const string PixtelDemoScene = "PixtelDemo";
+	public const string AudioTestScene = "AudioTest";
+	public const string FlurryTestErrorScene = "FlurryTestError";
+	public const string DummyReplayScene = "DummyReplay";
 
 	private static readonly Dictionary<string, TextAsset> dataFiles = new Dictionary<string, TextAsset>();
 
@@ -24,6 +27,9 @@ public static class Boot
 		{
 			Host.RegisterScene(scene, () => Scenes.Level(scene));
 		}
+		Host.RegisterScene(AudioTestScene, Scenes.AudioTest);
+		Host.RegisterScene(FlurryTestErrorScene, Scenes.FlurryTestError);
+		Host.RegisterScene(DummyReplayScene, Scenes.DummyReplay);
 		Scenes.GameRoot();
 	}
 

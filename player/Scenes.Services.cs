@@ -11,10 +11,15 @@ using UnityEngine.UI;
 /// </summary>
 public static partial class Scenes
 {
-	/// <summary>The persistent services: ads with the banner and the offer wall, analytics, the gamers network with its leaderboard and the store link.</summary>
+	/// <summary>
+	/// The persistent services: ads with the banner (AdMob's iOS build on iOS, its Android build elsewhere) and the offer
+	/// wall, analytics, the gamers network with its leaderboard and the store link.
+	/// </summary>
 	private static void Services(GameObject root)
 	{
-		GameObject ads = Make.Object("AdProvider", root.transform, typeof(AdProvider), typeof(AdProviderImplementation_AdMob_Android_FREE),
+		Type banner = PlatformHelper.GetPlatform(Application.platform) == PlatformHelper.Platform.Ios
+			? typeof(AdProviderImplementation_AdMob_iOS_FREE) : typeof(AdProviderImplementation_AdMob_Android_FREE);
+		GameObject ads = Make.Object("AdProvider", root.transform, typeof(AdProvider), banner,
 			typeof(AdProviderImplementation_Supersonic), typeof(AdProviderImplementation_Ogury));
 		Make.Set(ads.GetComponent<AdProvider>(), "moreAppsUrl", "market://search?q=pub:Publisher");
 		var supersonic = ads.GetComponent<AdProviderImplementation_Supersonic>();

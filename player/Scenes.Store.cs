@@ -42,6 +42,12 @@ public static partial class Scenes
 			products.Add(Product(nonConsumable.id, false, nonConsumable.id, nonConsumable.cost.Value, pay360Products));
 		});
 		stuntsInAppStore.products = products.ToArray();
+		// An iOS build carries the StoreKit plug-in's objects beside the store.
+		if (TordeRel.PlatformHelper.GetPlatform(Application.platform) == TordeRel.PlatformHelper.Platform.Ios)
+		{
+			store.AddComponent<Prime31.StoreKitEventListener>();
+			store.AddComponent<StoreKitGUIManager>();
+		}
 	}
 
 	private static InAppStoreProduct Product(string id, bool consumable, string title, double dollars, List<Pay360Product> pay360Products)

@@ -24,7 +24,8 @@ public static partial class Scenes
 		root.GetComponent<AudioController>().AudioCategories = new[] { new AudioCategory { Name = "Music" }, new AudioCategory { Name = "Default", AudioItems = new[]
 		{
 			Sound("LevelSuccess", 2f), Sound("LevelFail", 2f), Sound("WaterSplash", 1f), Sound("EngineStart", 1f),
-			new AudioItem { Name = "EngineRunning", Loop = true }, new AudioItem { Name = "CountScore", Loop = true }
+			new AudioItem { Name = "EngineRunning", Loop = true }, new AudioItem { Name = "CountScore", Loop = true },
+			Sound("BuildLink", 0.5f), Sound("BuildError", 0.5f)
 		} } };
 		var configuration = root.GetComponent<Configuration>();
 		Make.Set(configuration, "levelPackageConfigurationsFile", Boot.Data("LevelPackages"));
@@ -39,6 +40,7 @@ public static partial class Scenes
 		Store(root);
 		Services(root);
 		ButtonColors(root);
+		Screenshots(root);
 		root.SetActive(true);
 		return root;
 	}

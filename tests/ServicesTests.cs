@@ -38,6 +38,18 @@ public class ServicesTests
 	}
 
 	[Fact]
+	public void OnIosTheBannerComesFromAdMobsIosBuildAndStoreKitSitsBesideTheStore()
+	{
+		Play.Start(RuntimePlatform.IPhonePlayer);
+		Play.Open("LevelSelection");
+		Host.RunSeconds(3f);
+
+		Assert.Null(Play.The<AdProviderImplementation_AdMob_Android_FREE>());
+		Assert.True(Play.The<AdProviderImplementation_AdMob_iOS_FREE>().isBannerShown);
+		Assert.NotNull(Play.At("GameRoot/InAppStore").GetComponent<Prime31.StoreKitEventListener>());
+	}
+
+	[Fact]
 	public void FullEditionAndPremiumUpgradeShowNoAds()
 	{
 		Play.Start(fullEdition: true);

@@ -52,4 +52,36 @@ public class StartTests
 		layers.Set("Nowhere", "x");
 		Assert.Contains(Play.log, line => line.Contains("Undefined layer \"Nowhere\""));
 	}
+
+	[Fact]
+	public void TheDebugScreensOpenByNameAndTheirControlsDoTheirJobs()
+	{
+		Play.Start();
+		Application.LoadLevel(Boot.AudioTestScene);
+		Host.RunFrames(2);
+		GUI.Click("play1");
+		Host.RunFrame();
+		Assert.True(AudioController.IsPlaying("BuildLink"));
+		GUI.Click("play2");
+		Host.RunFrame();
+		Assert.True(AudioController.IsPlaying("BuildError"));
+
+		Application.LoadLevel(Boot.FlurryTestErrorScene);
+		Host.RunFrames(2);
+		GUI.Click("LogError");
+		Host.RunFrame();
+		Assert.Contains("Error: Flurry TestError", Play.log);
+
+		Application.LoadLevel(Boot.DummyReplayScene);
+		Host.RunFrames(2);
+		Play.At("DummyReplayGUI/Timeline").GetComponent<UnityEngine.UI.Slider>().value = 0.25f;
+		Host.RunFrame();
+		Assert.Equal(new Vector3(5f, 0f, 0f), GameObject.Find("Road/Car").transform.position);
+		// The key R, which the code names by its letter.
+		Input.SetKey((KeyCode)'r', true);
+		Host.RunFrame();
+		Input.SetKey((KeyCode)'r', false);
+		Host.RunFrames(2);
+		Assert.Equal(Vector3.zero, GameObject.Find("Road/Car").transform.position);
+	}
 }

@@ -24,6 +24,7 @@ public static class AuthoringExample
 		GameObject platform = Platform(output);
 		VertexPainting(platform, output);
 		SceneRenderSettings(output);
+		EnvironmentData(output);
 		Prefab(output);
 		Touches(output);
 	}
@@ -102,6 +103,41 @@ public static class AuthoringExample
 		RenderSettings.ambientLight = Color.black;
 		settings.Apply();
 		output.WriteLine("SceneRenderSettings: fog " + RenderSettings.fog + ", ambient light " + RenderSettings.ambientLight);
+	}
+
+	/// <summary>
+	/// The environment's data holders, filled as the inspector would, read back from the scene as the level editor reads
+	/// them: the terrain prefabs, the ground material, the gradient colours, the objects to spread on the coast and the
+	/// ground, and the lightmapping values.
+	/// </summary>
+	static void EnvironmentData(TextWriter output)
+	{
+		GameObject environment = GameObject.Find("Environment");
+		var settings = environment.AddComponent<EnvironmentSettings>();
+		settings.loftTerrain1Prefab = new GameObject("LoftTerrain1");
+		settings.loftTerrain2Prefab = new GameObject("LoftTerrain2");
+		settings.backgroundLoftPrefab = new GameObject("BackgroundLoft");
+		settings.groundSectionMaterial = new Material((Shader)null) { name = "Ground" };
+		settings.gradientColorWater = Color.blue;
+		settings.coastLineObject = new PrefabToDistribute { obj = new GameObject("Rock"), probability = 0.5f };
+		settings.coastLineObjects = new[] { settings.coastLineObject };
+		settings.groundObjects = new[] { new PrefabToDistribute { obj = new GameObject("Tree"), yOffset = -0.2f, avoidGameplayLayer = false } };
+		var lightmapping = environment.AddComponent<SceneLightmappingSettings>();
+		lightmapping.bounces = 2;
+		lightmapping.skyLightIntensity = 0.8f;
+
+		var read = UnityEngine.Object.FindObjectOfType<EnvironmentSettings>();
+		output.WriteLine("EnvironmentSettings: terrain " + read.loftTerrain1Prefab.name + ", " + read.loftTerrain2Prefab.name + ", "
+			+ read.backgroundLoftPrefab.name + " on " + read.groundSectionMaterial.name + ", water gradient " + read.gradientColorWater
+			+ "; coast " + string.Join(", ", read.coastLineObjects.Select(Distributed)) + "; ground " + string.Join(", ", read.groundObjects.Select(Distributed)));
+		var values = UnityEngine.Object.FindObjectOfType<SceneLightmappingSettings>();
+		output.WriteLine("SceneLightmappingSettings: " + values.bounces + " bounces, sky light " + values.skyLightIntensity);
+	}
+
+	static string Distributed(PrefabToDistribute entry)
+	{
+		return entry.obj.name + " (scale " + entry.minScale + " to " + entry.maxScale + ", probability " + entry.probability + ", y offset "
+			+ entry.yOffset + (entry.avoidGameplayLayer ? ", off the gameplay layer)" : ")");
 	}
 
 	/// <summary>The prefab's context menu hides and shows its internals; the inspector folds a group of exposed properties.</summary>
