@@ -521,7 +521,7 @@ public class DriveTests
 	}
 
 	[Fact]
-	public void TheDriveAndReplayCamerasFollowTheVehicleOverTheBridge()
+	public void TheDriveAndReplayCamerasFollowTheVehicleOverTheBridgeWithTheSkyBehind()
 	{
 		Road();
 		Play.Click(hud + "Drive");
@@ -533,6 +533,8 @@ public class DriveTests
 			float gap = camera.GetTargetOnPlaneInPlaneSpace().x - At(Car()).x;
 			Assert.InRange(gap, 0f, Play.The<DriveCameraMover>().lookAhead);
 		}
+		var sky = Play.The<AttachSkyToMainCam>();
+		Assert.True(Vector3.Distance(camera.transform.TransformPoint(sky.offset), sky.transform.position) < 0.01f, "sky at " + sky.transform.position);
 		Input.SetKey(KeyCode.UpArrow, false);
 		Play.Click(hud + "Build");
 
