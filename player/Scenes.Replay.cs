@@ -47,7 +47,7 @@ public static partial class Scenes
 		var menu = (ReplayContextVisibility)Shown(shown, "Menu", typeof(ReplayContextVisibility));
 		menu.context = ReplayContext.ReplayContexts.MainMenuReplayBrowser;
 		Make.Object("Exit", menu.transform.GetChild(0), typeof(UnityEngine.UI.Button), typeof(ExitLevelButton));
-		LayerButton(shown, "Save", "Windows", "SaveReplay");
+		SaveDialogButton(shown, "SaveReplay");
 		shown.Find("Save").gameObject.AddComponent<CanvasGroup>();
 		shown.Find("Save").gameObject.AddComponent<ReplayPlayerHasReplayInteractability>();
 

@@ -63,7 +63,7 @@ public static partial class Scenes
 		Transform title = Screen(gui, "Title");
 		LayerButton(title, "Play", "Screens", "LevelPackageSelection");
 		LayerButton(title, "Options", "Screens", "Options");
-		LayerButton(title, "Replays", "Screens", "ReplaySavegameBrowser");
+		BrowserButton(title, "Replays", "ReplaySavegameBrowser", "Title", string.Empty);
 
 		Transform packages = Screen(gui, "LevelPackageSelection");
 		GameObject packageEntry = Make.Prefab("LevelPackageEntry", entry =>
@@ -134,11 +134,11 @@ public static partial class Scenes
 		gui.gameObject.SetActive(true);
 	}
 
-	/// <summary>The level's stored bridges: select, load, rename and delete each.</summary>
+	/// <summary>The level's stored bridges: select, load, rename and delete each; Back and Load set the screens that its opener sets.</summary>
 	private static void ConstructionBrowser(Transform gui)
 	{
-		Transform browser = SavegameBrowser(gui, "ConstructionBrowser", typeof(BridgeSavegameBrowser), typeof(HasBridgeSavegamesBinding), "Hud", "Hud");
-		// The loader sits beside its browser, so the level's replay browser finds the replay loader.
+		Transform browser = SavegameBrowser(gui, "ConstructionBrowser", typeof(BridgeSavegameBrowser), typeof(HasBridgeSavegamesBinding), string.Empty, string.Empty);
+		// The loader sits in its browser's screen, so the level's replay browser finds the replay loader.
 		browser.gameObject.AddComponent<BridgeSavegameLoader>();
 		Transform list = Make.Object("Savegames", browser, typeof(HasSavegamesVisibility)).transform;
 		SavegameGrid(list, typeof(BridgeSavegameGridItems), "ConstructionBrowser", typeof(SavegameToBridgeSavegameBinding),
@@ -146,13 +146,14 @@ public static partial class Scenes
 	}
 
 	/// <summary>
-	/// A savegame browser's screen: the browser with the screens that its Back and Load set, the levels and whether
-	/// any has savegames, its header, the text shown when there are none, and Back.
+	/// A savegame browser's screen: the browser (on the screen's object, found by its name) with the screens that its Back
+	/// and Load set unless its opener sets others, the levels and whether any has savegames, its header, the text shown
+	/// when there are none, and Back.
 	/// </summary>
 	private static Transform SavegameBrowser(Transform gui, string name, Type browserType, Type hasSavegamesBindingType, string stateAfterBack, string stateAfterLoad)
 	{
 		Transform browser = Screen(gui, name);
-		Component component = browser.gameObject.AddComponent(browserType);
+		Component component = Named(browser.parent, browserType);
 		Make.Set(component, "stateAfterBackButton", stateAfterBack);
 		Make.Set(component, "stateAfterLoadButton", stateAfterLoad);
 		browser.gameObject.AddComponent<LevelsBinding>();
@@ -201,7 +202,10 @@ public static partial class Scenes
 				Shown(item.transform, "Finished", typeof(IsReplayLevelFinishedVisibility));
 			}
 			Shown(item.transform, "Selected", typeof(IsSavegameSelectedVisibility));
-			GameObject load = Make.Object("Load", item.transform, typeof(UnityEngine.UI.Button), typeof(SavegameBrowserLoadButton));
+			// The load button takes the item's savegame through its typed binding; it can be used while one is bound and any exist.
+			GameObject load = Make.Object("Load", item.transform, typeof(UnityEngine.UI.Button), typeof(CanvasGroup),
+				isReplay ? typeof(ReplaySavegameToSavegameBinding) : typeof(BridgeSavegameToSavegameBinding),
+				typeof(SavegameBrowserLoadButtonInteractability), typeof(SavegameBrowserLoadButton));
 			if (isReplay)
 			{
 				load.AddComponent<ReplayContextButton>().context = replayLoadContext.Value;
@@ -209,28 +213,58 @@ public static partial class Scenes
 			GameObject rename = Make.Object("Rename", item.transform, renameType, typeof(SavegameRenameDialogNameBinding));
 			Make.Set(rename.GetComponent(renameType), "layer", "Screens");
 			Make.Set(rename.GetComponent(renameType), "stateAfterRename", browserScreen);
+			Make.Set(rename.GetComponent(renameType), "stateAfterCancel", browserScreen);
 			NameField(rename.transform);
 			Make.Object("Rename", rename.transform, typeof(UnityEngine.UI.Button), typeof(SavegameRenameDialogRenameButton));
+			Make.Object("Cancel", rename.transform, typeof(UnityEngine.UI.Button), typeof(SavegameRenameDialogeCancelButton));
 			GameObject delete = Make.Object("Delete", item.transform, deleteType);
 			Make.Set(delete.GetComponent(deleteType), "layer", "Screens");
 			Make.Set(delete.GetComponent(deleteType), "stateAfterDelete", browserScreen);
+			Make.Set(delete.GetComponent(deleteType), "stateAfterCancel", browserScreen);
 			Make.Object("Delete", delete.transform, typeof(UnityEngine.UI.Button), typeof(SavegameDeleteDialogDeleteButton));
+			Make.Object("Cancel", delete.transform, typeof(UnityEngine.UI.Button), typeof(SavegameDeleteDialogCancelButton));
 		}, typeof(SavegameRootBinding), bindingType, typeof(UnityEngine.UI.Button), typeof(SavegameBrowserSelectButton)));
 	}
 
-	/// <summary>A window of the "Windows" layer that saves a bridge or a replay under the typed name, then closes.</summary>
+	/// <summary>
+	/// A window of the "Windows" layer that saves a bridge or a replay under the typed name (the dialog is on the window's
+	/// object, found by its name; its opener sets the windows that Save and Cancel set).
+	/// </summary>
 	private static void SaveDialog(Transform gui, string window, Type dialogType)
 	{
 		Transform save = Screen(gui, window, "Windows");
-		Component dialog = save.gameObject.AddComponent(dialogType);
+		Component dialog = Named(save.parent, dialogType);
 		Make.Set(dialog, "layer", "Windows");
-		Make.Set(dialog, "stateAfterSave", "");
-		Make.Set(dialog, "stateAfterCancel", "");
 		save.gameObject.AddComponent<SavegameSaveDialogNameBinding>();
 		Text(save, "Header", typeof(SavegameSaveDialogHeaderText));
 		NameField(save);
 		Make.Object("Save", save, typeof(UnityEngine.UI.Button), typeof(SavegameSaveDialogSaveButton));
 		Make.Object("Cancel", save, typeof(UnityEngine.UI.Button), typeof(SavegameSaveDialogCancelButton));
+	}
+
+	/// <summary>A component on a screen's object, which its services provider lets the screen's openers find by the screen's name.</summary>
+	private static Component Named(Transform screen, Type type)
+	{
+		screen.gameObject.AddComponent<HierarchyServicesProvider>();
+		return screen.gameObject.AddComponent(type);
+	}
+
+	/// <summary>A button that opens a savegame browser, first setting the screens that the browser's Back and Load then set.</summary>
+	private static void BrowserButton(Transform parent, string name, string browser, string stateAfterBack, string stateAfterLoad)
+	{
+		LayerButton(parent, name, "Screens", browser, typeof(SetSavegameBrowserStateAfterBackButton), typeof(SetSavegameBrowserStateAfterLoadButton));
+		Transform button = parent.Find(name);
+		Make.Set(Make.Set(button.GetComponent<SetSavegameBrowserStateAfterBackButton>(), "savegameBrowserName", browser), "state", stateAfterBack);
+		Make.Set(Make.Set(button.GetComponent<SetSavegameBrowserStateAfterLoadButton>(), "savegameBrowserName", browser), "state", stateAfterLoad);
+	}
+
+	/// <summary>A Save button that opens a save dialog's window, first setting the window that the dialog's Save and Cancel then set: none.</summary>
+	private static void SaveDialogButton(Transform parent, string dialog)
+	{
+		LayerButton(parent, "Save", "Windows", dialog, typeof(SetSavegameSaveDialogStateAfterSaveButton), typeof(SetSavegameSaveDialogStateAfterCancelButton));
+		Transform button = parent.Find("Save");
+		Make.Set(Make.Set(button.GetComponent<SetSavegameSaveDialogStateAfterSaveButton>(), "savegameSaveDialogName", dialog), "state", "");
+		Make.Set(Make.Set(button.GetComponent<SetSavegameSaveDialogStateAfterCancelButton>(), "savegameSaveDialogName", dialog), "state", "");
 	}
 
 	/// <summary>A name input that writes what is typed into the dialog's name, wired as the scene file wires it.</summary>
@@ -285,11 +319,12 @@ public static partial class Scenes
 		Make.Set(Shown(hud, "DriveControls", typeof(LevelStateVisibility)), "levelStates", new[] { LevelState.Drive });
 		Make.Object("Exit", hud, typeof(UnityEngine.UI.Button), typeof(ExitLevelButton));
 		Bridge(root, hud);
-		LayerButton(hud, "Constructions", "Screens", "ConstructionBrowser");
-		LayerButton(hud, "Save", "Windows", "SaveConstruction");
-		LayerButton(hud, "Replays", "Screens", "ReplaySavegameBrowser");
+		BrowserButton(hud, "Constructions", "ConstructionBrowser", "Hud", "Hud");
+		SaveDialogButton(hud, "SaveConstruction");
+		BrowserButton(hud, "Replays", "ReplaySavegameBrowser", "Hud", "Hud");
 		ConstructionBrowser(gui);
-		ReplayBrowser(gui, "Hud", "Hud", ReplayContext.ReplayContexts.DriveMode);
+		// The level's browsers are left for the screens that their HUD buttons set.
+		ReplayBrowser(gui, string.Empty, string.Empty, ReplayContext.ReplayContexts.DriveMode);
 		Replay(root, gui, hud);
 
 		SaveDialog(gui, "SaveConstruction", typeof(BridgeSavegameSaveDialog));

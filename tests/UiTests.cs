@@ -136,6 +136,41 @@ public class UiTests
 	}
 
 	[Fact]
+	public void TheSaveDialogAndTheBrowsersDialogsLeadToTheScreensThatTheirOpenersSet()
+	{
+		const string item = gui + "ConstructionBrowser/Content/Savegames/Grid/Savegame 01/";
+		Play.Start();
+		LoadLevel(0);
+		Level level = Play.The<Levels>().levels[0];
+		Play.Click(hud + "Save");
+		Play.Click(gui + "SaveConstruction/Content/Cancel");
+		Assert.True(WindowIs(""));
+		Assert.Empty(level.bridgeSavegames);
+		Play.Click(hud + "Save");
+		Play.Click(gui + "SaveConstruction/Content/Save");
+		Assert.True(WindowIs(""));
+		Assert.Single(level.bridgeSavegames);
+
+		// A rename or delete cancelled leaves the savegame as it was in the open browser; Back and Load return to the HUD.
+		var layers = Play.The<LayerManager>();
+		Play.Click(hud + "Constructions");
+		Assert.True(Play.At(item + "Load").GetComponent<CanvasGroup>().interactable);
+		Play.At(item + "Rename/Name").GetComponent<InputField>().text = "Tower";
+		Play.Click(item + "Rename/Cancel");
+		Play.Click(item + "Delete/Cancel");
+		Assert.True(layers.IsSet("Screens", "ConstructionBrowser"));
+		Assert.NotEqual("Tower", level.bridgeSavegames.Single().name);
+		Play.Click(gui + "ConstructionBrowser/Content/Back");
+		Assert.True(layers.IsSet("Screens", "Hud"));
+		Play.Click(hud + "Replays");
+		Play.Click(gui + "ReplaySavegameBrowser/Content/Back");
+		Assert.True(layers.IsSet("Screens", "Hud"));
+		Play.Click(hud + "Constructions");
+		Play.Click(item + "Load");
+		Assert.True(layers.IsSet("Screens", "Hud"));
+	}
+
+	[Fact]
 	public void MenuMusicGivesWayToBuildAndDriveMusicInALevel()
 	{
 		Play.Start();
