@@ -85,6 +85,25 @@ public static partial class Scenes
 		StateButton(hud, "EndSimulation", LevelState.Build, LevelState.Simulate);
 		Make.Object("BuildLimit", hud, typeof(BuildLimitMessage));
 		LayerButton(Screen(hud.parent.parent, "BuildLimitMessage", "Windows"), "Ok", "Windows", "");
+		BuildAids(root);
+	}
+
+	/// <summary>Plane position of the no-build area's centre, in the gorge below the gap; the area is a unit square.</summary>
+	public static readonly Vector2 noBuildArea = new Vector2(0f, -2.5f);
+
+	/// <summary>
+	/// What only building shows: the objects tagged to be hidden in simulation (the ghost line), and the no-build area,
+	/// a blank box that joints and links may not be placed in.
+	/// </summary>
+	private static void BuildAids(GameObject root)
+	{
+		root.AddComponent<EditModeObjectVisibility>();
+		Component area = Shown(root.transform, "NoBuildArea", typeof(NoBuildArea));
+		area.transform.position = BridgeController.CoordWorld(noBuildArea);
+		GameObject box = area.transform.GetChild(0).gameObject;
+		box.AddComponent<BoxCollider>().size = new Vector3(2f, 2f, 10f);
+		box.GetComponent<BoxCollider>().isTrigger = true;
+		box.AddComponent<MeshRenderer>().sharedMaterial = Blank();
 	}
 
 	/// <summary>A joint: its handle is a child drawn with a blank material.</summary>

@@ -19,7 +19,7 @@ public static partial class Scenes
 
 	/// <summary>
 	/// The level's water in the gap, whose quality follows the graphics quality and which splashes where something
-	/// falls in, and the ghost line that shows where the road goes across, its points set as its author sets them.
+	/// falls in, and the ghost line that shows where the road goes across while building, its points set as its author sets them.
 	/// </summary>
 	private static void Presentation(GameObject root)
 	{
@@ -31,6 +31,7 @@ public static partial class Scenes
 
 		GameObject ghost = Make.Object("GhostLine", root.transform, typeof(LineRenderer), typeof(GhostlineUV), typeof(SetGhostLinePositions));
 		ghost.GetComponent<LineRenderer>().sharedMaterial = Blank();
+		ghost.tag = "HideInSimulation";
 		ghost.transform.position = BridgeController.CoordWorld(anchors[0]);
 		Make.Object("End", ghost.transform).transform.position = BridgeController.CoordWorld(anchors[1]);
 		ghost.GetComponent<SetGhostLinePositions>().SetLinePositions();

@@ -306,11 +306,13 @@ public class BridgeController : InitializationBehaviour
 	}
 
 	/// <summary>
-	/// A position is free unless a link (not one of ignoreJoint's, not one ending there) runs
-	/// through it; preview links count only with includeBuildingUI.
+	/// A position is free unless it lies in a no-build area or a link (not one of ignoreJoint's, not
+	/// one ending there) runs through it; preview links count only with includeBuildingUI.
 	/// </summary>
 	public bool CanAddLinkAtPosition(Vector2 position, bool includeBuildingUI, BridgeJoint ignoreJoint)
 	{
+		if (IsInNoBuildArea(position))
+			return false;
 		foreach (var link in links)
 		{
 			if (link.IsBroken() || (link.IsBuildingUIElement && !includeBuildingUI))
@@ -326,14 +328,22 @@ public class BridgeController : InitializationBehaviour
 	}
 
 	/// <summary>
-	/// A link needs two distinct ends no farther apart than maxLinkLength, and may not overlap
-	/// another link.
+	/// A link needs two distinct ends, outside the no-build areas, no farther apart than
+	/// maxLinkLength, and may not overlap another link.
 	/// </summary>
 	public bool CanAddLink(BridgeLinkType type, Vector2 from, Vector2 to, BridgeLink ignore)
 	{
-		if (AreJointPositionsTheSame(from, to) || (to - from).magnitude > maxLinkLength + 0.001f)
+		if (AreJointPositionsTheSame(from, to) || (to - from).magnitude > maxLinkLength + 0.001f || IsInNoBuildArea(from) || IsInNoBuildArea(to))
 			return false;
 		return !BridgeLinks.Any(l => l != ignore && l.DoesOverlap(from, to));
+	}
+
+	/// <summary>
+	/// Whether a plane position lies in a no-build area: in the bounds of a collider that the area shows (while building).
+	/// </summary>
+	private static bool IsInNoBuildArea(Vector2 position)
+	{
+		return FindObjectsOfType<NoBuildArea>().Any(area => area.GetComponentsInChildren<Collider>().Any(c => c.bounds.Contains(CoordWorld(position))));
 	}
 
 	public BridgeLink AddLink(BridgeLinkType linkType, Vector2 from, Vector2 to, BuildTrackMode trackMode,
@@ -344,7 +354,7 @@ public class BridgeController : InitializationBehaviour
 			return null;
 		if (stopIfLinkIsTooLong && (to - from).magnitude > maxLinkLength + 0.001f)
 			return null;
-		if (BridgeLinks.Any(l => l.DoesOverlap(from, to)))
+		if (BridgeLinks.Any(l => l.DoesOverlap(from, to)) || IsInNoBuildArea(from) || IsInNoBuildArea(to))
 			return null;
 		BuildTrackMode resolved = ResolveTrackMode(linkType, from, to, trackMode);
 		BridgeLink link = CreateLink(linkType, GetOrCreateJoint(from, false), GetOrCreateJoint(to, false), resolved, false, false);

@@ -171,6 +171,28 @@ public class BridgeTests
 	}
 
 	[Fact]
+	public void NoJointIsBuiltOrMovedIntoTheNoBuildAreaWhichOnlyBuildingShowsWithTheGhostLine()
+	{
+		BridgeController bridge = Level();
+		Vector2 joint = Scenes.anchors[2] + new Vector2(1f, -1f);
+		Play.Drag(Scenes.anchors[2], joint);
+		Play.Drag(joint, Scenes.noBuildArea);
+		FingerGestures.LongPress(Play.ScreenAt(joint));
+		FingerGestures.DragTo(Play.ScreenAt(Scenes.noBuildArea));
+		FingerGestures.Release(Play.ScreenAt(Scenes.noBuildArea));
+		Host.RunFrames(2);
+
+		Assert.Equal(joint, Links().Single().GetJoint(1).GetOriginalPos());
+		Assert.Null(bridge.GetJointAt(Scenes.noBuildArea));
+		Renderer ghost = Play.At("GameRoot/GhostLine").GetComponent<Renderer>();
+		Assert.True(Play.Shows("GameRoot/NoBuildArea") && ghost.enabled);
+		Play.Click("LevelGUI/Hud/Content/Drive");
+		Assert.False(Play.Shows("GameRoot/NoBuildArea") || ghost.enabled);
+		Play.Click("LevelGUI/Hud/Content/Build");
+		Assert.True(Play.Shows("GameRoot/NoBuildArea") && ghost.enabled);
+	}
+
+	[Fact]
 	public void TappingAnArchedRoadPiecePutsItsArchOnTheTappedHalfAndUndoRestoresIt()
 	{
 		// A bridge saved in an earlier run holds an arched road piece.
