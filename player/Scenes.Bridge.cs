@@ -62,6 +62,9 @@ public static partial class Scenes
 		{
 			Component available = Shown(controls, material.ToString(), typeof(IsMaterialAvailableVisibility));
 			Make.Set(available.gameObject.AddComponent<MaterialBinding>(), "material", material);
+			// A material the level lacks takes no place in the controls' layout.
+			available.gameObject.AddComponent<UnityEngine.UI.LayoutElement>();
+			available.gameObject.AddComponent<IgnoreLayoutWithVisibility>();
 			GameObject button = available.transform.GetChild(0).gameObject;
 			button.AddComponent<UnityEngine.UI.Button>();
 			button.AddComponent<SelectMaterialButton>();

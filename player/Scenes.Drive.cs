@@ -156,8 +156,8 @@ public static partial class Scenes
 
 	/// <summary>
 	/// A vehicle prefab, followed by the cameras and recorded for replays: a body with the chassis, and one wheel at its middle,
-	/// a body of its own joined to it. A hard impact of the chassis explodes it, blasting the bridge where the body is; its fuse
-	/// is short, as nothing here stops a crashed vehicle where it crashed.
+	/// a body of its own joined to it. A hard impact of the chassis explodes it, blasting the bridge where the body is and showing
+	/// its wreck; its fuse is short, as nothing here stops a crashed vehicle where it crashed.
 	/// </summary>
 	private static GameObject Vehicle(string id)
 	{
@@ -186,6 +186,7 @@ public static partial class Scenes
 			sounds.reachedGoalSound = "VehicleGoal";
 			sounds.explodedSound = "VehicleExploded";
 			Make.Object("VisualCenter", body.transform, typeof(VisualCenter));
+			Shown(body.transform, "Wreck", typeof(ExplosionVisibility));
 			GameObject chassis = Make.Object("Chassis", body.transform, typeof(MeshFilter), typeof(MeshRenderer));
 			chassis.GetComponent<MeshRenderer>().sharedMaterial = Blank();
 			body.GetComponent<VehicleCollisionEffectsMaterialColor>()._mesh = chassis.transform;

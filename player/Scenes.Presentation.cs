@@ -37,6 +37,35 @@ public static partial class Scenes
 		ghost.GetComponent<SetGhostLinePositions>().SetLinePositions();
 	}
 
+	/// <summary>
+	/// The main menu's animated screens (blank placeholder clips of a quarter second): the title plays its clips as it
+	/// shows and hides; the options play the clips of the directions that the menu's direction manager names.
+	/// </summary>
+	private static void ScreenAnimations(GameObject root, Transform gui)
+	{
+		GameObject title = gui.Find("Title").gameObject;
+		title.AddComponent<Animation>();
+		var animator = title.AddComponent<AnimationVisibilityAnimator>();
+		Make.Set(animator, "becomingVisibleAnimation", Clip("TitleIn"));
+		Make.Set(animator, "becomingInvisibleAnimation", Clip("TitleOut"));
+
+		var directions = root.AddComponent<VisibilityScreenAnimatorDirectionManager>();
+		Make.Set(directions, "inDirection", "Left");
+		Make.Set(directions, "outDirection", "Right");
+		GameObject options = gui.Find("Options").gameObject;
+		options.AddComponent<Animation>();
+		options.AddComponent<AnimationVisibilityAnimator2>().vAnis = new[]
+		{
+			new AnimationVisibilityAnimator2.VisibilityAnimation { direction = "Left", ani = Clip("FromLeft") },
+			new AnimationVisibilityAnimator2.VisibilityAnimation { direction = "Right", ani = Clip("ToRight") }
+		};
+	}
+
+	private static AnimationClip Clip(string name)
+	{
+		return new AnimationClip { name = name, length = 0.25f };
+	}
+
 	/// <summary>The selected level's thumbnail on its details: a blank placeholder image for each level.</summary>
 	private static void Thumbnail(Transform details)
 	{

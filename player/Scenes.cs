@@ -14,7 +14,8 @@ public static partial class Scenes
 	/// <summary>The persistent GameRoot of the boot scene, kept across scene loads.</summary>
 	public static GameObject GameRoot()
 	{
-		GameObject root = Make.Object("GameRoot", null,
+		// A copy of the root in a scene loaded again goes, so the first one stays the only one.
+		GameObject root = Make.Object("GameRoot", null, typeof(SingleGameObjectWithName),
 			typeof(HierarchyServicesProvider), typeof(Configuration), typeof(Localizer), typeof(Profile),
 			typeof(ProfileSerializer), typeof(ProfileStorage), typeof(AutomaticProfileSaver), typeof(Levels),
 			typeof(MainMenuContext), typeof(LevelLoader), typeof(NextLevelRequest), typeof(BridgeSavegameStorage),
@@ -125,6 +126,7 @@ public static partial class Scenes
 		GameObject effects = Make.Object("EffectVolume", options, typeof(Slider), typeof(EffectVolumeSlider));
 		effects.GetComponent<Slider>().onValueChanged.AddListener(value => effects.GetComponent<EffectVolumeSlider>().OnSliderValueChanged());
 		LayerButton(options, "Back", "Screens", "Title", typeof(Image), typeof(BackButton));
+		ScreenAnimations(root, gui);
 		Shop(gui);
 		MainMenuServices(root, gui);
 		MainMenuAudio(root);
@@ -372,10 +374,11 @@ public static partial class Scenes
 		return Make.Object("Content", screen.transform).transform;
 	}
 
-	/// <summary>A scrolling list that a browser fills with one entry per element.</summary>
+	/// <summary>A scrolling list that a browser fills with one entry per element; it stops drifting once it has slid in.</summary>
 	private static GameObject Carousel(Transform parent, string name, Type browserType, string prefabField, GameObject prefab)
 	{
-		GameObject list = Make.Object(name, parent, typeof(ScrollRect), typeof(VisibilityRectTweener2), typeof(SelectionFocus), typeof(ScrollPositionSnapper), browserType);
+		GameObject list = Make.Object(name, parent, typeof(ScrollRect), typeof(VisibilityRectTweener2), typeof(ScrollRectStopper), typeof(SelectionFocus),
+			typeof(ScrollPositionSnapper), browserType);
 		Transform content = Make.Object("Content", list.transform).transform;
 		// The content is wider than the list, so that it scrolls.
 		((RectTransform)content).sizeDelta = new Vector2(1000f, 100f);

@@ -59,13 +59,15 @@ public class BridgeTests
 	}
 
 	[Fact]
-	public void TheBuildControlsOfferOnlyTheMaterialsOfTheLevel()
+	public void TheBuildControlsOfferOnlyTheMaterialsOfTheLevelTheOthersTakingNoPlace()
 	{
 		Level();
 
 		Assert.True(Play.Shows(controls + "Wood"));
 		Assert.False(Play.Shows(controls + "Steel"));
 		Assert.False(Play.Shows(controls + "Cable"));
+		Assert.False(Play.At(controls + "Wood").GetComponent<UnityEngine.UI.LayoutElement>().ignoreLayout);
+		Assert.True(Play.At(controls + "Cable").GetComponent<UnityEngine.UI.LayoutElement>().ignoreLayout);
 	}
 
 	[Fact]

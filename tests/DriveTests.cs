@@ -440,16 +440,19 @@ public class DriveTests
 	}
 
 	[Fact]
-	public void AnExplosionBreaksTheBridgeNearTheVehicleButNotFarFromIt()
+	public void AnExplosionShowsTheWreckAndBreaksTheBridgeNearTheVehicleButNotFarFromIt()
 	{
 		Level();
 		Vector2 joint = Scenes.anchors[1] + new Vector2(-0.5f, -1.5f);
 		Play.Drag(Scenes.anchors[1], joint);
 		Play.Drag(joint, Scenes.anchors[3]);
 		Play.Click(hud + "Drive");
+		GameObject wreck = Car().transform.Find("Wreck/Shown").gameObject;
+		Assert.False(wreck.activeSelf);
 		Host.RunSeconds(8f);
 		Assert.True(Car().isExploded);
 		Host.RunSeconds(1f);
+		Assert.True(wreck.activeSelf);
 		Assert.NotNull(Play.The<BridgeController>().GetJointAt(joint));
 
 		Play.Click("LevelGUI/LevelFinishWindow/Content/Retry");

@@ -171,6 +171,20 @@ public class UiTests
 	}
 
 	[Fact]
+	public void AMenuScreenStaysWhileItsHideClipPlaysAndTheOptionsPlayTheClipOfTheirInDirection()
+	{
+		Play.Start();
+		Play.Tap("MainMenuGUI/Title/Content/Options");
+		Host.RunSeconds(0.1f);
+		Assert.NotNull(GameObject.Find("MainMenuGUI/Title/Content"));
+		Assert.True(Play.At("MainMenuGUI/Options").GetComponent<Animation>()["FromLeft_Layer1"].enabled);
+
+		Host.RunSeconds(0.3f);
+		Assert.Null(GameObject.Find("MainMenuGUI/Title/Content"));
+		Assert.False(Play.At("MainMenuGUI/Options").GetComponent<Animation>()["FromLeft_Layer1"].enabled);
+	}
+
+	[Fact]
 	public void MenuMusicGivesWayToBuildAndDriveMusicInALevel()
 	{
 		Play.Start();
