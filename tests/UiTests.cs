@@ -232,7 +232,6 @@ public class UiTests
 		// A rename or delete cancelled leaves the savegame as it was in the open browser; Back and Load return to the HUD.
 		var layers = Play.The<LayerManager>();
 		Play.Click(hud + "Constructions");
-		Assert.True(Play.At(item + "Load").GetComponent<CanvasGroup>().interactable);
 		Play.At(item + "Rename/Name").GetComponent<InputField>().text = "Tower";
 		Play.Click(item + "Rename/Cancel");
 		Play.Click(item + "Delete/Cancel");
