@@ -59,13 +59,15 @@ public class BridgeTests
 	}
 
 	[Fact]
-	public void TheBuildControlsOfferOnlyTheMaterialsOfTheLevel()
+	public void TheBuildControlsOfferOnlyTheMaterialsOfTheLevelTheOthersTakingNoPlace()
 	{
 		Level();
 
 		Assert.True(Play.Shows(controls + "Wood"));
 		Assert.False(Play.Shows(controls + "Steel"));
 		Assert.False(Play.Shows(controls + "Cable"));
+		Assert.False(Play.At(controls + "Wood").GetComponent<UnityEngine.UI.LayoutElement>().ignoreLayout);
+		Assert.True(Play.At(controls + "Cable").GetComponent<UnityEngine.UI.LayoutElement>().ignoreLayout);
 	}
 
 	[Fact]
@@ -168,6 +170,28 @@ public class BridgeTests
 		FingerGestures.Release(Play.ScreenAt(left + new Vector2(2.5f, 0f)));
 		Assert.False(Links().Single().isInvalid);
 		Assert.Equal(joint, Links().Single().GetJoint(1).GetOriginalPos());
+	}
+
+	[Fact]
+	public void NoJointIsBuiltOrMovedIntoTheNoBuildAreaWhichOnlyBuildingShowsWithTheGhostLine()
+	{
+		BridgeController bridge = Level();
+		Vector2 joint = Scenes.anchors[2] + new Vector2(1f, -1f);
+		Play.Drag(Scenes.anchors[2], joint);
+		Play.Drag(joint, Scenes.noBuildArea);
+		FingerGestures.LongPress(Play.ScreenAt(joint));
+		FingerGestures.DragTo(Play.ScreenAt(Scenes.noBuildArea));
+		FingerGestures.Release(Play.ScreenAt(Scenes.noBuildArea));
+		Host.RunFrames(2);
+
+		Assert.Equal(joint, Links().Single().GetJoint(1).GetOriginalPos());
+		Assert.Null(bridge.GetJointAt(Scenes.noBuildArea));
+		Renderer ghost = Play.At("GameRoot/GhostLine").GetComponent<Renderer>();
+		Assert.True(Play.Shows("GameRoot/NoBuildArea") && ghost.enabled);
+		Play.Click("LevelGUI/Hud/Content/Drive");
+		Assert.False(Play.Shows("GameRoot/NoBuildArea") || ghost.enabled);
+		Play.Click("LevelGUI/Hud/Content/Build");
+		Assert.True(Play.Shows("GameRoot/NoBuildArea") && ghost.enabled);
 	}
 
 	[Fact]
