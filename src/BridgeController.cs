@@ -306,13 +306,11 @@ public class BridgeController : InitializationBehaviour
 	}
 
 	/// <summary>
-	/// A position is free unless it lies in a no-build area or a link (not one of ignoreJoint's, not
-	/// one ending there) runs through it; preview links count only with includeBuildingUI.
+	/// A position is free unless a link (not one of ignoreJoint's, not one ending there) runs
+	/// through it; preview links count only with includeBuildingUI.
 	/// </summary>
 	public bool CanAddLinkAtPosition(Vector2 position, bool includeBuildingUI, BridgeJoint ignoreJoint)
 	{
-		if (IsInNoBuildArea(position))
-			return false;
 		foreach (var link in links)
 		{
 			if (link.IsBroken() || (link.IsBuildingUIElement && !includeBuildingUI))
