@@ -210,20 +210,17 @@ public static partial class Scenes
 	private static void Explode(GameObject prefab, Transform tractor, GameObject body)
 	{
 		bool juggernaut = tractor != prefab.transform;
-		(juggernaut ? body : prefab).AddComponent<TordeRel.Explosion>().delay = 0.5f;
+		GameObject holder = juggernaut ? body : prefab;
+		holder.AddComponent<TordeRel.Explosion>().delay = 0.5f;
+		Component explode = holder.AddComponent(juggernaut ? typeof(ExplodeJuggernaut) : typeof(ExplodeCar));
+		Make.Set(explode, "vehicle", body.GetComponent<Vehicle>());
+		Make.Set(explode, "prefab", Make.Prefab("Explosion", null));
+		Make.Set(explode, "initiatedExplosionEffect", Make.Prefab("Fuse", null));
 		if (!juggernaut)
 		{
-			var car = prefab.AddComponent<ExplodeCar>();
-			car.vehicle = body.GetComponent<Vehicle>();
-			car.prefab = Make.Prefab("Explosion", null);
-			car.initiatedExplosionEffect = Make.Prefab("Fuse", null);
 			return;
 		}
-		var truck = body.AddComponent<ExplodeJuggernaut>();
-		truck.vehicle = body.GetComponent<Vehicle>();
-		truck.prefab = Make.Prefab("Explosion", null);
-		truck.initiatedExplosionEffect = Make.Prefab("Fuse", null);
-		truck.exploded = Blank();
+		Make.Set(explode, "exploded", Blank());
 		GameObject trailer = Make.Object("Trailer", prefab.transform, typeof(Rigidbody), typeof(BoxCollider), typeof(HingeJoint), typeof(MeshFilter), typeof(MeshRenderer));
 		trailer.transform.localPosition = new Vector3(1.8f, 1.25f, 0f);
 		trailer.GetComponent<BoxCollider>().size = new Vector3(1.6f, 0.5f, 1f);
