@@ -368,13 +368,22 @@ public static partial class Scenes
 	/// </summary>
 	private static Transform Canvas(string name)
 	{
-		GameObject gui = Make.Object(name, null, typeof(Camera), typeof(Canvas), typeof(EventSystem));
-		gui.GetComponent<Camera>().orthographic = true;
-		gui.GetComponent<Camera>().orthographicSize = UnityEngine.Screen.height / 2f;
-		var canvas = gui.GetComponent<Canvas>();
-		canvas.renderMode = RenderMode.ScreenSpaceCamera;
-		canvas.worldCamera = gui.GetComponent<Camera>();
+		GameObject gui = Make.Object(name, null);
+		CameraCanvas(gui);
+		gui.AddComponent<EventSystem>();
 		return gui.transform;
+	}
+
+	/// <summary>The camera and the canvas that it draws, on a GUI root or on a canvas of its own within one.</summary>
+	private static Canvas CameraCanvas(GameObject gui)
+	{
+		Camera camera = gui.AddComponent<Camera>();
+		camera.orthographic = true;
+		camera.orthographicSize = UnityEngine.Screen.height / 2f;
+		var canvas = gui.AddComponent<Canvas>();
+		canvas.renderMode = RenderMode.ScreenSpaceCamera;
+		canvas.worldCamera = camera;
+		return canvas;
 	}
 
 	/// <summary>A screen of a layer ("Screens" unless given), shown while the layer is in the state named like it.</summary>
