@@ -52,7 +52,9 @@ public static partial class Scenes
 
 		GameObject view = Make.Object("ViewCamera", root.transform, typeof(Camera), typeof(ViewCamera));
 		view.tag = "MainCamera";
-		view.transform.position = new Vector3(0f, 0f, -14f);
+		// Turned to look along -z, the camera sees plane +x (world -x) on the right.
+		view.transform.position = new Vector3(0f, 0f, 14f);
+		view.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
 		Make.Object("LevelTop", root.transform).transform.position = new Vector3(0f, 10f, 0f);
 		Make.Object("LevelBottom", root.transform).transform.position = new Vector3(0f, -10f, 0f);
 		Make.Object("VehicleStartPosition", root.transform, typeof(VehicleStartPosition)).transform.position = BridgeController.CoordWorld(anchors[0]);

@@ -212,10 +212,9 @@ public class BridgeTests
 		Play.Click("LevelGUI/ConstructionBrowser/Content/Savegames/Grid/Savegame 01/Load");
 		Assert.Equal(BridgeLinkType.BridgeLeft, Links().Single().LinkType);
 
-		// The road's start is on the right of the screen, as the plane mirrors x.
-		FingerGestures.Tap(Play.ScreenAt(left + new Vector2(0.25f, 0f)));
+		FingerGestures.Tap(Play.ScreenAt(left + new Vector2(0.75f, 0f)));
 		Assert.Equal(BridgeLinkType.BridgeRight, Links().Single().LinkType);
-		FingerGestures.Tap(Play.ScreenAt(left + new Vector2(0.3f, 0f)));
+		FingerGestures.Tap(Play.ScreenAt(left + new Vector2(0.7f, 0f)));
 		Assert.Equal(BridgeLinkType.BridgeRight, Links().Single().LinkType);
 		Assert.True(Links().Single().IsTrack);
 
@@ -266,8 +265,11 @@ public class BridgeTests
 		Vector2 target = view.GetTargetOnPlaneInPlaneSpace();
 		float zoom = view.planeSpaceZoom;
 
-		FingerGestures.TwoFingerDrag(new Vector2(640f, 360f), new Vector2(-100f, -50f));
+		Vector2 grabbed = Play.ScreenAt(target);
+		FingerGestures.TwoFingerDrag(grabbed, new Vector2(-100f, -50f));
 		Host.RunFrames(2);
+		// The scene moves with the fingers.
+		Assert.True(Vector2.Distance(grabbed + new Vector2(-100f, -50f), Play.ScreenAt(target)) < 1f, grabbed + " to " + Play.ScreenAt(target));
 		Input.SetAxis("Mouse ScrollWheel", -1f);
 		Host.RunFrames(1);
 		Input.SetAxis("Mouse ScrollWheel", 0f);
@@ -308,9 +310,10 @@ public class BridgeTests
 		}
 		FingerGestures.Release(center);
 		Host.RunFrames(1);
-		Vector2 released = view.GetTargetOnPlaneInPlaneSpace();
+		Vector2 released = Play.ScreenAt(left);
 		Host.RunFrames(5);
-		Assert.NotEqual(released, view.GetTargetOnPlaneInPlaneSpace());
+		// The scene keeps moving the fingers' way.
+		Assert.True(Play.ScreenAt(left).x < released.x, released + " to " + Play.ScreenAt(left));
 
 		FingerGestures.Press(center);
 		Host.RunFrames(1);
@@ -325,12 +328,14 @@ public class BridgeTests
 		Level();
 		ViewCamera view = Play.The<ViewCamera>();
 		Vector2 target = view.GetTargetOnPlaneInPlaneSpace();
+		Vector2 centre = Play.ScreenAt(target);
 
 		Input.SetAxis("Horizontal", 1f);
 		Host.RunFrames(10);
 		Input.SetAxis("Horizontal", 0f);
 
-		Assert.NotEqual(target.x, view.GetTargetOnPlaneInPlaneSpace().x);
+		// The view pans right: the scene moves left.
+		Assert.True(Play.ScreenAt(target).x < centre.x, centre + " to " + Play.ScreenAt(target));
 	}
 
 	[Fact]
