@@ -330,9 +330,9 @@ public class BridgeTests
 		Vector2 target = view.GetTargetOnPlaneInPlaneSpace();
 		Vector2 centre = Play.ScreenAt(target);
 
-		Input.SetAxis("Horizontal", 1f);
+		Input.SetKey(KeyCode.RightArrow, true);
 		Host.RunFrames(10);
-		Input.SetAxis("Horizontal", 0f);
+		Input.SetKey(KeyCode.RightArrow, false);
 
 		// The view pans right: the scene moves left.
 		Assert.True(Play.ScreenAt(target).x < centre.x, centre + " to " + Play.ScreenAt(target));

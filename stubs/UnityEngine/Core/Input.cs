@@ -35,7 +35,8 @@ namespace UnityEngine
 
 	/// <summary>
 	/// Keys, mouse buttons and axes as the host set them; there are no touches. A Down or Up flag is true during the frame after
-	/// the host changed the state.
+	/// the host changed the state. As in the engine's default input settings, the arrow keys give the Horizontal and Vertical
+	/// axes (without their smoothing).
 	/// </summary>
 	public static class Input
 	{
@@ -162,9 +163,14 @@ namespace UnityEngine
 			return down.Contains(KeyName(name));
 		}
 
-		/// <summary>The value the host set, 0 for an axis it never set.</summary>
+		/// <summary>The arrow keys' value for Horizontal and Vertical; otherwise the value the host set, 0 for an axis it never set.</summary>
 		public static float GetAxis(string axisName)
 		{
+			switch (axisName)
+			{
+				case "Horizontal": return (GetKey(KeyCode.RightArrow) ? 1f : 0f) - (GetKey(KeyCode.LeftArrow) ? 1f : 0f);
+				case "Vertical": return (GetKey(KeyCode.UpArrow) ? 1f : 0f) - (GetKey(KeyCode.DownArrow) ? 1f : 0f);
+			}
 			float value;
 			return axes.TryGetValue(axisName, out value) ? value : 0f;
 		}
