@@ -326,22 +326,26 @@ public class BridgeController : InitializationBehaviour
 	}
 
 	/// <summary>
-	/// A link needs two distinct ends, outside the no-build areas, no farther apart than
-	/// maxLinkLength, and may not overlap another link.
+	/// A link needs two distinct ends, no farther apart than maxLinkLength, and may neither
+	/// touch a no-build area nor overlap another link.
 	/// </summary>
 	public bool CanAddLink(BridgeLinkType type, Vector2 from, Vector2 to, BridgeLink ignore)
 	{
-		if (AreJointPositionsTheSame(from, to) || (to - from).magnitude > maxLinkLength + 0.001f || IsInNoBuildArea(from) || IsInNoBuildArea(to))
+		if (AreJointPositionsTheSame(from, to) || (to - from).magnitude > maxLinkLength + 0.001f || IsInNoBuildArea(from, to))
 			return false;
 		return !BridgeLinks.Any(l => l != ignore && l.DoesOverlap(from, to));
 	}
 
 	/// <summary>
-	/// Whether a plane position lies in a no-build area: in the bounds of a collider that the area shows (while building).
+	/// Whether a link between two plane positions touches a no-build area: a collider that the area shows (while building)
+	/// holds its start in its bounds or is hit on the way to its end.
 	/// </summary>
-	private static bool IsInNoBuildArea(Vector2 position)
+	private static bool IsInNoBuildArea(Vector2 from, Vector2 to)
 	{
-		return FindObjectsOfType<NoBuildArea>().Any(area => area.GetComponentsInChildren<Collider>().Any(c => c.bounds.Contains(CoordWorld(position))));
+		Vector3 start = CoordWorld(from), end = CoordWorld(to);
+		RaycastHit hit;
+		return FindObjectsOfType<NoBuildArea>().Any(area => area.GetComponentsInChildren<Collider>()
+			.Any(c => c.bounds.Contains(start) || c.Raycast(new Ray(start, end - start), out hit, (end - start).magnitude)));
 	}
 
 	public BridgeLink AddLink(BridgeLinkType linkType, Vector2 from, Vector2 to, BuildTrackMode trackMode,
@@ -352,7 +356,7 @@ public class BridgeController : InitializationBehaviour
 			return null;
 		if (stopIfLinkIsTooLong && (to - from).magnitude > maxLinkLength + 0.001f)
 			return null;
-		if (BridgeLinks.Any(l => l.DoesOverlap(from, to)) || IsInNoBuildArea(from) || IsInNoBuildArea(to))
+		if (BridgeLinks.Any(l => l.DoesOverlap(from, to)) || IsInNoBuildArea(from, to))
 			return null;
 		BuildTrackMode resolved = ResolveTrackMode(linkType, from, to, trackMode);
 		BridgeLink link = CreateLink(linkType, GetOrCreateJoint(from, false), GetOrCreateJoint(to, false), resolved, false, false);

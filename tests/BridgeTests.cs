@@ -173,19 +173,27 @@ public class BridgeTests
 	}
 
 	[Fact]
-	public void NoJointIsBuiltOrMovedIntoTheNoBuildAreaWhichOnlyBuildingShowsWithTheGhostLine()
+	public void NoJointOrLinkIsBuiltOrMovedIntoOrAcrossTheNoBuildAreaWhichOnlyBuildingShowsWithTheGhostLine()
 	{
 		BridgeController bridge = Level();
-		Vector2 joint = Scenes.anchors[2] + new Vector2(1f, -1f);
+		Vector2 joint = Scenes.anchors[2] + new Vector2(1f, -1f), below = joint + new Vector2(0f, -1f);
+		// Beyond the area's right side: a link from the joint to here runs through the area.
+		Vector2 across = Scenes.noBuildArea + new Vector2(0.75f, -0.25f);
 		Play.Drag(Scenes.anchors[2], joint);
 		Play.Drag(joint, Scenes.noBuildArea);
-		FingerGestures.LongPress(Play.ScreenAt(joint));
-		FingerGestures.DragTo(Play.ScreenAt(Scenes.noBuildArea));
-		FingerGestures.Release(Play.ScreenAt(Scenes.noBuildArea));
-		Host.RunFrames(2);
+		Play.Drag(joint, across);
+		Play.Drag(joint, below);
+		foreach (Vector2[] move in new[] { new[] { joint, Scenes.noBuildArea }, new[] { below, across } })
+		{
+			FingerGestures.LongPress(Play.ScreenAt(move[0]));
+			FingerGestures.DragTo(Play.ScreenAt(move[1]));
+			FingerGestures.Release(Play.ScreenAt(move[1]));
+			Host.RunFrames(2);
+		}
 
-		Assert.Equal(joint, Links().Single().GetJoint(1).GetOriginalPos());
+		Assert.Equal(new[] { joint, below }, Links().Select(l => l.GetJoint(1).GetOriginalPos()).OrderByDescending(p => p.y));
 		Assert.Null(bridge.GetJointAt(Scenes.noBuildArea));
+		Assert.Null(bridge.GetJointAt(across));
 		Renderer ghost = Play.At("GameRoot/GhostLine").GetComponent<Renderer>();
 		Assert.True(Play.Shows("GameRoot/NoBuildArea") && ghost.enabled);
 		Play.Click("LevelGUI/Hud/Content/Drive");
