@@ -1,4 +1,3 @@
-using ProtoBuf.UnityDataTypes;
 using System.Linq;
 using OldFingerGestures;
 using TordeRel;
@@ -203,33 +202,25 @@ public class BridgeTests
 	}
 
 	[Fact]
-	public void TappingAnArchedRoadPiecePutsItsArchOnTheTappedHalfAndUndoRestoresIt()
+	public void TappingTheArchedRoadPieceOfTheTutorialsBridgePutsItsArchOnTheTappedHalfAndUndoRestoresIt()
 	{
-		// A bridge saved in an earlier run holds an arched road piece.
+		// Level02 starts its tutorial from an arched road piece; its half at the anchor is tapped.
 		Play.Start();
-		Level level = Play.The<Levels>().levels[0];
-		var saved = new BridgeSaveData();
-		saved.links.Add(new BridgeLinkSaveData { linkType = BridgeLinkType.BridgeLeft, posFrom = (float2)left, posTo = (float2)(left + new Vector2(1f, 0f)), isTrack = BuildTrackMode.Track });
-		byte[] bytes;
-		BridgeSerializer.SerializeBridge(out bytes, saved);
-		var storage = Play.The<BridgeSavegameStorage>();
-		storage.WriteSavegame(level.CreateBridgeSavegame("Arch"), bytes);
-		storage.WriteSavegameMetaData();
-		Play.StartLevel(level.configuration.id);
-		Play.Click("LevelGUI/Hud/Content/Constructions");
-		Play.Click("LevelGUI/ConstructionBrowser/Content/Savegames/Grid/Savegame 01/Load");
-		Assert.Equal(BridgeLinkType.BridgeLeft, Links().Single().LinkType);
+		Play.Reached("Level02");
+		Play.StartLevel("Level02");
+		Play.Click("LevelGUI/TutorialOkWindow/Content/Ok");
+		Assert.Equal(BridgeLinkType.BridgeRight, Links().Single().LinkType);
 
-		FingerGestures.Tap(Play.ScreenAt(left + new Vector2(0.75f, 0f)));
-		Assert.Equal(BridgeLinkType.BridgeRight, Links().Single().LinkType);
-		FingerGestures.Tap(Play.ScreenAt(left + new Vector2(0.7f, 0f)));
-		Assert.Equal(BridgeLinkType.BridgeRight, Links().Single().LinkType);
+		FingerGestures.Tap(Play.ScreenAt(left + new Vector2(0.1f, 0f)));
+		Assert.Equal(BridgeLinkType.BridgeLeft, Links().Single().LinkType);
+		FingerGestures.Tap(Play.ScreenAt(left + new Vector2(0.15f, 0f)));
+		Assert.Equal(BridgeLinkType.BridgeLeft, Links().Single().LinkType);
 		Assert.True(Links().Single().IsTrack);
 
 		Play.Click(controls + "Undo");
-		Assert.Equal(BridgeLinkType.BridgeRight, Links().Single().LinkType);
-		Play.Click(controls + "Undo");
 		Assert.Equal(BridgeLinkType.BridgeLeft, Links().Single().LinkType);
+		Play.Click(controls + "Undo");
+		Assert.Equal(BridgeLinkType.BridgeRight, Links().Single().LinkType);
 		Assert.True(Links().Single().IsTrack);
 	}
 
