@@ -40,6 +40,7 @@ public static partial class Scenes
 		replay.dummyCar = car;
 		replay.startPosition = start;
 		replay.endPosition = end;
+		InFrontOfCamera(gui);
 		road.SetActive(true);
 		gui.gameObject.SetActive(true);
 	}

@@ -77,7 +77,7 @@ namespace UnityEngine.EventSystems
 				{
 					continue;
 				}
-				Camera camera = canvas.renderMode == RenderMode.ScreenSpaceOverlay ? null : (canvas.worldCamera != null ? canvas.worldCamera : Camera.main);
+				Camera camera = EventCamera(canvas);
 				graphic.rectTransform.GetWorldCorners(corners);
 				if (!InsideQuad(camera, corners, eventData.position))
 				{
@@ -93,10 +93,18 @@ namespace UnityEngine.EventSystems
 		}
 
 		/// <summary>
+		/// The camera through which the raycast sees a canvas; null for an overlay canvas.
+		/// </summary>
+		internal static Camera EventCamera(Canvas canvas)
+		{
+			return canvas.renderMode == RenderMode.ScreenSpaceOverlay ? null : (canvas.worldCamera != null ? canvas.worldCamera : Camera.main);
+		}
+
+		/// <summary>
 		/// False when a canvas above is disabled; canvas is the root canvas, or the nearest one that
 		/// overrides sorting.
 		/// </summary>
-		private static bool IsRaycastable(Transform transform, out Canvas canvas)
+		internal static bool IsRaycastable(Transform transform, out Canvas canvas)
 		{
 			canvas = null;
 			bool sortingFound = false;

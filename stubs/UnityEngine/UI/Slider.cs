@@ -1,10 +1,15 @@
-// Stand-in for the Unity engine: UI slider.
+// Stand-in for the Unity engine: UI slider, set by the pointer on a press or a drag.
 using System;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-	public class Slider : Selectable
+	/// <summary>
+	/// A press or a drag, while active and interactable, sets the value to the pointer's fraction along the
+	/// rectangle's width, left to right, seen through its canvas's event camera. It has no fill or handle.
+	/// </summary>
+	public class Slider : Selectable, IDragHandler
 	{
 		[Serializable]
 		public class SliderEvent : UnityEvent<float>
@@ -35,6 +40,43 @@ namespace UnityEngine.UI
 		{
 			get { return m_OnValueChanged; }
 			set { m_OnValueChanged = value; }
+		}
+
+		public override void OnPointerDown(PointerEventData eventData)
+		{
+			if (!MayDrag())
+			{
+				return;
+			}
+			base.OnPointerDown(eventData);
+			UpdateDrag(eventData);
+		}
+
+		public virtual void OnDrag(PointerEventData eventData)
+		{
+			if (MayDrag())
+			{
+				UpdateDrag(eventData);
+			}
+		}
+
+		private bool MayDrag()
+		{
+			return IsActive() && IsInteractable();
+		}
+
+		private void UpdateDrag(PointerEventData eventData)
+		{
+			RectTransform clickRect = transform as RectTransform;
+			Canvas canvas;
+			Camera camera = EventSystem.IsRaycastable(transform, out canvas) ? EventSystem.EventCamera(canvas) : null;
+			Vector2 localCursor;
+			if (clickRect == null || clickRect.rect.width <= 0.0f
+				|| !RectTransformUtility.ScreenPointToLocalPointInRectangle(clickRect, eventData.position, camera, out localCursor))
+			{
+				return;
+			}
+			value = (localCursor.x - clickRect.rect.x) / clickRect.rect.width;
 		}
 
 		private void Set(float input)
