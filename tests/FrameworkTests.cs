@@ -101,7 +101,7 @@ public class FrameworkTests
 	{
 		string save = Play.Start();
 		Play.Open("Options");
-		Play.At("MainMenuGUI/Options/Content/MusicVolume").GetComponent<Slider>().value = 0.7f;
+		Play.Slide("MainMenuGUI/Options/Content/MusicVolume", 0.7f);
 
 		Play.Restart(save);
 

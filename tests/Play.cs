@@ -79,6 +79,23 @@ public static class Play
 		target.GetComponent<UnityEngine.UI.Button>().OnPointerClick(pointer);
 	}
 
+	/// <summary>
+	/// A finger pressed on the UI slider at a path where its value stands and dragged along it to the point at fraction
+	/// of its width from the left, sending the events the UI sends; screen points come through its GUI camera.
+	/// </summary>
+	public static void Slide(string path, float fraction)
+	{
+		GameObject target = At(path);
+		var corners = new Vector3[4];
+		((RectTransform)target.transform).GetWorldCorners(corners);
+		Camera camera = target.GetComponentInParent<Canvas>().worldCamera;
+		Vector2 Along(float along) => RectTransformUtility.WorldToScreenPoint(camera, Vector3.Lerp((corners[0] + corners[1]) / 2f, (corners[2] + corners[3]) / 2f, along));
+		var pointer = new PointerEventData(EventSystem.current) { position = Along(target.GetComponent<UnityEngine.UI.Slider>().value) };
+		ExecuteEvents.Execute<IPointerDownHandler>(target, pointer, (handler, data) => handler.OnPointerDown(pointer));
+		pointer.position = Along(fraction);
+		ExecuteEvents.Execute<IDragHandler>(target, pointer, (handler, data) => handler.OnDrag(pointer));
+	}
+
 	public static string TextAt(string path)
 	{
 		return At(path).GetComponent<UnityEngine.UI.Text>().text;

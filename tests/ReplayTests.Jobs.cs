@@ -123,7 +123,7 @@ public partial class ReplayTests
 		Assert.Equal(player.time / player.duration, timeline.value, 3);
 		Assert.Equal("0:01", Play.TextAt(controls + "Time"));
 
-		timeline.value = 0.25f;
+		Play.Slide(controls + "Timeline", 0.25f);
 		Host.RunFrame();
 
 		Assert.True(player.isPaused);

@@ -74,7 +74,7 @@ public class StartTests
 
 		Application.LoadLevel(Boot.DummyReplayScene);
 		Host.RunFrames(2);
-		Play.At("DummyReplayGUI/Timeline").GetComponent<UnityEngine.UI.Slider>().value = 0.25f;
+		Play.Slide("DummyReplayGUI/Timeline", 0.25f);
 		Host.RunFrame();
 		Assert.Equal(new Vector3(5f, 0f, 0f), GameObject.Find("Road/Car").transform.position);
 		// The key R, which the code names by its letter.
