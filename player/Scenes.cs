@@ -173,7 +173,9 @@ public static partial class Scenes
 		browser.gameObject.AddComponent(hasSavegamesBindingType);
 		Text(browser, "Header", typeof(SavegameBrowserHeaderText));
 		Text(Unless(browser, "NoFiles", typeof(HasSavegamesVisibility)), "Text", typeof(SavegameBrowserNoSavegamesAvailableText));
-		Make.Object("Back", browser, typeof(UnityEngine.UI.Button), typeof(Image), typeof(SavegameBrowserBackButton), typeof(BackButton));
+		// Back sits in the screen's top left corner, where no listed savegame lies over it.
+		Make.Object("Back", browser, typeof(UnityEngine.UI.Button), typeof(Image), typeof(SavegameBrowserBackButton), typeof(BackButton))
+			.transform.localPosition = new Vector3(-UnityEngine.Screen.width / 2f + 60f, UnityEngine.Screen.height / 2f - 60f, 0f);
 		return browser;
 	}
 

@@ -25,6 +25,12 @@ public class FrameworkTests
 	public void EscapeClicksTheTopmostBackButtonOfEachScreen()
 	{
 		Play.Start();
+		// A bridge and a replay of the first level, stored in an earlier run, are listed over the browsers' screens.
+		Level level = Play.The<Levels>().levels[0];
+		Play.The<BridgeSavegameStorage>().WriteSavegame(level.CreateBridgeSavegame("Arch"), new byte[] { 1 });
+		Play.The<BridgeSavegameStorage>().WriteSavegameMetaData();
+		Play.The<ReplaySavegameStorage>().WriteSavegame(level.CreateReplaySavegame("Run", 100, ScoringResult.LevelSolved), new byte[] { 1 });
+		Play.The<ReplaySavegameStorage>().WriteSavegameMetaData();
 		var layers = Play.The<LayerManager>();
 		foreach (string[] way in new[] { new[] { "LevelSelection", "LevelPackageSelection" }, new[] { "LevelPackageSelection", "Title" },
 			new[] { "Options", "Title" }, new[] { "ReplaySavegameBrowser", "Title" } })
@@ -38,9 +44,12 @@ public class FrameworkTests
 		Assert.True(layers.IsSet("Screens", "Title"));
 
 		Play.StartSelectedLevel();
-		Play.Click("LevelGUI/Hud/Content/Constructions");
-		Press(KeyCode.Escape);
-		Assert.True(Play.The<LayerManager>().IsSet("Screens", "Hud"));
+		foreach (string browser in new[] { "Constructions", "Replays" })
+		{
+			Play.Click("LevelGUI/Hud/Content/" + browser);
+			Press(KeyCode.Escape);
+			Assert.True(Play.The<LayerManager>().IsSet("Screens", "Hud"), browser);
+		}
 	}
 
 	static void Press(KeyCode key)
