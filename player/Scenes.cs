@@ -102,7 +102,8 @@ public static partial class Scenes
 			Shown(entry.transform, "Unlocked", typeof(IsLevelUnlockedVisibility));
 			Shown(entry.transform, "Passed", typeof(IsLevelPassedVisibility));
 			Shown(entry.transform, "Selected", typeof(IsLevelSelectedVisibility));
-			Shown(entry.transform, "UnlockItem", typeof(IsUnlockItemCollectedVisibility));
+			// The mark shows only on a level that has an unlock item, as in the details.
+			Shown(Shown(entry.transform, "UnlockItem", typeof(DoesLevelHaveUnlockItemsVisibility)).transform.GetChild(0), "Collected", typeof(IsUnlockItemCollectedVisibility));
 		}, typeof(LevelRootBinding), typeof(UnityEngine.UI.Button), typeof(SelectLevelButton));
 		GameObject browser = Carousel(levels, "Levels", typeof(LevelBrowser), "levelEntryPrefab", levelEntry);
 		Make.Set(browser.GetComponent<LevelBrowser>(), "startPaddingEntryPrefab", Make.Prefab("Padding", null));

@@ -181,8 +181,8 @@ public class UiTests
 		Assert.True(Play.Shows(details + "VehicleDisplay/PickupTruck"));
 		Assert.False(Play.Shows(details + "VehicleDisplay/DumpTruckArticulated"));
 		Assert.True(Play.Shows(details + "UnlockItem/Shown/Collected"));
-		Assert.True(Play.Shows(levels + "Levels/Content/Level01/UnlockItem"));
-		Assert.False(Play.Shows(levels + "Levels/Content/Level02/UnlockItem"));
+		Assert.True(Play.Shows(levels + "Levels/Content/Level01/UnlockItem/Shown/Collected"));
+		Assert.False(Play.Shows(levels + "Levels/Content/Level02/UnlockItem/Shown/Collected"));
 		Assert.Equal(new[] { "Reach the finish." }, Texts(details + "ObjectivesGrid"));
 
 		Play.Click(levels + "Levels/Content/Level02");
@@ -197,6 +197,7 @@ public class UiTests
 
 		Play.Click(levels + "Levels/Content/Level06");
 		Assert.False(Play.Shows(details + "UnlockItem"));
+		Assert.False(Play.Shows(levels + "Levels/Content/Level06/UnlockItem"));
 		Assert.Equal(new[] { "Do 2 flips.", "Reach the finish." }, Texts(details + "ObjectivesGrid"));
 	}
 
