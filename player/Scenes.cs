@@ -75,14 +75,16 @@ public static partial class Scenes
 		{
 			Text(entry.transform, "Name", typeof(LevelPackageNameText));
 			Text(entry.transform, "UnlockItems", typeof(LevelPackageUnlockItemsText));
-			Text(entry.transform, "UnlockConditions", typeof(LevelPackageUnlockConditionsText));
-			TokenText(entry.transform, "Cost", typeof(LevelPackageCostTokenText), "LC_LevelPackage_Cost", "{cost}");
 			Make.Object("Sprite", entry.transform, typeof(Image), typeof(LevelPackageSprite));
 			LayerButton(Shown(entry.transform, "Unlocked", typeof(IsLevelPackageUnlockedVisibility)).transform.GetChild(0), "Open", "Screens", "LevelSelection",
 				typeof(SelectLevelPackageButton));
-			Shown(entry.transform, "Affordable", typeof(IsLevelPackageBuyableVisibility));
 			Shown(entry.transform, "PreviousFinished", typeof(IsPreviousPackageFinishedVisibility));
+			// Only a locked package tells how it unlocks; where coins unlock it, also its price and whether the coins suffice.
 			Transform locked = Unless(entry.transform, "Locked", typeof(IsLevelPackageUnlockedVisibility));
+			Text(locked, "UnlockConditions", typeof(LevelPackageUnlockConditionsText));
+			Transform coins = Shown(locked, "Coins", typeof(IsFreeVersionAndNotUpgradedVisibility)).transform.GetChild(0);
+			TokenText(coins, "Cost", typeof(LevelPackageCostTokenText), "LC_LevelPackage_Cost", "{cost}");
+			Shown(coins, "Affordable", typeof(IsLevelPackageBuyableVisibility));
 			Transform buy = Make.Object("Buy", locked, typeof(IsLevelPackageUnlockableWithCoinsVisibility)).transform;
 			Make.Object("Button", buy, typeof(UnityEngine.UI.Button), typeof(CanvasGroup), typeof(IsLevelPackageUnlockableWithCoinsInteractability),
 				typeof(BuyLevelPackageButton));

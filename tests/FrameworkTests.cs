@@ -100,7 +100,7 @@ public class FrameworkTests
 		Play.Start();
 		Play.Open("LevelPackageSelection");
 
-		Assert.Equal("Unlock for 500 coins", Play.TextAt("MainMenuGUI/LevelPackageSelection/Content/Packages/Content/Campaign2/Cost"));
+		Assert.Equal("Unlock for 500 coins", Play.TextAt("MainMenuGUI/LevelPackageSelection/Content/Packages/Content/Campaign2/Locked/Shown/Coins/Shown/Cost"));
 		Assert.Equal("Pickup truck", Play.The<Localizer>().Text("LC_Vehicle_PickupTruck"));
 		Assert.Equal("LC_Missing", Play.The<Localizer>().Text("LC_Missing"));
 	}

@@ -138,9 +138,12 @@ public class ModelTests
 		}
 		Play.The<Profile>().coins = 100;
 		Play.Open("LevelPackageSelection");
+		// An unlocked package offers nothing; a locked one tells how it unlocks and its price.
+		Assert.Equal(new[] { "Campaign 1", "0/3" }, UiTests.Texts(packages + "Campaign1"));
+		Assert.Equal(new[] { "Campaign 2", "0/2", "Unlock this campaign with coins.", "Unlock for 500 coins" }, UiTests.Texts(packages + "Campaign2"));
 		Assert.Null(GameObject.Find(packages + "Campaign1/Locked/Shown/Buy/Button"));
 		Assert.Null(GameObject.Find(packages + "Campaign2/Locked/Shown/Unlock/Button"));
-		Assert.False(Play.Shows(packages + "Campaign2/Affordable"));
+		Assert.False(Play.Shows(packages + "Campaign2/Locked/Shown/Coins/Shown/Affordable"));
 
 		Play.Click(packages + "Campaign2/Locked/Shown/Buy/Button");
 		Assert.False(levels.levelPackages[1].isUnlocked);
@@ -148,7 +151,7 @@ public class ModelTests
 
 		Play.The<Profile>().coins = 600;
 		Host.RunFrame();
-		Assert.True(Play.Shows(packages + "Campaign2/Affordable"));
+		Assert.True(Play.Shows(packages + "Campaign2/Locked/Shown/Coins/Shown/Affordable"));
 		Play.Click(packages + "Campaign2/Locked/Shown/Buy/Button");
 		Assert.True(levels.levelPackages[1].isUnlocked);
 		Assert.Equal(100, Play.The<Profile>().coins);
@@ -165,6 +168,8 @@ public class ModelTests
 		Assert.Null(GameObject.Find(packages + "Campaign2/Locked/Shown/Unlock/Button"));
 		Assert.Null(GameObject.Find(packages + "Campaign2/Locked/Shown/Buy/Button"));
 		Assert.False(Play.Shows(packages + "Campaign2/PreviousFinished"));
+		// Coins unlock nothing here, so no price is told.
+		Assert.Equal(new[] { "Campaign 2", "0/2", "Finish the previous campaign to unlock this one." }, UiTests.Texts(packages + "Campaign2"));
 
 		foreach (Level level in levels.levelPackages[0].levels)
 		{

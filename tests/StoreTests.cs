@@ -124,7 +124,7 @@ public class StoreTests
 	public void ThePremiumUpgradeUpgradesTheFreeEditionAndIsRestoredAfterAReinstall()
 	{
 		string save = Play.Start();
-		const string conditions = "MainMenuGUI/LevelPackageSelection/Content/Packages/Content/Campaign2/UnlockConditions";
+		const string conditions = "MainMenuGUI/LevelPackageSelection/Content/Packages/Content/Campaign2/Locked/Shown/UnlockConditions";
 		Play.Open("LevelPackageSelection");
 		Assert.Equal("Unlock this campaign with coins.", Play.TextAt(conditions));
 		OpenShop();

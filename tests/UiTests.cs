@@ -138,7 +138,7 @@ public class UiTests
 		Assert.True(AudioController.IsPlaying("LevelFail"));
 	}
 
-	static string[] Texts(string path)
+	internal static string[] Texts(string path)
 	{
 		return Play.At(path).GetComponentsInChildren<Text>().Select(text => text.text).ToArray();
 	}
