@@ -150,14 +150,21 @@ public static partial class Scenes
 	/// <summary>The level's stored bridges: select, load, rename and delete each; Back and Load set the screens that its opener sets.</summary>
 	private static void ConstructionBrowser(Transform gui)
 	{
-		// Only the level's own bridges are listed, so whether there are any asks the level alone.
-		Transform browser = SavegameBrowser(gui, "ConstructionBrowser", typeof(BridgeSavegameBrowser), typeof(EnumerableSelectedLevelBinding), typeof(HasBridgeSavegamesBinding),
-			string.Empty, string.Empty);
+		Transform list = LevelSavegameBrowser(gui, "ConstructionBrowser", typeof(BridgeSavegameBrowser), typeof(HasBridgeSavegamesBinding));
 		// The loader sits in its browser's screen, so the level's replay browser finds the replay loader.
-		browser.gameObject.AddComponent<BridgeSavegameLoader>();
-		Transform list = Make.Object("Savegames", browser, typeof(HasSavegamesVisibility)).transform;
+		list.parent.gameObject.AddComponent<BridgeSavegameLoader>();
 		SavegameGrid(list, typeof(BridgeSavegameGridItems), "ConstructionBrowser", typeof(SavegameToBridgeSavegameBinding),
 			typeof(BridgeSavegameRenameDialog), typeof(BridgeSavegameDeleteDialog));
+	}
+
+	/// <summary>
+	/// A level's savegame browser, left for the screens that its HUD button sets: only the level's own savegames are listed,
+	/// so whether there are any asks the level alone. Returns the list, shown while there are any.
+	/// </summary>
+	private static Transform LevelSavegameBrowser(Transform gui, string name, Type browserType, Type hasSavegamesBindingType)
+	{
+		Transform browser = SavegameBrowser(gui, name, browserType, typeof(EnumerableSelectedLevelBinding), hasSavegamesBindingType, string.Empty, string.Empty);
+		return Make.Object("Savegames", browser, typeof(HasSavegamesVisibility)).transform;
 	}
 
 	/// <summary>
@@ -183,8 +190,8 @@ public static partial class Scenes
 	}
 
 	/// <summary>
-	/// The stored replays, a grid for each level that has any: each replay is loaded (by the scene's replay loader, setting
-	/// the given replay context), renamed or deleted; Back and Load set the given screens.
+	/// The main menu's stored replays, a grid for each level that has any: each replay is loaded (by the scene's replay loader,
+	/// setting the given replay context), renamed or deleted; Back and Load set the given screens.
 	/// </summary>
 	private static Transform ReplayBrowser(Transform gui, string stateAfterBack, string stateAfterLoad, ReplayContext.ReplayContexts loadContext)
 	{
@@ -340,8 +347,9 @@ public static partial class Scenes
 		SaveDialogButton(hud, "SaveConstruction");
 		BrowserButton(hud, "Replays", "ReplaySavegameBrowser", "Hud", "Hud");
 		ConstructionBrowser(gui);
-		// The level's browsers are left for the screens that their HUD buttons set.
-		ReplayBrowser(gui, string.Empty, string.Empty, ReplayContext.ReplayContexts.DriveMode);
+		// The level's own replays, listed as its bridges are; a load replays them in drive mode.
+		SavegameGrid(LevelSavegameBrowser(gui, "ReplaySavegameBrowser", typeof(ReplaySavegameBrowser), typeof(HasReplaySavegamesBinding)), typeof(ReplaySavegameGridItems),
+			"ReplaySavegameBrowser", typeof(SavegameToReplaySavegameBinding), typeof(ReplaySavegameRenameDialog), typeof(ReplaySavegameDeleteDialog), ReplayContext.ReplayContexts.DriveMode);
 		Replay(root, gui, hud);
 
 		SaveDialog(gui, "SaveConstruction", typeof(BridgeSavegameSaveDialog));

@@ -25,12 +25,8 @@ public class FrameworkTests
 	public void EscapeClicksTheTopmostBackButtonOfEachScreen()
 	{
 		Play.Start();
-		// A bridge and a replay of the first level, stored in an earlier run, are listed over the browsers' screens.
-		Level level = Play.The<Levels>().levels[0];
-		Play.The<BridgeSavegameStorage>().WriteSavegame(level.CreateBridgeSavegame("Arch"), new byte[] { 1 });
-		Play.The<BridgeSavegameStorage>().WriteSavegameMetaData();
-		Play.The<ReplaySavegameStorage>().WriteSavegame(level.CreateReplaySavegame("Run", 100, ScoringResult.LevelSolved), new byte[] { 1 });
-		Play.The<ReplaySavegameStorage>().WriteSavegameMetaData();
+		// The first level's stored bridge and replay are listed over the browsers' screens.
+		Play.Stored(Play.The<Levels>().levels[0]);
 		var layers = Play.The<LayerManager>();
 		foreach (string[] way in new[] { new[] { "LevelSelection", "LevelPackageSelection" }, new[] { "LevelPackageSelection", "Title" },
 			new[] { "Options", "Title" }, new[] { "ReplaySavegameBrowser", "Title" } })

@@ -320,26 +320,30 @@ public class ModelTests
 	}
 
 	[Fact]
-	public void ALevelsConstructionBrowserListsOnlyItsOwnBridgesWithoutTheReplaysParts()
+	public void ALevelsBrowsersListOnlyItsOwnBridgesAndReplaysTheBridgesWithoutTheReplaysParts()
 	{
 		const string browser = "LevelGUI/ConstructionBrowser/Content/";
+		const string replays = "LevelGUI/ReplaySavegameBrowser/Content/";
 		Play.Start();
-		Levels levels = Play.The<Levels>();
-		var storage = Play.The<BridgeSavegameStorage>();
-		storage.WriteSavegame(levels.levels[0].CreateBridgeSavegame("Arch"), new byte[] { 1 });
-		storage.WriteSavegameMetaData();
+		Play.Stored(Play.The<Levels>().levels[0]);
 
 		Play.StartLevel("Level01");
 		Play.Click("LevelGUI/Hud/Content/Constructions");
 		Assert.False(Play.Shows(browser + "NoFiles"));
 		Assert.False(Play.Shows(browser + "Savegames/Grid/Savegame 01/Replay"));
-
 		Play.Click(browser + "Back");
+		Play.Click("LevelGUI/Hud/Content/Replays");
+		Assert.Equal("Run", Play.TextAt(replays + "Savegames/Grid/Savegame 01/Name"));
+
+		Play.Click(replays + "Back");
 		Play.Click("LevelGUI/Hud/Content/Exit");
 		Play.Reached("Level02");
 		Play.StartLevel("Level02");
 		Play.Click("LevelGUI/Hud/Content/Constructions");
 		Assert.True(Play.Shows(browser + "NoFiles"));
+		Play.Click(browser + "Back");
+		Play.Click("LevelGUI/Hud/Content/Replays");
+		Assert.True(Play.Shows(replays + "NoFiles"));
 	}
 
 	[Fact]

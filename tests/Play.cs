@@ -141,6 +141,15 @@ public static class Play
 		}
 	}
 
+	/// <summary>Savegames of an earlier run: a bridge "Arch" and a replay "Run" stored for a level.</summary>
+	public static void Stored(Level level)
+	{
+		The<BridgeSavegameStorage>().WriteSavegame(level.CreateBridgeSavegame("Arch"), new byte[] { 1 });
+		The<BridgeSavegameStorage>().WriteSavegameMetaData();
+		The<ReplaySavegameStorage>().WriteSavegame(level.CreateReplaySavegame("Run", 100, ScoringResult.LevelSolved), new byte[] { 1 });
+		The<ReplaySavegameStorage>().WriteSavegameMetaData();
+	}
+
 	/// <summary>Starts a level of an unlocked package from the main menu: its package, its entry, then Start.</summary>
 	public static void StartLevel(string id)
 	{

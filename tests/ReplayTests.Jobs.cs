@@ -173,7 +173,7 @@ public partial class ReplayTests
 		Play.Click("LevelGUI/LevelFinishWindow/Content/Retry");
 
 		Play.Click(hud + "Replays");
-		Play.Click("LevelGUI/ReplaySavegameBrowser/Content/Levels/LevelItem 01/Grid/Savegame 01/Load");
+		Play.Click("LevelGUI/ReplaySavegameBrowser/Content/Savegames/Grid/Savegame 01/Load");
 
 		Assert.Equal(LevelState.Replay, Play.The<LevelStateMachine>().state);
 		Assert.DoesNotContain(Play.log, message => message.Contains("Invalid"));
