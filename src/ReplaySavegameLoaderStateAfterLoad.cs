@@ -21,11 +21,11 @@ public class ReplaySavegameLoaderStateAfterLoad : InitializationBehaviour
             GetService(out replaySavegameLoader),
             GetService(out levelStateMachine));
 
-        // From level finish on, a replay load goes to LevelFinishReplay, the only replay state
-        // reachable from there; every other registered transition resets it to Replay.
+        // Once level finish shows its replay, a replay load goes to LevelFinishReplay; every
+        // other registered transition resets it to Replay.
         levelStateMachine.Add(new LevelStateMachineTransitionAction(
-            LevelState.Drive,
             LevelState.LevelFinish,
+            LevelState.LevelFinishReplay,
             SetLevelFinishReplay));
 
         levelStateMachine.Add(new LevelStateMachineTransitionAction(
