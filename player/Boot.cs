@@ -20,6 +20,8 @@ public static class Boot
 
 	public static void Start()
 	{
+		// A development build is a start setting: DEVELOPMENT_BUILD=1.
+		Debug.isDebugBuild = Environment.GetEnvironmentVariable("DEVELOPMENT_BUILD") == "1";
 		LoadDataFiles();
 		Host.RegisterScene(MainMenuScene, Scenes.MainMenu);
 		Host.RegisterScene(PixtelDemoScene, Scenes.PixtelDemo);

@@ -11,12 +11,12 @@ public class BridgeTests
 	static readonly Vector2 left = Scenes.anchors[0];
 
 	/// <summary>
-	/// Starts a level (the first unless given) in build mode, on the given platform; the levels before it were
-	/// passed in an earlier run.
+	/// Starts a level (the first unless given) in build mode, on the given platform, in a release build unless a development
+	/// build is asked for; the levels before it were passed in an earlier run.
 	/// </summary>
-	static BridgeController Level(int index = 0, RuntimePlatform? platform = null)
+	static BridgeController Level(int index = 0, RuntimePlatform? platform = null, bool developmentBuild = false)
 	{
-		Play.Start(platform);
+		Play.Start(platform, developmentBuild: developmentBuild);
 		Levels levels = Play.The<Levels>();
 		for (int i = 0; i < index; i++)
 		{
@@ -229,7 +229,7 @@ public class BridgeTests
 	[Fact]
 	public void PinnedAFlatSpanHoldsUnpinnedItBreaksUnderItsOwnWeightAndBuildRestoresIt()
 	{
-		BridgeController bridge = Level();
+		BridgeController bridge = Level(developmentBuild: true);
 		for (float x = -2f; x < 2f; x += 0.5f)
 		{
 			bridge.AddLink(BridgeLinkType.Wood, new Vector2(x, 0f), new Vector2(x + 0.5f, 0f), BuildTrackMode.TrackOrBridge);

@@ -115,12 +115,17 @@ public class FrameworkTests
 	}
 
 	[Fact]
-	public void F1TogglesTheCheatGuiThatInvokesMarkedMembersLoadsStoredBridgesAndTSpawnsCrates()
+	public void InADevelopmentBuildF1TogglesTheCheatGuiThatInvokesMarkedMembersLoadsStoredBridgesAndTSpawnsCrates()
 	{
-		Play.Start();
-		Levels levels = Play.The<Levels>();
-		Assert.False(levels.levels[0].isPassed);
+		// In a release build F1 opens nothing.
+		string save = Play.Start();
+		Press(KeyCode.F1);
+		GUI.Click("PassNextLevel");
+		Host.RunFrame();
+		Assert.False(Play.The<Levels>().levels[0].isPassed);
 
+		Play.Restart(save, developmentBuild: true);
+		Levels levels = Play.The<Levels>();
 		Press(KeyCode.F1);
 		GUI.Click("PassNextLevel");
 		Host.RunFrame();

@@ -21,19 +21,20 @@ public static class Play
 
 	/// <summary>
 	/// Starts the game with an empty persistent data folder and returns that folder; the platform is the engine stand-in's own (a Linux player) unless given,
-	/// the edition the free one unless the full edition is asked for.
+	/// the edition the free one unless the full edition is asked for, a release build unless a development build is asked for.
 	/// </summary>
-	public static string Start(RuntimePlatform? platform = null, bool fullEdition = false)
+	public static string Start(RuntimePlatform? platform = null, bool fullEdition = false, bool developmentBuild = false)
 	{
 		string save = Directory.CreateTempSubdirectory("game-").FullName;
-		Restart(save, platform, fullEdition);
+		Restart(save, platform, fullEdition, developmentBuild);
 		return save;
 	}
 
 	/// <summary>Starts the game again on the given persistent data folder, as a new run of the program.</summary>
-	public static void Restart(string save, RuntimePlatform? platform = null, bool fullEdition = false)
+	public static void Restart(string save, RuntimePlatform? platform = null, bool fullEdition = false, bool developmentBuild = false)
 	{
 		System.Environment.SetEnvironmentVariable("FULL_EDITION", fullEdition ? "1" : null);
+		System.Environment.SetEnvironmentVariable("DEVELOPMENT_BUILD", developmentBuild ? "1" : null);
 		Host.Reset();
 		Application.persistentDataPath = save;
 		if (platform.HasValue)

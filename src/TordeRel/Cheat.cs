@@ -9,7 +9,7 @@ namespace TordeRel
 	/// <summary>
 	/// Cheat GUI: while isGuiVisible, lists in an IMGUI column the members of the live behaviours
 	/// that are marked with CheatGuiInvokable, CheatGuiDisplayable or CheatGuiCustomContent.
-	/// The toggle key opens and closes it.
+	/// A development tool: the toggle key opens and closes it only in a development build.
 	/// </summary>
 	public class Cheat : MonoBehaviour
 	{
@@ -61,7 +61,7 @@ namespace TordeRel
 
 		private void Update()
 		{
-			if (Input.GetKeyDown(toggleKey))
+			if (Debug.isDebugBuild && Input.GetKeyDown(toggleKey))
 				isGuiVisible = !isGuiVisible;
 		}
 

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: logging to the console.
+// Stand-in for the Unity engine: logging to the console, and whether this is a development build.
 using System;
 
 namespace UnityEngine
@@ -14,6 +14,9 @@ namespace UnityEngine
 	/// <summary>Writes to the console and raises Application.logMessageReceived.</summary>
 	public static class Debug
 	{
+		/// <summary>Settable by the host: whether this is a development build; false (a release build) unless set.</summary>
+		public static bool isDebugBuild { get; set; }
+
 		public static void Log(object message)
 		{
 			Write(LogType.Log, message, null);
