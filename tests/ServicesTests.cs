@@ -96,9 +96,9 @@ public class ServicesTests
 		Host.RunSeconds(1f);
 		Assert.Equal(coins + 150, profile.coins);
 
-		// Credits earned in a later run add to the running total kept from this one.
-		Play.Restart(save);
+		// Credits granted but not fetched before the program ends are fetched in the next run, adding to the running total kept.
 		Supersonic.Agent.AddOfferwallCredits(50);
+		Play.Restart(save);
 		Play.Click(services + "FirePendingOfferwallEvents");
 		Host.RunSeconds(1f);
 		Assert.Equal(coins + 200, Play.The<Profile>().coins);

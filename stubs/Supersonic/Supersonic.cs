@@ -1,7 +1,8 @@
 // Stand-in for the Supersonic ads and offer wall plug-in: no ad server is reached and nothing is shown. The agent
 // counts the interstitials and offer walls it is asked to show; offer-wall credits come only from AddOfferwallCredits,
 // which only a test calls (the offer network's server granting coins for a completed offer). The player's running
-// total of credits is the server's, kept across runs in a file of the persistent data folder.
+// total of credits and the credits granted but not yet fetched are the server's, kept across runs in a file of the
+// persistent data folder.
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
@@ -23,20 +24,27 @@ public class Supersonic
 	private int pendingCredits;
 	private int totalCredits;
 
+	/// <summary>The server's record of the player: the running total of credits, then the credits granted but not yet fetched.</summary>
 	private static string totalCreditsPath
 	{
 		get { return Path.Combine(Application.persistentDataPath, "SupersonicTotalCredits.txt"); }
 	}
 
-	/// <summary>A new session of the plug-in: nothing is initialized, shown or credited yet in it; the player's total stays.</summary>
+	/// <summary>A new session of the plug-in: nothing is initialized or shown yet in it; the player's total and unfetched credits stay.</summary>
 	public void start()
 	{
 		isStarted = true;
 		isOfferwallInitialized = false;
 		interstitialsShown = 0;
 		offerwallsShown = 0;
-		pendingCredits = 0;
-		totalCredits = File.Exists(totalCreditsPath) ? int.Parse(File.ReadAllText(totalCreditsPath)) : 0;
+		string[] kept = File.Exists(totalCreditsPath) ? File.ReadAllLines(totalCreditsPath) : new[] { "0", "0" };
+		totalCredits = int.Parse(kept[0]);
+		pendingCredits = int.Parse(kept[1]);
+	}
+
+	private void KeepCredits()
+	{
+		File.WriteAllLines(totalCreditsPath, new[] { totalCredits.ToString(), pendingCredits.ToString() });
 	}
 
 	public void onPause()
@@ -92,9 +100,9 @@ public class Supersonic
 			return;
 		}
 		totalCredits += pendingCredits;
-		File.WriteAllText(totalCreditsPath, totalCredits.ToString());
 		var credits = new Dictionary<string, object> { { "credits", pendingCredits }, { "totalCredits", totalCredits } };
 		pendingCredits = 0;
+		KeepCredits();
 		SupersonicEvents.onOfferwallAdCreditedEvent(credits);
 	}
 
@@ -102,6 +110,7 @@ public class Supersonic
 	public void AddOfferwallCredits(int credits)
 	{
 		pendingCredits += credits;
+		KeepCredits();
 	}
 }
 
