@@ -151,6 +151,8 @@ public static partial class Scenes
 	{
 		GameObject checkpoint = Trigger(parent, name, position, typeof(Checkpoint));
 		Make.Set<Checkpoint>(checkpoint, "type", type);
+		// Its reached sound is unset, as a scene file gives an unset string: none plays.
+		Make.Set<Checkpoint>(checkpoint, "reachedSfx", string.Empty);
 		Shown(checkpoint.transform, "Reached", typeof(CheckpointReachedVisibility));
 		Shown(checkpoint.transform, "Passed", typeof(CheckpointPassedVisibility));
 	}
