@@ -75,14 +75,16 @@ public static partial class Scenes
 		{
 			Text(entry.transform, "Name", typeof(LevelPackageNameText));
 			Text(entry.transform, "UnlockItems", typeof(LevelPackageUnlockItemsText));
-			Text(entry.transform, "UnlockConditions", typeof(LevelPackageUnlockConditionsText));
-			TokenText(entry.transform, "Cost", typeof(LevelPackageCostTokenText), "LC_LevelPackage_Cost", "{cost}");
 			Make.Object("Sprite", entry.transform, typeof(Image), typeof(LevelPackageSprite));
 			LayerButton(Shown(entry.transform, "Unlocked", typeof(IsLevelPackageUnlockedVisibility)).transform.GetChild(0), "Open", "Screens", "LevelSelection",
 				typeof(SelectLevelPackageButton));
-			Shown(entry.transform, "Affordable", typeof(IsLevelPackageBuyableVisibility));
 			Shown(entry.transform, "PreviousFinished", typeof(IsPreviousPackageFinishedVisibility));
+			// Only a locked package tells how it unlocks; where coins unlock it, also its price and whether the coins suffice.
 			Transform locked = Unless(entry.transform, "Locked", typeof(IsLevelPackageUnlockedVisibility));
+			Text(locked, "UnlockConditions", typeof(LevelPackageUnlockConditionsText));
+			Transform coins = Shown(locked, "Coins", typeof(IsFreeVersionAndNotUpgradedVisibility)).transform.GetChild(0);
+			TokenText(coins, "Cost", typeof(LevelPackageCostTokenText), "LC_LevelPackage_Cost", "{cost}");
+			Shown(coins, "Affordable", typeof(IsLevelPackageBuyableVisibility));
 			Transform buy = Make.Object("Buy", locked, typeof(IsLevelPackageUnlockableWithCoinsVisibility)).transform;
 			Make.Object("Button", buy, typeof(UnityEngine.UI.Button), typeof(CanvasGroup), typeof(IsLevelPackageUnlockableWithCoinsInteractability),
 				typeof(BuyLevelPackageButton));
@@ -102,7 +104,8 @@ public static partial class Scenes
 			Shown(entry.transform, "Unlocked", typeof(IsLevelUnlockedVisibility));
 			Shown(entry.transform, "Passed", typeof(IsLevelPassedVisibility));
 			Shown(entry.transform, "Selected", typeof(IsLevelSelectedVisibility));
-			Shown(entry.transform, "UnlockItem", typeof(IsUnlockItemCollectedVisibility));
+			// The mark shows only on a level that has an unlock item, as in the details.
+			Shown(Shown(entry.transform, "UnlockItem", typeof(DoesLevelHaveUnlockItemsVisibility)).transform.GetChild(0), "Collected", typeof(IsUnlockItemCollectedVisibility));
 		}, typeof(LevelRootBinding), typeof(UnityEngine.UI.Button), typeof(SelectLevelButton));
 		GameObject browser = Carousel(levels, "Levels", typeof(LevelBrowser), "levelEntryPrefab", levelEntry);
 		Make.Set(browser.GetComponent<LevelBrowser>(), "startPaddingEntryPrefab", Make.Prefab("Padding", null));
@@ -147,14 +150,21 @@ public static partial class Scenes
 	/// <summary>The level's stored bridges: select, load, rename and delete each; Back and Load set the screens that its opener sets.</summary>
 	private static void ConstructionBrowser(Transform gui)
 	{
-		// Only the level's own bridges are listed, so whether there are any asks the level alone.
-		Transform browser = SavegameBrowser(gui, "ConstructionBrowser", typeof(BridgeSavegameBrowser), typeof(EnumerableSelectedLevelBinding), typeof(HasBridgeSavegamesBinding),
-			string.Empty, string.Empty);
+		Transform list = LevelSavegameBrowser(gui, "ConstructionBrowser", typeof(BridgeSavegameBrowser), typeof(HasBridgeSavegamesBinding));
 		// The loader sits in its browser's screen, so the level's replay browser finds the replay loader.
-		browser.gameObject.AddComponent<BridgeSavegameLoader>();
-		Transform list = Make.Object("Savegames", browser, typeof(HasSavegamesVisibility)).transform;
+		list.parent.gameObject.AddComponent<BridgeSavegameLoader>();
 		SavegameGrid(list, typeof(BridgeSavegameGridItems), "ConstructionBrowser", typeof(SavegameToBridgeSavegameBinding),
 			typeof(BridgeSavegameRenameDialog), typeof(BridgeSavegameDeleteDialog));
+	}
+
+	/// <summary>
+	/// A level's savegame browser, left for the screens that its HUD button sets: only the level's own savegames are listed,
+	/// so whether there are any asks the level alone. Returns the list, shown while there are any.
+	/// </summary>
+	private static Transform LevelSavegameBrowser(Transform gui, string name, Type browserType, Type hasSavegamesBindingType)
+	{
+		Transform browser = SavegameBrowser(gui, name, browserType, typeof(EnumerableSelectedLevelBinding), hasSavegamesBindingType, string.Empty, string.Empty);
+		return Make.Object("Savegames", browser, typeof(HasSavegamesVisibility)).transform;
 	}
 
 	/// <summary>
@@ -173,13 +183,15 @@ public static partial class Scenes
 		browser.gameObject.AddComponent(hasSavegamesBindingType);
 		Text(browser, "Header", typeof(SavegameBrowserHeaderText));
 		Text(Unless(browser, "NoFiles", typeof(HasSavegamesVisibility)), "Text", typeof(SavegameBrowserNoSavegamesAvailableText));
-		Make.Object("Back", browser, typeof(UnityEngine.UI.Button), typeof(Image), typeof(SavegameBrowserBackButton), typeof(BackButton));
+		// Back sits in the screen's top left corner, where no listed savegame lies over it.
+		Make.Object("Back", browser, typeof(UnityEngine.UI.Button), typeof(Image), typeof(SavegameBrowserBackButton), typeof(BackButton))
+			.transform.localPosition = new Vector3(-UnityEngine.Screen.width / 2f + 60f, UnityEngine.Screen.height / 2f - 60f, 0f);
 		return browser;
 	}
 
 	/// <summary>
-	/// The stored replays, a grid for each level that has any: each replay is loaded (by the scene's replay loader, setting
-	/// the given replay context), renamed or deleted; Back and Load set the given screens.
+	/// The main menu's stored replays, a grid for each level that has any: each replay is loaded (by the scene's replay loader,
+	/// setting the given replay context), renamed or deleted; Back and Load set the given screens.
 	/// </summary>
 	private static Transform ReplayBrowser(Transform gui, string stateAfterBack, string stateAfterLoad, ReplayContext.ReplayContexts loadContext)
 	{
@@ -335,8 +347,9 @@ public static partial class Scenes
 		SaveDialogButton(hud, "SaveConstruction");
 		BrowserButton(hud, "Replays", "ReplaySavegameBrowser", "Hud", "Hud");
 		ConstructionBrowser(gui);
-		// The level's browsers are left for the screens that their HUD buttons set.
-		ReplayBrowser(gui, string.Empty, string.Empty, ReplayContext.ReplayContexts.DriveMode);
+		// The level's own replays, listed as its bridges are; a load replays them in drive mode.
+		SavegameGrid(LevelSavegameBrowser(gui, "ReplaySavegameBrowser", typeof(ReplaySavegameBrowser), typeof(HasReplaySavegamesBinding)), typeof(ReplaySavegameGridItems),
+			"ReplaySavegameBrowser", typeof(SavegameToReplaySavegameBinding), typeof(ReplaySavegameRenameDialog), typeof(ReplaySavegameDeleteDialog), ReplayContext.ReplayContexts.DriveMode);
 		Replay(root, gui, hud);
 
 		SaveDialog(gui, "SaveConstruction", typeof(BridgeSavegameSaveDialog));

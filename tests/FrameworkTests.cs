@@ -25,6 +25,8 @@ public class FrameworkTests
 	public void EscapeClicksTheTopmostBackButtonOfEachScreen()
 	{
 		Play.Start();
+		// The first level's stored bridge and replay are listed over the browsers' screens.
+		Play.Stored(Play.The<Levels>().levels[0]);
 		var layers = Play.The<LayerManager>();
 		foreach (string[] way in new[] { new[] { "LevelSelection", "LevelPackageSelection" }, new[] { "LevelPackageSelection", "Title" },
 			new[] { "Options", "Title" }, new[] { "ReplaySavegameBrowser", "Title" } })
@@ -38,9 +40,12 @@ public class FrameworkTests
 		Assert.True(layers.IsSet("Screens", "Title"));
 
 		Play.StartSelectedLevel();
-		Play.Click("LevelGUI/Hud/Content/Constructions");
-		Press(KeyCode.Escape);
-		Assert.True(Play.The<LayerManager>().IsSet("Screens", "Hud"));
+		foreach (string browser in new[] { "Constructions", "Replays" })
+		{
+			Play.Click("LevelGUI/Hud/Content/" + browser);
+			Press(KeyCode.Escape);
+			Assert.True(Play.The<LayerManager>().IsSet("Screens", "Hud"), browser);
+		}
 	}
 
 	static void Press(KeyCode key)
@@ -91,7 +96,7 @@ public class FrameworkTests
 		Play.Start();
 		Play.Open("LevelPackageSelection");
 
-		Assert.Equal("Unlock for 500 coins", Play.TextAt("MainMenuGUI/LevelPackageSelection/Content/Packages/Content/Campaign2/Cost"));
+		Assert.Equal("Unlock for 500 coins", Play.TextAt("MainMenuGUI/LevelPackageSelection/Content/Packages/Content/Campaign2/Locked/Shown/Coins/Shown/Cost"));
 		Assert.Equal("Pickup truck", Play.The<Localizer>().Text("LC_Vehicle_PickupTruck"));
 		Assert.Equal("LC_Missing", Play.The<Localizer>().Text("LC_Missing"));
 	}
@@ -110,12 +115,17 @@ public class FrameworkTests
 	}
 
 	[Fact]
-	public void F1TogglesTheCheatGuiThatInvokesMarkedMembersLoadsStoredBridgesAndTSpawnsCrates()
+	public void InADevelopmentBuildF1TogglesTheCheatGuiThatInvokesMarkedMembersLoadsStoredBridgesAndTSpawnsCrates()
 	{
-		Play.Start();
-		Levels levels = Play.The<Levels>();
-		Assert.False(levels.levels[0].isPassed);
+		// In a release build F1 opens nothing.
+		string save = Play.Start();
+		Press(KeyCode.F1);
+		GUI.Click("PassNextLevel");
+		Host.RunFrame();
+		Assert.False(Play.The<Levels>().levels[0].isPassed);
 
+		Play.Restart(save, developmentBuild: true);
+		Levels levels = Play.The<Levels>();
 		Press(KeyCode.F1);
 		GUI.Click("PassNextLevel");
 		Host.RunFrame();

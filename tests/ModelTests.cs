@@ -138,9 +138,12 @@ public class ModelTests
 		}
 		Play.The<Profile>().coins = 100;
 		Play.Open("LevelPackageSelection");
+		// An unlocked package offers nothing; a locked one tells how it unlocks and its price.
+		Assert.Equal(new[] { "Campaign 1", "0/3" }, UiTests.Texts(packages + "Campaign1"));
+		Assert.Equal(new[] { "Campaign 2", "0/2", "Unlock this campaign with coins.", "Unlock for 500 coins" }, UiTests.Texts(packages + "Campaign2"));
 		Assert.Null(GameObject.Find(packages + "Campaign1/Locked/Shown/Buy/Button"));
 		Assert.Null(GameObject.Find(packages + "Campaign2/Locked/Shown/Unlock/Button"));
-		Assert.False(Play.Shows(packages + "Campaign2/Affordable"));
+		Assert.False(Play.Shows(packages + "Campaign2/Locked/Shown/Coins/Shown/Affordable"));
 
 		Play.Click(packages + "Campaign2/Locked/Shown/Buy/Button");
 		Assert.False(levels.levelPackages[1].isUnlocked);
@@ -148,7 +151,7 @@ public class ModelTests
 
 		Play.The<Profile>().coins = 600;
 		Host.RunFrame();
-		Assert.True(Play.Shows(packages + "Campaign2/Affordable"));
+		Assert.True(Play.Shows(packages + "Campaign2/Locked/Shown/Coins/Shown/Affordable"));
 		Play.Click(packages + "Campaign2/Locked/Shown/Buy/Button");
 		Assert.True(levels.levelPackages[1].isUnlocked);
 		Assert.Equal(100, Play.The<Profile>().coins);
@@ -165,6 +168,8 @@ public class ModelTests
 		Assert.Null(GameObject.Find(packages + "Campaign2/Locked/Shown/Unlock/Button"));
 		Assert.Null(GameObject.Find(packages + "Campaign2/Locked/Shown/Buy/Button"));
 		Assert.False(Play.Shows(packages + "Campaign2/PreviousFinished"));
+		// Coins unlock nothing here, so no price is told.
+		Assert.Equal(new[] { "Campaign 2", "0/2", "Finish the previous campaign to unlock this one." }, UiTests.Texts(packages + "Campaign2"));
 
 		foreach (Level level in levels.levelPackages[0].levels)
 		{
@@ -315,26 +320,30 @@ public class ModelTests
 	}
 
 	[Fact]
-	public void ALevelsConstructionBrowserListsOnlyItsOwnBridgesWithoutTheReplaysParts()
+	public void ALevelsBrowsersListOnlyItsOwnBridgesAndReplaysTheBridgesWithoutTheReplaysParts()
 	{
 		const string browser = "LevelGUI/ConstructionBrowser/Content/";
+		const string replays = "LevelGUI/ReplaySavegameBrowser/Content/";
 		Play.Start();
-		Levels levels = Play.The<Levels>();
-		var storage = Play.The<BridgeSavegameStorage>();
-		storage.WriteSavegame(levels.levels[0].CreateBridgeSavegame("Arch"), new byte[] { 1 });
-		storage.WriteSavegameMetaData();
+		Play.Stored(Play.The<Levels>().levels[0]);
 
 		Play.StartLevel("Level01");
 		Play.Click("LevelGUI/Hud/Content/Constructions");
 		Assert.False(Play.Shows(browser + "NoFiles"));
 		Assert.False(Play.Shows(browser + "Savegames/Grid/Savegame 01/Replay"));
-
 		Play.Click(browser + "Back");
+		Play.Click("LevelGUI/Hud/Content/Replays");
+		Assert.Equal("Run", Play.TextAt(replays + "Savegames/Grid/Savegame 01/Name"));
+
+		Play.Click(replays + "Back");
 		Play.Click("LevelGUI/Hud/Content/Exit");
 		Play.Reached("Level02");
 		Play.StartLevel("Level02");
 		Play.Click("LevelGUI/Hud/Content/Constructions");
 		Assert.True(Play.Shows(browser + "NoFiles"));
+		Play.Click(browser + "Back");
+		Play.Click("LevelGUI/Hud/Content/Replays");
+		Assert.True(Play.Shows(replays + "NoFiles"));
 	}
 
 	[Fact]

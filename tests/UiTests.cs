@@ -138,7 +138,7 @@ public class UiTests
 		Assert.True(AudioController.IsPlaying("LevelFail"));
 	}
 
-	static string[] Texts(string path)
+	internal static string[] Texts(string path)
 	{
 		return Play.At(path).GetComponentsInChildren<Text>().Select(text => text.text).ToArray();
 	}
@@ -181,8 +181,8 @@ public class UiTests
 		Assert.True(Play.Shows(details + "VehicleDisplay/PickupTruck"));
 		Assert.False(Play.Shows(details + "VehicleDisplay/DumpTruckArticulated"));
 		Assert.True(Play.Shows(details + "UnlockItem/Shown/Collected"));
-		Assert.True(Play.Shows(levels + "Levels/Content/Level01/UnlockItem"));
-		Assert.False(Play.Shows(levels + "Levels/Content/Level02/UnlockItem"));
+		Assert.True(Play.Shows(levels + "Levels/Content/Level01/UnlockItem/Shown/Collected"));
+		Assert.False(Play.Shows(levels + "Levels/Content/Level02/UnlockItem/Shown/Collected"));
 		Assert.Equal(new[] { "Reach the finish." }, Texts(details + "ObjectivesGrid"));
 
 		Play.Click(levels + "Levels/Content/Level02");
@@ -197,6 +197,7 @@ public class UiTests
 
 		Play.Click(levels + "Levels/Content/Level06");
 		Assert.False(Play.Shows(details + "UnlockItem"));
+		Assert.False(Play.Shows(levels + "Levels/Content/Level06/UnlockItem"));
 		Assert.Equal(new[] { "Do 2 flips.", "Reach the finish." }, Texts(details + "ObjectivesGrid"));
 	}
 
