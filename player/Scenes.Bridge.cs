@@ -3,8 +3,17 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-	/// <summary>Plane positions of the level's anchors: the road's ends on both banks, and a support below each.</summary>
-	public static readonly Vector2[] anchors = { new Vector2(-2f, 0f), new Vector2(2f, 0f), new Vector2(-2f, -1f), new Vector2(2f, -1f) };
+	/// <summary>
+	/// Plane positions of the loaded level's anchors: the road's ends on both banks, and a support below each. In a level driven
+	/// without control the start bank stands higher, so that the vehicle rolls down to the finish.
+	/// </summary>
+	public static Vector2[] anchors;
+
+	private static Vector2[] Anchors(string scene)
+	{
+		float start = controlVariants[scene] == ControlVariantSetting.NoControl ? 1f : 0f;
+		return new[] { new Vector2(-2f, start), new Vector2(2f, 0f), new Vector2(-2f, start - 1f), new Vector2(2f, -1f) };
+	}
 
 	/// <summary>
 	/// The level's bridge building: the bridge and its input services on the root, the construction

@@ -7,9 +7,11 @@ public static partial class Scenes
 {
 	/// <summary>
 	/// Plane positions of the level's finish (at the far end of the road), its unlock item and obstacles (on the road), its green
-	/// star (in the gorge below the start) and the fail zone on the gorge's floor.
+	/// star (in the gorge below the start), the first of the green stars that a level requires (on the road, side by side)
+	/// and the fail zone on the gorge's floor.
 	/// </summary>
-	public static readonly Vector2 finish = new Vector2(2.5f, 0.5f), greenStar = new Vector2(-2f, -3f), unlockItem = new Vector2(1.5f, 0.5f), obstacleAt = new Vector2(-0.5f, 0.5f), failZone = new Vector2(0f, -60f);
+	public static readonly Vector2 finish = new Vector2(2.5f, 0.5f), greenStar = new Vector2(-2f, -3f), requiredGreenStar = new Vector2(-1f, 0.25f),
+		unlockItem = new Vector2(1.5f, 0.5f), obstacleAt = new Vector2(-0.5f, 0.5f), failZone = new Vector2(0f, -60f);
 
 	/// <summary>Each vehicle's mass on the bridge: a weak wooden road holds the pickup truck but not the dump truck.</summary>
 	static readonly Dictionary<string, float> bridgeMass = new Dictionary<string, float> { { "PickupTruck", 2f }, { "DumpTruckArticulated", 12f } };
@@ -58,10 +60,11 @@ public static partial class Scenes
 			typeof(VehicleControls));
 
 		CheckpointAt(root.transform, "Finish", finish, Checkpoint.Type.Final);
-		// As many green stars as the level requires, side by side; at least the layout's one.
+		// The green stars that the level requires lie where a drive to the finish passes; without any, the layout's one.
 		for (int i = 0; i < Mathf.Max(1, row.requiredGreenStars); i++)
 		{
-			CheckpointAt(root.transform, i == 0 ? "GreenStar" : "GreenStar " + (i + 1), greenStar + new Vector2(i, 0f), Checkpoint.Type.Optional);
+			Vector2 star = row.requiredGreenStars > 0 ? requiredGreenStar + new Vector2(i, 0f) : greenStar;
+			CheckpointAt(root.transform, i == 0 ? "GreenStar" : "GreenStar " + (i + 1), star, Checkpoint.Type.Optional);
 		}
 		CheckpointAt(root.transform, "UnlockItem", unlockItem, Checkpoint.Type.UnlockItem);
 		// The crate, and beside it the obstacles that the statistics count.
@@ -112,14 +115,12 @@ public static partial class Scenes
 
 	/// <summary>
 	/// The finish screen: the scores counted up, the result, a new highscore and the objectives reached (each score
-	/// text named apart from its objective's mark); Retry returns to the HUD, Replay shows the run's replay there.
+	/// text named apart from its objective's mark); Replay shows the run's replay on the HUD.
 	/// </summary>
 	private static void Finish(Transform window)
 	{
 		window.gameObject.AddComponent<LevelFinishScoreDisplay>();
 		Transform content = window.Find("Content");
-		Make.Set(content.Find("Retry").gameObject.AddComponent<TordeRel.LayerButton>(), "layer", "Screens");
-		Make.Set(content.Find("Retry").GetComponent<TordeRel.LayerButton>(), "state", "Hud");
 		LayerButton(content, "Replay", "Screens", "Hud", typeof(ReplayModeButton), typeof(ReplayContextButton));
 		content.Find("Replay").GetComponent<ReplayContextButton>().context = ReplayContext.ReplayContexts.FinishScreen;
 		TokenText(content, "Total", typeof(TotalScoreText), "LC_LevelFinish_Score", "{score}");
@@ -172,6 +173,11 @@ public static partial class Scenes
 				typeof(AirStuntDetector), typeof(GreenStarCollectionDetector), typeof(UnlockItemCollectionDetector), typeof(TordeRel.DetectCollision),
 				typeof(VehicleCollisionEffectsMaterialColor), typeof(VehicleCollisionEffects), typeof(ExplodeBridge));
 			prefab.GetComponent<VehicleBridgePhysics>().mass = bridgeMass[id];
+			if (tractor != prefab.transform)
+			{
+				// The dump truck's air control turns it fast enough for the four flips of its achievement in a fall into the gorge.
+				Make.Set(body.GetComponent<Vehicle>(), "airControlAngularSpeed", 270f);
+			}
 			Explode(prefab, tractor, body);
 			body.layer = LayerMask.NameToLayer("Vehicle");
 			var chassisShape = body.GetComponent<CapsuleCollider>();

@@ -54,8 +54,8 @@ public static partial class Scenes
 	}
 
 	/// <summary>
-	/// The finish screen's objectives: a row for each that the level requires, with its line and its check mark; in a level
-	/// only driven, Drive starts the next run where Retry, which leads to building, cannot be used.
+	/// The finish screen's objectives: a row for each that the level requires, with its line and its check mark. Retry and
+	/// Drive return to the HUD; in a level only driven, Drive starts the next run where Retry, which leads to building, cannot be used.
 	/// </summary>
 	private static void FinishObjectives(Transform content)
 	{
@@ -71,8 +71,10 @@ public static partial class Scenes
 		StateButton(content, "Drive", LevelState.Drive);
 		foreach (string button in new[] { "Drive", "Retry" })
 		{
-			content.Find(button).gameObject.AddComponent<CanvasGroup>();
-			Make.Set(content.Find(button).gameObject.AddComponent<OnlyDrivingInteractability>(), "invert", button == "Retry");
+			GameObject run = content.Find(button).gameObject;
+			Make.Set(Make.Set(run.AddComponent<TordeRel.LayerButton>(), "layer", "Screens"), "state", "Hud");
+			run.AddComponent<CanvasGroup>();
+			Make.Set(run.AddComponent<OnlyDrivingInteractability>(), "invert", button == "Retry");
 		}
 	}
 }

@@ -90,7 +90,7 @@ public static partial class Scenes
 	private static void LevelServices(GameObject root, Transform gui)
 	{
 		root.AddComponent<LevelStartInterstitialAd>();
-		gui.Find("Hud/Content/Build").gameObject.AddComponent<DriveToBuildModeInterstitialAdButton>();
+		gui.Find("Hud/Content/Building/Build").gameObject.AddComponent<DriveToBuildModeInterstitialAdButton>();
 
 		GameObject sharing = Make.Object("VideoSharer", root.transform, typeof(VideoSharer), typeof(PlatformVideoSharerSelector));
 		Make.Set(sharing.GetComponent<PlatformVideoSharerSelector>(), "everyplayVideoSharer",

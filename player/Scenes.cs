@@ -330,6 +330,7 @@ public static partial class Scenes
 	/// <summary>A level scene: the state machine with build, drive and finish screens.</summary>
 	public static void Level(string scene)
 	{
+		anchors = Anchors(scene);
 		GameObject root = Make.Object("GameRoot", null, typeof(HierarchyServicesProvider), typeof(LayerManager),
 			typeof(LevelStateMachine), typeof(LevelController), typeof(BridgeController), typeof(AutomaticBridgeSavegameSaver),
 			typeof(SelectedLevelBinding));
@@ -337,7 +338,10 @@ public static partial class Scenes
 
 		Transform gui = Canvas("LevelGUI");
 		Transform hud = Screen(gui, "Hud");
-		StateButton(hud, "Build", LevelState.Build, LevelState.Drive);
+		// Build sits in a group that a level only driven, whose road is ready-made, bars.
+		Transform building = Make.Object("Building", hud, typeof(CanvasGroup), typeof(OnlyDrivingInteractability)).transform;
+		Make.Set(building.GetComponent<OnlyDrivingInteractability>(), "invert", true);
+		StateButton(building, "Build", LevelState.Build, LevelState.Drive);
 		StateButton(hud, "Drive", LevelState.Drive, LevelState.Build, LevelState.Drive);
 		Make.Set(Shown(hud, "BuildControls", typeof(LevelStateVisibility)), "levelStates", new[] { LevelState.Build });
 		Make.Set(Shown(hud, "DriveControls", typeof(LevelStateVisibility)), "levelStates", new[] { LevelState.Drive });

@@ -7,7 +7,11 @@ using Xunit;
 public class BridgeTests
 {
 	const string controls = "LevelGUI/Hud/Content/BuildControls/Shown/";
-	static readonly Vector2 left = Scenes.anchors[0];
+	/// <summary>The loaded level's left road anchor.</summary>
+	static Vector2 left
+	{
+		get { return Scenes.anchors[0]; }
+	}
 
 	/// <summary>
 	/// Starts a level (the first unless given) in build mode, on the given platform, in a release build unless a development
@@ -197,7 +201,7 @@ public class BridgeTests
 		Assert.True(Play.Shows("GameRoot/NoBuildArea") && ghost.enabled);
 		Play.Click("LevelGUI/Hud/Content/Drive");
 		Assert.False(Play.Shows("GameRoot/NoBuildArea") || ghost.enabled);
-		Play.Click("LevelGUI/Hud/Content/Build");
+		Play.Click("LevelGUI/Hud/Content/Building/Build");
 		Assert.True(Play.Shows("GameRoot/NoBuildArea") && ghost.enabled);
 	}
 
@@ -246,7 +250,7 @@ public class BridgeTests
 		GUI.Click("Pin Joints");
 		Host.RunFrames(1);
 
-		Play.The<LevelStateMachine>().state = LevelState.Simulate;
+		Play.Tap("LevelGUI/Hud/Content/Simulate");
 		Host.RunFrames(5);
 		Assert.True(Links().First().GetComponent<BridgeLinkColor>().color.r > 0f);
 		Host.RunSeconds(1.5f);

@@ -67,18 +67,18 @@ public class DriveTests
 		return Play.The<Vehicles>().spawnedVehicles.Single();
 	}
 
-	/// <summary>Drives off the start into the gorge and turns the falling vehicle the given times around (one turn a second), as a jump would.</summary>
-	static Vehicle Jump(float turns)
+	/// <summary>
+	/// Drives off the start of a level with air control and no road into the gorge, and holds the front rotation key while
+	/// the vehicle falls, until the HUD counts the given flips' score.
+	/// </summary>
+	static Vehicle Flips(int flips)
 	{
 		Play.Click(hud + "Drive");
-		Vehicle car = Car();
-		for (float time = 0f; time < turns; time += Host.frameDeltaTime)
-		{
-			car.GetComponent<Rigidbody>().angularVelocity = new Vector3(0f, 0f, 2f * Mathf.PI);
-			Host.RunFrames(1);
-		}
-		car.GetComponent<Rigidbody>().angularVelocity = Vector3.zero;
-		return car;
+		Input.SetKey(KeyCode.RightArrow, true);
+		const string accumulated = hud + "DriveControls/Shown/Stunts/Accumulated";
+		RunUntil(() => GameObject.Find(accumulated) != null && Play.TextAt(accumulated) == (flips * Play.The<StuntScorer>().backFlipScore).ToString());
+		Input.SetKey(KeyCode.RightArrow, false);
+		return Car();
 	}
 
 	/// <summary>Runs until the vehicle's wheel touches the gorge's floor.</summary>
@@ -115,15 +115,16 @@ public class DriveTests
 		Assert.True(At(car).x > Scenes.anchors[0].x + 0.5f, "moved to " + At(car));
 		Assert.True(At(car).y > -0.5f, "fell to " + At(car));
 
-		Play.Click(hud + "Build");
+		Play.Click(hud + "Building/Build");
 		Assert.False(Play.The<Vehicles>().hasSpawnedVehicles);
 		Assert.Null(Play.The<Vehicle>());
 	}
 
 	[Fact]
-	public void DrivingOverTheBridgeThroughTheUnlockItemAndAnObstacleToTheFinishPassesTheLevelWithItsHighscore()
+	public void DrivingOverTheBridgeThroughTheUnlockItemAndAnObstacleToTheFinishPassesTheLevelWithItsHighscoreAndUnlocksTheNext()
 	{
 		Road();
+		Assert.False(Play.The<Levels>().selectedLevel.next.isUnlocked);
 		Play.Click(hud + "Drive");
 		Input.SetKey(KeyCode.UpArrow, true);
 		const string popup = hud + "DriveControls/Shown/Destruction/DestructionPopup(Clone)";
@@ -145,6 +146,7 @@ public class DriveTests
 		Assert.True(scoring.totalScore > 0);
 		Level level = Play.The<Levels>().selectedLevel;
 		Assert.True(level.isPassed);
+		Assert.True(level.next.isUnlocked);
 		Assert.Equal(scoring.totalScore, level.score);
 		Assert.Equal(1, level.collectedUnlockItems);
 
@@ -214,35 +216,35 @@ public class DriveTests
 	}
 
 	[Fact]
-	public void FallingIntoTheGorgeFailsTheLevelAndStoresNothing()
+	public void FallingIntoTheGorgeThroughItsGreenStarFailsTheLevelAndStoresNothing()
 	{
 		Level();
 		Play.Click(hud + "Drive");
-		Host.RunSeconds(8f);
+		Host.RunSeconds(1.5f);
+		Assert.True(Play.Shows("GameRoot/GreenStar/Reached"));
+		Host.RunSeconds(1f);
+		Assert.Equal(Play.The<StuntScorer>().greenStarScore.ToString(), Play.TextAt(hud + "DriveControls/Shown/ScoreCounter"));
+		Host.RunSeconds(6f);
 		Failed();
 		Assert.False(Play.Shows("LevelGUI/LevelFinishWindow/Content/ReachFinish"));
 	}
 
 	[Fact]
-	public void AFlipIntoTheGorgeCollectsItsGreenStarAndScoresWithTheAirTimeOnLanding()
+	public void AFlipWithTheRotationKeyInAFallIntoTheGorgeScoresWithTheAirTimeOnLanding()
 	{
-		Level();
-		Vehicle car = Jump(0.9f);
+		Level("Level05");
+		Vehicle car = Flips(1);
 		Assert.False(car.hasGroundContact);
-		Assert.True(Play.Shows("GameRoot/GreenStar/Reached"));
-		Assert.Equal("Frontflip +2200", Play.TextAt(hud + "DriveControls/Shown/Stunts/Popup"));
-		Host.RunSeconds(1f);
-		Assert.Equal(Play.The<StuntScorer>().totalStarsScore.ToString(), Play.TextAt(hud + "DriveControls/Shown/ScoreCounter"));
+		Assert.Equal("Backflip +2200", Play.TextAt(hud + "DriveControls/Shown/Stunts/Popup"));
 		Land(car);
 
 		var stunts = Play.The<StuntScorer>();
 		Assert.Equal(1, stunts.totalFlips);
-		Assert.Equal(stunts.frontFlipScore, stunts.totalFlipsScore);
+		Assert.Equal(stunts.backFlipScore, stunts.totalFlipsScore);
 		Assert.Equal(6 * Play.The<Scoring>().airTimeScorePerSecond, stunts.totalAirtimeScore);
 		Assert.Equal((stunts.totalFlipsScore + stunts.totalAirtimeScore).ToString(), Play.TextAt(hud + "DriveControls/Shown/Stunts/Success"));
-		Assert.Equal(1, stunts.totalGreenStars);
 		Assert.Equal(Play.The<Scoring>().driveModeScore.ToString(), Play.TextAt(hud + "DriveControls/Shown/Score"));
-		Assert.Equal(stunts.totalFlipsScore + stunts.totalAirtimeScore + stunts.totalStarsScore, Play.The<Scoring>().driveModeScore);
+		Assert.Equal(stunts.totalFlipsScore + stunts.totalAirtimeScore, Play.The<Scoring>().driveModeScore);
 	}
 
 	/// <summary>A finger held on an on-screen drive button for the given seconds (and what is checked before it lifts).</summary>
@@ -283,7 +285,7 @@ public class DriveTests
 	{
 		Road();
 		Play.Click(hud + "Drive");
-		Hold("Throttle", 0.5f, () => Play.Click(hud + "Build"));
+		Hold("Throttle", 0.5f, () => Play.Click(hud + "Building/Build"));
 		Play.Click(hud + "Drive");
 		Host.RunSeconds(1f);
 		Assert.False(Play.The<ThrottleBrakeInput>().isUserAccelerating);
@@ -304,8 +306,8 @@ public class DriveTests
 			Host.RunSeconds(0.5f);
 			turned = Quaternion.Angle(start, car.transform.rotation);
 		});
-		// At full input the vehicle's air control speed, 45 degrees a second, turns it once.
-		Assert.InRange(turned, 20f, 25f);
+		// At full input the dump truck's air control speed, 270 degrees a second, turns it once.
+		Assert.InRange(turned, 125f, 140f);
 
 		Level("Level01");
 		Play.Click(hud + "Drive");
@@ -331,44 +333,51 @@ public class DriveTests
 	}
 
 	[Fact]
-	public void InALevelWithStartSpeedTheVehicleDrivesAtTheSpeedOfTheHudControlNotOfTheKeys()
+	public void InALevelWithStartSpeedTheVehicleDrivesAtTheDraggedSpeedNotOfTheKeysAndPassingItOpensTheNextCampaign()
 	{
-		Road("Level03");
+		save = Play.Start(fullEdition: true);
+		Play.Reached("Level03");
+		Play.StartLevel("Level03");
+		Play.Click("LevelGUI/TutorialOkWindow/Content/Ok");
+		BuildRoad(BridgeLinkType.Steel);
 		Play.Click(hud + "Drive");
 		Input.SetKey(KeyCode.UpArrow, true);
-		Host.RunSeconds(1f);
+		Host.RunSeconds(3f);
 		Input.SetKey(KeyCode.UpArrow, false);
-		float withKey = Car().GetComponent<Rigidbody>().velocity.magnitude;
+		Assert.Equal(ScoringResult.Undecided, Play.The<Scoring>().result);
 
-		Play.Click(hud + "Build");
-		Play.At(hud + "StartSpeed").GetComponent<UnityEngine.UI.Slider>().value = 1f;
+		Play.Click(hud + "Building/Build");
+		Play.Slide(hud + "StartSpeed", 1f);
 		Play.Click(hud + "Drive");
-		Host.RunSeconds(1f);
-		Assert.Equal(1f, StartSpeedInput.Instance.throttleValue);
-		Assert.True(Car().GetComponent<Rigidbody>().velocity.magnitude > withKey + 1f, withKey + " " + Car().GetComponent<Rigidbody>().velocity);
+		Host.RunSeconds(3f);
+		Assert.Equal(ScoringResult.LevelSolved, Play.The<Scoring>().result);
+		Play.Click("LevelGUI/LevelFinishWindow/Content/Exit");
+		const string campaign = "MainMenuGUI/LevelPackageSelection/Content/Packages/Content/Campaign2/";
+		Play.Open("LevelPackageSelection");
+		Play.Click(campaign + "Locked/Shown/Unlock/Button");
+		Assert.True(Play.Shows(campaign + "Unlocked"));
 	}
 
 	[Fact]
-	public void FiveFlipsInOneJumpWithThePickupTruckAndFlipsCountedOverAllRunsReportAchievementsToTheSignedInNetwork()
+	public void FourFlipsInOneFallWithTheDumpTruckAndFlipsCountedOverAllRunsReportAchievementsToTheSignedInNetwork()
 	{
 		Play.Start();
 		Play.Click("MainMenuGUI/Services/GamersNetworkLogIn");
 		var network = Play.The<GamersNetworkImplementation_PGSAndroid>();
-		Play.StartSelectedLevel();
-		Land(Jump(3.9f));
+		// The flips of earlier runs, seven short of its achievement.
+		Play.The<Profile>().statistics.flips = Achievements.flipsTheshold - 7;
+		Play.Reached("Level05");
+		Play.StartLevel("Level05");
+		Land(Flips(3));
 		Host.RunFrames(1);
-		Assert.False(network.achievements.ContainsKey("eighteenhundred"));
-
-		Land(Jump(4.9f));
-		Host.RunFrames(1);
-		Assert.Equal(5, Play.The<StuntScorer>().totalFlips);
-		Assert.Equal(100, network.achievements["eighteenhundred"]);
-		Assert.Equal(9, Play.The<Profile>().statistics.flips);
+		Assert.False(network.achievements.ContainsKey("heavyrotation"));
 		Assert.False(network.achievements.ContainsKey("feelingdizzy"));
 
-		Play.The<Profile>().statistics.flips = Achievements.flipsTheshold - 1;
-		Land(Jump(0.9f));
+		Land(Flips(4));
 		Host.RunFrames(1);
+		Assert.Equal(4, Play.The<StuntScorer>().totalFlips);
+		Assert.Equal(100, network.achievements["heavyrotation"]);
+		Assert.Equal(Achievements.flipsTheshold, Play.The<Profile>().statistics.flips);
 		Assert.Equal(100, network.achievements["feelingdizzy"]);
 	}
 
@@ -402,7 +411,7 @@ public class DriveTests
 		Assert.False(sign.renderer.enabled || sign.collider.enabled);
 		Assert.NotNull(GameObject.Find("Puff(Clone)"));
 
-		Play.Click(hud + "Build");
+		Play.Click(hud + "Building/Build");
 		Assert.Null(GameObject.Find("Puff(Clone)"));
 		Play.Click(hud + "Drive");
 		Assert.True(Play.The<DestroyOnJointBreak>().renderer.enabled);
@@ -424,7 +433,7 @@ public class DriveTests
 	}
 
 	/// <summary>Waits until Level06's smasher starts to come down (-1) or go up (1).</summary>
-	static void WhenTheSmasherTurns(float direction)
+	internal static void WhenTheSmasherTurns(float direction)
 	{
 		var joint = Play.At("GameRoot/Smasher").GetComponent<ConfigurableJoint>();
 		RunUntil(() => joint.targetPosition.y * direction < 0f);
@@ -432,7 +441,7 @@ public class DriveTests
 	}
 
 	[Fact]
-	public void ASmasherComingDownAsTheVehicleArrivesExplodesItAndGoingUpLetsItPass()
+	public void ASmasherComingDownAsTheVehicleArrivesExplodesItAndGoingUpLetsItPassToTheFinish()
 	{
 		Level("Level06");
 		WhenTheSmasherTurns(-1f);
@@ -442,7 +451,7 @@ public class DriveTests
 		Input.SetKey(KeyCode.UpArrow, false);
 		Assert.True(Car().isExploded);
 
-		Play.Click(hud + "Build");
+		Play.Click(hud + "Building/Build");
 		WhenTheSmasherTurns(1f);
 		Play.Click(hud + "Drive");
 		Input.SetKey(KeyCode.UpArrow, true);
@@ -450,6 +459,8 @@ public class DriveTests
 		Input.SetKey(KeyCode.UpArrow, false);
 		Assert.False(Car().isExploded);
 		Assert.True(At(Car()).x > Scenes.smasherAt.x, "stopped at " + At(Car()));
+		Host.RunSeconds(1f);
+		Assert.True(Play.The<Levels>().selectedLevel.isPassed);
 	}
 
 	[Fact]
@@ -482,7 +493,7 @@ public class DriveTests
 		Assert.Equal(0f, Play.The<ThrottleBrakeInput>().throttleBrakeValue);
 		Assert.True(engine.volume > sounds.runningSoundMinVolume + 0.005f, "volume " + engine.volume);
 
-		Play.Click(hud + "Build");
+		Play.Click(hud + "Building/Build");
 		Assert.False(AudioController.IsPlaying("EngineRunning"));
 	}
 
@@ -539,7 +550,7 @@ public class DriveTests
 		var sky = Play.The<AttachSkyToMainCam>();
 		Assert.True(Vector3.Distance(camera.transform.TransformPoint(sky.offset), sky.transform.position) < 0.01f, "sky at " + sky.transform.position);
 		Input.SetKey(KeyCode.UpArrow, false);
-		Play.Click(hud + "Build");
+		Play.Click(hud + "Building/Build");
 
 		Play.Click(hud + "Replay");
 		Transform copy = Object.FindObjectOfType<VisualCenter>().transform;
@@ -577,13 +588,14 @@ public class DriveTests
 	}
 
 	[Fact]
-	public void ReachingTheFinishWithoutTheRequiredGreenStarsFailsTheLevel()
+	public void TheGreenStarsThatALevelRequiresLieOnTheRoadSoAPlainRoadCollectsThemAndPassesTheLevelAndUnlocksTheNext()
 	{
 		Road("Level05", BridgeLinkType.Steel);
 		Play.Click(hud + "Drive");
 		ToTheFinish();
-		Failed();
-		Assert.True(Play.Shows("LevelGUI/LevelFinishWindow/Content/ReachFinish"));
-		Assert.False(Play.Shows("LevelGUI/LevelFinishWindow/Content/GreenStars"));
+		Assert.Equal(2, Play.The<StuntScorer>().totalGreenStars);
+		Assert.True(Play.Shows("LevelGUI/LevelFinishWindow/Content/GreenStars"));
+		Assert.True(Play.The<Levels>().selectedLevel.isPassed);
+		Assert.True(Play.The<Levels>().selectedLevel.next.isUnlocked);
 	}
 }

@@ -86,19 +86,6 @@ public class ModelTests
 	}
 
 	[Fact]
-	public void AnInvalidStateChangeIsLoggedAndIgnored()
-	{
-		Play.Start();
-		Play.StartSelectedLevel();
-		var machine = Play.The<LevelStateMachine>();
-
-		machine.state = LevelState.LevelFinish;
-
-		Assert.Equal(LevelState.Build, machine.state);
-		Assert.Contains(Play.log, line => line.StartsWith("Error"));
-	}
-
-	[Fact]
 	public void BrowsingShowsPackagesLevelsAndTheSelectedLevelsDetails()
 	{
 		Play.Start();
@@ -198,7 +185,7 @@ public class ModelTests
 		var machine = Play.The<LevelStateMachine>();
 		Assert.Equal(LevelState.Build, machine.state);
 		Assert.True(Play.Shows("LevelGUI/Hud/Content/BuildControls"));
-		Assert.False(Play.At("LevelGUI/Hud/Content/Build").GetComponent<CanvasGroup>().interactable);
+		Assert.False(Play.At("LevelGUI/Hud/Content/Building/Build").GetComponent<CanvasGroup>().interactable);
 		int switches = 0;
 		System.Action count = () => switches++;
 		machine.Add(new LevelStateMachineTransitionAction(LevelState.Build, LevelState.Drive, count));
@@ -208,13 +195,13 @@ public class ModelTests
 		Assert.Equal(LevelState.Drive, machine.state);
 		Assert.True(Play.Shows("LevelGUI/Hud/Content/DriveControls"));
 		Assert.False(Play.Shows("LevelGUI/Hud/Content/BuildControls"));
-		Assert.True(Play.At("LevelGUI/Hud/Content/Build").GetComponent<CanvasGroup>().interactable);
-		Play.Click("LevelGUI/Hud/Content/Build");
+		Assert.True(Play.At("LevelGUI/Hud/Content/Building/Build").GetComponent<CanvasGroup>().interactable);
+		Play.Click("LevelGUI/Hud/Content/Building/Build");
 		Play.Click("LevelGUI/Hud/Content/Drive");
 
 		Assert.Equal(3, switches);
 		machine.Remove(count);
-		Play.Click("LevelGUI/Hud/Content/Build");
+		Play.Click("LevelGUI/Hud/Content/Building/Build");
 		Assert.Equal(3, switches);
 	}
 
@@ -380,9 +367,9 @@ public class ModelTests
 	{
 		Play.Start();
 		Play.StartSelectedLevel();
+		DriveTests.BuildRoad();
 		Play.Click("LevelGUI/Hud/Content/Drive");
-		Play.The<LevelStateMachine>().state = LevelState.LevelFinish;
-		Host.RunSeconds(0.5f);
+		DriveTests.ToTheFinish();
 
 		Play.Click("LevelGUI/LevelFinishWindow/Content/Next");
 

@@ -46,7 +46,7 @@ public partial class ReplayTests
 		IReplayRecorder recorder = Play.The<TordeRelReplayRecorder>();
 		Assert.True(recorder.isRecording);
 
-		Play.Click(hud + "Build");
+		Play.Click(hud + "Building/Build");
 
 		Assert.False(recorder.isRecording);
 		Assert.True(recorder.hasReplay);
@@ -64,7 +64,7 @@ public partial class ReplayTests
 		RecordARun();
 		GameObject crate = GameObject.Find("GameRoot/Crate");
 		float endHeight = crate.transform.position.y;
-		Play.Click(hud + "Build");
+		Play.Click(hud + "Building/Build");
 		crate.transform.position = Vector3.zero;
 
 		Play.Click(hud + "Replay");

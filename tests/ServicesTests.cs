@@ -25,12 +25,12 @@ public class ServicesTests
 		Play.StartSelectedLevel();
 		Assert.False(banner.isBannerShown);
 		Assert.Equal(shown + 1, ads.interstitialsShown);
+		DriveTests.BuildRoad();
 		Play.Click(hud + "Drive");
-		Play.Click(hud + "Build");
+		Play.Click(hud + "Building/Build");
 		Assert.Equal(shown + 2, ads.interstitialsShown);
 		Play.Click(hud + "Drive");
-		Play.The<LevelStateMachine>().state = LevelState.LevelFinish;
-		Host.RunSeconds(0.5f);
+		DriveTests.ToTheFinish();
 		Play.Click("LevelGUI/LevelFinishWindow/Content/Next");
 		// The level's finish ad, then the main menu's promotion.
 		Assert.Equal(shown + 4, ads.interstitialsShown);
@@ -56,7 +56,7 @@ public class ServicesTests
 		int shown = Supersonic.Agent.interstitialsShown;
 		Play.StartSelectedLevel();
 		Play.Click(hud + "Drive");
-		Play.Click(hud + "Build");
+		Play.Click(hud + "Building/Build");
 		Assert.Equal(shown, Supersonic.Agent.interstitialsShown);
 
 		Play.Start();

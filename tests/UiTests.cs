@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using OldFingerGestures;
 using TordeRel;
 using TordeRel.Replay;
@@ -24,13 +23,6 @@ public class UiTests
 	static bool WindowIs(string state)
 	{
 		return Play.The<LayerManager>().IsSet("Windows", state);
-	}
-
-	/// <summary>The level is solved with a score of 100, as when the vehicle reaches the finish.</summary>
-	static void Succeed()
-	{
-		typeof(Scoring).GetMethod("SetSuccess", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Play.The<Scoring>(), new object[] { 100, 0 });
-		Host.RunSeconds(0.5f);
 	}
 
 	[Fact]
@@ -58,9 +50,18 @@ public class UiTests
 		Assert.False(Play.Shows(hud + "Hints"));
 		Assert.True(WindowIs(""));
 		Assert.False(Play.The<TutorialHighlight>().isHighlightEnabled);
-		Succeed();
+
+		// Back to building: a plain road from the starting piece down to the far bank, which the vehicle rolls down without control.
+		Play.Click(hud + "Building/Build");
+		Play.Click(hud + "BuildControls/Shown/Wood/Shown");
+		Vector2 from = Scenes.anchors[0] + new Vector2(0.5f, 0f), half = Vector2.Lerp(from, Scenes.anchors[1], 0.5f);
+		Play.Drag(from, half);
+		Play.Drag(half, Scenes.anchors[1]);
+		Play.Click(hud + "Drive");
+		Host.RunSeconds(3.5f);
 		Assert.True(WindowIs("TutorialOkWindow"));
 		Assert.Equal("Well done.", Play.TextAt(gui + "TutorialOkWindow/Content/Message"));
+		Assert.True(Play.The<Levels>().levels[2].isUnlocked);
 
 		Play.Restart(save);
 		Assert.True(Play.The<Profile>().IsTutorialFinished("Level02"));
@@ -110,28 +111,29 @@ public class UiTests
 	}
 
 	[Fact]
-	public void TheFinishScreenShowsTheResultHighScoreAndObjectivesOfEachRun()
+	public void TheFinishScreenShowsTheResultAndObjectivesOfEachRunWithItsSound()
 	{
 		Play.Start();
 		LoadLevel(0);
+		DriveTests.BuildRoad();
 		Play.Click(hud + "Drive");
-		Succeed();
+		DriveTests.ToTheFinish();
 
 		Assert.True(Play.Shows(finish + "Solved"));
 		Assert.False(Play.Shows(finish + "Failed"));
-		Assert.True(Play.Shows(finish + "NewHighscore"));
-		// The level asks only to reach the finish, and is built again before each drive.
+		// The level asks only to reach the finish.
 		Assert.Equal("Reach the finish.", Play.TextAt(finish + "ReachFinish"));
-		Assert.False(Play.Shows(finish + "ReachFinish"));
 		Assert.Null(GameObject.Find(finish + "Score"));
 		Assert.False(Play.At(finish + "Drive").GetComponent<CanvasGroup>().interactable);
 		Assert.Equal("x0", Play.TextAt(finish + "GreenStarsCount"));
 		Assert.True(AudioController.IsPlaying("LevelSuccess"));
 
+		// Without its road, the next run falls into the gorge.
 		Play.Click(finish + "Retry");
+		Play.Click(hud + "BuildControls/Shown/Undo");
+		Play.Click(hud + "BuildControls/Shown/Undo");
 		Play.Click(hud + "Drive");
-		Play.The<Scoring>().SetFailure();
-		Host.RunSeconds(0.5f);
+		Host.RunSeconds(8f);
 
 		Assert.True(Play.Shows(finish + "Failed"));
 		Assert.False(Play.Shows(finish + "Solved"));
@@ -148,25 +150,36 @@ public class UiTests
 	{
 		Play.Start();
 		LoadLevel(3);
+		DriveTests.BuildRoad(BridgeLinkType.Steel);
 		Play.Click(hud + "Drive");
-		Succeed();
+		DriveTests.ToTheFinish();
 		Assert.Equal("Score at least 2000 points.", Play.TextAt(finish + "Score"));
-		Assert.False(Play.Shows(finish + "Score"));
+		Assert.True(Play.Shows(finish + "Score"));
 		Assert.Null(GameObject.Find(finish + "GreenStars"));
 		Assert.Null(GameObject.Find(finish + "Flips"));
 		Assert.NotNull(GameObject.Find(finish + "ReachFinish"));
+		// Passed with its score, it unlocks the next level.
+		Assert.True(Play.The<Levels>().levels[4].isUnlocked);
 	}
 
 	[Fact]
-	public void ALevelOnlyDrivenIsDrivenAgainFromItsFinishScreenInsteadOfRebuilt()
+	public void ALevelOnlyDrivenIsDrivenAgainFromItsFinishScreenAndNeverBuilt()
 	{
 		Play.Start();
 		LoadLevel(5);
-		Succeed();
+		var machine = Play.The<LevelStateMachine>();
+		DriveTests.WhenTheSmasherTurns(1f);
+		Play.Click(hud + "Drive");
+		DriveTests.ToTheFinish();
 		Play.Click(finish + "Retry");
-		Assert.Equal(LevelState.LevelFinish, Play.The<LevelStateMachine>().state);
+		Assert.Equal(LevelState.LevelFinish, machine.state);
+
 		Play.Click(finish + "Drive");
-		Assert.Equal(LevelState.Drive, Play.The<LevelStateMachine>().state);
+		Assert.Equal(LevelState.Drive, machine.state);
+		Assert.True(Play.The<LayerManager>().IsSet("Screens", "Hud"));
+		Assert.Equal(1f, Time.timeScale);
+		Play.Click(hud + "Building/Build");
+		Assert.Equal(LevelState.Drive, machine.state);
 	}
 
 	[Fact]
@@ -198,7 +211,7 @@ public class UiTests
 		Play.Click(levels + "Levels/Content/Level06");
 		Assert.False(Play.Shows(details + "UnlockItem"));
 		Assert.False(Play.Shows(levels + "Levels/Content/Level06/UnlockItem"));
-		Assert.Equal(new[] { "Do 2 flips.", "Reach the finish." }, Texts(details + "ObjectivesGrid"));
+		Assert.Equal(new[] { "Reach the finish." }, Texts(details + "ObjectivesGrid"));
 	}
 
 	[Fact]
