@@ -68,8 +68,8 @@ public class DriveTests
 	}
 
 	/// <summary>
-	/// Drives off the start of a level with air control and no road into the gorge, and holds the front rotation key while
-	/// the vehicle falls, until the HUD counts the given flips' score.
+	/// Drives off the start of a level with air control and no road into the gorge, and holds the right arrow, a rotation key,
+	/// while the vehicle falls, until the HUD counts the given flips' score.
 	/// </summary>
 	static Vehicle Flips(int flips)
 	{
