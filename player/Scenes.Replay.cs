@@ -7,8 +7,8 @@ public static partial class Scenes
 	/// <summary>
 	/// A level's replay: the recorder and player services, a crate that falls while it is recorded, the drive input
 	/// that starts a run (and with it the recording), the replay controls (hidden while the game is paused; a replay
-	/// opened from the main menu leaves to it; a finished run's replay returns to the finish screen) and the dialog
-	/// that saves the replay.
+	/// opened from the main menu leaves to it; a finished run's replay returns to the finish screen, any other to
+	/// building or, in a level only driven, to driving) and the dialog that saves the replay.
 	/// </summary>
 	private static void Replay(GameObject root, Transform gui, Transform hud)
 	{
@@ -42,7 +42,9 @@ public static partial class Scenes
 		timeline.GetComponent<UGUIScrubbableTimeline>().slider = timeline.GetComponent<Slider>();
 		timeline.GetComponent<Slider>().onValueChanged.AddListener(value => timeline.GetComponent<UGUIScrubbableTimeline>().OnTimelineChanged());
 		Text(shown, "Time", typeof(ReplayTimeText));
-		StateButton(shown, "Build", LevelState.Build, LevelState.Replay);
+		// A level only driven leaves its replay to drive again, as from its finish screen; the others leave it to build.
+		StateButton(OnlyDriving(shown, "Building", true), "Build", LevelState.Build, LevelState.Replay);
+		StateButton(OnlyDriving(shown, "Driving", false), "Drive", LevelState.Drive, LevelState.Replay);
 		StateButton(shown, "Finish", LevelState.LevelFinish, LevelState.LevelFinishReplay);
 		var menu = (ReplayContextVisibility)Shown(shown, "Menu", typeof(ReplayContextVisibility));
 		menu.context = ReplayContext.ReplayContexts.MainMenuReplayBrowser;

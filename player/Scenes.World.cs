@@ -2,8 +2,8 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-	/// <summary>Plane positions of Level06's smasher over the road, and of Level01's sign at the far bank's wall.</summary>
-	public static readonly Vector2 smasherAt = new Vector2(0.9f, 0.75f), signAt = new Vector2(2.6f, -8.4f);
+	/// <summary>Plane positions of Level06's smasher over the road and of the top of its road's bump, and of Level01's sign at the far bank's wall.</summary>
+	public static readonly Vector2 smasherAt = new Vector2(0.9f, 0.75f), bump = new Vector2(1f, 0.25f), signAt = new Vector2(2.6f, -8.4f);
 
 	/// <summary>
 	/// The level's world beside the road (blank placeholder art). In each level: the sky, drawn from its prefab and following

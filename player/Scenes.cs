@@ -52,11 +52,11 @@ public static partial class Scenes
 		return new AudioItem { Name = id, Clip = AudioClip.Create(id, (int)(seconds * 44100), 1, 44100, false) };
 	}
 
-	/// <summary>The main menu: the package carousel, the level carousel of the selected package and its details.</summary>
+	/// <summary>The main menu, at the default frame rate: the package carousel, the level carousel of the selected package and its details.</summary>
 	public static void MainMenu()
 	{
 		GameObject root = Make.Object("GameRoot", null, typeof(HierarchyServicesProvider), typeof(LayerManager),
-			typeof(SetMainMenuContextOnReturnFromLevel), typeof(NextLevelSetter));
+			typeof(SetMainMenuContextOnReturnFromLevel), typeof(NextLevelSetter), typeof(FrameRate));
 		Make.Layers(root.GetComponent<LayerManager>(), "Screens", "Title", "Windows", "");
 
 		Transform gui = Canvas("MainMenuGUI");
@@ -339,9 +339,7 @@ public static partial class Scenes
 		Transform gui = Canvas("LevelGUI");
 		Transform hud = Screen(gui, "Hud");
 		// Build sits in a group that a level only driven, whose road is ready-made, bars.
-		Transform building = Make.Object("Building", hud, typeof(CanvasGroup), typeof(OnlyDrivingInteractability)).transform;
-		Make.Set(building.GetComponent<OnlyDrivingInteractability>(), "invert", true);
-		StateButton(building, "Build", LevelState.Build, LevelState.Drive);
+		StateButton(OnlyDriving(hud, "Building", true), "Build", LevelState.Build, LevelState.Drive);
 		StateButton(hud, "Drive", LevelState.Drive, LevelState.Build, LevelState.Drive);
 		Make.Set(Shown(hud, "BuildControls", typeof(LevelStateVisibility)), "levelStates", new[] { LevelState.Build });
 		Make.Set(Shown(hud, "DriveControls", typeof(LevelStateVisibility)), "levelStates", new[] { LevelState.Drive });
@@ -374,8 +372,9 @@ public static partial class Scenes
 		gui.gameObject.SetActive(true);
 		if (Row(scene).onlyDriving)
 		{
-			// A level only driven holds a ready-made road across the gap, as a scene file would hold its links.
-			root.GetComponent<BridgeController>().SetBridgeFromSaveData(Road(anchors[0], Vector2.zero, anchors[1]));
+			// A level only driven holds a ready-made road across the gap, as a scene file would hold its links, with a bump
+			// before the far bank that lifts the vehicle for a moment.
+			root.GetComponent<BridgeController>().SetBridgeFromSaveData(Road(anchors[0], bump - new Vector2(0.5f, 0.25f), bump, bump + new Vector2(0.5f, -0.25f), anchors[1]));
 		}
 	}
 
@@ -447,6 +446,14 @@ public static partial class Scenes
 	}
 
 	/// <summary>A button that switches the level to a state, usable only in the given states when any are given.</summary>
+	/// <summary>A group whose buttons are usable only in a level only driven, or (inverted) only in the others.</summary>
+	private static Transform OnlyDriving(Transform parent, string name, bool invert)
+	{
+		GameObject group = Make.Object(name, parent, typeof(CanvasGroup), typeof(OnlyDrivingInteractability));
+		Make.Set(group.GetComponent<OnlyDrivingInteractability>(), "invert", invert);
+		return group.transform;
+	}
+
 	private static void StateButton(Transform parent, string name, LevelState state, params LevelState[] usableIn)
 	{
 		GameObject button = Make.Object(name, parent, typeof(UnityEngine.UI.Button), typeof(LevelStateButton));

@@ -418,8 +418,8 @@ public class CameraMovement : InitializationBehaviour
 
     void Update()
     {
-        // The high frame rate requested by the last frame's movement is applied now.
-        frameRate.AdjustTargetFPS(Time.deltaTime, false, false);
+        // The high frame rate requested by the last frame's movement is applied now; a drive keeps it throughout.
+        frameRate.AdjustTargetFPS(Time.deltaTime, levelStateMachine.state == LevelState.Drive, false);
         float scrollWheel = Input.GetAxis("Mouse ScrollWheel");
         if (scrollWheel > 0.1f || scrollWheel < -0.1f)
         {

@@ -392,8 +392,9 @@ public class BridgeTests
 	}
 
 	[Fact]
-	public void TheFrameRateDropsWhileTheViewIsIdleAndComesBackWhenTheCameraMoves()
+	public void TheFrameRateDropsWhileTheViewIsIdleAndComesBackWhenTheCameraMovesOrAVehicleDrivesOrTheMenuOpens()
 	{
+		const string hud = "LevelGUI/Hud/Content/";
 		Level();
 		Assert.Equal(60, Application.targetFrameRate);
 		Host.RunSeconds(4f);
@@ -401,6 +402,19 @@ public class BridgeTests
 
 		FingerGestures.TwoFingerDrag(new Vector2(640f, 360f), new Vector2(-100f, -50f));
 		Host.RunFrames(2);
+		Assert.Equal(60, Application.targetFrameRate);
+
+		// Driven with no key held, the vehicle keeps the default rate.
+		Play.Click(hud + "Drive");
+		Host.RunSeconds(4f);
+		Assert.Equal(60, Application.targetFrameRate);
+
+		Play.Click(hud + "Building/Build");
+		Host.RunSeconds(4f);
+		Assert.Equal(16, Application.targetFrameRate);
+		Play.Click(hud + "Exit");
+		Host.RunFrames(2);
+		Assert.Equal("MainMenu", Application.loadedLevelName);
 		Assert.Equal(60, Application.targetFrameRate);
 	}
 

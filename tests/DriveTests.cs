@@ -464,6 +464,20 @@ public class DriveTests
 	}
 
 	[Fact]
+	public void Level06sRoadLiftsTheVehicleForAMomentWhileARotationKeyTurnsIt()
+	{
+		Level("Level06");
+		WhenTheSmasherTurns(1f);
+		Play.Click(hud + "Drive");
+		Input.SetKey(KeyCode.RightArrow, true);
+		ToTheFinish();
+		Input.SetKey(KeyCode.RightArrow, false);
+		float turned = Car().transform.eulerAngles.z;
+		Assert.True(turned > 2f && turned < 90f, "turned " + turned);
+		Assert.True(Play.The<Levels>().selectedLevel.isPassed);
+	}
+
+	[Fact]
 	public void TheDumpTruckFallingIntoTheWaterSinksSlowlyInIt()
 	{
 		Level("Level04");

@@ -79,7 +79,7 @@ public partial class ReplayTests
 		Assert.Equal(endHeight, copy.transform.position.y, 1);
 		Assert.False(Play.Shows(controls + "Menu"));
 
-		Play.Click(controls + "Build");
+		Play.Click(controls + "Building/Build");
 		Assert.True(crate.activeSelf);
 		Assert.False(copy.activeInHierarchy);
 	}

@@ -163,7 +163,7 @@ public class UiTests
 	}
 
 	[Fact]
-	public void ALevelOnlyDrivenIsDrivenAgainFromItsFinishScreenAndNeverBuilt()
+	public void ALevelOnlyDrivenIsDrivenAgainFromItsFinishScreenOrItsReplayAndNeverBuilt()
 	{
 		Play.Start();
 		LoadLevel(5);
@@ -179,6 +179,12 @@ public class UiTests
 		Assert.True(Play.The<LayerManager>().IsSet("Screens", "Hud"));
 		Assert.Equal(1f, Time.timeScale);
 		Play.Click(hud + "Building/Build");
+		Assert.Equal(LevelState.Drive, machine.state);
+
+		Play.Click(hud + "Replay");
+		Play.Click(hud + "ReplayControls/Shown/Building/Build");
+		Assert.Equal(LevelState.Replay, machine.state);
+		Play.Click(hud + "ReplayControls/Shown/Driving/Drive");
 		Assert.Equal(LevelState.Drive, machine.state);
 	}
 
