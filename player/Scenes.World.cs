@@ -2,7 +2,10 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-	/// <summary>Plane positions of Level06's smasher over the road and of the top of its road's bump, and of Level01's sign at the far bank's wall.</summary>
+	/// <summary>
+	/// Plane positions of Level06's smasher over the road and of the top of its road's bump, and of Level01's sign at the
+	/// far bank's wall.
+	/// </summary>
 	public static readonly Vector2 smasherAt = new Vector2(0.9f, 0.75f), bump = new Vector2(1f, 0.25f), signAt = new Vector2(2.6f, -8.4f);
 
 	/// <summary>

@@ -52,7 +52,10 @@ public static partial class Scenes
 		return new AudioItem { Name = id, Clip = AudioClip.Create(id, (int)(seconds * 44100), 1, 44100, false) };
 	}
 
-	/// <summary>The main menu, at the default frame rate: the package carousel, the level carousel of the selected package and its details.</summary>
+	/// <summary>
+	/// The main menu, at the default frame rate: the package carousel, the level carousel of the selected package and its
+	/// details.
+	/// </summary>
 	public static void MainMenu()
 	{
 		GameObject root = Make.Object("GameRoot", null, typeof(HierarchyServicesProvider), typeof(LayerManager),
@@ -445,7 +448,6 @@ public static partial class Scenes
 		return Make.Set(Shown(parent, name, visibilityType), "invert", true).transform.GetChild(0);
 	}
 
-	/// <summary>A button that switches the level to a state, usable only in the given states when any are given.</summary>
 	/// <summary>A group whose buttons are usable only in a level only driven, or (inverted) only in the others.</summary>
 	private static Transform OnlyDriving(Transform parent, string name, bool invert)
 	{
@@ -454,6 +456,7 @@ public static partial class Scenes
 		return group.transform;
 	}
 
+	/// <summary>A button that switches the level to a state, usable only in the given states when any are given.</summary>
 	private static void StateButton(Transform parent, string name, LevelState state, params LevelState[] usableIn)
 	{
 		GameObject button = Make.Object(name, parent, typeof(UnityEngine.UI.Button), typeof(LevelStateButton));
