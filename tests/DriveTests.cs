@@ -451,7 +451,6 @@ public class DriveTests
 		Input.SetKey(KeyCode.UpArrow, false);
 		Assert.True(Car().isExploded);
 
-		Play.Click(hud + "Building/Build");
 		WhenTheSmasherTurns(1f);
 		Play.Click(hud + "Drive");
 		Input.SetKey(KeyCode.UpArrow, true);
