@@ -52,8 +52,9 @@ public class BridgeJoint : BridgeConstructionElement
         }
         //register at controller
          bridgeController.RegisterJoint(this);
-        // Read after registering; total mass is only recomputed when links change.
+        // Read after registering; the total is recomputed at once for links attached before.
         _massSelf = bridgeController.Joint_Mass;
+        _ComputeAndSetTotalMass();
         _IsInit = true;
     }
 
@@ -124,7 +125,8 @@ public class BridgeJoint : BridgeConstructionElement
     {
 
         // Grounded objects lose physics; the second argument passes whether simulation is running.
-        obj.EnableRigidbody(b == false, bridgeController.isSimulationRunning);
+        if (obj)
+            obj.EnableRigidbody(b == false, bridgeController.isSimulationRunning);
     }
 
     //attach a link to a joint data-wise;id can be obtained from BridgeLink.GetLinkID(BridgeJoint joint)

@@ -583,7 +583,7 @@ public class BridgeLink : BridgeConstructionElement {
     
     void FixIntersection(Rigidbody wheelRigidbody, Vector2 linkNormal, Vector2 localWheelPosition, Vector2 linkVelocity, float minimumDistance)
     {
-        float penetration = minimumDistance - localWheelPosition.y;
+        float penetration = minimumDistance - Mathf.Abs(localWheelPosition.y);
         Vector3 normal3d = BridgeController.CoordWorld(linkNormal) * Mathf.Sign(localWheelPosition.y);
         // The extra 0.01 pushes the wheel slightly beyond the limit, so the next step does not
         // register the intersection again from rounding.

@@ -454,7 +454,7 @@ public class CameraMovement : InitializationBehaviour
         dragInputPanOffset = Vector2.zero;
         // Tiny residual deltas are skipped to avoid a scroll call and a high-frame-rate request
         // every frame.
-        if (deltaPosition.SqrMagnitude() > 0.001f)
+        if (deltaPosition != Vector2.zero)
         {
             ScrollCamera(deltaPosition);
         }

@@ -55,9 +55,9 @@ public class DeviceInput : InitializationBehaviour
     private static bool hasMouseMovedSinceStart()
     {
         Vector3 mouseDeltaPosition = Input.mousePosition - currentMousePosition;
-        // Only an increase of more than 0.9 in x or y counts as movement from the reference
+        // Only a change of more than 0.9 in x or y counts as movement from the reference
         // position.
-        return mouseDeltaPosition.x > 0.9f || mouseDeltaPosition.y > 0.9f;
+        return Mathf.Abs(mouseDeltaPosition.x) > 0.9f || Mathf.Abs(mouseDeltaPosition.y) > 0.9f;
     }
 
 	public static bool IsMouse()

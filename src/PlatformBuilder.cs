@@ -152,7 +152,7 @@ public class PlatformBuilder : MonoBehaviour {
         // Child order must match vertex order. More handle children than vertices would throw an
         // index error.
         foreach (Transform t in platform.handles) {
-            platform.verts[i] = t.localPosition;
+            platform.verts[i] = transform.InverseTransformPoint(t.position);
             i++;
         }
 

@@ -111,6 +111,7 @@ public class PlatformPoint : MonoBehaviour {
         // if the platform is a bezier platform load both handles.
         if (IsBezier) {
             AddStartHandle(sHandle.start);
+            AddEndHandle(sHandle.end);
         }
         else {
             if (isNextPoint) {

@@ -273,6 +273,14 @@ public class BridgeTests
 		Host.RunFrames(2);
 		// The scene moves with the fingers.
 		Assert.True(Vector2.Distance(grabbed + new Vector2(-100f, -50f), Play.ScreenAt(target)) < 1f, grabbed + " to " + Play.ScreenAt(target));
+		// A slow drag, a pixel a frame, moves the scene as far.
+		grabbed = Play.ScreenAt(target);
+		for (int i = 0; i < 10; i++)
+		{
+			FingerGestures.TwoFingerDrag(grabbed + new Vector2(-i, 0f), new Vector2(-1f, 0f));
+			Host.RunFrames(1);
+		}
+		Assert.True(Vector2.Distance(grabbed + new Vector2(-10f, 0f), Play.ScreenAt(target)) < 1f, grabbed + " to " + Play.ScreenAt(target));
 		Input.SetAxis("Mouse ScrollWheel", -1f);
 		Host.RunFrames(1);
 		Input.SetAxis("Mouse ScrollWheel", 0f);
@@ -360,6 +368,27 @@ public class BridgeTests
 		Assert.Contains("EvolvePrefab: internals hidden True, then False", made);
 		Assert.Contains("ExposedPropertyGroup: a new group expanded True, folded for its id True, unfolded again True", made);
 		Assert.Contains("GUIHelpers: touch at (100.0, 670.0) in the GUI, moved (5.0, 0.0) this frame", made);
+
+		// On a turned and scaled platform, vertex editing keeps the mesh until a handle moves.
+		var platform = new GameObject("Turned", typeof(MeshFilter), typeof(PlatformBuilder));
+		platform.transform.rotation = Quaternion.Euler(0f, 0f, 30f);
+		platform.transform.localScale = new Vector3(2f, 1f, 1f);
+		Host.RunFrame();
+		var builder = platform.GetComponent<PlatformBuilder>();
+		for (int i = 1; i <= 3; i++)
+		{
+			GameObject point = builder.AddPoint();
+			point.transform.localPosition = new Vector3(5f * i, i % 2, 0f);
+		}
+		builder.BuildMesh();
+		Mesh mesh = platform.GetComponent<MeshFilter>().sharedMesh;
+		Bounds built = mesh.bounds;
+		builder.UpdateMeshModifier();
+		builder.modifyVectorPoints = true;
+		builder.UpdateMeshModifier();
+		builder.UpdateMeshModifier();
+		Assert.True(Vector3.Distance(built.min, mesh.bounds.min) < 0.01f && Vector3.Distance(built.max, mesh.bounds.max) < 0.01f,
+			built + " to " + mesh.bounds);
 	}
 
 	[Fact]

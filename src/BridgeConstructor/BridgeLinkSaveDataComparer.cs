@@ -16,11 +16,13 @@ namespace BridgeConstructor
 	    }
 
 	    /// <summary>
-	    /// Uses the object's own hash, which need not agree with IsEqual, so hashed collections may
-	    /// not group equal links.
+	    /// Hashes what IsEqual compares, the rounded ends summed so that either direction gives the
+	    /// same hash.
 	    /// </summary>
 	    int IEqualityComparer<BridgeLinkSaveData>.GetHashCode(BridgeLinkSaveData b) {
-	        return b.GetHashCode();
+	        return b.linkType.GetHashCode() ^ b.isTrack.GetHashCode() * 7
+	            ^ (Mathf.RoundToInt(b.posFrom.x) + Mathf.RoundToInt(b.posTo.x)) * 31
+	            ^ (Mathf.RoundToInt(b.posFrom.y) + Mathf.RoundToInt(b.posTo.y)) * 17;
 	    }
 
 	    internal static bool IsEqual(BridgeLinkSaveData a, BridgeLinkSaveData b) {
