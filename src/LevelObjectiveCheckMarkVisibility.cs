@@ -36,7 +36,7 @@ public class LevelObjectiveCheckMarkVisibility : Visibility
 			case LevelObjectiveType.Score:
 				// Every objective is met at "greater than or equal", so a requirement of 0 counts
 				// as met at once.
-				SetVisible (scoring.driveModeScore >= this.selectedLevel.Data.configuration.requiredScore);
+				SetVisible (scoring.totalScore >= this.selectedLevel.Data.configuration.requiredScore);
 				break;
 			case LevelObjectiveType.GreenStars:
 				SetVisible (stuntScorer.totalGreenStars >= this.selectedLevel.Data.configuration.requiredGreenStars);

@@ -318,7 +318,7 @@ public class Scoring : InitializationBehaviour
         float moneyScore = GetVariableScore(Score_PerMoneyLeft);
         if (wasLevelBuiltWithOriginalMaterials)
             moneyScore += baseScore;
-        return 0;
+        return (int)moneyScore;
     }
 
     /// <summary>

@@ -148,6 +148,9 @@ public class DriveTests
 		Assert.True(level.isPassed);
 		Assert.True(level.next.isUnlocked);
 		Assert.Equal(scoring.totalScore, level.score);
+		// The bridge scores too: 10 a unit of money left and, built of the level's own materials, half of 10000 and its budget.
+		Assert.Equal(scoring.driveModeScore + 10 * (level.configuration.budget - scoring.GetSpentMoney()) + (10000 + level.configuration.budget) / 2,
+			scoring.totalScore);
 		Assert.Equal(1, level.collectedUnlockItems);
 
 		const string finish = "LevelGUI/LevelFinishWindow/Content/";
