@@ -263,13 +263,11 @@ public class Vehicle : InitializationBehaviour
 			// Throttle curve example with maxHorizontalAcceleration 20, Acceleration 1 and time
 			// 0.5: input 0.25 gives Lerp(0,20,0.5)=10, input 0.75 gives Lerp(20,1,0.5)=10.5, and
 			// input 1 gives 1.
-			if (timeUntilMaxHorizontalAccelerationIsReached >= 0f)
+			if (timeUntilMaxHorizontalAccelerationIsReached > 0f)
 			{
 				float throttleFactorAccelerationMultiplicator = maxHorizontalAcceleration / Acceleration;
 				float p = throttleFactor / timeUntilMaxHorizontalAccelerationIsReached;
 
-				// With a threshold of exactly 0 this branch is skipped, and the other branch
-				// divides by 1.
 				if (throttleFactor < timeUntilMaxHorizontalAccelerationIsReached)
 				{
 					// interpolate througle until maxHorizontalAcceleration reached
