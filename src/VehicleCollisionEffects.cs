@@ -29,12 +29,16 @@ public class VehicleCollisionEffects : MonoBehaviour
 	/// </summary>
 	void OnEnable()
 	{
+		if (explosion == null)
+			return;
 		explosion.Exploded += OnExploded;
 		explosion.ExplosionInitiated += OnExplosionInitiated;
 	}
 
 	void OnDisable()
 	{
+		if (explosion == null)
+			return;
 		explosion.Exploded -= OnExploded;
 		explosion.ExplosionInitiated -= OnExplosionInitiated;
 	}
