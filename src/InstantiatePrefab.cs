@@ -12,8 +12,8 @@ public class InstantiatePrefab : InitializationBehaviour
 	{
 		base.OnEnableEx ();
 		
-		// Runs on every enable; instance keeps only the latest copy.
-		if (prefab != null)
+		// Runs on every enable; the copy made on an earlier enable is kept.
+		if (prefab != null && instance == null)
 			instance = GameObjectHelper.Instantiate(prefab, this.transform, null, null, null, null, InstiantiateActive.AlwaysActivate);
 	}
 	
