@@ -38,8 +38,10 @@ public class DriveModeScoreDisplay : InitializationBehaviour
 	/// </summary>
 	public void SetScore (int score)
 	{
+		this.StopAllCoroutines ();
 		this.displayedScore = score;
 		this.targetScore = score;
+		this.SetText ();
 	}
 
 	protected override void OnServiceChanged ()
