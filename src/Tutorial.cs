@@ -262,9 +262,9 @@ public class Tutorial : InitializationBehaviour
         else if (config.finishEvents.Contains("WaitForSeconds:"))
         {
             // For example, "WaitForSeconds:2.5" gives a single timer fork of 2.5 seconds.
-            // float.Parse follows the current culture and throws if the number is malformed.
+            // float.Parse reads the point whatever the system's culture, and throws if the number is malformed.
             string[] waitForSecondsTokens = config.finishEvents.Split(':');
-            tutorialForks.Add(new TutorialFork { finishEvent = "WaitForSeconds", waitForSeconds = float.Parse(waitForSecondsTokens[1]) });
+            tutorialForks.Add(new TutorialFork { finishEvent = "WaitForSeconds", waitForSeconds = float.Parse(waitForSecondsTokens[1], System.Globalization.CultureInfo.InvariantCulture) });
         }
         else
         {
