@@ -23,6 +23,9 @@ public class UGUIDummyReplay : InitializationBehaviour
     [ContextMenu("Play Replay")]
     public void PlayReplay () {
         StopAllCoroutines ();
+        // A replay that has run to its end plays again from the start.
+        if (currentReplayTime >= replayTime)
+            currentReplayTime = 0f;
         StartCoroutine (ReplayCoroutine ());
     }
 
