@@ -74,8 +74,8 @@ public class VehicleAirControl
 		for (int i = 0; i < wheels.Count; i++)
         {
             VehicleWheel wheel = wheels[i];
-            // Unlike rotation, there is no null check on wheel rigidbodies here.
-            wheel.rigidbody.MovePosition(wheel.rigidbody.position + deltaTranslation);
+            if (wheel.rigidbody != null)
+                wheel.rigidbody.MovePosition(wheel.rigidbody.position + deltaTranslation);
         }
 	}
 }
