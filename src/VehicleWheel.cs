@@ -141,8 +141,8 @@ public class VehicleWheel : InitializationBehaviour
 			}
 		}
 		
-		// adapt to Radius to the maximum wheel radius in the object
-		if(radiusFromCollider > Radius)
+		// adapt to Radius to the maximum wheel radius in the object; Radius is on the construction plane, half the world's scale
+		if(radiusFromCollider/2.0f > Radius)
 		{
 			Radius = radiusFromCollider/2.0f;
 		}
