@@ -23,9 +23,7 @@ public class IsSavegameSelectedVisibility : Visibility
     {
         base.OnServiceChanged();
 
-        // Only a change of the browser triggers a recheck; a change of the entry binding alone
-        // does not.
-        if (HasChanged(fileBrowser))
+        if (HasChanged(fileBrowser, browserEntry))
         {
             SetVisible(fileBrowser.IsSelected(browserEntry.Data));
         }
