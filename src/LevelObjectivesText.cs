@@ -22,9 +22,7 @@ public class LevelObjectivesText : InitializationBehaviour
 	protected override void OnServiceChanged ()
 	{
 		base.OnServiceChanged ();
-		// Only a level change triggers a refresh here, so a later localizer change leaves the old
-		// text until the level changes again.
-		if (HasChanged (selectedLevel)) {
+		if (HasChanged (selectedLevel, localizer)) {
 			int requiredGreenStars = selectedLevel.Data.configuration.requiredGreenStars;
 			int requiredScore = selectedLevel.Data.configuration.requiredScore;
 			int requiredFlips = selectedLevel.Data.configuration.requiredFlips;
