@@ -88,6 +88,10 @@ public class ScrollPositionSnapper : InitializationBehaviour, IBeginDragHandler,
     }
     private void Update()
     {
+        // An empty list has no range to clamp to.
+        if (packageCount == 0) {
+            return;
+        }
         // This runs every frame and clamps only the horizontal position, whatever scrollDirection
         // is set to.
         if (scrollRect.horizontalNormalizedPosition < minScrollPosition) {
