@@ -35,6 +35,13 @@ public class DestructionScoreDisplay : InitializationBehaviour
 		this.popups.Clear();
 		base.OnDisableEx ();
 	}
+
+	protected override void OnDestroyEx ()
+	{
+		if (this.destructionScorer != null)
+			this.destructionScorer.ObstacleDestroyed -= this.OnObstacleDestroyed;
+		base.OnDestroyEx ();
+	}
 	
 	void OnObstacleDestroyed (string id, int points, Vector3 worldPosition)
 	{
