@@ -20,6 +20,12 @@ public class ReplayTimeline : InitializationBehaviour
 		scrubbableTimeline.Changed += OnScrubbableTimelineChanged;
 	}
 
+	protected override void OnDestroyEx () {
+		if (scrubbableTimeline != null)
+			scrubbableTimeline.Changed -= OnScrubbableTimelineChanged;
+		base.OnDestroyEx();
+	}
+
     void OnScrubbableTimelineChanged (float normalizedTime)
     {
         if (replayPlayer.hasReplay) {
