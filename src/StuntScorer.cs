@@ -126,6 +126,8 @@ public class StuntScorer : InitializationBehaviour
     {
         if (levelStateMachine != null)
             levelStateMachine.Remove(ClearStunts);
+        if (vehicles != null)
+            vehicles.VehiclesSpawned -= OnVehiclesSpawned;
         base.OnDestroyEx();
     }
 
