@@ -134,6 +134,8 @@ public class Scoring : InitializationBehaviour
     {
         if (levelStateMachine != null)
             levelStateMachine.Remove(ResetAccomplishment);
+        if (bridgeController != null)
+            bridgeController.BridgeChanged -= UpdateRemainingBudgets;
         base.OnDestroyEx();
     }
 
