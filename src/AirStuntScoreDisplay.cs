@@ -106,9 +106,10 @@ public class AirStuntScoreDisplay : InitializationBehaviour
 
 	void AirStuntQueued (AirStunt airStunt)
 	{
-		// A new queued stunt cancels the pending hide from an earlier fail, so the running total
-		// is not hidden mid-combo.
+		// A new queued stunt cancels the pending hide from an earlier fail and the countdown of an
+		// earlier success, so the running total is not hidden mid-combo.
 		this.CancelInvoke ("HideAccumulatedScoreText");
+		this.StopAllCoroutines ();
 
 		this.failScoreText.gameObject.SetActive (false);
 		this.successScoreText.gameObject.SetActive (false);
