@@ -53,5 +53,6 @@ public class UnlockItemScorer : InitializationBehaviour
     public void IncrementUnlockItemCount()
     {
         unlockItemCount++;
+        SetChanged();
     }
 }
