@@ -115,9 +115,9 @@ public class DriveCameraMover : CameraMover
     {
         if (vehicleRigidbody != null)
         {
-            // Speed 0 to 30 gives 0 to full extra zoom. The extra zoom shrinks to 0 as the static
-            // zoom reaches the threshold.
-            lerpVelocityFactor = Mathf.InverseLerp(0f, 30f, Mathf.Abs(zoomLerpVelocity));
+            // Speed 0 to maxZoomVehicleSpeed gives 0 to full extra zoom. The extra zoom shrinks to 0
+            // as the static zoom reaches the threshold.
+            lerpVelocityFactor = Mathf.InverseLerp(0f, maxZoomVehicleSpeed, Mathf.Abs(zoomLerpVelocity));
             staticZoomFactor = Mathf.InverseLerp(0, dynamicZoomThreshold, staticZoom);
             return Mathf.Lerp(0f, Mathf.Lerp(maxDynamicZoom, 0f, staticZoomFactor), lerpVelocityFactor);
         }
