@@ -134,6 +134,8 @@ public class Scoring : InitializationBehaviour
     {
         if (levelStateMachine != null)
             levelStateMachine.Remove(ResetAccomplishment);
+        if (bridgeController != null)
+            bridgeController.BridgeChanged -= UpdateRemainingBudgets;
         base.OnDestroyEx();
     }
 
@@ -318,7 +320,7 @@ public class Scoring : InitializationBehaviour
         float moneyScore = GetVariableScore(Score_PerMoneyLeft);
         if (wasLevelBuiltWithOriginalMaterials)
             moneyScore += baseScore;
-        return 0;
+        return (int)moneyScore;
     }
 
     /// <summary>
