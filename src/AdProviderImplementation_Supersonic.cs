@@ -226,13 +226,13 @@ public class AdProviderImplementation_Supersonic : AdProviderImplementationBase
     }
 
     /// <summary>
-    /// The availability value in obj is not read, so any availability event sets the flag.
+    /// The flag follows the availability that the SDK reports in obj.
     /// </summary>
     void _InterstitialAvailabilityEvent(bool obj)
     {
         Debug.Log("Supersonic: _InterstitialAvailabilityEvent");
 
-        _wasInterstitialReceived = true;
+        _wasInterstitialReceived = obj;
     }
 
     void _ShowInterstitial(string location)
