@@ -25,10 +25,7 @@ public class BridgeConstructorGamersNetwork : GamersNetwork
 
         if( useDebugImplementation || Application.isEditor ) {
             implementationToUse = GetComponent<GamersNetworkImplementation_Debug>();
-        }
-        // This switch runs even after the debug choice and overwrites it, since both enum values
-        // are handled.
-        switch( androidImplementation ) {
+        } else switch( androidImplementation ) {
             case AndroidGamersNetworkImplementation.GooglePlayGameServices:
                 implementationToUse = GetComponent<GamersNetworkImplementation_PGSAndroid>();
                 break;
