@@ -71,14 +71,14 @@ namespace TordeRel
                 if (i.ani != null)
                 {
                     // One entry may serve as both the show and the hide clip when both directions
-                    // are equal.
+                    // are equal; both then share its one state.
                     if (i.direction == directionManager.InDirection)
                     {
                         becomingVisibleState = CreateState(i.ani, visibilityAnimationLayer, WrapMode.ClampForever);
                     }
                     if (i.direction == directionManager.OutDirection)
                     {
-                        becomingInvisibleState = CreateState(i.ani, visibilityAnimationLayer, WrapMode.ClampForever);
+                        becomingInvisibleState = i.direction == directionManager.InDirection ? becomingVisibleState : CreateState(i.ani, visibilityAnimationLayer, WrapMode.ClampForever);
                     }
                 }
             }
