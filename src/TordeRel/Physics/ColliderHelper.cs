@@ -12,20 +12,20 @@ namespace TordeRel.Physics {
 			Matrix4x4 matrix = sphere.transform.localToWorldMatrix;
 			Vector3 sphereCenter = matrix.MultiplyPoint3x4(sphere.center);
 
-			float radius = sphere.radius * TordeRel.Math.Vector3Helper.GetMaximumAbsoluteComponent(sphere.transform.localScale);
+			float radius = sphere.radius * TordeRel.Math.Vector3Helper.GetMaximumAbsoluteComponent(sphere.transform.lossyScale);
 			
-			// worldToLocal also removes the box's scale. Multiplying by localScale restores world
-			// units, so distances compare with radius. With scale (2,1,1), a world x offset of 4
-			// becomes local 2, then 4 again.
+			// worldToLocal also removes the box's world scale (its parents' included). Multiplying by
+			// lossyScale restores world units, so distances compare with radius. With scale (2,1,1),
+			// a world x offset of 4 becomes local 2, then 4 again.
 			Vector3 processed_sphereCenter = box.transform.worldToLocalMatrix.MultiplyPoint3x4(sphereCenter);
 
-			processed_sphereCenter.x *= box.transform.localScale.x;
-			processed_sphereCenter.y *= box.transform.localScale.y;
-			processed_sphereCenter.z *= box.transform.localScale.z;
+			processed_sphereCenter.x *= box.transform.lossyScale.x;
+			processed_sphereCenter.y *= box.transform.lossyScale.y;
+			processed_sphereCenter.z *= box.transform.lossyScale.z;
 
-			Vector3 boxSize = new Vector3( box.size.x * box.transform.localScale.x, box.size.y * box.transform.localScale.y, box.size.z * box.transform.localScale.z );
+			Vector3 boxSize = new Vector3( box.size.x * box.transform.lossyScale.x, box.size.y * box.transform.lossyScale.y, box.size.z * box.transform.lossyScale.z );
 			
-			Vector3 boxCenter = new Vector3( box.center.x * box.transform.localScale.x, box.center.y * box.transform.localScale.y, box.center.z * box.transform.localScale.z ); 
+			Vector3 boxCenter = new Vector3( box.center.x * box.transform.lossyScale.x, box.center.y * box.transform.lossyScale.y, box.center.z * box.transform.lossyScale.z ); 
 			
 			Vector3 boxMin = boxCenter - boxSize*0.5f;
 			Vector3 boxMax = boxCenter + boxSize*0.5f;
@@ -70,8 +70,8 @@ namespace TordeRel.Physics {
 			Vector3 center_1 = matrix.MultiplyPoint3x4(sphere_1.center);
 			Vector3 center_2 = sphere_2.transform.localToWorldMatrix.MultiplyPoint3x4(sphere_2.center);
 
-			float radius_1 = sphere_1.radius * TordeRel.Math.Vector3Helper.GetMaximumAbsoluteComponent(sphere_1.transform.localScale);
-			float radius_2 = sphere_2.radius * TordeRel.Math.Vector3Helper.GetMaximumAbsoluteComponent(sphere_2.transform.localScale);
+			float radius_1 = sphere_1.radius * TordeRel.Math.Vector3Helper.GetMaximumAbsoluteComponent(sphere_1.transform.lossyScale);
+			float radius_2 = sphere_2.radius * TordeRel.Math.Vector3Helper.GetMaximumAbsoluteComponent(sphere_2.transform.lossyScale);
 
 			return Vector3.Distance( center_1, center_2 ) <= (radius_1 + radius_2);
 		}
