@@ -319,11 +319,11 @@ namespace TordeRel.Replay.TordeRelReplay {
 				particleCache = new ParticleSystem.Particle[component.maxParticles];
 			}
 			var count = component.GetParticles(particleCache);
-			// Frames with no particles add no keyframe, so playback keeps the last recorded set
-			// until the next keyframe.
-			if (count == 0)
-				return;
 			var particlesKeyframes = serializedComponent.particlesKeyframes;
+			// Frames with no particles add a keyframe only when the last recorded set had some, so
+			// playback empties the system when its particles die.
+			if (count == 0 && (particlesKeyframes.Count == 0 || particlesKeyframes[particlesKeyframes.Count - 1].value.Length == 0))
+				return;
 			var value = new SerializedParticle[count];
 			for (int i = 0; i < count; ++i) {
 				var particles = particleCache[i];
@@ -353,7 +353,8 @@ namespace TordeRel.Replay.TordeRelReplay {
 			}
 			// Particle sets do not interpolate; the earlier keyframe is copied whole.
 			var particlesValue = KeyframeSampler.Sample(particlesKeyframes, time).left.value;
-			var count = particlesValue.Length;
+			// An empty set comes back from a saved replay as null.
+			var count = particlesValue == null ? 0 : particlesValue.Length;
 			if (particleCache == null || particleCache.Length < count) {
 				particleCache = new ParticleSystem.Particle[count];
 			}
