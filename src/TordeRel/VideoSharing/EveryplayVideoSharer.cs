@@ -4,8 +4,8 @@ using System.Collections.Generic;
 namespace TordeRel.VideoSharing
 {
     /// <summary>
-    /// Sharer backed by the Everyplay plugin. State, hasRecording and the events change only in
-    /// Everyplay's callbacks, not in the request methods.
+    /// Sharer backed by the Everyplay plugin. hasRecording and the events change only in
+    /// Everyplay's callbacks; the state also changes on pause and resume requests, which have none.
     /// </summary>
     public class EveryplayVideoSharer : InitializationBehaviour, IVideoSharer
     {
@@ -83,8 +83,8 @@ namespace TordeRel.VideoSharing
         }
 
         /// <summary>
-        /// Does nothing while already recording; state becomes Recording only when Everyplay's
-        /// RecordingStarted fires.
+        /// Does nothing while already recording; a new recording becomes Recording when Everyplay's
+        /// RecordingStarted fires, a resumed one right away.
         /// </summary>
         void IVideoSharer.StartRecording()
         {
@@ -95,15 +95,17 @@ namespace TordeRel.VideoSharing
             else if (state == State.Paused)
             {
                 Everyplay.ResumeRecording();
+                state = State.Recording;
             }
         }
 
         /// <summary>
-        /// State is set to Paused right away, since no pause callback is handled here.
+        /// A recording is set to Paused right away, since no pause callback is handled here.
         /// </summary>
         void IVideoSharer.PauseRecording()
         {
-            state = State.Paused;
+            if (state == State.Recording)
+                state = State.Paused;
             Everyplay.PauseRecording();
         }
 
