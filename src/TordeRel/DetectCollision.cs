@@ -39,11 +39,14 @@ namespace TordeRel
 		void Start()
 		{
 			_effects = GetComponent<VehicleCollisionEffects>();
-			_parentVehicle = _explosion.gameObject.GetComponentInChildren<Vehicle>();
 			
 			if(_explosion == null)
 			{
 				Debug.LogError("DetectExplosion could not find Explosion behaviour");
+			}
+			else
+			{
+				_parentVehicle = _explosion.gameObject.GetComponentInChildren<Vehicle>();
 			}
 		}
 

@@ -34,7 +34,11 @@ namespace TordeRel
 			// provider is available.
 			button = GetComponent<Selectable> ();
 
-			colors = colorProvider.GetColors (id).colors;
+			// Without an entry for the id the button keeps its own colors.
+			var settings = colorProvider.GetColors (id);
+			if (settings == null)
+				yield break;
+			colors = settings.colors;
 			SetColors ();
 		}
 

@@ -101,11 +101,13 @@ namespace TordeRel.VideoSharing
 
 
         /// <summary>
-        /// Any running recording is stopped when a scene loads, so a clip never spans levels.
+        /// Any running recording is stopped when a scene loads, so a clip never spans levels; while
+        /// disabled this facade holds no sharer to stop.
         /// </summary>
         void OnLevelWasLoaded(int level)
         {
-            videoSharer.StopRecording();
+            if (videoSharer != null)
+                videoSharer.StopRecording();
         }
     }
 }
