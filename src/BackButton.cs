@@ -7,14 +7,14 @@ using UnityEngine.EventSystems;
 
 public class BackButton : InitializationBehaviour
 {
-	private Camera camera2;
+	private Camera guiCamera;
 	private UnityEngine.UI.Button button;
 
 	protected override IEnumerable AwakeEx()
 	{
 		button = GetComponent<UnityEngine.UI.Button>();
 		return WaitAll( base.AwakeEx(),
-									  GetService( out camera2 ) );
+									  GetService( out guiCamera ) );
 	}
 
   void Update()
@@ -24,7 +24,7 @@ public class BackButton : InitializationBehaviour
     if ( Input.GetKeyDown( KeyCode.Escape ) ) {
       EventSystem eventSystem = EventSystem.current;
 			var pointerEvent = new PointerEventData( eventSystem);
-			pointerEvent.position = camera2.WorldToScreenPoint(this.transform.position);
+			pointerEvent.position = guiCamera.WorldToScreenPoint(this.transform.position);
       var list = new List<RaycastResult>();
       EventSystem.current.RaycastAll( pointerEvent, list );
       if ( list.Count > 0 ) {

@@ -22,7 +22,7 @@ public class FrameRate : InitializationBehaviour
     return base.AwakeEx();
   }
 
-  public void AdjustTargetFPS( float deltaTime, bool forceHighFps, bool giveMeAPropperName )
+  public void AdjustTargetFPS( float deltaTime, bool forceHighFps, bool allowVeryLowFPS )
   {
     bool highFPS = false;
     bool veryLowFPS = false;
@@ -58,7 +58,7 @@ public class FrameRate : InitializationBehaviour
       }
       if ( DeviceInput.IsPlatformWithTouchInput())
       {
-        if ( giveMeAPropperName)
+        if ( allowVeryLowFPS)
         {
           // With no touch, the speed stays 0, so the flag alone can pick very low fps.
           if ( touchSpeed < maxTouchSpeedForReducedFPS || DeviceInput.isUsingNativeInput )
