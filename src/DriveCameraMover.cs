@@ -201,8 +201,7 @@ public class DriveCameraMover : CameraMover
 
     private Vector2 GetVehiclePlanePosition()
     {
-        Vector3 v = focus.position;
-        return (Vector2)BridgeController.CoordPlane(v);
+        return BridgeController.CoordPlane(focus.position);
     }
 
     protected override Vector2 GetAdditionalCameraOffset()

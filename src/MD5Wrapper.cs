@@ -26,7 +26,7 @@ public static class MD5Wrapper
 			// "0a", so 16 bytes give 32 characters.
 			string convertedItem = Convert.ToString(item, otherBase);
 			// Pad each digit with leading zeros
-        	hashString += convertedItem.PadLeft(2, '0'); ;
+        	hashString += convertedItem.PadLeft(2, '0');
         }
 		
 		// Ensure the overall hashString has 32 characters, padded with leading zeros
