@@ -626,11 +626,11 @@ public class Tutorial : InitializationBehaviour
             }
 
             TutorialHighlightable tutorialHighlightable = this.registeredHighlightables[name];
-            tutorialHighlightable.GetArea(out size, out center, out arrowFocusSize);
+            tutorialHighlightable.GetArea(out center, out size, out arrowFocusSize);
             arrowDirection = tutorialHighlightable.GetArrowDirection();
         }
 
-        this.tutorialHighlight.Set(size, center, arrowFocusSize, blockInput, blockBackground, arrowDirection);
+        this.tutorialHighlight.Set(center, size, arrowFocusSize, blockInput, blockBackground, arrowDirection);
     }
 
     private void DisableHighlight()
