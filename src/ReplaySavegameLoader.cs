@@ -19,7 +19,7 @@ public class ReplaySavegameLoader : InitializationBehaviour, ISavegameLoader
     public LevelState levelStateAfterLoad = LevelState.Replay;
 
     [Injected]
-    private ReplaySavegameStorage replaySavegameSerializer;
+    private ReplaySavegameStorage replaySavegameStorage;
     private IReplayPlayer replayPlayer;
     private IReplaySerializer replaySerializer;
     private LevelStateMachine levelStateMachine;
@@ -38,7 +38,7 @@ public class ReplaySavegameLoader : InitializationBehaviour, ISavegameLoader
         }
 
         var replaySavegame = (ReplaySavegame)savegame;
-        var data = replaySavegameSerializer.LoadSavegame(replaySavegame);
+        var data = replaySavegameStorage.LoadSavegame(replaySavegame);
         var replay = replaySerializer.Deserialize(data);
         
         replayPlayer.SetReplay(replay);
@@ -57,7 +57,7 @@ public class ReplaySavegameLoader : InitializationBehaviour, ISavegameLoader
     {
         return InitializationBehaviour.WaitAll(
             base.AwakeEx(),
-            GetService(out replaySavegameSerializer),
+            GetService(out replaySavegameStorage),
             GetService(out replayPlayer),
             GetService(out replaySerializer),
             GetService(out levelStateMachine),

@@ -6,7 +6,7 @@ using TordeRel.Replay;
 /// </summary>
 public class ReplaySavegameSaveDialog : SavegameSaveDialog
 {
-    private ReplaySavegameStorage replaySavegameSerializer ;
+    private ReplaySavegameStorage replaySavegameStorage ;
     private ReplaySavegameLoader replaySavegameLoader ;
     private Scoring scoring ;
     private ReplayRecording replayRecording ;
@@ -27,7 +27,7 @@ public class ReplaySavegameSaveDialog : SavegameSaveDialog
         yield return InitializationBehaviour.WaitAll
                 (base.AwakeEx(),
                 GetService(out levelBinding),
-                GetService(out replaySavegameSerializer),
+                GetService(out replaySavegameStorage),
                 GetService(out replaySavegameLoader),
                 GetService(out scoring),
                 GetService(out replayRecording),
@@ -79,9 +79,9 @@ public class ReplaySavegameSaveDialog : SavegameSaveDialog
         ReplaySavegame replaySavegame = level.CreateReplaySavegame(name, score, scoreResult);
         IReplay replay = replayPlayer.GetReplay();
         byte[] serializedReplay = replaySerializer.Serialize(replay);
-        replaySavegameSerializer.WriteSavegame(replaySavegame, serializedReplay) ;
+        replaySavegameStorage.WriteSavegame(replaySavegame, serializedReplay) ;
         // Metadata is written after the replay data. Tracking happens only after both writes.
-        replaySavegameSerializer.WriteSavegameMetaData() ;
+        replaySavegameStorage.WriteSavegameMetaData() ;
         stuntsTracker.TrackReplaySaved(level);
     }
 # pragma warning restore 618

@@ -21,7 +21,7 @@ public class StuntsReplayRecordable : InitializationBehaviour, IReplayRecordable
 	private IReplayRecorder replayRecorder;
 	private IReplayPlayer replayPlayer;
 	private bool wasActiveBeforePlayback = true;
-	private bool isDeactivatedForOfPlayback;
+	private bool isDeactivatedForPlayback;
 
 	private DynamicObject dynamicObject;
 
@@ -132,7 +132,7 @@ public class StuntsReplayRecordable : InitializationBehaviour, IReplayRecordable
 
 	private void Deactivate()
 	{
-		if (this.isDeactivatedForOfPlayback)
+		if (this.isDeactivatedForPlayback)
 		{
 			return;
 		}
@@ -142,17 +142,17 @@ public class StuntsReplayRecordable : InitializationBehaviour, IReplayRecordable
 		this.wasActiveBeforePlayback = this.gameObject.activeSelf;
 		this.gameObject.SetActive(false);
 
-		this.isDeactivatedForOfPlayback = true;
+		this.isDeactivatedForPlayback = true;
 	}
 
 	private void Activate()
 	{
-		if (!this.isDeactivatedForOfPlayback)
+		if (!this.isDeactivatedForPlayback)
 		{
 			return;
 		}
 		
-		this.isDeactivatedForOfPlayback = false;
+		this.isDeactivatedForPlayback = false;
 		// Objects with a DynamicObject always stay inactive after playback.
 		this.gameObject.SetActive(this.dynamicObject == null && wasActiveBeforePlayback);
 	}

@@ -224,9 +224,9 @@ public class Vehicle : InitializationBehaviour
 		Rigidbody[] rigidbodys = transform.root.GetComponentsInChildren<Rigidbody>();
 		foreach (Rigidbody rb in rigidbodys)
 		{
-			DontAddToVehicleBridgePhysicsMass addToVehicleBridgePhysicsMass =
+			DontAddToVehicleBridgePhysicsMass dontAddToVehicleBridgePhysicsMass =
 				rb.GetComponent<DontAddToVehicleBridgePhysicsMass>();
-			if (addToVehicleBridgePhysicsMass == null)
+			if (dontAddToVehicleBridgePhysicsMass == null)
 			{
 				totalMass += rb.mass;
 			}

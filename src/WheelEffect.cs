@@ -5,7 +5,7 @@ using TordeRel;
 public class WheelEffect : InitializationBehaviour
 {
     private VehicleWheel _wheel;
-    private ParticleSystem throttleParticleSytem;
+    private ParticleSystem throttleParticleSystem;
 	private ThrottleBrakeInput throttleBrakeInput;
 	
     protected override IEnumerable AwakeEx ()
@@ -18,7 +18,7 @@ public class WheelEffect : InitializationBehaviour
 		);
 		
         _wheel = GetComponentInParent<VehicleWheel>();
-        throttleParticleSytem = GetComponent<ParticleSystem>();
+        throttleParticleSystem = GetComponent<ParticleSystem>();
     }
 
     /// <summary>
@@ -27,12 +27,12 @@ public class WheelEffect : InitializationBehaviour
     /// </summary>
     void LateUpdate()
     {
-        throttleParticleSytem.emissionRate = 0;
+        throttleParticleSystem.emissionRate = 0;
         if (_wheel.HasGroundContact)
         {
             if (throttleBrakeInput.isUserAccelerating || throttleBrakeInput.isUserBraking)
             {
-                throttleParticleSytem.emissionRate = 15;
+                throttleParticleSystem.emissionRate = 15;
             }
         }
     }
