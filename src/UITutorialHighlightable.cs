@@ -25,7 +25,7 @@ public class UITutorialHighlightable : TutorialHighlightable
         }
         // The screen position is added once at awake, so the stored center does not follow the
         // element if it moves later.
-        center += (Vector2)RectTransformUtility.WorldToScreenPoint(guiCamera, rectTransform.position);
+        center += RectTransformUtility.WorldToScreenPoint(guiCamera, rectTransform.position);
     }
     protected override void OnEnableEx()
     {

@@ -302,11 +302,10 @@ public class Vehicle : InitializationBehaviour
 		// The speed is halved before comparing with MaxSpeed, matching the halving done in
 		// localSpeed.
 		bool isMaximumSpeedReached = velocity.magnitude / 2f >= MaxSpeed;
-		bool dontBreak = !isMaximumSpeedReached;
 		
 		
 		// At or above MaxSpeed, only braking still produces a force.
-		if (!isBraking && !dontBreak)
+		if (!isBraking && isMaximumSpeedReached)
 		{
 			return 0f;
 		}
@@ -316,8 +315,7 @@ public class Vehicle : InitializationBehaviour
 
 		if (throttleFactor > 0)
 		{
-			float accelerate = throttleFactor;
-			force = GetAcceleration(wheel.isFrontWheel, accelerate);
+			force = GetAcceleration(wheel.isFrontWheel, throttleFactor);
 		}
 		else
 		{
@@ -355,8 +353,7 @@ public class Vehicle : InitializationBehaviour
 		float velocity = relativeVelocity.magnitude;
 		// The mass is split evenly per wheel; with no wheels registered this divides by zero.
 		float mass = totalMass / GetWheelCount();
-		float f = brakeFactor;
-		float fixedVelocity = f * Time.fixedDeltaTime / mass;
+		float fixedVelocity = brakeFactor * Time.fixedDeltaTime / mass;
 		
 		Vector3 moveDirection;
 		// Below the speed one brake step could remove, the direction is scaled down so braking

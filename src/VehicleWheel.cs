@@ -337,8 +337,7 @@ public class VehicleWheel : InitializationBehaviour
 		
 		float massDividedByTime = frictionCoeff * GetVehicleMassPerWheel();
 		
-		float frictionFactor = frictionCoeff;
-		float frictionPeriod = Time.fixedDeltaTime * frictionFactor;
+		float frictionPeriod = Time.fixedDeltaTime * frictionCoeff;
 		
 		Vector2 driveDirection = new Vector2(GroundContactNormal.y, -GroundContactNormal.x);
 		float velocityDirectionComponent = Vector2.Dot(driveDirection, relativeVelocity);

@@ -42,7 +42,7 @@ public class WorldTutorialHighlightable : TutorialHighlightable
 			arrowFocusSize = this.size;
 		}
 		// Recomputed on every call, so the highlight tracks the object as it moves in the world.
-		center = offset + (Vector2)RectTransformUtility.WorldToScreenPoint(worldCamera, transform.position);
+		center = offset + RectTransformUtility.WorldToScreenPoint(worldCamera, transform.position);
 		size = this.size;
 	}
 
