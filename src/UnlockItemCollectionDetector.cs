@@ -3,8 +3,8 @@ using UnityEngine;
 using TordeRel;
 
 // The UnlockItemCollectionDetector is a StuntDetector that detects whether a vehicle
-// triggeres any unlockItem checkpoints with each fixed update.
-// If so, the StuntScorer is notified.
+// triggers any unlockItem checkpoints with each fixed update.
+// If so, the UnlockItemScorer is notified.
 
 public class UnlockItemCollectionDetector : StuntDetector
 {

@@ -3,7 +3,7 @@ using UnityEngine;
 using TordeRel;
 
 // Attach this script as a component to the GameObject GameRoot.
-// The UnlockItemCounter keeps track of how many unlock items were collected by the player during drive mode.
+// The UnlockItemScorer keeps track of how many unlock items were collected by the player during drive mode.
 
 public class UnlockItemScorer : InitializationBehaviour
 {

@@ -270,7 +270,7 @@ public class Vehicle : InitializationBehaviour
 
 				if (throttleFactor < timeUntilMaxHorizontalAccelerationIsReached)
 				{
-					// interpolate througle until maxHorizontalAcceleration reached
+					// interpolate throttle until maxHorizontalAcceleration reached
 					throttleFactor = Mathf.Lerp(0, throttleFactorAccelerationMultiplicator, p);
 				}
 				else

@@ -240,8 +240,8 @@ public class VehicleWheel : InitializationBehaviour
 				}
 				
 				//maximum horizontal pull curve
-				float accelerationDirectionForface = Mathf.Pow(accelerationForce, bridgeController.horizontalAccelerationCurvePower);
-				float horizontalAccelerationForce = accelerationDirectionForface * acceleration;
+				float accelerationDirectionFactor = Mathf.Pow(accelerationForce, bridgeController.horizontalAccelerationCurvePower);
+				float horizontalAccelerationForce = accelerationDirectionFactor * acceleration;
 				
 				if(horizontalAccelerationForce > _vehicle.maxHorizontalAcceleration)
 				{
