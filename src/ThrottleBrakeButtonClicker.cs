@@ -51,8 +51,8 @@ public class ThrottleBrakeButtonClicker : InitializationBehaviour
 			return;
 		}
 
-		var pointerEventData = UnityEngine.EventSystems.EventSystem.current;
-		this.clickStartEvent = new UnityEngine.EventSystems.PointerEventData (pointerEventData);
+		var eventSystem = UnityEngine.EventSystems.EventSystem.current;
+		this.clickStartEvent = new UnityEngine.EventSystems.PointerEventData (eventSystem);
 		this.clickStartEvent.position = fingerPosition;
 
 		List<UnityEngine.EventSystems.RaycastResult> listResult = new List<UnityEngine.EventSystems.RaycastResult>();
