@@ -11,7 +11,7 @@ public class SpawnCrate : MonoBehaviour
 	{
 		if (Input.GetKeyDown(KeyCode.T))
 		{
-			GameObject crateInstance = Instantiate(cratePrefab);
+			GameObject crateInstance = Instantiate(cratePrefab) as GameObject;
 			crateInstance.transform.parent = this.transform;
 		}
 	}

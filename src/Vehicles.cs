@@ -108,7 +108,7 @@ public class Vehicles : InitializationBehaviour
 		for (int i = 0; i < specs.runCount; i++)
 		{
 			Vector3 position = start.position + Vector3.left * (specs.offsetBetweenVehicles * i);
-			GameObject instance = Instantiate(specs.Prefab, position, start.rotation * specs.Prefab.transform.rotation);
+			GameObject instance = (GameObject)Instantiate(specs.Prefab, position, start.rotation * specs.Prefab.transform.rotation);
 			spawnedInstances.Add(instance);
 			Vehicle vehicle = instance.GetComponentInChildren<Vehicle>();
 			vehicle.vehicleBridgeMass = instance.GetComponent<VehicleBridgePhysics>().mass;
