@@ -240,8 +240,8 @@ public class VehicleWheel : InitializationBehaviour
 				}
 				
 				//maximum horizontal pull curve
-				float accelerationDirectionForface = Mathf.Pow(accelerationForce, bridgeController.horizontalAccelerationCurvePower);
-				float horizontalAccelerationForce = accelerationDirectionForface * acceleration;
+				float accelerationDirectionFactor = Mathf.Pow(accelerationForce, bridgeController.horizontalAccelerationCurvePower);
+				float horizontalAccelerationForce = accelerationDirectionFactor * acceleration;
 				
 				if(horizontalAccelerationForce > _vehicle.maxHorizontalAcceleration)
 				{
@@ -337,8 +337,7 @@ public class VehicleWheel : InitializationBehaviour
 		
 		float massDividedByTime = frictionCoeff * GetVehicleMassPerWheel();
 		
-		float frictionFactor = frictionCoeff;
-		float frictionPeriod = Time.fixedDeltaTime * frictionFactor;
+		float frictionPeriod = Time.fixedDeltaTime * frictionCoeff;
 		
 		Vector2 driveDirection = new Vector2(GroundContactNormal.y, -GroundContactNormal.x);
 		float velocityDirectionComponent = Vector2.Dot(driveDirection, relativeVelocity);
