@@ -176,17 +176,17 @@ public class CameraMovement : InitializationBehaviour
     /// </summary>
     private Rect GetCameraRegion()
     {
-        GameObject landBoundaryLeft = GameObject.Find("LevelTop");
-        GameObject landBoundaryRight = GameObject.Find("LevelBottom");
+        GameObject levelTop = GameObject.Find("LevelTop");
+        GameObject levelBottom = GameObject.Find("LevelBottom");
 
         IEnumerable<float> checkpointPositionsX = checkpoints.GetCheckpoints().Select(ch => ch.transform.position.x);
-        IEnumerable<float> grippedJointsX = from j in FindObjectsOfType(typeof(BridgeJoint)).Cast<BridgeJoint>() where j.Grounded select j.transform.position.x;
+        IEnumerable<float> groundedJointsX = from j in FindObjectsOfType(typeof(BridgeJoint)).Cast<BridgeJoint>() where j.Grounded select j.transform.position.x;
 
-        float[] xValues = (new float[] { vehicles.vehicleStartPosition.x }).Concat(checkpointPositionsX).Concat(grippedJointsX).ToArray();
+        float[] xValues = (new float[] { vehicles.vehicleStartPosition.x }).Concat(checkpointPositionsX).Concat(groundedJointsX).ToArray();
         float xMax = xValues.Max();
         float xMin = xValues.Min();
 
-        IEnumerable<float> yValues = (new GameObject[] { landBoundaryLeft, landBoundaryRight }).Select(x => x.transform.position.y);
+        IEnumerable<float> yValues = (new GameObject[] { levelTop, levelBottom }).Select(x => x.transform.position.y);
         float yMin = yValues.Min();
         float yMax = yValues.Max();
 

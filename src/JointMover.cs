@@ -436,9 +436,9 @@ public class JointMover : InitializationBehaviour
     private bool IsDraggedFarEnough()
     {
         float distanceInPixels = Vector2.Distance(dragGestureRecognizer.StartPosition, dragGestureRecognizer.Position);
-        float distanceInCentimeters = minimumDragDistanceInCentimeters * ScreenDimension.GetDotsPerCentimeter();
+        float minimumDistanceInPixels = minimumDragDistanceInCentimeters * ScreenDimension.GetDotsPerCentimeter();
 
-        if(distanceInPixels < distanceInCentimeters)
+        if(distanceInPixels < minimumDistanceInPixels)
         {
             return false;
         }
