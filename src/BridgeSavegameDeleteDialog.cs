@@ -10,7 +10,7 @@ public class BridgeSavegameDeleteDialog : SavegameDeleteDialog
 {
     [Injected]
     private IBinding<BridgeSavegame> bridgeSavegameBinding;
-    private BridgeSavegameStorage bridgeSavegameController;
+    private BridgeSavegameStorage bridgeSavegameStorage;
     private Levels levels;
 
     protected override IEnumerable AwakeEx()
@@ -18,7 +18,7 @@ public class BridgeSavegameDeleteDialog : SavegameDeleteDialog
         return InitializationBehaviour.WaitAll(
             base.AwakeEx(),
             GetService(out bridgeSavegameBinding),
-            GetService(out bridgeSavegameController),
+            GetService(out bridgeSavegameStorage),
             GetService(out levels));
     }
 
@@ -28,9 +28,9 @@ public class BridgeSavegameDeleteDialog : SavegameDeleteDialog
         var level = bridgeSavegame.level;
         // The level list is updated before storage so listeners see the entry gone.
         level.DeleteBridgeSavegame(bridgeSavegame);
-        bridgeSavegameController.DeleteSavegame(bridgeSavegame);
+        bridgeSavegameStorage.DeleteSavegame(bridgeSavegame);
         // Metadata is rewritten so the deleted entry does not return on the next read.
-        bridgeSavegameController.WriteSavegameMetaData();
+        bridgeSavegameStorage.WriteSavegameMetaData();
         // Clears the selection, which would otherwise point at a deleted savegame.
         levels.selectedBridgeSavegame = null;
     }

@@ -10,14 +10,14 @@ public class BridgeSavegameRenameDialog : SavegameRenameDialog
     [Injected]
     private IBinding<BridgeSavegame> bridgeSavegame;
 
-    private BridgeSavegameStorage bridgeSavegameController;
+    private BridgeSavegameStorage bridgeSavegameStorage;
 
     protected override IEnumerable AwakeEx()
     {
         return InitializationBehaviour.WaitAll(
             base.AwakeEx(),
             GetService(out bridgeSavegame), 
-            GetService(out bridgeSavegameController));
+            GetService(out bridgeSavegameStorage));
     }
 
     protected override void OnServiceChanged()
@@ -35,6 +35,6 @@ public class BridgeSavegameRenameDialog : SavegameRenameDialog
     {
         bridgeSavegame.Data.name = name;
         // Only metadata is rewritten; the savegame's data is untouched by a rename.
-        bridgeSavegameController.WriteSavegameMetaData();
+        bridgeSavegameStorage.WriteSavegameMetaData();
     }
 }

@@ -7,13 +7,13 @@ public class IsMaterialSelectedVisibility: Visibility
 	private IBinding<BridgeLinkType> material;
 
 	[Injected]
-	private BridgeBuilder gameInputController;
+	private BridgeBuilder bridgeBuilder;
 
 	protected override IEnumerable AwakeEx()
 	{
 		return WaitAll( base.AwakeEx(),
 			GetService(out material),
-			GetService(out gameInputController)
+			GetService(out bridgeBuilder)
 		);
 	}
 
@@ -21,10 +21,10 @@ public class IsMaterialSelectedVisibility: Visibility
 	{
 		base.OnServiceChanged();
 
-		if( HasChanged ( gameInputController ) || IsChanging( material ) ) {			
+		if( HasChanged ( bridgeBuilder ) || IsChanging( material ) ) {			
 			// Shown only while the builder's current type equals this material; rechecked when
 			// either changes.
-			SetVisible( gameInputController.GetCurrentBuildType() == material.Data );
+			SetVisible( bridgeBuilder.GetCurrentBuildType() == material.Data );
 		}
 	}
 }

@@ -7,14 +7,14 @@ using UnityEngine;
 public class JointSelector : InitializationBehaviour
 {
     private BridgeController bridgeController;
-    private BridgeBuilder gameInputController;
+    private BridgeBuilder bridgeBuilder;
 
 
     protected override IEnumerable AwakeEx()
     {
         yield return WaitAll(base.AwakeEx(), 
         this.GetService<BridgeController>(out bridgeController), 
-        this.GetService<BridgeBuilder>(out gameInputController));
+        this.GetService<BridgeBuilder>(out bridgeBuilder));
     }
 
     /// <summary>
@@ -48,7 +48,7 @@ public class JointSelector : InitializationBehaviour
         Vector2 jointPosition = Vector2.zero;
         Vector2 planePosition = Vector2.zero;
 
-        if(!gameInputController.GetPlanePosition(screenPosition, out planePosition))
+        if(!bridgeBuilder.GetPlanePosition(screenPosition, out planePosition))
         {            
             return false;
         }
@@ -58,7 +58,7 @@ public class JointSelector : InitializationBehaviour
             return false;
         }
 
-        if(!gameInputController.IsJointInsideLongPressScreenSelectionRadius(jointPosition, planePosition))
+        if(!bridgeBuilder.IsJointInsideLongPressScreenSelectionRadius(jointPosition, planePosition))
         {
             return false;
         }

@@ -7,13 +7,13 @@ using UnityEngine;
 /// </summary>
 public class LinkSelector : InitializationBehaviour
 {
-    private BridgeBuilder gameInputController;
+    private BridgeBuilder bridgeBuilder;
 
     protected override IEnumerable AwakeEx()
     {
         yield return WaitAll(
             base.AwakeEx(),
-            GetService(out gameInputController));
+            GetService(out bridgeBuilder));
     }
 
     internal bool TryToSelectLink(Vector2 screenPosition, out BridgeLink link)
@@ -34,7 +34,7 @@ public class LinkSelector : InitializationBehaviour
     private bool GetLinkAtScreenPosition(Vector2 screenPosition, out BridgeLink link)
     {
         link = null;
-        BridgeConstructionElement element = gameInputController.GetRemovableElement(screenPosition, true);
+        BridgeConstructionElement element = bridgeBuilder.GetRemovableElement(screenPosition, true);
         link = element as BridgeLink;
         return link != null;
     }

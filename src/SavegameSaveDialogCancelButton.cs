@@ -5,16 +5,16 @@ using TordeRel;
 /// </summary>
 public class SavegameSaveDialogCancelButton : Button
 {
-    private SavegameSaveDialog saveBrowserEntryDialog;
+    private SavegameSaveDialog savegameSaveDialog;
 
     protected override System.Collections.IEnumerable AwakeEx()
     {
         return InitializationBehaviour.WaitAll(base.AwakeEx(),
-                GetService(out saveBrowserEntryDialog));
+                GetService(out savegameSaveDialog));
     }
 
     protected override void OnClicked()
     {
-        saveBrowserEntryDialog.Cancel() ;
+        savegameSaveDialog.Cancel() ;
     }
 }

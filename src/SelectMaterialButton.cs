@@ -12,20 +12,20 @@ public class SelectMaterialButton : Button
 	[Injected]
 	IBinding<BridgeLinkType> material;
 	[Injected]
-	BridgeBuilder gameInputController;
+	BridgeBuilder bridgeBuilder;
 
 	protected override IEnumerable AwakeEx()
 	{
 		return WaitAll(
 			base.AwakeEx (),
 			GetService (out material),
-			GetService (out gameInputController)
+			GetService (out bridgeBuilder)
 		);
 	}
 
 	protected override void OnClicked()
 	{
 		if (material.IsBound) 
-			gameInputController.SetCurrentBuildType(material.Data);
+			bridgeBuilder.SetCurrentBuildType(material.Data);
 	}
 }
