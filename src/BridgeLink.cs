@@ -161,8 +161,8 @@ public class BridgeLink : BridgeConstructionElement {
 	}
 	
 	public void UpdateLength(){
-		BridgeJoint j1 = (BridgeJoint)_joints[0] ;
-		BridgeJoint j2 = (BridgeJoint)_joints[1] ;
+		BridgeJoint j1 = _joints[0] ;
+		BridgeJoint j2 = _joints[1] ;
 		// ignore when any of the joints is null, because it is probably in the process of being destroyed
 		if (j1 != null && j2 != null)
 		{
@@ -724,7 +724,7 @@ public class BridgeLink : BridgeConstructionElement {
 					
 		float rad = Mathf.Atan2(vec.y, vec.x);
 		// Quaternion.Euler expects degrees
-		geometryObj.localRotation = Quaternion.Euler(0, 0, -57.29578f*( rad ));
+		geometryObj.localRotation = Quaternion.Euler(0, 0, -Mathf.Rad2Deg*( rad ));
  	}
 
 	public bool IsBroken()
@@ -818,7 +818,7 @@ public class BridgeLink : BridgeConstructionElement {
 	{
 		for (int i = 0; i < 2; i++)
 		{
-			BridgeJoint j = this._joints[i] as BridgeJoint;
+			BridgeJoint j = this._joints[i];
 			
 			if (j)
 			{
@@ -834,7 +834,7 @@ public class BridgeLink : BridgeConstructionElement {
 	}
 	public Vector2 GetJointPosition(int index)
 	{
-		return (Vector2)this._joints[index].GetCurrentPos();
+		return this._joints[index].GetCurrentPos();
 	}
 
 	public Vector2 GetLengthVector()
@@ -1034,8 +1034,8 @@ public class BridgeLink : BridgeConstructionElement {
 	{
 		Vector2 selfPosFrom = GetJoint(0).GetCurrentPos();
 		Vector2 selfPosTo = GetJoint(1).GetCurrentPos();
-		Vector2 myPosFrom = (Vector2)linkSaveData.posFrom;
-		Vector2 myPosTo = (Vector2)linkSaveData.posTo;
+		Vector2 myPosFrom = linkSaveData.posFrom;
+		Vector2 myPosTo = linkSaveData.posTo;
 		// Matches in either direction, so a link saved reversed still counts as the same.
 		return  (BridgeController.AreJointPositionsTheSame(selfPosFrom , myPosFrom)&&
 				 BridgeController.AreJointPositionsTheSame(selfPosTo   , myPosTo)) ||

@@ -29,8 +29,8 @@ public class CheatBridgesLoader : InitializationBehaviour
     {
         if (levelStateMachine.state != LevelState.Build)
         {
-            Rect position3 = cursor.Allocate(54);
-            GUI.Label(position3, "Not in Build Mode!");
+            Rect position = cursor.Allocate(54);
+            GUI.Label(position, "Not in Build Mode!");
             return cursor;
         }
 

@@ -48,7 +48,7 @@ public class ExplodeBridge : InitializationBehaviour
 		int stepIdx = 1;
 		while(true)
 		{
-			this.DestroyBridgeJoints((float)stepIdx / (float)steps);
+			this.DestroyBridgeJoints((float)stepIdx / steps);
 			if(stepIdx >= steps)
 			{
 				break;
