@@ -714,10 +714,9 @@ public class BridgeLink : BridgeConstructionElement {
 		
 		// The pivot is placed at the from joint, not the midpoint, with the length doubled in
 		// scaleX. This suggests that the mesh spans half a unit from its origin.
-		Vector2 midpos = from;
-		Vector3 midpos3d = BridgeController.CoordWorld(midpos);
-		midpos3d.z = geometryObj.localPosition.z;
-		geometryObj.localPosition = midpos3d;
+		Vector3 pivot = BridgeController.CoordWorld(from);
+		pivot.z = geometryObj.localPosition.z;
+		geometryObj.localPosition = pivot;
 
 		float scaleX = len * 2.0f;
 		geometryObj.localScale = new Vector3(scaleX, geometryObj.localScale.y, geometryObj.localScale.z);
