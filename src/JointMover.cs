@@ -44,9 +44,9 @@ public class JointMover : InitializationBehaviour
     /// <summary>
     /// These flags make each warning be logged only once, not on every drag frame.
     /// </summary>
-    private bool loggedError1;
-    private bool loggedError2;
-    private bool loggedError3;
+    private bool loggedNullLinkInCanAttach;
+    private bool loggedNullJointInCanAttach;
+    private bool loggedNullJointInMerge;
 
 
     public event Action<JointMovement> JointSelected;
@@ -395,10 +395,10 @@ public class JointMover : InitializationBehaviour
 
             if(link == null)
             {
-                if(!loggedError1)
+                if(!loggedNullLinkInCanAttach)
                 {
                     Debug.LogWarning("CanAttachLinksTo: A link became null!");
-                    loggedError1 = true;
+                    loggedNullLinkInCanAttach = true;
                 }
 
                 return false;
@@ -408,10 +408,10 @@ public class JointMover : InitializationBehaviour
 
             if(link.GetJoint(0) == null || link.GetJoint(1) == null)
             {
-                if(!loggedError2)
+                if(!loggedNullJointInCanAttach)
                 {
                     Debug.LogWarning("CanAttachLinksTo: A joint of a BridgeLink became null!");
-                    loggedError2 = true;
+                    loggedNullJointInCanAttach = true;
                 }
 
                 return false;
@@ -496,10 +496,10 @@ public class JointMover : InitializationBehaviour
 
             if(joint1 == null || joint2 == null)
             {
-                if(!loggedError3)
+                if(!loggedNullJointInMerge)
                 {
                     Debug.LogWarning("MergeJoints: A joint of a BridgeLink became null!");
-                    loggedError3 = true;
+                    loggedNullJointInMerge = true;
                 }
                 
                 continue;
