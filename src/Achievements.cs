@@ -10,7 +10,7 @@ public class Achievements : InitializationBehaviour
     /// <summary>
     /// Lifetime statistic thresholds that unlock achievements; airTime is compared as a TimeSpan.
     /// </summary>
-    public const int flipsTheshold = 500;
+    public const int flipsThreshold = 500;
     public const int pickupDestructionsThreshold = 250;
     public const int collectedGreenStarsThreshold = 250;
     public const int destructionScoreThreshold = 1000000;
@@ -90,7 +90,7 @@ public class Achievements : InitializationBehaviour
             var statistics = statisticsBinding.Data;
             statistics.FlipsChanged += () =>
             {
-                if (statistics.flips >= flipsTheshold)
+                if (statistics.flips >= flipsThreshold)
                 {
                     Report("feelingdizzy");
                 }

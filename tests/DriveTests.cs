@@ -368,7 +368,7 @@ public class DriveTests
 		Play.Click("MainMenuGUI/Services/GamersNetworkLogIn");
 		var network = Play.The<GamersNetworkImplementation_PGSAndroid>();
 		// The flips of earlier runs, seven short of its achievement.
-		Play.The<Profile>().statistics.flips = Achievements.flipsTheshold - 7;
+		Play.The<Profile>().statistics.flips = Achievements.flipsThreshold - 7;
 		Play.Reached("Level05");
 		Play.StartLevel("Level05");
 		Land(Flips(3));
@@ -380,7 +380,7 @@ public class DriveTests
 		Host.RunFrames(1);
 		Assert.Equal(4, Play.The<StuntScorer>().totalFlips);
 		Assert.Equal(100, network.achievements["heavyrotation"]);
-		Assert.Equal(Achievements.flipsTheshold, Play.The<Profile>().statistics.flips);
+		Assert.Equal(Achievements.flipsThreshold, Play.The<Profile>().statistics.flips);
 		Assert.Equal(100, network.achievements["feelingdizzy"]);
 	}
 
