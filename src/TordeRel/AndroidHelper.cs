@@ -170,7 +170,7 @@ namespace TordeRel
 		{
 			try
 			{
-				string strPackageName = null;
+				string advertisingID = null;
 
 				AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 				AndroidJavaObject currentActivity = jc.GetStatic<AndroidJavaObject>("currentActivity");
@@ -180,9 +180,9 @@ namespace TordeRel
 
 
 				if (!adInfo.Call<bool>("isLimitAdTrackingEnabled"))
-					strPackageName = adInfo.Call<string> ("getId").ToString ();
+					advertisingID = adInfo.Call<string> ("getId");
 
-				return strPackageName;
+				return advertisingID;
 			}
 			catch
 			{}
