@@ -148,7 +148,7 @@ namespace TordeRel.Tracker
             {
                 return;
             }
-            GA.API.Design.NewEvent("PlayerProgress", (float)level);
+            GA.API.Design.NewEvent("PlayerProgress", level);
         }
 
         private void OnEnable()
