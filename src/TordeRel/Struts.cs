@@ -14,9 +14,9 @@ namespace TordeRel
         public static bool HasStrutting(BridgeLinkSaveData link, List<BridgeLink> links,
             Func<Vector2, BridgeJoint> getJointAt)
         {
-            var trackJointSaveData = links.Where(l => l.IsTrack).Select(l => l.GetSaveData()).ToArray();
+            var trackLinkSaveData = links.Where(l => l.IsTrack).Select(l => l.GetSaveData()).ToArray();
 
-            bool isStrutted = trackJointSaveData.Any(t => Crosses(t, link) || IsAttachedUpward(t, link))
+            bool isStrutted = trackLinkSaveData.Any(t => Crosses(t, link) || IsAttachedUpward(t, link))
                               || IsUpwardFromGroundTrackJoint(link, getJointAt);
             return !isStrutted;
         }
