@@ -18,13 +18,13 @@ public class DumbSlowDownVolume : MonoBehaviour
 	
 	void OnTriggerEnter (Collider otherCollider) {
 		// The entering collider must have an attached rigidbody.
-		var otherCollider_mass = otherCollider.attachedRigidbody.mass;
+		var otherMass = otherCollider.attachedRigidbody.mass;
 		
 		var rootObject = otherCollider.attachedRigidbody.gameObject.transform.root;
 
 		if(rootObject.GetComponent<VehicleBridgePhysics>())
 		{
-			otherCollider_mass = rootObject.GetComponentInChildren<Vehicle>().totalMass;
+			otherMass = rootObject.GetComponentInChildren<Vehicle>().totalMass;
 		}
 		else{
 			rootObject = otherCollider.transform; 
@@ -32,7 +32,7 @@ public class DumbSlowDownVolume : MonoBehaviour
 
 		// A light body makes the volume solid for 0.2 s, so it collides instead of passing
 		// through.
-		if ( otherCollider_mass <= minimumMass)
+		if ( otherMass <= minimumMass)
 		{
 			collider.isTrigger = false;
 			Invoke("resetTrigger", 0.2f);
@@ -40,14 +40,14 @@ public class DumbSlowDownVolume : MonoBehaviour
 		}
 		
 		// slowDown is shared by every body inside; the last body to enter sets it.
-		slowDown = fallOff.Evaluate(otherCollider_mass)*additionalSlowDownFactor;
+		slowDown = fallOff.Evaluate(otherMass)*additionalSlowDownFactor;
 	}
 	
 	void OnTriggerStay (Collider otherCollider) {
 		var rigidbody = otherCollider.attachedRigidbody;
-		var direction = rigidbody.velocity;
+		var velocity = rigidbody.velocity;
 		// Drag grows with velocity: slowDown 0.5 at velocity 10 gives a force of -5.
-		var force = -direction*slowDown;
+		var force = -velocity*slowDown;
 		
 		rigidbody.AddForce(force);
 	}

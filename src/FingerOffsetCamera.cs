@@ -13,7 +13,7 @@ public class FingerOffsetCamera : InitializationBehaviour
 
 	BridgeController bridgeController;
 	ViewCamera viewCamera;
-	CameraMovement cameraMover;
+	CameraMovement cameraMovement;
 	JointMover jointMover;
 	StuntsInput stuntsInput;
 	ConstructionPlane constructionPlane;
@@ -25,7 +25,7 @@ public class FingerOffsetCamera : InitializationBehaviour
 				
 			this.GetService(out bridgeController),
 			this.GetService(out viewCamera),
-			this.GetService(out cameraMover),
+			this.GetService(out cameraMovement),
 			this.GetService(out stuntsInput),
 			this.GetService(out jointMover)
 			);
@@ -77,7 +77,7 @@ public class FingerOffsetCamera : InitializationBehaviour
 		while(steps > 0 && !bridgeController.isSimulationRunning)
 		{
 			steps--;
-			cameraMover.ScrollCamera(-offsetStep);
+			cameraMovement.ScrollCamera(-offsetStep);
 			yield return new WaitForFixedUpdate();
 		}
 	}

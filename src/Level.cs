@@ -129,8 +129,8 @@ public class Level : DependencyObject {
 		if (autosaveSerializedBridgeSavegame != null) {
 			this.autosaveBridgeSavegame = new BridgeSavegame(this, autosaveSerializedBridgeSavegame);
 		}
-		foreach (SerializedBridgeSavegame offlineBridgeSavegame in serializedLevel.serializedBridgeSavegames) {
-			bridgeSavegames.Add(new BridgeSavegame(this, offlineBridgeSavegame));
+		foreach (SerializedBridgeSavegame serializedBridgeSavegame in serializedLevel.serializedBridgeSavegames) {
+			bridgeSavegames.Add(new BridgeSavegame(this, serializedBridgeSavegame));
 		}
 	}
 

@@ -238,12 +238,12 @@ public class LevelFinishScoreDisplay : InitializationBehaviour
     private IEnumerable WaitForUnscaledSeconds(float time)
     {
         // Unscaled time keeps the wait running even while Time.timeScale is 0.
-        float timeDelta = 0;
+        float elapsedTime = 0;
 
         // A positive time always yields at least one frame and can overshoot by up to one frame.
-        while (timeDelta < time)
+        while (elapsedTime < time)
         {
-            timeDelta += Time.unscaledDeltaTime;
+            elapsedTime += Time.unscaledDeltaTime;
             yield return null;
         }
     }

@@ -21,12 +21,12 @@ public class LevelNameText : UIText<IBinding<Level>> {
 
 		Level level = levelBinding.Data;
 
-		string levelPackageName = localizer.Text( "LC_Levels_Name") + " "
+		string levelName = localizer.Text( "LC_Levels_Name") + " "
 		                          + level.levelPackage.index + "-"
 		                          + level.index;
 		if (this.upperCase) {
-			return levelPackageName.ToUpper();
+			return levelName.ToUpper();
 		}
-		return levelPackageName;
+		return levelName;
 	}
 }
