@@ -218,9 +218,9 @@ public class AirStuntDetector : StuntDetector
 		return (angle >= minAngleInclusive && angle < maxAngleExclusive);
 	}
 
-	private bool IsAngleInRangeMaxInclusive(float angle, float minAngleExclusve, float maxAngleInclusive)
+	private bool IsAngleInRangeMaxInclusive(float angle, float minAngleExclusive, float maxAngleInclusive)
 	{
-		return (angle > minAngleExclusve && angle <= maxAngleInclusive);
+		return (angle > minAngleExclusive && angle <= maxAngleInclusive);
 	}
 
 	protected override void ResetDetection()

@@ -230,15 +230,15 @@ public class DestructibleObstacle : InitializationBehaviour
             // The search radius is fixed at 100. AddExplosionForce gives no force to bodies
             // farther than explosionRadius from the explosion point.
             Collider[] colliders = Physics.OverlapSphere(transform.position, 100);
-            foreach (Collider obj in colliders)
+            foreach (Collider nearbyCollider in colliders)
             {
-                if (obj.rigidbody != null && obj.rigidbody != rigidbody)
+                if (nearbyCollider.rigidbody != null && nearbyCollider.rigidbody != rigidbody)
                 {
                     
 					// foundVehicle is recomputed for each collider, but foundCollider stays set.
 					// With affectVehicle on, only the first vehicle or wheel collider found is
 					// pushed.
-					foundVehicle = obj.gameObject.layer == LayerMask.NameToLayer("Vehicle") || obj.gameObject.layer == LayerMask.NameToLayer("VehicleWheel");
+					foundVehicle = nearbyCollider.gameObject.layer == LayerMask.NameToLayer("Vehicle") || nearbyCollider.gameObject.layer == LayerMask.NameToLayer("VehicleWheel");
 
                     if(affectVehicle)
                     {
@@ -255,11 +255,11 @@ public class DestructibleObstacle : InitializationBehaviour
                     if(affectVehicle || !foundVehicle)
                     {
                         if (logExplosions)
-                            Debug.Log("exploding: " + obj.name, obj.gameObject);
+                            Debug.Log("exploding: " + nearbyCollider.name, nearbyCollider.gameObject);
 
                         // The explosion point is shifted from the obstacle, by default 3 along x
                         // and 5 down.
-                        obj.rigidbody.AddExplosionForce(explosionForce, transform.position + explosionOffset, explosionRadius);
+                        nearbyCollider.rigidbody.AddExplosionForce(explosionForce, transform.position + explosionOffset, explosionRadius);
                     }
                 }
             }

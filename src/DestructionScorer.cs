@@ -63,8 +63,8 @@ public class DestructionScorer : InitializationBehaviour
 		}
 
 		float distanceLinkToVehicle = Vector3.Distance(brokenLink.transform.position, _vehicle.transform.position);
-		float normalizedDistanceFromToTravellingVehicle = Mathf.InverseLerp(destructionNearDistance, destructionFarDistance, distanceLinkToVehicle);
-		float multiplier = Mathf.Lerp(destructionNearMultiplier, destructionFarMultiplier, normalizedDistanceFromToTravellingVehicle);
+		float normalizedDistanceToVehicle = Mathf.InverseLerp(destructionNearDistance, destructionFarDistance, distanceLinkToVehicle);
+		float multiplier = Mathf.Lerp(destructionNearMultiplier, destructionFarMultiplier, normalizedDistanceToVehicle);
 		
 		return multiplier;
 	}

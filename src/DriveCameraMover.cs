@@ -85,10 +85,10 @@ public class DriveCameraMover : CameraMover
         // look-ahead restarts pointing along plane +x.
         vehicle = vehicles[0];
         vehicleRigidbody = vehicle.rigidbody;
-        VisualCenter c = vehicle.transform.parent.GetComponentInChildren<VisualCenter>();
-        if (c != null)
+        VisualCenter visualCenter = vehicle.transform.parent.GetComponentInChildren<VisualCenter>();
+        if (visualCenter != null)
         {
-            focus = c.transform;
+            focus = visualCenter.transform;
         }
     }
 

@@ -58,10 +58,10 @@ public class EditModeObjectVisibility : InitializationBehaviour {
 	private void DisplayEditModeObjects(bool isVisible)
 	{
 		// The tag is searched at each switch, so objects created later are also covered.
-		GameObject[] objects = GameObject.FindGameObjectsWithTag("HideInSimulation");
+		GameObject[] editModeObjects = GameObject.FindGameObjectsWithTag("HideInSimulation");
 
-		foreach(GameObject obj in objects)
-			obj.renderer.enabled = isVisible;
+		foreach(GameObject editModeObject in editModeObjects)
+			editModeObject.renderer.enabled = isVisible;
 	}
 
 }
