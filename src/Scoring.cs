@@ -20,7 +20,7 @@ public class Scoring : InitializationBehaviour
     Vehicles vehicles;
     Levels levels;
     BridgeController bridgeController;
-    UnlockItemScorer unlockItemCounter;
+    UnlockItemScorer unlockItemScorer;
     LevelStateMachine levelStateMachine;
     AutomaticProfileSaver automaticProfileSaver;
     StuntsTracker stuntsTracker;
@@ -105,7 +105,7 @@ public class Scoring : InitializationBehaviour
             GetService(out levels),
             GetService(out bridgeController),
             GetService(out levelStateMachine),
-            GetService(out unlockItemCounter),
+            GetService(out unlockItemScorer),
             GetService(out automaticProfileSaver),
             GetService(out stuntsTracker)
         );
@@ -231,7 +231,7 @@ public class Scoring : InitializationBehaviour
         bool success = AreAllMandatoryCheckpointsPassed() && AreAllRequirementsFulfilled(totalScore);
         if (levelStateMachine.state == LevelState.Drive && isFinishingLevel)
         {
-            if (success) SetSuccess(totalScore, unlockItemCounter.unlockItemCount); 
+            if (success) SetSuccess(totalScore, unlockItemScorer.unlockItemCount); 
             else SetFailure();
         }
     }
@@ -308,7 +308,7 @@ public class Scoring : InitializationBehaviour
         driveModeScore += destructionScorer.GetTotalDestructionScore(totalBudget);
         driveModeScore += destructionScorer.totalWorkersHitScore;
 
-        driveModeScore += unlockItemCounter.totalScore;
+        driveModeScore += unlockItemScorer.totalScore;
 
         return driveModeScore;
     }

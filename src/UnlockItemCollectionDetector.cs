@@ -10,14 +10,14 @@ public class UnlockItemCollectionDetector : StuntDetector
 {
     private Checkpoints checkpoints;
 
-    private UnlockItemScorer unlockItemCounter;
+    private UnlockItemScorer unlockItemScorer;
 
     protected override IEnumerable AwakeEx()
     {
         yield return WaitAll(
             base.AwakeEx(),
             GetService(out checkpoints),
-            GetService(out unlockItemCounter)
+            GetService(out unlockItemScorer)
         );
 
         // Only checkpoints that exist at startup are subscribed to.
@@ -33,6 +33,6 @@ public class UnlockItemCollectionDetector : StuntDetector
         // Every detector sees every trigger, so only this detector's own vehicle adds to the
         // count.
         if (this.vehicle == vehicle)
-            unlockItemCounter.IncrementUnlockItemCount();
+            unlockItemScorer.IncrementUnlockItemCount();
     }
 }
