@@ -174,16 +174,16 @@ public class Tutorial : InitializationBehaviour
     private void ReadTutorials()
     {
         List<TutorialStepConfiguration> configurationRows = this.configuration.tutorialStepConfigurations;
-        bool insideContext = true;
+        bool isBetweenContexts = true;
         TutorialContext lastContext = null;
 
         Debug.Log("Reading tutorials...");
         
         foreach (TutorialStepConfiguration configurationRow in configurationRows)
         {
-            if (insideContext)
+            if (isBetweenContexts)
             {
-                if (insideContext && configurationRow.label != string.Empty &&
+                if (isBetweenContexts && configurationRow.label != string.Empty &&
                     configurationRow.label != "End")
                 {
                     // First tutorial step of context found.
@@ -195,7 +195,7 @@ public class Tutorial : InitializationBehaviour
                     lastContext = new TutorialContext();
                     this.tutorialContexts.Add(configurationRow.label, lastContext);
                     AddStepToContext(configurationRow, lastContext);
-                    insideContext = false;
+                    isBetweenContexts = false;
                 }
             }
             else
@@ -208,7 +208,7 @@ public class Tutorial : InitializationBehaviour
 
                 if (configurationRow.label == "End")
                 {
-                    insideContext = true;
+                    isBetweenContexts = true;
                 }
             }
         }
