@@ -8,13 +8,13 @@ using UnityEngine;
 public class ReplaySavegameRenameDialog : SavegameRenameDialog
 {
     [Injected]
-    private IBinding<ReplaySavegame> replaySavegame;
+    private IBinding<ReplaySavegame> replaySavegameBinding;
     private ReplaySavegameStorage replaySavegameStorage;
 
     protected override System.Collections.IEnumerable AwakeEx()
     {
         return InitializationBehaviour.WaitAll(base.AwakeEx(),
-                GetService(out replaySavegame),
+                GetService(out replaySavegameBinding),
                 GetService(out replaySavegameStorage));
     }
 
@@ -22,15 +22,15 @@ public class ReplaySavegameRenameDialog : SavegameRenameDialog
         base.OnServiceChanged();
         // Refill the field only when the bound replay changes, so other service changes do not
         // overwrite text the user is typing.
-        if(HasChanged(replaySavegame)) {
-            name.name = replaySavegame.Data.name;
+        if(HasChanged(replaySavegameBinding)) {
+            name.name = replaySavegameBinding.Data.name;
         }
     }
     protected override void RenameSavegame( string name )
     {
         // The name changes only on the in-memory replay. The next line stores it by rewriting the
         // metadata.
-        replaySavegame.Data.name = name;
+        replaySavegameBinding.Data.name = name;
         replaySavegameStorage.WriteSavegameMetaData();
     }
 }
