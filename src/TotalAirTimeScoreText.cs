@@ -6,8 +6,8 @@ using UnityEngine.UI;
 /// </summary>
 public class TotalAirTimeScoreText : UIText<LevelFinishScoreDisplay>
 {
-	protected override string GetText(LevelFinishScoreDisplay scoring)
+	protected override string GetText(LevelFinishScoreDisplay scoreDisplay)
 	{
-		return scoring.totalAirTimeScore.ToString();
+		return scoreDisplay.totalAirTimeScore.ToString();
 	}
 }

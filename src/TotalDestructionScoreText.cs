@@ -6,8 +6,8 @@ using UnityEngine.UI;
 /// </summary>
 public class TotalDestructionScoreText : UIText<LevelFinishScoreDisplay>
 {
-	protected override string GetText(LevelFinishScoreDisplay scoring)
+	protected override string GetText(LevelFinishScoreDisplay scoreDisplay)
 	{
-		return scoring.totalDestructionScore.ToString();
+		return scoreDisplay.totalDestructionScore.ToString();
 	}
 }

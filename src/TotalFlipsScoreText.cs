@@ -6,8 +6,8 @@ using UnityEngine.UI;
 /// </summary>
 public class TotalFlipsScoreText : UIText<LevelFinishScoreDisplay>
 {
-	protected override string GetText(LevelFinishScoreDisplay scoring)
+	protected override string GetText(LevelFinishScoreDisplay scoreDisplay)
 	{
-		return scoring.totalFlipsScore.ToString();
+		return scoreDisplay.totalFlipsScore.ToString();
 	}
 }

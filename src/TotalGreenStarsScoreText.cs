@@ -6,8 +6,8 @@ using UnityEngine.UI;
 /// </summary>
 public class TotalGreenStarsScoreText : UIText<LevelFinishScoreDisplay>
 {
-	protected override string GetText(LevelFinishScoreDisplay scoring)
+	protected override string GetText(LevelFinishScoreDisplay scoreDisplay)
 	{
-		return scoring.totalGreenStarsScore.ToString();
+		return scoreDisplay.totalGreenStarsScore.ToString();
 	}
 }

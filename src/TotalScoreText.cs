@@ -10,11 +10,11 @@ public class TotalScoreText : TokenReplacingLocalizedText<LevelFinishScoreDispla
 	/// Gets the value string.
 	/// </summary>
 	/// <returns>The value string.</returns>
-	/// <param name="scoring">Scoring.</param>
-	protected override void GetValueString(LevelFinishScoreDisplay scoring, out string serviceString)
+	/// <param name="scoreDisplay">Score display.</param>
+	protected override void GetValueString(LevelFinishScoreDisplay scoreDisplay, out string serviceString)
 	{
 		// Fills the token with the counting total score. The text updates after each SetChanged
 		// during the count-up.
-		serviceString = scoring.totalScore.ToString();
+		serviceString = scoreDisplay.totalScore.ToString();
 	}
 }
