@@ -55,15 +55,15 @@ public class ThrottleBrakeButtonClicker : InitializationBehaviour
 		this.clickStartEvent = new UnityEngine.EventSystems.PointerEventData (eventSystem);
 		this.clickStartEvent.position = fingerPosition;
 
-		List<UnityEngine.EventSystems.RaycastResult> listResult = new List<UnityEngine.EventSystems.RaycastResult>();
+		List<UnityEngine.EventSystems.RaycastResult> raycastResults = new List<UnityEngine.EventSystems.RaycastResult>();
 
-		UnityEngine.EventSystems.EventSystem.current.RaycastAll(this.clickStartEvent, listResult);
+		UnityEngine.EventSystems.EventSystem.current.RaycastAll(this.clickStartEvent, raycastResults);
 
-		if (listResult.Count > 0) {
+		if (raycastResults.Count > 0) {
 		
 			// Only the topmost raycast hit counts, so a UI element above the button blocks the
 			// press.
-			var hitObject = listResult[0].gameObject;
+			var hitObject = raycastResults[0].gameObject;
 		
 			// Touches on child graphics also count, as long as their closest clicker is this one.
 			if (hitObject == this.gameObject || hitObject.GetComponentInParent<ThrottleBrakeButtonClicker>() == this)

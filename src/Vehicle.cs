@@ -221,8 +221,8 @@ public class Vehicle : InitializationBehaviour
 	public void UpdateTotalMass()
 	{
 		totalMass = 0f;
-		Rigidbody[] rigidbodys = transform.root.GetComponentsInChildren<Rigidbody>();
-		foreach (Rigidbody rb in rigidbodys)
+		Rigidbody[] rigidbodies = transform.root.GetComponentsInChildren<Rigidbody>();
+		foreach (Rigidbody rb in rigidbodies)
 		{
 			DontAddToVehicleBridgePhysicsMass dontAddToVehicleBridgePhysicsMass =
 				rb.GetComponent<DontAddToVehicleBridgePhysicsMass>();

@@ -65,12 +65,12 @@ public class VehicleSounds : InitializationBehaviour
 		driveModeAudioController.Play("VehicleWheelsGroundContact");
 	}
 
-	private void OnVehicleCollision(Collision obj)
+	private void OnVehicleCollision(Collision collision)
 	{
 		// Contacts with the vehicle's own parts are ignored so the vehicle does not trigger its
 		// own crash sound.
-		if (obj.gameObject.layer != LayerMask.NameToLayer("Vehicle") &&
-			obj.gameObject.layer != LayerMask.NameToLayer("VehicleWheel"))
+		if (collision.gameObject.layer != LayerMask.NameToLayer("Vehicle") &&
+			collision.gameObject.layer != LayerMask.NameToLayer("VehicleWheel"))
 		{
 			driveModeAudioController.Play("VehicleCollision");
 		}
