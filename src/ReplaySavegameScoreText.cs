@@ -2,8 +2,8 @@ using TordeRel;
 
 public class ReplaySavegameScoreText : UIText<IBinding<ReplaySavegame>>
 {
-    protected override string GetText(IBinding<ReplaySavegame> replaySavegame)
+    protected override string GetText(IBinding<ReplaySavegame> replaySavegameBinding)
     {
-        return replaySavegame.Data.score.ToString();
+        return replaySavegameBinding.Data.score.ToString();
     }
 }
