@@ -8,8 +8,7 @@ public class SetCenterOfMass : MonoBehaviour
     {
         // The parent must have a Rigidbody. This object's local position becomes its center of
         // mass, so moving this object in the editor moves the center of mass.
-        Rigidbody rigBody = transform.parent.rigidbody;
-        rigBody.centerOfMass = transform.localPosition;
+        transform.parent.rigidbody.centerOfMass = transform.localPosition;
 	}
 
     void OnDrawGizmos()

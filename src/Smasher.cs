@@ -23,9 +23,7 @@ public class Smasher : MonoBehaviour
 		{
 			// The target alternates between +positionOffset and -positionOffset along up, holding
 			// each for pauseTime.
-			var newTargetPosition = Vector3.up * positionOffset * direction;
-			
-			_joint.targetPosition = newTargetPosition;
+			_joint.targetPosition = Vector3.up * positionOffset * direction;
 			
 			yield return new WaitForSeconds(pauseTime);
 			
