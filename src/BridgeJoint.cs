@@ -129,7 +129,7 @@ public class BridgeJoint : BridgeConstructionElement
             obj.EnableRigidbody(b == false, bridgeController.isSimulationRunning);
     }
 
-    //attach a link to a joint data-wise;id can be obtained from BridgeLink.GetLinkID(BridgeJoint joint)
+    //attach a link to a joint data-wise;id can be obtained from BridgeLink._GetJointIndex(BridgeJoint joint)
     public void AttachLink(BridgeLink link, int jointID)
     {
         _LinkData ld = new _LinkData();
@@ -174,7 +174,7 @@ public class BridgeJoint : BridgeConstructionElement
         _OnDestroy();
     }
 
-    //check if the joint has been added to a controller and has called _Awake() (which does the registering), as this
+    //check if the joint has been added to a controller and has called AwakeEx() (which does the registering), as this
     //is executed slightly delayed due to the very design of Unity
     public bool IsValid()
     {
@@ -298,8 +298,8 @@ public class BridgeJoint : BridgeConstructionElement
         Vector2 vSum = Vector2.zero;
         float cnt = 0;
 
-        //damping force equals exp(-k * dt)
-        float dampingForce = Mathf.Exp(-bridgeController.ExponentialVelocityDamping * Time.fixedDeltaTime);
+        //damping factor equals exp(-k * dt)
+        float dampingFactor = Mathf.Exp(-bridgeController.ExponentialVelocityDamping * Time.fixedDeltaTime);
         Vector2 vDiff;
 
         foreach (_LinkData ld in _brLinks)
@@ -317,10 +317,10 @@ public class BridgeJoint : BridgeConstructionElement
             // jointID is this joint's end of the link, so the other end is 1 when it is 0 and 0
             // otherwise.
             BridgeJoint connectedTo = link.GetJoint(ld.jointID == 0 ? 1 : 0);
-            Vector2 vOtherO = connectedTo.GetVelocity();
+            Vector2 vOther = connectedTo.GetVelocity();
 
             //slow this body down by first computing the velocity difference vector of this and the other body
-            vDiff = v - vOtherO;
+            vDiff = v - vOther;
 
             //1.) compute the difference between the two velocity vectors
             //2.) compute the projection on the link
@@ -333,12 +333,12 @@ public class BridgeJoint : BridgeConstructionElement
 
             // Only the component along the beam is damped; sideways relative motion is kept, so
             // beams can still swing freely while stretching oscillations decay.
-            Vector2 vC = vDiffLinkProj * dampingForce + vOrth;
-            Vector2 vNew2 = vOtherO + vC;
+            Vector2 vC = vDiffLinkProj * dampingFactor + vOrth;
+            Vector2 vNew = vOther + vC;
 
             // Each link proposes a velocity; the averaged correction is applied once, so many
             // links do not stack their damping.
-            vSum += (vNew2 - v);
+            vSum += (vNew - v);
             cnt += 1;
 
             force += linkForce;
