@@ -7,8 +7,8 @@ using TordeRel.Math;
 ////////////////////////////////////////////////////////////////////////
 // 各Linkは、ノードを2つ持つ。(BridgeJoint)
 // Joint, Link双方がRigidbodyを持ち、それぞれの座標計算は以下のようになる。
-// Joint   _rigidbody.position           (ビルド時の座標は_originalPosition)
-// Link    _xformのpositionは2つのJointの中間座標、rotationはJoint方向
+// Joint   _rigidbody.position           (ビルド時の座標は_planePos)
+// Link    _transformのpositionは2つのJointの中間座標、rotationはJoint方向
 ////////////////////////////////////////////////////////////////////////
 
 public class BridgeLink : BridgeConstructionElement {
@@ -796,11 +796,11 @@ public class BridgeLink : BridgeConstructionElement {
 		// this, _joints are null and FixedUpdate stops the geometry updates.
 		this.DetachJoints();
         this.EnableCollision(true);
-		float a = this._length;
+		float length = this._length;
 		
 		// The spin impulse grows with the square of the length, so longer pieces tumble visibly.
 		// The small x and y terms tilt the piece out of the plane.
-		float torque = 2.0f*a*a;
+		float torque = 2.0f*length*length;
 		float angVel = 0.2f;
 		this._rigidbody.AddTorque(
 			new Vector3(
@@ -1033,13 +1033,13 @@ public class BridgeLink : BridgeConstructionElement {
 	{
 		Vector2 selfPosFrom = GetJoint(0).GetCurrentPos();
 		Vector2 selfPosTo = GetJoint(1).GetCurrentPos();
-		Vector2 myPosFrom = linkSaveData.posFrom;
-		Vector2 myPosTo = linkSaveData.posTo;
+		Vector2 savedPosFrom = linkSaveData.posFrom;
+		Vector2 savedPosTo = linkSaveData.posTo;
 		// Matches in either direction, so a link saved reversed still counts as the same.
-		return  (BridgeController.AreJointPositionsTheSame(selfPosFrom , myPosFrom)&&
-				 BridgeController.AreJointPositionsTheSame(selfPosTo   , myPosTo)) ||
-				(BridgeController.AreJointPositionsTheSame(selfPosFrom , myPosTo)&&
-				 BridgeController.AreJointPositionsTheSame(selfPosTo   , myPosFrom));
+		return  (BridgeController.AreJointPositionsTheSame(selfPosFrom , savedPosFrom)&&
+				 BridgeController.AreJointPositionsTheSame(selfPosTo   , savedPosTo)) ||
+				(BridgeController.AreJointPositionsTheSame(selfPosFrom , savedPosTo)&&
+				 BridgeController.AreJointPositionsTheSame(selfPosTo   , savedPosFrom));
 	}
 
     public void ResetVertexColor()
