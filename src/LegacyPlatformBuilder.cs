@@ -385,25 +385,25 @@ public class LegacyPlatformBuilder
             this.transform.position = originalPosition;
 
 
-            MeshFilter mesh = this.transform.gameObject.GetComponent<MeshFilter>();
-            if (mesh != null)
+            MeshFilter meshFilter = this.transform.gameObject.GetComponent<MeshFilter>();
+            if (meshFilter != null)
             {
-                UnityEngine.Object.DestroyImmediate(mesh.sharedMesh);
+                UnityEngine.Object.DestroyImmediate(meshFilter.sharedMesh);
             }
             else
             {
-                mesh = this.transform.gameObject.AddComponent<MeshFilter>();
+                meshFilter = this.transform.gameObject.AddComponent<MeshFilter>();
             }
 
-            mesh.sharedMesh = new Mesh();
+            meshFilter.sharedMesh = new Mesh();
 
-            mesh.sharedMesh.name = this.transform.name;
+            meshFilter.sharedMesh.name = this.transform.name;
 
             // Combine meshes into the shared mesh
-            mesh.sharedMesh.CombineMeshes( meshes, false, true );
-            mesh.sharedMesh.RecalculateNormals();
-            mesh.sharedMesh.RecalculateBounds();
-            mesh.sharedMesh.Optimize();
+            meshFilter.sharedMesh.CombineMeshes( meshes, false, true );
+            meshFilter.sharedMesh.RecalculateNormals();
+            meshFilter.sharedMesh.RecalculateBounds();
+            meshFilter.sharedMesh.Optimize();
 
             MeshCollider meshColl = this.transform.gameObject.GetComponent<MeshCollider>();
             if (meshColl != null)
@@ -417,7 +417,7 @@ public class LegacyPlatformBuilder
 
             // The collider shares the render mesh, so the render mesh is recalculated and
             // optimized again through the collider.
-            meshColl.sharedMesh = mesh.sharedMesh;
+            meshColl.sharedMesh = meshFilter.sharedMesh;
             meshColl.sharedMesh.RecalculateNormals();
             meshColl.sharedMesh.RecalculateBounds();
             meshColl.sharedMesh.Optimize();
