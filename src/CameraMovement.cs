@@ -410,8 +410,8 @@ public class CameraMovement : InitializationBehaviour
     {
         if (zoomOut != 0f)
         {
-            float screenValue = GetScreenToWorldFactor(viewCamera.planeSpaceZoom);
-            float zoomDelta = zoomOut * (constantZoomFactor + screenValue * exponentialZoomFactor);
+            float screenToWorldFactor = GetScreenToWorldFactor(viewCamera.planeSpaceZoom);
+            float zoomDelta = zoomOut * (constantZoomFactor + screenToWorldFactor * exponentialZoomFactor);
             activeCameraMover.Zoom(zoomDelta);
         }
     }
@@ -447,9 +447,9 @@ public class CameraMovement : InitializationBehaviour
 
         // Keys and edge scrolling get a constant part plus a distance-scaled part. Drag offsets
         // are pixels times world-per-pixel, so the scene follows the finger.
-        float screenValue = GetScreenToWorldFactor(viewCamera.planeSpaceZoom);
-        deltaPosition *= constantScrollFactor + exponentialScrollFactor * screenValue;
-        deltaPosition += dragInputPanOffset * screenValue;  // translate screen space to world space
+        float screenToWorldFactor = GetScreenToWorldFactor(viewCamera.planeSpaceZoom);
+        deltaPosition *= constantScrollFactor + exponentialScrollFactor * screenToWorldFactor;
+        deltaPosition += dragInputPanOffset * screenToWorldFactor;  // translate screen space to world space
         // Cleared after use so that a drag is applied only once.
         dragInputPanOffset = Vector2.zero;
         // Tiny residual deltas are skipped to avoid a scroll call and a high-frame-rate request
