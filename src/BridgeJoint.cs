@@ -104,29 +104,29 @@ public class BridgeJoint : BridgeConstructionElement
     }
 
     //called when attached to ground or mobile-ground
-    public void SetGrounded(bool b)
+    public void SetGrounded(bool grounded)
     {
         // Skipping unchanged states avoids toggling rigidbodies again.
-        if (Grounded == b)
+        if (Grounded == grounded)
             return;
 
-        Grounded = b;
+        Grounded = grounded;
 
-        _ChangeGroundedStateDependencies(this, b);
+        _ChangeGroundedStateDependencies(this, grounded);
         if (_transform.parent)
         {
             // The parent element, if it has one, follows the same grounded state; GetComponent may
             // return null here.
-            _ChangeGroundedStateDependencies(_transform.parent.gameObject.GetComponent<BridgeConstructionElement>(), b);
+            _ChangeGroundedStateDependencies(_transform.parent.gameObject.GetComponent<BridgeConstructionElement>(), grounded);
         }
     }
 
-    private void _ChangeGroundedStateDependencies(BridgeConstructionElement obj, bool b)
+    private void _ChangeGroundedStateDependencies(BridgeConstructionElement element, bool grounded)
     {
 
         // Grounded objects lose physics; the second argument passes whether simulation is running.
-        if (obj)
-            obj.EnableRigidbody(b == false, bridgeController.isSimulationRunning);
+        if (element)
+            element.EnableRigidbody(grounded == false, bridgeController.isSimulationRunning);
     }
 
     //attach a link to a joint data-wise;id can be obtained from BridgeLink._GetJointIndex(BridgeJoint joint)
