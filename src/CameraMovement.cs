@@ -452,7 +452,7 @@ public class CameraMovement : InitializationBehaviour
         deltaPosition += dragInputPanOffset * screenToWorldFactor;  // translate screen space to world space
         // Cleared after use so that a drag is applied only once.
         dragInputPanOffset = Vector2.zero;
-        // Tiny residual deltas are skipped to avoid a scroll call and a high-frame-rate request
+        // A zero delta is skipped to avoid a scroll call and a high-frame-rate request
         // every frame.
         if (deltaPosition != Vector2.zero)
         {
