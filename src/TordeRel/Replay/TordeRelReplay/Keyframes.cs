@@ -75,13 +75,13 @@ namespace TordeRel.Replay.TordeRelReplay
             
             Quaternion unityValue = keyframe.value;
             // Sum of absolute component differences. (0,0,0,1) against (0.01,0,0,0.99) gives 0.02.
-            float toleranceValue = Mathf.Abs(unityValue.x - value.x) +
+            float difference = Mathf.Abs(unityValue.x - value.x) +
                                    Mathf.Abs(unityValue.y - value.y) +
                                    Mathf.Abs(unityValue.z - value.z) +
                                    Mathf.Abs(unityValue.w - value.w);
 
             // Matches when the time is the same or the summed difference is below tolerance.
-            return Mathf.Approximately(keyframe.time, time) || toleranceValue < tolerance;
+            return Mathf.Approximately(keyframe.time, time) || difference < tolerance;
         }
 
 
@@ -112,11 +112,11 @@ namespace TordeRel.Replay.TordeRelReplay
             
             Vector3 unityValue = keyframe.value;
             // Sum of absolute axis differences. (1,2,3) against (1.1,2,2.9) gives about 0.2.
-            float toleranceValue = Mathf.Abs(unityValue.x - value.x) +
+            float difference = Mathf.Abs(unityValue.x - value.x) +
                                    Mathf.Abs(unityValue.y - value.y) +
                                    Mathf.Abs(unityValue.z - value.z);
 
-            return Mathf.Approximately(keyframe.time, time) || toleranceValue < tolerance;
+            return Mathf.Approximately(keyframe.time, time) || difference < tolerance;
         }
 
 
@@ -132,10 +132,10 @@ namespace TordeRel.Replay.TordeRelReplay
             StuntsPositionKeyframe keyframe = keyframes[count - 1];
 
             // Compares the keyframe's own x, y, z fields with the given vector.
-            float toleranceValue = Mathf.Abs(keyframe.x - value.x) +
+            float difference = Mathf.Abs(keyframe.x - value.x) +
                                    Mathf.Abs(keyframe.y - value.y) +
                                    Mathf.Abs(keyframe.z - value.z);
-            return Mathf.Approximately(keyframe.time, time) || toleranceValue < tolerance;
+            return Mathf.Approximately(keyframe.time, time) || difference < tolerance;
         }
     }
 }

@@ -40,10 +40,7 @@ namespace TordeRel.Replay.TordeRelReplay
 		/// </summary>
 		protected override void Play(float time)
 		{
-			VehicleCollisionEffectsMaterialColor component = this.component;
-			SamplePair<ColorKeyframe> pair = KeyframeSampler.Sample(this.serializedComponent.colorKeyframes, time);
-			ColorKeyframe colorKeyframe = pair.left;
-			component.SetColorMask(colorKeyframe.value);
+			this.component.SetColorMask(KeyframeSampler.Sample(this.serializedComponent.colorKeyframes, time).left.value);
 		}
 	}
 }
