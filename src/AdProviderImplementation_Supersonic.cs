@@ -226,13 +226,13 @@ public class AdProviderImplementation_Supersonic : AdProviderImplementationBase
     }
 
     /// <summary>
-    /// The flag follows the availability that the SDK reports in obj.
+    /// The flag follows the availability that the SDK reports in isAvailable.
     /// </summary>
-    void _InterstitialAvailabilityEvent(bool obj)
+    void _InterstitialAvailabilityEvent(bool isAvailable)
     {
         Debug.Log("Supersonic: _InterstitialAvailabilityEvent");
 
-        _wasInterstitialReceived = obj;
+        _wasInterstitialReceived = isAvailable;
     }
 
     void _ShowInterstitial(string location)

@@ -12,11 +12,11 @@ public class IsAndroidGamersNetworkVisibility : Visibility
         base.OnServiceChanged();
         // The cast assumes the network singleton is a BridgeConstructorGamersNetwork.
         var gamersNetwork = (BridgeConstructorGamersNetwork) GamersNetwork.Instance;
-        bool desiredAndroidImplementation = (gamersNetwork.androidImplementation ==
+        bool isDesiredAndroidImplementation = (gamersNetwork.androidImplementation ==
                                              androidGamersNetworkImplementation);
         var platform = PlatformHelper.GetPlatform(Application.platform);
         bool isAndroid = platform == PlatformHelper.Platform.Android;
         // Shown only on Android when the configured backend matches this element's setting.
-        SetVisible(isAndroid && desiredAndroidImplementation);
+        SetVisible(isAndroid && isDesiredAndroidImplementation);
     }
 }

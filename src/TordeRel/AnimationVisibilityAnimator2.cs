@@ -66,19 +66,19 @@ namespace TordeRel
         /// </summary>
         void UpdateAnimationStates()
         {
-            foreach (var i in vAnis)
+            foreach (var visibilityAnimation in vAnis)
             {
-                if (i.ani != null)
+                if (visibilityAnimation.ani != null)
                 {
                     // One entry may serve as both the show and the hide clip when both directions
                     // are equal; both then share its one state.
-                    if (i.direction == directionManager.InDirection)
+                    if (visibilityAnimation.direction == directionManager.InDirection)
                     {
-                        becomingVisibleState = CreateState(i.ani, visibilityAnimationLayer, WrapMode.ClampForever);
+                        becomingVisibleState = CreateState(visibilityAnimation.ani, visibilityAnimationLayer, WrapMode.ClampForever);
                     }
-                    if (i.direction == directionManager.OutDirection)
+                    if (visibilityAnimation.direction == directionManager.OutDirection)
                     {
-                        becomingInvisibleState = i.direction == directionManager.InDirection ? becomingVisibleState : CreateState(i.ani, visibilityAnimationLayer, WrapMode.ClampForever);
+                        becomingInvisibleState = visibilityAnimation.direction == directionManager.InDirection ? becomingVisibleState : CreateState(visibilityAnimation.ani, visibilityAnimationLayer, WrapMode.ClampForever);
                     }
                 }
             }

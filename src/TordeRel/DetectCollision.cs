@@ -78,21 +78,21 @@ namespace TordeRel
 				Vector3 v1 = this.lastVelocity;
 				Vector3 v2;
 
-				Rigidbody rigidbody = collision.collider.rigidbody;
-				if(rigidbody == null)
+				Rigidbody otherRigidbody = collision.collider.rigidbody;
+				if(otherRigidbody == null)
 				{
 					// A collider without its own rigidbody uses the nearest rigidbody among its
 					// parents.
-					for(Transform parent = collision.collider.transform.parent; parent != null && rigidbody == null; parent = parent.parent)
+					for(Transform parent = collision.collider.transform.parent; parent != null && otherRigidbody == null; parent = parent.parent)
 					{
-						rigidbody = parent.rigidbody;
+						otherRigidbody = parent.rigidbody;
 					}
 				}
 
-				if(rigidbody != null)
+				if(otherRigidbody != null)
 				{
-					inverseMass2 = 1.0f / rigidbody.mass;
-					v2 = rigidbody.velocity;
+					inverseMass2 = 1.0f / otherRigidbody.mass;
+					v2 = otherRigidbody.velocity;
 				}
 				else
 				{

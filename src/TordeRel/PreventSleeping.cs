@@ -8,7 +8,7 @@ namespace TordeRel {
 		public float initialDurationSetInInspector;
 
 		static float _timeWithoutInput;
-		static int _originalSleepMode;
+		static int _originalSleepTimeout;
 
 		//workaround for devices not using Time.time or Time.realtime, s.a. Samsung Galaxy S6
 		static float _systemTimeLastFrame;
@@ -61,7 +61,7 @@ namespace TordeRel {
 			if(!_isInitialized)
 			{
 				_isInitialized = true;
-				_originalSleepMode = Screen.sleepTimeout;
+				_originalSleepTimeout = Screen.sleepTimeout;
 				_Reset();
 			}
 			_systemTimeLastFrame = Time.realtimeSinceStartup;
@@ -111,7 +111,7 @@ namespace TordeRel {
 		{
 			if(isSleepModeDisabled)
 			{
-				Screen.sleepTimeout = _originalSleepMode;
+				Screen.sleepTimeout = _originalSleepTimeout;
 				isSleepModeDisabled = false;
 			}
 		}
@@ -130,9 +130,9 @@ namespace TordeRel {
 			return Input.touchCount > 0;
 		}
 
-		void OnApplicationFocus(bool b)
+		void OnApplicationFocus(bool hasFocus)
 		{
-			if(b)
+			if(hasFocus)
 				_Reset();
 		}
 

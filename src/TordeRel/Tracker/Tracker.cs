@@ -205,16 +205,16 @@ namespace TordeRel.Tracker
             {
                 return "<0";
             }
-            int v1 = _DiscreteLogarithmicDistribution(v, vMax, nrSegments, false);
+            int lowerBound = _DiscreteLogarithmicDistribution(v, vMax, nrSegments, false);
             // Subtracting 1 makes the upper bound inclusive, just below the next bucket's start.
-            int v2 = _DiscreteLogarithmicDistribution(v, vMax, nrSegments, true) - 1;
+            int upperBound = _DiscreteLogarithmicDistribution(v, vMax, nrSegments, true) - 1;
             // Narrow buckets can collapse to one value, so a single number is shown instead of a
             // range.
-            if (v1 >= v2)
+            if (lowerBound >= upperBound)
             {
-                return v1.ToString();
+                return lowerBound.ToString();
             }
-            return v1.ToString() + "-" + v2.ToString();
+            return lowerBound.ToString() + "-" + upperBound.ToString();
         }
 
         /// <summary>
@@ -270,13 +270,13 @@ namespace TordeRel.Tracker
             {
                 return "<" + vMin;
             }
-            int v1 = _DiscreteLinearDistribution(v, vMin, vMax, nrSegments, false);
-            int v2 = _DiscreteLinearDistribution(v, vMin, vMax, nrSegments, true) - 1;
-            if (v1 >= v2)
+            int lowerBound = _DiscreteLinearDistribution(v, vMin, vMax, nrSegments, false);
+            int upperBound = _DiscreteLinearDistribution(v, vMin, vMax, nrSegments, true) - 1;
+            if (lowerBound >= upperBound)
             {
-                return v1.ToString();
+                return lowerBound.ToString();
             }
-            return v1.ToString() + "-" + v2.ToString();
+            return lowerBound.ToString() + "-" + upperBound.ToString();
         }
     }
 }

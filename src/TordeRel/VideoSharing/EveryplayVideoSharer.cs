@@ -31,7 +31,7 @@ namespace TordeRel.VideoSharing
                 else
                     didCheckBlacklist = true;
 
-                string DeviceModel = SystemInfo.deviceModel;
+                string deviceModel = SystemInfo.deviceModel;
 
                 foreach (var blacklistedDevice in blacklistedDevices)
                 {
@@ -40,9 +40,9 @@ namespace TordeRel.VideoSharing
                     if (string.IsNullOrEmpty(blacklistedDevice))
                         continue;
                     // Prefix match, e.g. entry "GT-I9" excludes model "GT-I9300".
-                    if (DeviceModel.StartsWithFast(blacklistedDevice))
+                    if (deviceModel.StartsWithFast(blacklistedDevice))
                     {
-                        Debug.Log("Device model " + DeviceModel.Quoted() + " matches explicit blacklist prefix " + blacklistedDevice.Quoted() + ". Forcing deactivation of Everyplay!");
+                        Debug.Log("Device model " + deviceModel.Quoted() + " matches explicit blacklist prefix " + blacklistedDevice.Quoted() + ". Forcing deactivation of Everyplay!");
                         isBlacklisted = true;
                         return false;
                     }
