@@ -67,8 +67,7 @@ namespace TordeRel
 		{
 			string package_name = GetPackageName();
 			// For a package "com.example.game" this gives "/data/data/com.example.game/files".
-			string path = "/data/data/"+package_name+"/files";
-			return path;
+			return "/data/data/"+package_name+"/files";
 		}
 
 		public static string GetPackageInstaller()
@@ -152,9 +151,7 @@ namespace TordeRel
 				AndroidJavaObject contentResolver = currentActivity.Call<AndroidJavaObject>("getContentResolver");
 
 				AndroidJavaClass cls_Secure = new AndroidJavaClass("android.provider.Settings$Secure");
-				string android_id = cls_Secure.CallStatic<string>("getString",contentResolver, "android_id");
-
-				return android_id;
+				return cls_Secure.CallStatic<string>("getString",contentResolver, "android_id");
 			}
 			catch
 			{}

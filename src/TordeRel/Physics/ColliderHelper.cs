@@ -9,8 +9,7 @@ namespace TordeRel.Physics {
 		{
 			// Sphere scale counts as its largest absolute axis, as Unity does for sphere
 			// colliders.
-			Matrix4x4 matrix = sphere.transform.localToWorldMatrix;
-			Vector3 sphereCenter = matrix.MultiplyPoint3x4(sphere.center);
+			Vector3 sphereCenter = sphere.transform.localToWorldMatrix.MultiplyPoint3x4(sphere.center);
 
 			float radius = sphere.radius * TordeRel.Math.Vector3Helper.GetMaximumAbsoluteComponent(sphere.transform.lossyScale);
 			
@@ -66,8 +65,7 @@ namespace TordeRel.Physics {
 
 		public static bool DoCollidersOverlap( SphereCollider sphere_1, SphereCollider sphere_2 )
 		{
-			Matrix4x4 matrix = sphere_1.transform.localToWorldMatrix;
-			Vector3 center_1 = matrix.MultiplyPoint3x4(sphere_1.center);
+			Vector3 center_1 = sphere_1.transform.localToWorldMatrix.MultiplyPoint3x4(sphere_1.center);
 			Vector3 center_2 = sphere_2.transform.localToWorldMatrix.MultiplyPoint3x4(sphere_2.center);
 
 			float radius_1 = sphere_1.radius * TordeRel.Math.Vector3Helper.GetMaximumAbsoluteComponent(sphere_1.transform.lossyScale);
