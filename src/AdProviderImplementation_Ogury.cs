@@ -91,12 +91,12 @@ public class AdProviderImplementation_Ogury : TordeRel.AdProvider.AdProviderImpl
 
     public override TordeRel.AdProvider.AdProviderImplementationFeatures GetSupportedFeatures()
     {
-        TordeRel.AdProvider.AdProviderImplementationFeatures returnValue = new TordeRel.AdProvider.AdProviderImplementationFeatures();
+        TordeRel.AdProvider.AdProviderImplementationFeatures features = new TordeRel.AdProvider.AdProviderImplementationFeatures();
 
         // Only full-screen ads are declared; other features keep their defaults.
-        returnValue.supportsFullscreenAds = true;
+        features.supportsFullscreenAds = true;
 
-        return returnValue;
+        return features;
     }
 
     public override void ReportIAPState(TordeRel.AdProvider.AdProvider.InAppPurchase iap,

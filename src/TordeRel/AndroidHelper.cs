@@ -146,8 +146,8 @@ namespace TordeRel
 			try
 			{
 
-				AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-				AndroidJavaObject currentActivity = jc.GetStatic<AndroidJavaObject>("currentActivity");
+				AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+				AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 				AndroidJavaObject contentResolver = currentActivity.Call<AndroidJavaObject>("getContentResolver");
 
 				AndroidJavaClass cls_Secure = new AndroidJavaClass("android.provider.Settings$Secure");
@@ -169,8 +169,8 @@ namespace TordeRel
 			{
 				string advertisingID = null;
 
-				AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-				AndroidJavaObject currentActivity = jc.GetStatic<AndroidJavaObject>("currentActivity");
+				AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+				AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 			
 				AndroidJavaClass cls_Client = new AndroidJavaClass("com.google.android.gms.ads.identifier.AdvertisingIdClient");
 				AndroidJavaObject adInfo = cls_Client.CallStatic<AndroidJavaObject>("getAdvertisingIdInfo",currentActivity);

@@ -28,10 +28,10 @@ namespace TordeRel
 		/// <summary>
 		/// Returns how many USD one unit of the code is worth, or 0 for any code not listed.
 		/// </summary>
-		static double ToUSD(string currencyCode_From)
+		static double ToUSD(string currencyCode)
 		{
 			double multiplierToUSD = .0;
-			switch (currencyCode_From)
+			switch (currencyCode)
 			{
 				case "USD": multiplierToUSD = 1.0; break;
 				case "EUR": multiplierToUSD = 1.274; break;

@@ -16,11 +16,11 @@ namespace TordeRel.Physics {
 			// worldToLocal also removes the box's world scale (its parents' included). Multiplying by
 			// lossyScale restores world units, so distances compare with radius. With scale (2,1,1),
 			// a world x offset of 4 becomes local 2, then 4 again.
-			Vector3 processed_sphereCenter = box.transform.worldToLocalMatrix.MultiplyPoint3x4(sphereCenter);
+			Vector3 localSphereCenter = box.transform.worldToLocalMatrix.MultiplyPoint3x4(sphereCenter);
 
-			processed_sphereCenter.x *= box.transform.lossyScale.x;
-			processed_sphereCenter.y *= box.transform.lossyScale.y;
-			processed_sphereCenter.z *= box.transform.lossyScale.z;
+			localSphereCenter.x *= box.transform.lossyScale.x;
+			localSphereCenter.y *= box.transform.lossyScale.y;
+			localSphereCenter.z *= box.transform.lossyScale.z;
 
 			Vector3 boxSize = new Vector3( box.size.x * box.transform.lossyScale.x, box.size.y * box.transform.lossyScale.y, box.size.z * box.transform.lossyScale.z );
 			
@@ -34,7 +34,7 @@ namespace TordeRel.Physics {
 			float distsq = 0.0f;
 			for( int i = 0 ; i < 3 ; ++i )
 			{
-				float val = processed_sphereCenter[i];
+				float val = localSphereCenter[i];
 				float d;
 				{
 					d = val - boxMin[i];
