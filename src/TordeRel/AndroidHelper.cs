@@ -67,8 +67,7 @@ namespace TordeRel
 		{
 			string package_name = GetPackageName();
 			// For a package "com.example.game" this gives "/data/data/com.example.game/files".
-			string path = "/data/data/"+package_name+"/files";
-			return path;
+			return "/data/data/"+package_name+"/files";
 		}
 
 		public static string GetPackageInstaller()
@@ -147,14 +146,12 @@ namespace TordeRel
 			try
 			{
 
-				AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-				AndroidJavaObject currentActivity = jc.GetStatic<AndroidJavaObject>("currentActivity");
+				AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+				AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 				AndroidJavaObject contentResolver = currentActivity.Call<AndroidJavaObject>("getContentResolver");
 
 				AndroidJavaClass cls_Secure = new AndroidJavaClass("android.provider.Settings$Secure");
-				string android_id = cls_Secure.CallStatic<string>("getString",contentResolver, "android_id");
-
-				return android_id;
+				return cls_Secure.CallStatic<string>("getString",contentResolver, "android_id");
 			}
 			catch
 			{}
@@ -172,8 +169,8 @@ namespace TordeRel
 			{
 				string advertisingID = null;
 
-				AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-				AndroidJavaObject currentActivity = jc.GetStatic<AndroidJavaObject>("currentActivity");
+				AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+				AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 			
 				AndroidJavaClass cls_Client = new AndroidJavaClass("com.google.android.gms.ads.identifier.AdvertisingIdClient");
 				AndroidJavaObject adInfo = cls_Client.CallStatic<AndroidJavaObject>("getAdvertisingIdInfo",currentActivity);

@@ -9,19 +9,18 @@ namespace TordeRel.Physics {
 		{
 			// Sphere scale counts as its largest absolute axis, as Unity does for sphere
 			// colliders.
-			Matrix4x4 matrix = sphere.transform.localToWorldMatrix;
-			Vector3 sphereCenter = matrix.MultiplyPoint3x4(sphere.center);
+			Vector3 sphereCenter = sphere.transform.localToWorldMatrix.MultiplyPoint3x4(sphere.center);
 
 			float radius = sphere.radius * TordeRel.Math.Vector3Helper.GetMaximumAbsoluteComponent(sphere.transform.lossyScale);
 			
 			// worldToLocal also removes the box's world scale (its parents' included). Multiplying by
 			// lossyScale restores world units, so distances compare with radius. With scale (2,1,1),
 			// a world x offset of 4 becomes local 2, then 4 again.
-			Vector3 processed_sphereCenter = box.transform.worldToLocalMatrix.MultiplyPoint3x4(sphereCenter);
+			Vector3 localSphereCenter = box.transform.worldToLocalMatrix.MultiplyPoint3x4(sphereCenter);
 
-			processed_sphereCenter.x *= box.transform.lossyScale.x;
-			processed_sphereCenter.y *= box.transform.lossyScale.y;
-			processed_sphereCenter.z *= box.transform.lossyScale.z;
+			localSphereCenter.x *= box.transform.lossyScale.x;
+			localSphereCenter.y *= box.transform.lossyScale.y;
+			localSphereCenter.z *= box.transform.lossyScale.z;
 
 			Vector3 boxSize = new Vector3( box.size.x * box.transform.lossyScale.x, box.size.y * box.transform.lossyScale.y, box.size.z * box.transform.lossyScale.z );
 			
@@ -35,7 +34,7 @@ namespace TordeRel.Physics {
 			float distsq = 0.0f;
 			for( int i = 0 ; i < 3 ; ++i )
 			{
-				float val = processed_sphereCenter[i];
+				float val = localSphereCenter[i];
 				float d;
 				{
 					d = val - boxMin[i];
@@ -66,8 +65,7 @@ namespace TordeRel.Physics {
 
 		public static bool DoCollidersOverlap( SphereCollider sphere_1, SphereCollider sphere_2 )
 		{
-			Matrix4x4 matrix = sphere_1.transform.localToWorldMatrix;
-			Vector3 center_1 = matrix.MultiplyPoint3x4(sphere_1.center);
+			Vector3 center_1 = sphere_1.transform.localToWorldMatrix.MultiplyPoint3x4(sphere_1.center);
 			Vector3 center_2 = sphere_2.transform.localToWorldMatrix.MultiplyPoint3x4(sphere_2.center);
 
 			float radius_1 = sphere_1.radius * TordeRel.Math.Vector3Helper.GetMaximumAbsoluteComponent(sphere_1.transform.lossyScale);
